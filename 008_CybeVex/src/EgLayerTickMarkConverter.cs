@@ -1,0 +1,148 @@
+using System;
+using ESRI.ArcGIS.Carto;
+using ESRI.ArcGIS.Display;
+using ESRI.ArcGIS.Geodatabase;
+using EgDispLayer;
+using SysaRix;
+
+namespace CybeVex
+{
+    /// <summary>
+    /// Styles tick-mark layers: TICKMARK gets a polyline color, and every other kind gets cross
+    /// markers with an optional label.
+    /// </summary>
+    class EgLayerTickMarkConverter : EgLayerConverter
+    {
+        public override void Convert()
+        {
+            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.E_TICKMARK)
+            {
+                m_dispSettings.AssignLayerColorForPolyline(m_geoFeatureLayer, m_fInfo.Name);
+            }
+            else
+            {
+                string strFilename = m_fInfo.Name;
+                int nSymbolSize = 4;
+                bool bTextLabel = false;
+                string strExpression = "[]";
+                EgDispLabel.E_POINT_PLACE ePlacement = EgDispLabel.E_POINT_PLACE.eAboveCenter;
+                double dAngle = 0.0;
+
+                // The values set here are overwritten by GetTickmarkLabelParam, which resets them
+                // itself.
+                GetTickmarkLabelParam(strFilename, ref nSymbolSize, ref bTextLabel, ref strExpression, ref ePlacement, ref dAngle);
+
+                {
+                    ISimpleMarkerSymbol markerSymbol = new SimpleMarkerSymbolClass();
+                    markerSymbol.Size = nSymbolSize;
+                    markerSymbol.Style = esriSimpleMarkerStyle.esriSMSCross;
+
+                    ISimpleRenderer simpleRenderer = m_geoFeatureLayer.Renderer as ISimpleRenderer;
+                    simpleRenderer.Symbol = (ISymbol)markerSymbol;
+                    m_dispSettings.AssignLayerColorForSymbol(m_geoFeatureLayer, m_fInfo.Name);
+
+                    // Add symbol label only when bTextLabel is true
+
+                    if (bTextLabel == true)
+                    {
+                        EgDispLabel pDispLabel = new EgDispLabel();
+                        string label_id = "Tickmark_label";
+                        pDispLabel.SetTextColor(0, 0, 0); // Black
+                        pDispLabel.TextSize = 8;
+                        pDispLabel.PointPlacement = ePlacement;
+                        pDispLabel.PointPlacementAngle = dAngle;
+
+                        pDispLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, strExpression, label_id, 0, true);
+                    }
+                }
+            }
+        }
+        /// <summary>
+        /// Sets the marker size by tick family, then the label field and placement for the kinds
+        /// that get a label; any other kind keeps no label at size 4.
+        /// </summary>
+        private void GetTickmarkLabelParam(string strFilename, ref int nSymbolSize, ref bool bTextLabel, ref string strExpression, ref EgDispLabel.E_POINT_PLACE ePlacement, ref double dAngle)
+        {
+            nSymbolSize = 4;
+            bTextLabel = false;
+            strExpression = "[]";
+            ePlacement = EgDispLabel.E_POINT_PLACE.eAboveCenter;
+
+            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.WELL_TICK_X
+                || m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.WELL_TICK_Y
+                || m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.WELL_TICK_LAT
+                || m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.WELL_TICK_LON
+                || m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.WELL_MAX_TICK)
+            {
+                nSymbolSize = 4;
+            }
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.WELL_TICK_X_TEXT
+                || m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.WELL_TICK_Y_TEXT
+                || m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.WELL_TICK_LAT_TEXT
+                || m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.WELL_TICK_LON_TEXT
+                || m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.WELL_MAX_TICK_TEXT)
+            {
+                nSymbolSize = 8;
+            }
+
+            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.WELL_TICK_LON)
+            {
+                bTextLabel = true;
+                strExpression = "[TickX]";
+                ePlacement = EgDispLabel.E_POINT_PLACE.eAboveCenter;
+            }
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.WELL_TICK_Y)
+            {
+                bTextLabel = true;
+                strExpression = "[TickY]";
+                ePlacement = EgDispLabel.E_POINT_PLACE.eCenterLeft;
+            }
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.WELL_TICK_LAT_TEXT)
+            {
+                bTextLabel = true;
+                strExpression = "[TickLat]";
+                ePlacement = EgDispLabel.E_POINT_PLACE.eCenterRight;
+            }
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.WELL_MAX_TICK_TEXT)
+            {
+                bTextLabel = true;
+                strExpression = "[TickLon]";
+                ePlacement = EgDispLabel.E_POINT_PLACE.eBelowCenter;
+            }
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.WELL_MAX_TICK_LAT)
+            {
+                bTextLabel = true;
+                strExpression = "[TickLat]";
+                ePlacement = EgDispLabel.E_POINT_PLACE.eBelowCenter;
+
+                // The rotation is read from the Angle field of the row with object ID 1 and
+                // applied to every label of the layer.
+                ITable pTable = m_geoFeatureLayer as ITable;
+                int angleFieldIndex = pTable.FindField("Angle");
+                IRow row = pTable.GetRow(1);
+                double angle = (double)row.get_Value(angleFieldIndex);
+
+                // Latitude labels are turned a further 90 degrees; for example, a stored 15 gives
+                // 105.
+                dAngle = 90 + angle;
+
+                nSymbolSize = 1;
+            }
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.WELL_MAX_TICK_LON)
+            {
+                bTextLabel = true;
+                strExpression = "[TickLon]";
+                ePlacement = EgDispLabel.E_POINT_PLACE.eBelowCenter;
+
+                ITable pTable = m_geoFeatureLayer as ITable;
+                int angleFieldIndex = pTable.FindField("Angle");
+                IRow row = pTable.GetRow(1);
+                double angle = (double)row.get_Value(angleFieldIndex);
+
+                dAngle = angle;
+
+                nSymbolSize = 1;
+            }
+        }
+    }
+}
