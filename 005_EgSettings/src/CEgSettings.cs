@@ -550,95 +550,95 @@ namespace EgSettings
         {
             switch (eLayerID)
             {
-                case CommonTypes.E_EG_LAYER.EG_LAYER_WELLMASTERILAYER:
+                case CommonTypes.E_EG_LAYER.eWELLS:
                     return "Wells";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_WELLDIRECTIONAL:
+                case CommonTypes.E_EG_LAYER.eWELLDIRECT:
                     return "Well Directionals";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_WELLVELOCITY:
+                case CommonTypes.E_EG_LAYER.eWELLVELOCITY:
                     return "Well Velocities";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_WELLTOP:
+                case CommonTypes.E_EG_LAYER.eWELLTOPS:
                     return "Well Tops";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_WELLLOGSET:
+                case CommonTypes.E_EG_LAYER.eWELLLOGS:
                     return "Well Logs";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_PLATFORM:
+                case CommonTypes.E_EG_LAYER.ePLATFORMS:
                     return "Platforms";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_LEASE:
+                case CommonTypes.E_EG_LAYER.eLEASES:
                     return "Leases";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_PLANNINGAREA:
+                case CommonTypes.E_EG_LAYER.ePLANAREA:
                     return "Planning Area";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_LEASE_TERM_DATA:
+                case CommonTypes.E_EG_LAYER.eLTI:
                     return "Lease Term Data";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_BID:
+                case CommonTypes.E_EG_LAYER.eBID:
                     return "Bids";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_BLOCK:
+                case CommonTypes.E_EG_LAYER.eLEASEBLOCKS:
                     return "Lease Blocks";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_PIPELINE:
+                case CommonTypes.E_EG_LAYER.ePIPELINES:
                     return "Pipelines";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_CONCESSION:
+                case CommonTypes.E_EG_LAYER.eCONCESSIONS:
                     return "Concessions";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_FAIRWAY:
+                case CommonTypes.E_EG_LAYER.eFAIRWAYS:
                     return "Fairways";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_3MILE:
+                case CommonTypes.E_EG_LAYER.eTHREEMILES:
                     return "3 Mile Lines";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_8G:
+                case CommonTypes.E_EG_LAYER.e8GLINES:
                     return "8 G Lines";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_SHORELINE:
+                case CommonTypes.E_EG_LAYER.eSHORELINES:
                     return "Shorelines";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_WATERDEPTH:
+                case CommonTypes.E_EG_LAYER.eWATERDEPTHS:
                     return "Water Depth";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_2DMASTER:
+                case CommonTypes.E_EG_LAYER.eSHOTPOINTS2D:
                     return "2D Shotpoints";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_3DMASTER:
+                case CommonTypes.E_EG_LAYER.eSHOTPOINTS3D:
                     return "3D Shotpoints";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_TICKMARK:
+                case CommonTypes.E_EG_LAYER.eTICKMARKS:
                     return "Tick Marks";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_CLIP_REGION:
+                case CommonTypes.E_EG_LAYER.eFINALBORDER:
                     return "Final Border";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_DRAWING:
+                case CommonTypes.E_EG_LAYER.eEXTERNAL:
                     return "EG Drawing";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_SHAPE_FILE:
+                case CommonTypes.E_EG_LAYER.eEXTERNALSHP:
                     return "Shape";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_DXF_FILE:
+                case CommonTypes.E_EG_LAYER.eEXTERNALDXF:
                     return "DXF";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_LANDMARK:
+                case CommonTypes.E_EG_LAYER.eEXTERNALLM:
                     return "Landmark";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_FIELD:
+                case CommonTypes.E_EG_LAYER.eFIELD:
                     return "Fields";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_FIELDBLOCK:
+                case CommonTypes.E_EG_LAYER.eFIELDBLK:
                     return "Field Blocks";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_RESERVOIR:
+                case CommonTypes.E_EG_LAYER.eRESERVOIR:
                     return "Reservoirs";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_PLAY:
+                case CommonTypes.E_EG_LAYER.ePLAY:
                     return "Plays";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_POOL:
+                case CommonTypes.E_EG_LAYER.ePOOL:
                     return "Pools";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_ZONE:
+                case CommonTypes.E_EG_LAYER.eSAND:
                     return "Sands";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_APD:
+                case CommonTypes.E_EG_LAYER.eAPD:
                     return "APDs";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_DPP:
+                case CommonTypes.E_EG_LAYER.ePLANS:
                     return "Plans";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_PROSPECT:
+                case CommonTypes.E_EG_LAYER.ePROSPECT:
                     return "Prospects";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_UNIT:
+                case CommonTypes.E_EG_LAYER.eUNIT:
                     return "Units";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_SCOUT:
+                case CommonTypes.E_EG_LAYER.eSCOUT:
                     return "Scout";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_COUNTY:
+                case CommonTypes.E_EG_LAYER.eCOUNTYLINE:
                     return "County Lines";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_STATE:
+                case CommonTypes.E_EG_LAYER.eSTATELINE:
                     return "State Lines";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_TOWNSHIP:
+                case CommonTypes.E_EG_LAYER.eTWNSEC:
                     return "Township Section";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_ABSTRACT:
+                case CommonTypes.E_EG_LAYER.eSRVABS:
                     return "Survey Abstract";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_ONSHORE_CULTURE:
+                case CommonTypes.E_EG_LAYER.eCULTURE:
                     return "Land Culture";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_CUSTOM:
+                case CommonTypes.E_EG_LAYER.eCUSTOM:
                     return "Custom";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_ONSHORE_LEASE:
+                case CommonTypes.E_EG_LAYER.eONSHORELEASES:
                     return "Onshore Leases";
-                case CommonTypes.E_EG_LAYER.EG_LAYER_ONSHORE_OWNERSHIP:
+                case CommonTypes.E_EG_LAYER.eOWNERSHIP:
                     return "Ownership";
                 default:
                     return "Datasets";
@@ -649,7 +649,7 @@ namespace EgSettings
         /// Reverse of GetLayerStringFromID, matched on exact, case-sensitive text. Not every type
         /// is listed here, so for Well Directionals, Well Velocities, Well Tops, Well Logs, Bids,
         /// Plays, Pools, Scout, Custom and "Datasets" a name does not convert back, and the result
-        /// is EG_LAYER_UNKNOWN.
+        /// is eBEGIN.
         /// </summary>
         public CommonTypes.E_EG_LAYER GetLayerIDFromString(string strText)
         {
@@ -657,115 +657,115 @@ namespace EgSettings
             switch (strText)
             {
                 case "Wells":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_WELLMASTERILAYER;
+                    eLayerID = CommonTypes.E_EG_LAYER.eWELLS;
                     break;
                 case "Leases":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_LEASE;
+                    eLayerID = CommonTypes.E_EG_LAYER.eLEASES;
                     break;
                 case "Lease Blocks":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_BLOCK;
+                    eLayerID = CommonTypes.E_EG_LAYER.eLEASEBLOCKS;
                     break;
                 case "Pipelines":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_PIPELINE;
+                    eLayerID = CommonTypes.E_EG_LAYER.ePIPELINES;
                     break;
                 case "Shorelines":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_SHORELINE;
+                    eLayerID = CommonTypes.E_EG_LAYER.eSHORELINES;
                     break;
                 case "3 Mile Lines":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_3MILE;
+                    eLayerID = CommonTypes.E_EG_LAYER.eTHREEMILES;
                     break;
                 case "Concessions":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_CONCESSION;
+                    eLayerID = CommonTypes.E_EG_LAYER.eCONCESSIONS;
                     break;
                 case "Final Border":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_CLIP_REGION;
+                    eLayerID = CommonTypes.E_EG_LAYER.eFINALBORDER;
                     break;
                 case "Prospects":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_PROSPECT;
+                    eLayerID = CommonTypes.E_EG_LAYER.ePROSPECT;
                     break;
                 case "Fairways":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_FAIRWAY;
+                    eLayerID = CommonTypes.E_EG_LAYER.eFAIRWAYS;
                     break;
                 case "8 G Lines":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_8G;
+                    eLayerID = CommonTypes.E_EG_LAYER.e8GLINES;
                     break;
                 case "Water Depth":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_WATERDEPTH;
+                    eLayerID = CommonTypes.E_EG_LAYER.eWATERDEPTHS;
                     break;
                 case "Tick Marks":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_TICKMARK;
+                    eLayerID = CommonTypes.E_EG_LAYER.eTICKMARKS;
                     break;
                 case "2D Shotpoints":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_2DMASTER;
+                    eLayerID = CommonTypes.E_EG_LAYER.eSHOTPOINTS2D;
                     break;
                 case "3D Shotpoints":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_3DMASTER;
+                    eLayerID = CommonTypes.E_EG_LAYER.eSHOTPOINTS3D;
                     break;
                 case "APDs":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_APD;
+                    eLayerID = CommonTypes.E_EG_LAYER.eAPD;
                     break;
                 case "Plans":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_DPP;
+                    eLayerID = CommonTypes.E_EG_LAYER.ePLANS;
                     break;
                 case "Platforms":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_PLATFORM;
+                    eLayerID = CommonTypes.E_EG_LAYER.ePLATFORMS;
                     break;
                 case "Lease Term Data":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_LEASE_TERM_DATA;
+                    eLayerID = CommonTypes.E_EG_LAYER.eLTI;
                     break;
                 case "Units":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_UNIT;
+                    eLayerID = CommonTypes.E_EG_LAYER.eUNIT;
                     break;
                 case "Planning Area":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_PLANNINGAREA;
+                    eLayerID = CommonTypes.E_EG_LAYER.ePLANAREA;
                     break;
                 case "Fields":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_FIELD;
+                    eLayerID = CommonTypes.E_EG_LAYER.eFIELD;
                     break;
                 case "Field Blocks":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_FIELDBLOCK;
+                    eLayerID = CommonTypes.E_EG_LAYER.eFIELDBLK;
                     break;
                 case "Sands":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_ZONE;
+                    eLayerID = CommonTypes.E_EG_LAYER.eSAND;
                     break;
                 case "Reservoirs":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_RESERVOIR;
+                    eLayerID = CommonTypes.E_EG_LAYER.eRESERVOIR;
                     break;
                 case "Shape":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_SHAPE_FILE;
+                    eLayerID = CommonTypes.E_EG_LAYER.eEXTERNALSHP;
                     break;
                 case "DXF":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_DXF_FILE;
+                    eLayerID = CommonTypes.E_EG_LAYER.eEXTERNALDXF;
                     break;
                 case "Landmark":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_LANDMARK;
+                    eLayerID = CommonTypes.E_EG_LAYER.eEXTERNALLM;
                     break;
                 case "EG Drawing":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_DRAWING;
+                    eLayerID = CommonTypes.E_EG_LAYER.eEXTERNAL;
                     break;
                 case "County Lines":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_COUNTY;
+                    eLayerID = CommonTypes.E_EG_LAYER.eCOUNTYLINE;
                     break;
                 case "State Lines":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_STATE;
+                    eLayerID = CommonTypes.E_EG_LAYER.eSTATELINE;
                     break;
                 case "Land Culture":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_ONSHORE_CULTURE;
+                    eLayerID = CommonTypes.E_EG_LAYER.eCULTURE;
                     break;
                 case "Survey Abstract":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_ABSTRACT;
+                    eLayerID = CommonTypes.E_EG_LAYER.eSRVABS;
                     break;
                 case "Township Section":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_TOWNSHIP;
+                    eLayerID = CommonTypes.E_EG_LAYER.eTWNSEC;
                     break;
                 case "Onshore Leases":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_ONSHORE_LEASE;
+                    eLayerID = CommonTypes.E_EG_LAYER.eONSHORELEASES;
                     break;
                 case "Ownership":
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_ONSHORE_OWNERSHIP;
+                    eLayerID = CommonTypes.E_EG_LAYER.eOWNERSHIP;
                     break;
                 default:
-                    eLayerID = CommonTypes.E_EG_LAYER.EG_LAYER_UNKNOWN;
+                    eLayerID = CommonTypes.E_EG_LAYER.eBEGIN;
                     break;
             }
             return eLayerID;

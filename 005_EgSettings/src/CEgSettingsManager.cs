@@ -49,15 +49,15 @@ namespace EgSettings
         public CEgSettings GetLayerSettings(CommonTypes.E_EG_LAYER eLayer)
         {
             //
-            // The planting layers share the settings data object of the plant layer.
+            // The well sub-layers share the settings data object of the well layer.
             //
-            if (eLayer == CommonTypes.E_EG_LAYER.TR_REF_PLANTS_WHITE_ADJ || eLayer == CommonTypes.E_EG_LAYER.TR_REF_PLANTS_BLOCK || 
-                eLayer == CommonTypes.E_EG_LAYER.TR_REF_PLANTS_GRID || eLayer == CommonTypes.E_EG_LAYER.TR_REF_PLANTS_NAME || 
-                eLayer == CommonTypes.E_EG_LAYER.TR_PLANTS || eLayer == CommonTypes.E_EG_LAYER.R_PLANT_POINTS || eLayer == CommonTypes.E_EG_LAYER.N_PLANTS_BLOCK)
+            if (eLayer == CommonTypes.E_EG_LAYER.eWELLBHP || eLayer == CommonTypes.E_EG_LAYER.eWELLTEST || 
+                eLayer == CommonTypes.E_EG_LAYER.eWELLDIRECT || eLayer == CommonTypes.E_EG_LAYER.eWELLPRO || 
+                eLayer == CommonTypes.E_EG_LAYER.eWELLCMP || eLayer == CommonTypes.E_EG_LAYER.eWELLVELOCITY || eLayer == CommonTypes.E_EG_LAYER.eWELLTOPS)
             {
-                // The plant sub-layers have no entry of their own in the table. Without this remap
+                // The well sub-layers have no entry of their own in the table. Without this remap
                 // they would fall through to the lookup below and return null.
-                eLayer = CommonTypes.E_EG_LAYER.PLANTS;
+                eLayer = CommonTypes.E_EG_LAYER.eWELLS;
             }
 
             if (m_dicLayerSettings.ContainsKey(eLayer))
@@ -115,7 +115,7 @@ namespace EgSettings
                 if (strLayer != "" && strLayer != " ")
                 {
                     CommonTypes.E_EG_LAYER eLayer = GetCurrentLayer(strLayer);
-                    if (eLayer != CommonTypes.E_EG_LAYER.NO_LAYER)
+                    if (eLayer != CommonTypes.E_EG_LAYER.eBEGIN)
                     {
                         settings = GetLayerSettings(eLayer);
                         settings.ReadSettings(fstream);
@@ -563,7 +563,7 @@ namespace EgSettings
                 }
             }
 
-            eLayer = CommonTypes.E_EG_LAYER.NO_LAYER;
+            eLayer = CommonTypes.E_EG_LAYER.eBEGIN;
             return eLayer;
         }
 
@@ -611,42 +611,40 @@ namespace EgSettings
                 CommonTypes.E_EG_LAYER eLayer = (CommonTypes.E_EG_LAYER)nLayer;
                 switch (eLayer)
                 {
-                case CommonTypes.E_EG_LAYER.PLANTS:
-                case CommonTypes.E_EG_LAYER.GROUPED_PLANTS:
-                case CommonTypes.E_EG_LAYER.OTHER_PLANTS:
-                case CommonTypes.E_EG_LAYER.TR_BOX:
-                case CommonTypes.E_EG_LAYER.BLOCK_BOUNDARY:
-                case CommonTypes.E_EG_LAYER.AREA_BOUNDARY:
-                case CommonTypes.E_EG_LAYER.BLOCK_NAMES:
-                case CommonTypes.E_EG_LAYER.AREA_NAMES:
-                case CommonTypes.E_EG_LAYER.BLOCK_ATTRIBUTES:
-                case CommonTypes.E_EG_LAYER.BLOCK_LABEL:
-                case CommonTypes.E_EG_LAYER.TR_GRID:
-                case CommonTypes.E_EG_LAYER.BLOCK_TEMP:
-                case CommonTypes.E_EG_LAYER.BLOCK_GRID:
-                case CommonTypes.E_EG_LAYER.BLOCK_GRID_NAMES:
-                case CommonTypes.E_EG_LAYER.AREA_GRID:
-                case CommonTypes.E_EG_LAYER.AREA_GRID_NAMES:
-                case CommonTypes.E_EG_LAYER.AREA_PICKER:
-                case CommonTypes.E_EG_LAYER.BASE_MAP:
-                case CommonTypes.E_EG_LAYER.NG_AREAS:
-                case CommonTypes.E_EG_LAYER.NG_AREAS_BLOCKS:
-                case CommonTypes.E_EG_LAYER.PICKER_MAPS:
-                case CommonTypes.E_EG_LAYER.NG_AREAS_BLOCKS_GRID:
-                case CommonTypes.E_EG_LAYER.NG_AREAS_BLOCKS_NAMES:
-                case CommonTypes.E_EG_LAYER.CD_CUSTOM_MAP:
-                case CommonTypes.E_EG_LAYER.CD_MAP_INDEX:
-                case CommonTypes.E_EG_LAYER.CD_MAP_INDEX_NAMES:
-                case CommonTypes.E_EG_LAYER.NG_BLOCK_EDIT:
-                case CommonTypes.E_EG_LAYER.NG_BLOCK_VIEW:
-                case CommonTypes.E_EG_LAYER.NG_PLANT_NAMES:
-                case CommonTypes.E_EG_LAYER.NG_PLANT_POINTS:
-                case CommonTypes.E_EG_LAYER.NG_PLANT_POINTS_NAMES:
-                case CommonTypes.E_EG_LAYER.NG_PLANT_POINTS_TEMP:
-                case CommonTypes.E_EG_LAYER.NG_MAP_BORDER:
+                case CommonTypes.E_EG_LAYER.eWELLS:
+                case CommonTypes.E_EG_LAYER.eLEASES:
+                case CommonTypes.E_EG_LAYER.eLEASEBLOCKS:
+                case CommonTypes.E_EG_LAYER.ePIPELINES:
+                case CommonTypes.E_EG_LAYER.ePROSPECT:
+                case CommonTypes.E_EG_LAYER.eCONCESSIONS:
+                case CommonTypes.E_EG_LAYER.eFAIRWAYS:
+                case CommonTypes.E_EG_LAYER.eTHREEMILES:
+                case CommonTypes.E_EG_LAYER.e8GLINES:
+                case CommonTypes.E_EG_LAYER.eSHORELINES:
+                case CommonTypes.E_EG_LAYER.eWATERDEPTHS:
+                case CommonTypes.E_EG_LAYER.eTICKMARKS:
+                case CommonTypes.E_EG_LAYER.eFINALBORDER:
+                case CommonTypes.E_EG_LAYER.eSHOTPOINTS2D:
+                case CommonTypes.E_EG_LAYER.eSHOTPOINTS3D:
+                case CommonTypes.E_EG_LAYER.eAPD:
+                case CommonTypes.E_EG_LAYER.ePLANS:
+                case CommonTypes.E_EG_LAYER.ePLATFORMS:
+                case CommonTypes.E_EG_LAYER.eLTI:
+                case CommonTypes.E_EG_LAYER.eUNIT:
+                case CommonTypes.E_EG_LAYER.ePLANAREA:
+                case CommonTypes.E_EG_LAYER.eFIELD:
+                case CommonTypes.E_EG_LAYER.eFIELDBLK:
+                case CommonTypes.E_EG_LAYER.eSAND:
+                case CommonTypes.E_EG_LAYER.eRESERVOIR:
+                case CommonTypes.E_EG_LAYER.eCOUNTYLINE:
+                case CommonTypes.E_EG_LAYER.eSTATELINE:
+                case CommonTypes.E_EG_LAYER.eCULTURE:
+                case CommonTypes.E_EG_LAYER.eSRVABS:
+                case CommonTypes.E_EG_LAYER.eTWNSEC:
+                case CommonTypes.E_EG_LAYER.eTEMPLATE:
                     break;
-                // Values that are not listed get no entry, including the plant sub-layers that
-                // GetLayerSettings remaps to PLANTS.
+                // Values that are not listed get no entry, including the well sub-layers that
+                // GetLayerSettings remaps to eWELLS.
                 default:
                     continue;
                 }
