@@ -14,7 +14,7 @@ namespace Tests
 {
     public class DispSettingsTests
     {
-        public static void WriteShapefile(string shp, Geometry geometry, IDictionary<string, object> attributes)
+        internal static void WriteShapefile(string shp, Geometry geometry, IDictionary<string, object> attributes)
         {
             NetTopologySuite.IO.Esri.Shapefile.WriteAllFeatures(new[] { new Feature(geometry, new AttributesTable(attributes)) }, shp);
         }

@@ -5,7 +5,6 @@ using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Display;
 using ESRI.ArcGIS.Geodatabase;
 using EgExtensionCommon;
-using SysaRix.Tooles;
 
 
 namespace CybeVex
@@ -22,7 +21,7 @@ namespace CybeVex
             // Polygon keys include sUSet; the label branch below resets sPath to sPost only.
             string sPath = (m_baseSetting.sPost + @"\" + m_baseSetting.sUSet + @"\");
 
-            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eSHP_SISM3D_SURVEYBLOCK) // 면 Survey보 Boudary
+            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShp3DShotpoint) // 면 Survey보 Boudary
             {                
                 //++++++++++++++++++ 화면 공개 설정 ++++++++++++++++++
                 // line 설정
@@ -53,7 +52,7 @@ namespace CybeVex
                                                                 bChkMarker);
 
             }
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eSHP_SISM3D_SURVEYNAME) // Survey Label
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShp3DText) // Survey Label
             {
 
                 ESRI.ArcGIS.Display.ISimpleMarkerSymbol clsMarkerSymbol = new ESRI.ArcGIS.Display.SimpleMarkerSymbolClass();
@@ -91,7 +90,7 @@ namespace CybeVex
                     clsEgDispLabel.PointPlacementMethod = ESRI.ArcGIS.Carto.esriOverposterPointPlacementMethod.esriAroundPoint;
                     clsEgDispLabel.PointPlacement = EgDispLabel.E_POINT_PLACE.eAboveCenter;
                     int nMinZoom = 0;
-                    if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eOMEGA)
+                    if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
                         nMinZoom = 500000;
                     clsEgDispLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, LabelExpression,
                                                    strTextStyle,

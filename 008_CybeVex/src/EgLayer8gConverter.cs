@@ -5,7 +5,6 @@ using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Display;
 using ESRI.ArcGIS.Geodatabase;
 using EgExtensionCommon;
-using SysaRix.Tooles;
 
 
 namespace CybeVex

@@ -5,7 +5,6 @@ using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Display;
 using ESRI.ArcGIS.Geodatabase;
 using EgExtensionCommon;
-using SysaRix.Tooles;
 
 namespace CybeVex
 {
@@ -17,7 +16,7 @@ namespace CybeVex
     {
         public override void Convert()
         {
-            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eSHP_CONCCE_AREA) // 면 오픈면허구역
+            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpConcession) // 면 오픈면허구역
             {
                 EgSettings.CEgSettings settings = m_settingManager.GetLayerSettings(m_baseSetting.eLayer);
                 //++++++++++++++++++ 화면 공개 설정 ++++++++++++++++++
@@ -31,7 +30,7 @@ namespace CybeVex
                                                                 m_fInfo.Name,
                                                                 nWidth);
             }
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eSHP_CONCCE_POST) // 점 오픈면허번호
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpConcessionText) // 점 오픈면허번호
             {
 
                 ESRI.ArcGIS.Display.ISimpleMarkerSymbol clsMarkerSymbol = new ESRI.ArcGIS.Display.SimpleMarkerSymbolClass();
@@ -77,9 +76,9 @@ namespace CybeVex
                     clsEgDispLabel.PointPlacement = EgDispLabel.E_POINT_PLACE.eAboveCenter;
 
                     int nMinZoom = 0;
-                    // Only the eOMEGA template gets a nonzero scale limit of 10000000 for these
+                    // Only the eTemplate level gets a nonzero scale limit of 10000000 for these
                     // labels; every other template passes 0.
-                    if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eOMEGA)
+                    if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
                         nMinZoom = 10000000;
 
                     clsEgDispLabel.AddLabelToLayer(m_geoFeatureLayer,

@@ -47,7 +47,7 @@ namespace CybeVex
                 labels.TextSize = (int)(textHeight * 72.0 + 0.5);
 
                 int iScale = 0;
-                if (m_eTempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eLowerLevelUsageSet)
+                if (m_eTempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
                 {
                     iScale = 500000;
                 }

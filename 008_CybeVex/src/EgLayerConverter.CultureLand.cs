@@ -19,11 +19,11 @@ namespace CybeVex
             int iScale = 0;
             // A scale of 0 is passed unchanged for other template levels; only lower-level
             // usage-set templates get the 500000 label scale.
-            if (m_eTempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eLowerLevelUsageSet)
+            if (m_eTempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
             {
                 iScale = 500000;
             }
-            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eLandCulturePoliticalLayer)
+            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpCulturePolicalLine)
             {
                 EgSettings.CEgSettings eLayerSettings = m_settingManager.GetLayerSettings(m_baseSetting.eLayer);
                 // If the key is missing, bPostLine keeps its false default and the line colour and
@@ -68,7 +68,7 @@ namespace CybeVex
                     sUnitType, sTableName, iScale, true);
             }//if (shpFileLayer == eLandCulturePoliticalLayer)
 
-            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eLandCultureRailroadLayer)
+            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpCultureRailRoadLine)
             {
                 EgSettings.CEgSettings eLayerSettings = m_settingManager.GetLayerSettings(m_baseSetting.eLayer);
                 eLayerSettings.GetBoolean(strSectionName + "LC_RAILROAD_POST_LINE", ref bPostLine);
@@ -100,7 +100,7 @@ namespace CybeVex
                     sUnitType, sTableName, iScale, true);
             }// if (shpFileLayer == eLandCultureRailroadLayer)
 
-            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eLandCultureTransportLayer)
+            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpCultureTransportationLine)
             {
                 EgSettings.CEgSettings eLayerSettings = m_settingManager.GetLayerSettings(m_baseSetting.eLayer);
                 eLayerSettings.GetBoolean(strSectionName + "LC_TRANSPORT_POST_LINE", ref bPostLine);
@@ -130,7 +130,7 @@ namespace CybeVex
                     sUnitType, sTableName, iScale, true);
             }// if (shpFileLayer == eLandCultureTransportLayer)
 
-            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eLandCultureWaterLayer)
+            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpCultureWaterFeatureLine)
             {
                 EgSettings.CEgSettings eLayerSettings = m_settingManager.GetLayerSettings(m_baseSetting.eLayer);
                 eLayerSettings.GetBoolean(strSectionName + "LC_WATER_POST_LINE", ref bPostLine);
@@ -160,7 +160,7 @@ namespace CybeVex
                     sUnitType, sTableName, iScale, true);
             }// if (shpFileLayer == eLandCultureWaterLayer)
 
-            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eLandCultureUtilityLayer)
+            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpCultureUtilityLine)
             {
                 EgSettings.CEgSettings eLayerSettings = m_settingManager.GetLayerSettings(m_baseSetting.eLayer);
                 eLayerSettings.GetBoolean(strSectionName + "LC_UTILITY_POST_LINE", ref bPostLine);
@@ -190,7 +190,7 @@ namespace CybeVex
                     sUnitType, sTableName, iScale, true);
             }// if (shpFileLayer == eLandCultureUtilityLayer)
 
-            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eLandCultureMiscellaneousLayer)
+            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpCultureMiscLine)
             {
                 EgSettings.CEgSettings eLayerSettings = m_settingManager.GetLayerSettings(m_baseSetting.eLayer);
                 eLayerSettings.GetBoolean(strSectionName + "LC_MISC_POST_LINE", ref bPostLine);

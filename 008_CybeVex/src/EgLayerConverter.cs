@@ -19,7 +19,7 @@ namespace CybeVex
         #region member variates
 
         // the template detail level
-        protected EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL m_eTempLevel = EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eMEDIUM;
+        protected EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL m_eTempLevel = EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eParent;
 
         // the setting manager
         protected CEgSettingsManager m_settingManager;
@@ -146,8 +146,7 @@ namespace CybeVex
             es.GetListString(m_baseSetting.sPost + "\\" + strMoniker, lItems);
             bool bFirstItem = true;
             // IDs that the subclass does not recognise map to "" and are dropped, so they add
-            // neither text nor a separator. Because strSpace is prepended first, the result is
-            // never empty when strSpace is non-empty.
+            // neither text nor a separator. When no ID is accepted the result is "", not strSpace.
             foreach (string sID in lItems)
             {
                 string sProp = FindSingleTextExpressString(sID);
@@ -163,12 +162,13 @@ namespace CybeVex
                 }
             }
 
+            if (bFirstItem) return "";
             return strExpression;
         }
 
         /// <summary>
         /// Overridden by converters that build labels from a chosen list; the base version returns
-        /// "" for every ID, so BuildTextExpression adds only strSpace.
+        /// "" for every ID, so BuildTextExpression returns "".
         /// </summary>
         protected virtual string FindSingleTextExpressString(string strProp) { return ""; }
 

@@ -5,7 +5,6 @@ using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Display;
 using ESRI.ArcGIS.Geodatabase;
 using EgExtensionCommon;
-using SysaRix.Tooles;
 
 namespace CybeVex
 {
@@ -17,7 +16,7 @@ namespace CybeVex
     {
         public override void Convert()
         {
-            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eSHP_MN_COUNTYLINE) // 선 Countyline
+            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpCountyLine) // 선 Countyline
             {
                 EgSettings.CEgSettings settings = m_settingManager.GetLayerSettings(m_baseSetting.eLayer);
                 int nWidth = 0;
@@ -30,7 +29,7 @@ namespace CybeVex
                                                                 m_fInfo.Name,
                                                                 nWidth);
             }
-            else if(m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eSHP_MN_COUNTYLINE_NAME) // 점 countyname
+            else if(m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpCountyLineText) // 점 countyname
             {
                 ESRI.ArcGIS.Display.ISimpleMarkerSymbol clsMarkerSymbol = new ESRI.ArcGIS.Display.SimpleMarkerSymbolClass();
                 // This marker is far smaller than on the other point layers, which leaves only the
@@ -71,9 +70,9 @@ namespace CybeVex
 
 
                     int nMinZoom = 0;
-                    // County names under eOMEGA use a scale limit of 500000, far lower than the
+                    // County names under eTemplate use a scale limit of 500000, far lower than the
                     // 10000000 used for concession names.
-                    if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eOMEGA)
+                    if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
                         nMinZoom = 500000;
 
 

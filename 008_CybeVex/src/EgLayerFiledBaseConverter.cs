@@ -4,7 +4,7 @@ using EgSettings;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Display;
 using SysaRix;
-using SysaRix.CommonTypes;
+using static SysaRix.CommonTypes;
 using EgExtensionCommon;
 using ESRI.ArcGIS.Carto;
 
@@ -23,10 +23,10 @@ namespace CybeVex
 
             string sUserSetPath = string.Format("{0}\\{1}\\", m_baseSetting.sPost, m_baseSetting.sUSet);
 
-            if (m_baseSetting.eShpFileLayer == E_SHP_FILE_Layer.E_L_MASTERLEASE
-                || m_baseSetting.eShpFileLayer == E_SHP_FILE_Layer.E_L_UNIT
-                || m_baseSetting.eShpFileLayer == E_SHP_FILE_Layer.E_L_LEASENUMBER
-                || m_baseSetting.eShpFileLayer == E_SHP_FILE_Layer.E_L_UNECLEASE
+            if (m_baseSetting.eShpFileLayer == E_SHP_FILE_Layer.eShpField
+                || m_baseSetting.eShpFileLayer == E_SHP_FILE_Layer.eShpFldBlk
+                || m_baseSetting.eShpFileLayer == E_SHP_FILE_Layer.eShpFSand
+                || m_baseSetting.eShpFileLayer == E_SHP_FILE_Layer.eShpFRes
                 )
             {
                 int nLineWidth = 0;
@@ -52,10 +52,10 @@ namespace CybeVex
                     bPlotBoundary
                     );
             }
-            else if (m_baseSetting.eShpFileLayer == E_SHP_FILE_Layer.E_L_STATUTORYWELLFIELD
-                || m_baseSetting.eShpFileLayer == E_SHP_FILE_Layer.E_L_UNIT_PT
-                || m_baseSetting.eShpFileLayer == E_SHP_FILE_Layer.E_L_LEASENUMBER_PT
-                || m_baseSetting.eShpFileLayer == E_SHP_FILE_Layer.E_L_UNECLEASE_PT
+            else if (m_baseSetting.eShpFileLayer == E_SHP_FILE_Layer.eShpFieldText
+                || m_baseSetting.eShpFileLayer == E_SHP_FILE_Layer.eShpFldBlkText
+                || m_baseSetting.eShpFileLayer == E_SHP_FILE_Layer.eShpFSandText
+                || m_baseSetting.eShpFileLayer == E_SHP_FILE_Layer.eShpFResText
                 )
             {
 
@@ -91,7 +91,7 @@ namespace CybeVex
                     pDispLabel.PointPlacementMethod = esriOverposterPointPlacementMethod.esriAroundPoint;
                     pDispLabel.PointPlacement = EgDispLabel.E_POINT_PLACE.eAboveCenter;
                     int nMinScale = 0;
-                    if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.TL_SUMMARY) nMinScale = 500000;
+                    if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate) nMinScale = 500000;
                     pDispLabel.AddLabelToLayer(
                         m_geoFeatureLayer,
                         EgDispLabel.E_EG_SHAPE_TYPE.ePoint,
@@ -114,18 +114,18 @@ namespace CybeVex
             EgSettings.CEgSettings pLayerSettings = m_settingManager.GetLayerSettings(m_baseSetting.eLayer);
             // For layers not listed here, the expression and class name keep whatever the caller
             // passed in (empty strings from Convert).
-            if(m_baseSetting.eLayer == E_EG_LAYER.EL_UNITSLAND
-                || m_baseSetting.eLayer == E_EG_LAYER.EL_FBDR_FIELD )
+            if(m_baseSetting.eLayer == E_EG_LAYER.eFIELDBLK
+                || m_baseSetting.eLayer == E_EG_LAYER.eFIELD )
             {
                 strExpression = "[FieldName]";
                 strLabelClassName = "field_label";
             }
-            else if(m_baseSetting.eLayer == E_EG_LAYER.EL_FBDR_SAND)
+            else if(m_baseSetting.eLayer == E_EG_LAYER.eSAND)
             {
                 strExpression = "[SandName]";
                 strLabelClassName = "sand_label";
             }
-            else if (m_baseSetting.eLayer == E_EG_LAYER.EL_FBDR_RESERVOIR)
+            else if (m_baseSetting.eLayer == E_EG_LAYER.eRESERVOIR)
             {
                 strExpression = "[ResName]";
                 strLabelClassName = "reservoir_label";

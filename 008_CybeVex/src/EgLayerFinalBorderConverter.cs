@@ -47,7 +47,7 @@ namespace CybeVex
             // Every branch reads its keys from this one layer settings object.
             EgSettings.CEgSettings settings = m_settingManager.GetLayerSettings(m_baseSetting.eLayer);
             #region BOAD_LINE
-            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.FBORD_ARC10)
+            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpFbdrBorderline)
             {
                 // Width stays 0 when the WIDTH key is missing, since GetInteger is given the ref
                 // value and its result is not checked.
@@ -61,7 +61,7 @@ namespace CybeVex
             #endregion
 
             #region MS_LINE
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.FBORD_ARC9)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpFbdrTrimline)
             {
                 int nLineWidth = 0;
                 string strTDName = m_baseSetting.sPost + "\\" + m_baseSetting.sUSet + "\\";
@@ -71,7 +71,7 @@ namespace CybeVex
             #endregion
 
             #region PROJ_TEXT
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.SYM_TXT1)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpFbdrProjText)
             {
                 //Write label:
                 ISimpleMarkerSymbol pMarkerSymbol = new SimpleMarkerSymbol();
@@ -102,7 +102,7 @@ namespace CybeVex
 
                 // 0 is passed for every template except the small one, which gets 500000.
                 int nScaleDenomitor = 0;
-                if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.SMALL_TEMPLATE)//Small template.
+                if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)//Small template.
                 {
                     nScaleDenomitor = 500000;
                 }
@@ -114,7 +114,7 @@ namespace CybeVex
             #endregion
 
             #region SCALE_TEXT
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.SYM_TXT2)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpFbdrScaletext)
             {
                 //Write label:
                 ISimpleMarkerSymbol pMarkerSymbol = new SimpleMarkerSymbol();
@@ -137,7 +137,7 @@ namespace CybeVex
                 pDispLabel.PointPlacement = GetPointPlace(strTextPos);
 
                 int nScaleDenomitor = 0;
-                if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.SMALL_TEMPLATE)//Small template.
+                if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)//Small template.
                 {
                     nScaleDenomitor = 500000;
                 }
@@ -148,7 +148,7 @@ namespace CybeVex
             #endregion
 
             #region ADJ_POST
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.BORD_ARC10)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpFbdrScalesympolygon)
             {
                 int nLineWidth = 0;
                 string strTDName = m_baseSetting.sPost + "\\" + m_baseSetting.sUSet + "\\";
@@ -167,7 +167,7 @@ namespace CybeVex
             #endregion
 
             #region MS_POST
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.BORD_ARC9)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpFbdrTitleblockline)
             {
                 // Although this is a post layer, it is styled as a polyline with no fill.
                 int nLineWidth = 0;
@@ -178,7 +178,7 @@ namespace CybeVex
             #endregion
 
             #region TB_TXT_POINT
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.SYM_TXT3)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpFbdrTitleblocktext)
             {
                 //Write label:
                 ISimpleMarkerSymbol pMarkerSymbol = new SimpleMarkerSymbol();
@@ -200,6 +200,7 @@ namespace CybeVex
                 pDispLabel.TextColor = rgbColor;
                 pDispLabel.TextSize = (int)(dLabelSize * 72 + 0.5);
                 pDispLabel.PointPlacement = GetPointPlace(strTextPos);
+                dLabelSize = dLabelSize * 72 + 0.5; // inches to points, as color.txt sizes are points
 
                 #region  //Do not delete this section.
                 // This overwrites the colour, position and size just taken from the settings,
@@ -212,13 +213,13 @@ namespace CybeVex
                 #endregion
 
                 pDispLabel.TextColor = rgbColor;
-                // This size is not multiplied by 72. Values from color.txt are already in points,
-                // for example 8 gives 8 pt.
+                // dLabelSize is in points here: from color.txt (8 gives 8 pt) or converted from the
+                // settings height above.
                 pDispLabel.TextSize = (int)dLabelSize;
                 pDispLabel.PointPlacement = GetPointPlace(strTextPos);
 
                 int nScaleDenomitor = 0;
-                if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.SMALL_TEMPLATE)//Small template.
+                if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)//Small template.
                 {
                     nScaleDenomitor = 500000;
                 }
@@ -229,7 +230,7 @@ namespace CybeVex
             #endregion
 
             #region RDL_LINE
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.PVL_ARC)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpFbdrLegendline)
             {
                 int nLineWidth = 0;
                 string strTDName = m_baseSetting.sPost + "\\" + m_baseSetting.sUSet + "\\";
@@ -238,7 +239,7 @@ namespace CybeVex
             }
             #endregion
             #region PROV_RDL_POST
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.BORD_ARC2)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpFbdrLegendpolygon)
             {
                 int nLineWidth = 0;
                 string strTDName = m_baseSetting.sPost + "\\" + m_baseSetting.sUSet + "\\";
@@ -256,7 +257,7 @@ namespace CybeVex
             }
             #endregion
             #region RDL_LINE
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.RDL_ARC)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpFbdrNortharrowline)
             {
                 int nLineWidth = 0;
                 string strTDName = m_baseSetting.sPost + "\\" + m_baseSetting.sUSet + "\\";
@@ -266,7 +267,7 @@ namespace CybeVex
             #endregion
 
             #region RDL_POST
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.BORD_ARC1)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpFbdrNortharrow)
             {
                 int nLineWidth = 0;
                 string strTDName = m_baseSetting.sPost + "\\" + m_baseSetting.sUSet + "\\";
@@ -282,7 +283,7 @@ namespace CybeVex
             #endregion
             #region LEGEND_SYM
 
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.SVMB_TXT)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpFbdrLegendtext)
             {
                 //Write label:
                 ISimpleMarkerSymbol pMarkerSymbol = new SimpleMarkerSymbol();
@@ -306,7 +307,7 @@ namespace CybeVex
                 pDispLabel.PointPlacement = GetPointPlace(strTextPos);
 
                 int nScaleDenomitor = 0;
-                if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.SMALL_TEMPLATE)//Small template.
+                if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)//Small template.
                 {
                     nScaleDenomitor = 500000;
                 }
@@ -316,7 +317,7 @@ namespace CybeVex
             }
             #endregion
             #region ROA_POST
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.BORD_POLY)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpFbdrTitleblocksympolygon)
             {
                 int nLineWidth = 0;
                 string strTDName = m_baseSetting.sPost + "\\" + m_baseSetting.sUSet + "\\";
@@ -331,7 +332,7 @@ namespace CybeVex
             }
             #endregion
             #region ROA_LINE
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.RDL_ARC2)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpFbdrTitleblocksympolyline)
             {
                 int nLineWidth = 0;
                 string strTDName = m_baseSetting.sPost + "\\" + m_baseSetting.sUSet + "\\";
@@ -340,7 +341,7 @@ namespace CybeVex
             }
             #endregion
             #region GRAPH_FILE
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.B_GRAPH_FILE)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpFbdrGraphicfiletext)
             {
                 //Write label:
                 ISimpleMarkerSymbol pMarkerSymbol = new SimpleMarkerSymbol();
@@ -357,9 +358,10 @@ namespace CybeVex
 
                 IRgbColor rgbColor = new RgbColor();
                 string strTextPos = "";
-                // This fallback stays 0.1 when color.txt has no match. The cast on the size line
-                // then makes it 0 pt.
+                // This 0.1 in fallback, used when color.txt has no match, is turned into points
+                // like the color.txt sizes.
                 double dLabelSize = 0.1;
+                dLabelSize = dLabelSize * 72 + 0.5;
                 int nFontType = 0,
                     nTextStyle = 0;
                 string strFeature = m_geoFeatureLayer.Name;
@@ -371,7 +373,7 @@ namespace CybeVex
                 pDispLabel.PointPlacement = GetPointPlace(strTextPos);
 
                 int nScaleDenomitor = 0;
-                if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.SMALL_TEMPLATE)//Small template.
+                if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)//Small template.
                 {
                     nScaleDenomitor = 500000;
                 }
@@ -381,7 +383,7 @@ namespace CybeVex
             }
             #endregion
             #region SUB_POST
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.BORD_POLY1)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpFbdrGraphicfilepolygon)
             {
                 int nLineWidth = 0;
                 string strTDName = m_baseSetting.sPost + "\\" + m_baseSetting.sUSet + "\\";
@@ -396,7 +398,7 @@ namespace CybeVex
             }
             #endregion
             #region SUB_LINE
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.RDL_ARC1)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpFbdrGraphicfilepolyline)
             {
                 int nLineWidth = 0;
                 string strTDName = m_baseSetting.sPost + "\\" + m_baseSetting.sUSet + "\\";
@@ -449,28 +451,28 @@ namespace CybeVex
             EgSettings.CEgSettings settings = m_settingManager.GetLayerSettings(m_baseSetting.eLayer);
             // The branches are independent ifs, so at most one sets the key names. For other layer
             // types the keys stay empty, and every lookup falls back to its default.
-            if (eShpFile == CommonTypes.E_SHP_FILE_Layer.SYM_TXT2)
+            if (eShpFile == CommonTypes.E_SHP_FILE_Layer.eShpFbdrScaletext)
             {
                 strxmltagColor = m_baseSetting.sPost + "\\SCALE_TEXT_DETAIL\\TD_TEXT_COLOR";
                 strxmltagTextHeight = m_baseSetting.sPost + "\\SCALE_TEXT_DETAIL\\TEXT_HEIGHT";
                 strxmltagTextPlace = m_baseSetting.sPost + "\\SCALE_TEXT_DETAIL\\VERTICAL_JUST";
                 strxmltagTextHAlign = m_baseSetting.sPost + "\\SCALE_TEXT_DETAIL\\HORIZONTAL_JUST";
             }
-            if (eShpFile == CommonTypes.E_SHP_FILE_Layer.SYM_TXT3)
+            if (eShpFile == CommonTypes.E_SHP_FILE_Layer.eShpFbdrTitleblocktext)
             {
                 strxmltagColor = m_baseSetting.sPost + "\\TITLE_BLOCK_DETAIL\\TD_TEXT_COLOR";
                 strxmltagTextHeight = m_baseSetting.sPost + "\\TITLE_BLOCK_DETAIL\\TEXT_HEIGHT";
                 strxmltagTextPlace = m_baseSetting.sPost + "\\TITLE_BLOCK_DETAIL\\VERTICAL_JUST";
                 strxmltagTextHAlign = m_baseSetting.sPost + "\\TITLE_BLOCK_DETAIL\\HORIZONTAL_JUST";
             }
-            if (eShpFile == CommonTypes.E_SHP_FILE_Layer.SYM_TXT1)
+            if (eShpFile == CommonTypes.E_SHP_FILE_Layer.eShpFbdrProjText)
             {
                 strxmltagColor = m_baseSetting.sPost + "\\PROJ_TEXT_DETAIL\\TD_TEXT_COLOR";
                 strxmltagTextHeight = m_baseSetting.sPost + "\\PROJ_TEXT_DETAIL\\TEXT_HEIGHT";
                 strxmltagTextPlace = m_baseSetting.sPost + "\\PROJ_TEXT_DETAIL\\VERTICAL_JUST";
                 strxmltagTextHAlign = m_baseSetting.sPost + "\\PROJ_TEXT_DETAIL\\HORIZONTAL_JUST";
             }
-            if (eShpFile == CommonTypes.E_SHP_FILE_Layer.B_GRAPH_FILE)
+            if (eShpFile == CommonTypes.E_SHP_FILE_Layer.eShpFbdrGraphicfiletext)
             {
                 strxmltagColor = m_baseSetting.sPost + "\\GRAPH_FILE_DETAIL\\TD_TEXT_COLOR";
                 strxmltagTextHeight = m_baseSetting.sPost + "\\GRAPH_FILE_DETAIL\\TEXT_HEIGHT";
@@ -544,7 +546,7 @@ namespace CybeVex
             }
             // The legend overrides colour and placement per legend type. The height from above is
             // kept.
-            if (eShpFile == CommonTypes.E_SHP_FILE_Layer.SVMB_TXT)//Legend.
+            if (eShpFile == CommonTypes.E_SHP_FILE_Layer.eShpFbdrLegendtext)//Legend.
             {
                 //Get configuration by legend type.
                 List<string> lstTag = GetLegendType(m_pFC);

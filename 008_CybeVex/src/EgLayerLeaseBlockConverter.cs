@@ -21,7 +21,7 @@ namespace CybeVex
 
         public override void Convert()
         {
-            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eLEASE_BLOCK)
+            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpLeaseBlock)
             {
                 // get setting
                 CEgSettings es = this.m_settingManager.GetLayerSettings(m_baseSetting.eLayer);
@@ -29,16 +29,16 @@ namespace CybeVex
                 // convert
                 int iLineWidth = 0;
                 string sIDRoot = m_baseSetting.sPost + "\\" + m_baseSetting.sUSet + "\\";
-                es.GetInteger(sIDRoot + "WIDTH", out iLineWidth);
+                es.GetInteger(sIDRoot + "WIDTH", ref iLineWidth);
                 bool bPlotBound = false;
-                es.GetBoolean(sIDRoot + "PLOT_BOUNDARY", out bPlotBound);
+                es.GetBoolean(sIDRoot + "PLOT_BOUNDARY", ref bPlotBound);
                 bool bLeaseColorFill = false;
-                es.GetBoolean(sIDRoot + "LEASE_COLOR_FILL", out bLeaseColorFill);
+                es.GetBoolean(sIDRoot + "LEASE_COLOR_FILL", ref bLeaseColorFill);
 
                 // assign color and width
                 m_dispSettings.AssignLayerColorAndWidthForPolygon(this.m_geoFeatureLayer, this.m_fInfo.Name, iLineWidth, bLeaseColorFill, bPlotBound);
             }
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eLEASE_BLOCK_POINT)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpLeaseBlockText)
             {
                 // by default, do not show the point
                 ISimpleMarkerSymbol simpPoint = new SimpleMarkerSymbolClass();
@@ -69,7 +69,7 @@ namespace CybeVex
                     label.PointPlacement = this.GetPointPlace(strTextPlace);
                 }
                 int min_scale = 0;
-                if (m_eTempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eLARGE)
+                if (m_eTempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
                     min_scale = 500000;
                 label.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, strLabelExpression, strLabelName, min_scale, true);
             }
@@ -81,15 +81,15 @@ namespace CybeVex
             CEgSettings es = this.m_settingManager.GetLayerSettings(m_baseSetting.eLayer);
 
             // get the text color
-            if (!es.GetString(m_baseSetting.sPost + "\\" + "TEXT_PLACEMENT", out strTextPlace))
+            if (!es.GetString(m_baseSetting.sPost + "\\" + "TEXT_PLACEMENT", ref strTextPlace))
                 strTextPlace = "TOP_RIGHT";
             int iColor = 0;
-            if (!es.GetInteger(m_baseSetting.sPost + "\\" + "TEXT_COLOR", out iColor))
+            if (!es.GetInteger(m_baseSetting.sPost + "\\" + "TEXT_COLOR", ref iColor))
                 iColor = 0;
             rgbColor = EgColor.GetRGBColor(iColor);
 
             // get text height
-            if (!es.GetDouble(m_baseSetting.sPost + "\\" + "TEXT_HEIGHT", out textHeight))
+            if (!es.GetDouble(m_baseSetting.sPost + "\\" + "TEXT_HEIGHT", ref textHeight))
                 textHeight = 0.20;
 
         }

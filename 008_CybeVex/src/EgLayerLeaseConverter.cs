@@ -25,18 +25,18 @@ namespace CybeVex
             // get setting
             CEgSettings es = this.m_settingManager.GetLayerSettings(m_baseSetting.eLayer);
 
-            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eLEASE)
+            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpLease)
             {
                 // convert
                 int iLineWidth = 0;
                 string sIDRoot = m_baseSetting.sPost + "\\";
-                es.GetInteger(sIDRoot + "LEASE_BOUND_WIDTH", out iLineWidth);
+                es.GetInteger(sIDRoot + "LEASE_BOUND_WIDTH", ref iLineWidth);
                 bool bGrays = false; // by default
                 // REGULAR_LEASE_BOUNDS fills the same argument slot that PLOT_BOUNDARY fills in
                 // the unit and block converters.
-                es.GetBoolean(sIDRoot + "REGULAR_LEASE_BOUNDS", out bGrays); // memo setting
+                es.GetBoolean(sIDRoot + "REGULAR_LEASE_BOUNDS", ref bGrays); // memo setting
                 bool bLeaseColorFill = false;
-                es.GetBoolean(sIDRoot + m_baseSetting.sUSet + "\\" + "LEASE_COLOR_FILL", out bLeaseColorFill);
+                es.GetBoolean(sIDRoot + m_baseSetting.sUSet + "\\" + "LEASE_COLOR_FILL", ref bLeaseColorFill);
 
                 // assign color and width
                 m_dispSettings.AssignLayerColorAndWidthForPolygon(this.m_geoFeatureLayer, this.m_fInfo.Name, iLineWidth, bLeaseColorFill, bGrays);
@@ -47,14 +47,14 @@ namespace CybeVex
                 iLeaseLayer.Visible = true;
             }
 
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eLEASE_POINT)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpLeaseText)
             {
                 // the user setting
                 Boolean bLeaseText = false;
                 string sIDRootU = m_baseSetting.sPost + "\\" + m_baseSetting.sUSet + "\\";
                 // POST_TEXT is read under sPost\sUSet, but the chosen list items and their text
                 // settings are read directly under sPost.
-                es.GetBoolean(sIDRootU + "POST_TEXT", out bLeaseText); // post text
+                es.GetBoolean(sIDRootU + "POST_TEXT", ref bLeaseText); // post text
 
 
                 // by default, do not show the point
@@ -86,13 +86,13 @@ namespace CybeVex
                         label.TextSize = (int)(textHeight * 72.0 + 0.5);
                         label.PointPlacement = this.GetPointPlace(strTextPlace);
                         int min_scale = 0;
-                        if (m_eTempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eLARGE)
+                        if (m_eTempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
                             min_scale = 500000;
                         label.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, textExpression, strLabelName, min_scale, true);
                     }
                 }
             }
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eLEASE_BID_POINT)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpLeText)
             {
                 // by default, do not show the point
                 ISimpleMarkerSymbol simpPoint = new SimpleMarkerSymbolClass();
@@ -117,7 +117,7 @@ namespace CybeVex
                 label.PointPlacementMethod = esriOverposterPointPlacementMethod.esriAroundPoint;
                 label.PointPlacement = this.GetPointPlace(strTextPlace);
                 int min_scale = 0;
-                if (m_eTempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eLARGE)
+                if (m_eTempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
                     min_scale = 500000;
                 label.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, strLabelExpression, strLabelName, min_scale, true);
             }
@@ -144,22 +144,22 @@ namespace CybeVex
                 string strFirstLeaseInfo = lItems[0];
                 // get the text color
                 int iColor = 0;
-                if (!es.GetInteger(m_baseSetting.sPost + "\\" + strFirstLeaseInfo + "\\" + "TEXT_COLOR", out iColor))
+                if (!es.GetInteger(m_baseSetting.sPost + "\\" + strFirstLeaseInfo + "\\" + "TEXT_COLOR", ref iColor))
                     iColor = 0;
                 rgbColor = EgColor.GetRGBColor(iColor);
 
                 // get text height
-                if (!es.GetDouble(m_baseSetting.sPost + "\\" + strFirstLeaseInfo + "\\" + "TEXT_HEIGHT", out textHeight))
+                if (!es.GetDouble(m_baseSetting.sPost + "\\" + strFirstLeaseInfo + "\\" + "TEXT_HEIGHT", ref textHeight))
                     textHeight = 0.20;
 
                 // get the vertical and horizontal location
                 string verLoc = "";
                 // Missing location settings default to TOP and CENTER. Any pairing outside the six
                 // handled below, including a "MIDDLE" value, also becomes TOP_CENTER.
-                if (!es.GetString(m_baseSetting.sPost + "\\" + strFirstLeaseInfo + "\\" + "LEASE_PROP_BLOCK_VER_LOC", out verLoc))
+                if (!es.GetString(m_baseSetting.sPost + "\\" + strFirstLeaseInfo + "\\" + "LEASE_PROP_BLOCK_VER_LOC", ref verLoc))
                     verLoc = "TOP"; // top
                 string horLoc = "";
-                if (!es.GetString(m_baseSetting.sPost + "\\" + strFirstLeaseInfo + "\\" + "LEASE_PROP_BLOCK_HOR_LOC", out horLoc))
+                if (!es.GetString(m_baseSetting.sPost + "\\" + strFirstLeaseInfo + "\\" + "LEASE_PROP_BLOCK_HOR_LOC", ref horLoc))
                     horLoc = "CENTER"; // center
 
                 if (verLoc == "TOP" && horLoc == "LEFT")

@@ -1,5 +1,4 @@
 using System;
-using EgDispLayer;
 using SysaRix;
 
 namespace CybeVex

@@ -5,10 +5,6 @@ using ESRI.ArcGIS.ArcMapUI;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Display;
 using SysaRix;
-using SysaRix.Constants;
-using SysaRix.CommonTypes;
-using SysaRix.EgTools;
-using SysaRix.EgObject;
 using EgExtensionCommon;
 using EgSettings;
 
@@ -46,9 +42,9 @@ namespace CybeVex
                 // 0.025 gives 2.3, so 2; the helper's default 0.2 gives 14.9, so 14.
                 dispLabel.TextSize = (int)(textHeight * 72 + .5);
                 int minRange = 0;
-                // Only the E_4 template level limits labels by scale; every other level passes
+                // Only the eTemplate level limits labels by scale; every other level passes
                 // zero.
-                if(m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.E_4)
+                if(m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
                 {
                     minRange = 500000;
                 }

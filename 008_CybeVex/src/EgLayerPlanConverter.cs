@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using SysaRix;
-using EgDispLayer;
 using EgExtensionCommon;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Display;
 using ESRI.ArcGIS.Geodatabase;
-using EgUx;
 
 namespace CybeVex
 {
@@ -33,7 +31,7 @@ namespace CybeVex
         public override void Convert()
         {
             int nScaleExpression = 0;
-            if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.E_RESOLUTION_HIGH)
+            if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
             {
                 nScaleExpression = 500000;
             }
@@ -48,7 +46,7 @@ namespace CybeVex
                 bPostSymbol = true;
             }
 
-            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.PLAN_BLOCK)
+            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpPlanBlock)
             { //PlanBlockLayer
                 int nWidth = 0;
                 layerSetting.GetInteger(strSetting + "WIDTH", ref nWidth);
@@ -63,7 +61,7 @@ namespace CybeVex
                 this.m_dispSettings.AssignLayerColorAndWidthForPolygon(m_geoFeatureLayer, m_fInfo.Name, nWidth, bFill, bBoundary);
 
             }
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.PLAN_BLOCK_TEXT)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpPlanBlockText)
             { //PlanBlockTextLayer
                 ISimpleMarkerSymbol pMarkerSym = new SimpleMarkerSymbolClass();
                 pMarkerSym.Size = 0.01;
@@ -86,9 +84,10 @@ namespace CybeVex
                 string sLabelPlacement = CalculatePlanTextPosition();
 
                 pLabel.PointPlacement = GetPointPlace(sLabelPlacement);
+                if (strExpression == "") return;
                 pLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, strExpression, strLabelID, nScaleExpression, true);
             }
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.PLAN_SITE)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpPlanSite)
             { //PlanSiteLayer
 
                 if (bPostSymbol)
@@ -110,6 +109,7 @@ namespace CybeVex
                     pLabel.TextColor = pTextColor;
                     pLabel.TextSize = (int)(dHeight * 72 + 0.5);
                     pLabel.PointPlacement = EgDispLabel.E_POINT_PLACE.eBelowCenter;
+                    if (strExpression == "") return;
                     pLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, strExpression, strLabelID, nScaleExpression, true);
 
                 }

@@ -25,7 +25,7 @@ namespace CybeVex
 
             int iLineWidth = 0;
             string sIDRoot = m_baseSetting.sPost + "\\";
-            es.GetInteger(sIDRoot + "LINE_WIDTH", out iLineWidth);
+            es.GetInteger(sIDRoot + "LINE_WIDTH", ref iLineWidth);
 
             // assign color and width
             m_dispSettings.AssignLayerColorAndWidthForPolyline(this.m_geoFeatureLayer, this.m_fInfo.Name, iLineWidth);

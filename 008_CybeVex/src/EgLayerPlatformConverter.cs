@@ -5,7 +5,6 @@ using EgExtensionCommon;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Display;
 using SysaRix;
-using SysaRix.CommonTypes;
 
 namespace CybeVex
 {
@@ -44,7 +43,8 @@ namespace CybeVex
 
             pDispLabel.PointPlacement = EgDispLabel.E_POINT_PLACE.eBelowCenter;
             int nMinScale = 0;
-            if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.TL_SUMMARY) nMinScale = 500000;
+            if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate) nMinScale = 500000;
+            if (strField == "") return;
             pDispLabel.AddLabelToLayer(
                 m_geoFeatureLayer,
                 EgDispLabel.E_EG_SHAPE_TYPE.ePoint,

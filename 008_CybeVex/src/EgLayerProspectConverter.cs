@@ -26,11 +26,11 @@ namespace CybeVex
 
             int iLineWidth = 0;
             string sIDRoot = m_baseSetting.sPost + "\\" + m_baseSetting.sUSet + "\\";
-            es.GetInteger(sIDRoot + "WIDTH", out iLineWidth);
+            es.GetInteger(sIDRoot + "WIDTH", ref iLineWidth);
             bool bPlotBound = false;
-            es.GetBoolean(sIDRoot + "PLOT_BOUNDARY", out bPlotBound);
+            es.GetBoolean(sIDRoot + "PLOT_BOUNDARY", ref bPlotBound);
             bool bLeaseColorFill = false;
-            es.GetBoolean(sIDRoot + "LEASE_COLOR_FILL", out bLeaseColorFill);
+            es.GetBoolean(sIDRoot + "LEASE_COLOR_FILL", ref bLeaseColorFill);
 
             // set the layer transparency
             ILayerEffects iLayerEffects = (ILayerEffects)this.m_geoFeatureLayer;
@@ -53,7 +53,7 @@ namespace CybeVex
                 label.TextColor = color;
                 label.TextSize = (int)(textHeight * 72.0 + 0.5);
                 int min_scale = 0;
-                if (m_eTempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eLARGE)
+                if (m_eTempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
                     min_scale = 500000;
                 label.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePolygon, textExpression, strLabelName, min_scale, true);
             }
@@ -76,12 +76,12 @@ namespace CybeVex
                 string strFirstProsInfo = lItems[0];
                 // get the text color
                 int iColor = 0;
-                if (!es.GetInteger(m_baseSetting.sPost + "\\" + strFirstProsInfo + "\\" + "TEXT_COLOR", out iColor))
+                if (!es.GetInteger(m_baseSetting.sPost + "\\" + strFirstProsInfo + "\\" + "TEXT_COLOR", ref iColor))
                     iColor = 0;
                 rgbColor = EgColor.GetRGBColor(iColor);
 
                 // get text height
-                if (!es.GetDouble(m_baseSetting.sPost + "\\" + strFirstProsInfo + "\\" + "TEXT_HEIGHT", out textHeight))
+                if (!es.GetDouble(m_baseSetting.sPost + "\\" + strFirstProsInfo + "\\" + "TEXT_HEIGHT", ref textHeight))
                     textHeight = 0.20;
             }
 

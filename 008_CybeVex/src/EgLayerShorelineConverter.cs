@@ -2,7 +2,6 @@ using System;
 using EgSettings;
 using ESRI.ArcGIS.Geodatabase;
 using SysaRix;
-using SysaRix.CommonTypes;
 
 
 namespace CybeVex

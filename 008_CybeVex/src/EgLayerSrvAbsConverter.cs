@@ -21,9 +21,9 @@ namespace CybeVex
     {
         public override void Convert()
         {
-            // Zero means no maximum scale; the ekDG template caps labels at 500000.
+            // Zero means no maximum scale; the eTemplate level caps labels at 500000.
             int maxScale = 0;
-            if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.ekDG)
+            if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
                 maxScale = 500000;
 
             string szLabel = "";
@@ -31,7 +31,7 @@ namespace CybeVex
             // Each family has two branches, a line one and a marker one, and the if/else-if pairs
             // below check the layer type independently, so at most one branch runs for any layer
             // type.
-            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eSurveyLine)
+            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpSurvey)
             {
                 EgSettings.CEgSettings pSettings = m_settingManager.GetLayerSettings(m_baseSetting.eLayer);
 
@@ -51,7 +51,7 @@ namespace CybeVex
                 }
             }
 
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eSurveyMarker)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpSurveyText)
             {
                 // A 0.5 point marker keeps the point nearly invisible while still anchoring its
                 // label.
@@ -82,7 +82,7 @@ namespace CybeVex
                 }
             }
 
-            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eAbstractNoLine)
+            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpAbstract)
             {
                 EgSettings.CEgSettings pSettings = m_settingManager.GetLayerSettings(m_baseSetting.eLayer);
 
@@ -99,7 +99,7 @@ namespace CybeVex
                         m_geoFeatureLayer, m_fInfo.Name, lineWidth);
                 }
             }
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eAbstractMarker)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpAbstractText)
             {
                 ISimpleMarkerSymbol pMarkerSym = new SimpleMarkerSymbolClass();
                 pMarkerSym.Size = 0.5;
@@ -125,7 +125,7 @@ namespace CybeVex
                 }
             }
 
-            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eLeagueLine)
+            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpSrvAbsBlock)
             {
                 EgSettings.CEgSettings pSettings = m_settingManager.GetLayerSettings(m_baseSetting.eLayer);
 
@@ -142,7 +142,7 @@ namespace CybeVex
                         m_geoFeatureLayer, m_fInfo.Name, lineWidth);
                 }
             }
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eLeagueMarker)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpSrvAbsBlockText)
             {
                 ISimpleMarkerSymbol pMarkerSym = new SimpleMarkerSymbolClass();
                 pMarkerSym.Size = 0.5;
@@ -168,7 +168,7 @@ namespace CybeVex
                 }
             }
 
-            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eSrvAbsSectionLine)
+            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpSrvAbsSection)
             {
                 EgSettings.CEgSettings pSettings = m_settingManager.GetLayerSettings(m_baseSetting.eLayer);
 
@@ -188,7 +188,7 @@ namespace CybeVex
                     return;
                 }
             }
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eSrvAbsSectionMarker)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpSrvAbsSectionText)
             {
                 ISimpleMarkerSymbol pMarkerSym = new SimpleMarkerSymbolClass();
                 pMarkerSym.Size = 0.5;

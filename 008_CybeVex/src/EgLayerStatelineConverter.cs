@@ -23,17 +23,17 @@ namespace CybeVex
             // get setting
             CEgSettings es = this.m_settingManager.GetLayerSettings(m_baseSetting.eLayer);
 
-            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eSTATE_LINE)
+            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpStateLine)
             {
                 // convert
                 int iLineWidth = 0;
                 string sIDRoot = m_baseSetting.sPost + "\\" + m_baseSetting.sUSet + "\\";
-                es.GetInteger(sIDRoot + "WIDTH", out iLineWidth);
+                es.GetInteger(sIDRoot + "WIDTH", ref iLineWidth);
 
                 // assign color and width
                 m_dispSettings.AssignLayerColorAndWidthForPolyline(this.m_geoFeatureLayer, this.m_fInfo.Name, iLineWidth);
             }
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eSTATE_LINE_POINT)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpStateLineText)
             {
                 // by default, do not show the point
                 ISimpleMarkerSymbol simpPoint = new SimpleMarkerSymbolClass();
@@ -43,10 +43,10 @@ namespace CybeVex
 
                 // get the state line post name true or false
                 CEgSettings setting = this.m_settingManager.GetLayerSettings(m_baseSetting.eLayer);
-                // GetBoolean's out parameter overwrites the true initialiser, so the default when
-                // the setting is missing depends on what GetBoolean writes on failure.
+                // GetBoolean leaves the true initialiser when SL_POST_NAME is missing, so state
+                // names are posted by default.
                 bool bPostName = true;
-                setting.GetBoolean(m_baseSetting.sPost + "\\SL_POST_NAME", out bPostName);
+                setting.GetBoolean(m_baseSetting.sPost + "\\SL_POST_NAME", ref bPostName);
                 if (bPostName)
                 {
 
@@ -64,7 +64,7 @@ namespace CybeVex
                     label.PointPlacementMethod = esriOverposterPointPlacementMethod.esriAroundPoint;
                     label.PointPlacement = EgDispLabel.E_POINT_PLACE.eAboveCenter;
                     int min_scale = 0;
-                    if (m_eTempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eLARGE)
+                    if (m_eTempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
                         min_scale = 500000;
                     label.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, strLabelExpression, strLabelName, min_scale, true);
                 }
@@ -78,12 +78,12 @@ namespace CybeVex
 
             // get the text color
             int iColor = 0;
-            if (!es.GetInteger(m_baseSetting.sPost + "\\" + "SL_TEXT_COLOR", out iColor))
+            if (!es.GetInteger(m_baseSetting.sPost + "\\" + "SL_TEXT_COLOR", ref iColor))
                 iColor = 0;
             rgbColor = EgColor.GetRGBColor(iColor);
 
             // get text height
-            if (!es.GetDouble(m_baseSetting.sPost + "\\" + "SL_TEXT_HEIGHT", out textHeight))
+            if (!es.GetDouble(m_baseSetting.sPost + "\\" + "SL_TEXT_HEIGHT", ref textHeight))
                 textHeight = 0.1;
         }
         #endregion // public member functions

@@ -2,7 +2,6 @@ using System;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Display;
 using ESRI.ArcGIS.Geodatabase;
-using EgDispLayer;
 using SysaRix;
 
 namespace CybeVex
@@ -15,7 +14,7 @@ namespace CybeVex
     {
         public override void Convert()
         {
-            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.E_TICKMARK)
+            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpTickmarkBoundary)
             {
                 m_dispSettings.AssignLayerColorForPolyline(m_geoFeatureLayer, m_fInfo.Name);
             }
@@ -68,58 +67,58 @@ namespace CybeVex
             strExpression = "[]";
             ePlacement = EgDispLabel.E_POINT_PLACE.eAboveCenter;
 
-            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.WELL_TICK_X
-                || m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.WELL_TICK_Y
-                || m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.WELL_TICK_LAT
-                || m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.WELL_TICK_LON
-                || m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.WELL_MAX_TICK)
+            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpCenterTickXY
+                || m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpLeftTickXY
+                || m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpRightTickXY
+                || m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpTopTickXY
+                || m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpBottomTickXY)
             {
                 nSymbolSize = 4;
             }
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.WELL_TICK_X_TEXT
-                || m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.WELL_TICK_Y_TEXT
-                || m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.WELL_TICK_LAT_TEXT
-                || m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.WELL_TICK_LON_TEXT
-                || m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.WELL_MAX_TICK_TEXT)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpCenterTickLL
+                || m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpLeftTickLL
+                || m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpRightTickLL
+                || m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpTopTickLL
+                || m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpBottomTickLL)
             {
                 nSymbolSize = 8;
             }
 
-            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.WELL_TICK_LON)
+            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpTopTickXY)
             {
                 bTextLabel = true;
                 strExpression = "[TickX]";
                 ePlacement = EgDispLabel.E_POINT_PLACE.eAboveCenter;
             }
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.WELL_TICK_Y)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpLeftTickXY)
             {
                 bTextLabel = true;
                 strExpression = "[TickY]";
                 ePlacement = EgDispLabel.E_POINT_PLACE.eCenterLeft;
             }
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.WELL_TICK_LAT_TEXT)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpRightTickLL)
             {
                 bTextLabel = true;
                 strExpression = "[TickLat]";
                 ePlacement = EgDispLabel.E_POINT_PLACE.eCenterRight;
             }
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.WELL_MAX_TICK_TEXT)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpBottomTickLL)
             {
                 bTextLabel = true;
                 strExpression = "[TickLon]";
                 ePlacement = EgDispLabel.E_POINT_PLACE.eBelowCenter;
             }
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.WELL_MAX_TICK_LAT)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpCornerTickLat)
             {
                 bTextLabel = true;
                 strExpression = "[TickLat]";
                 ePlacement = EgDispLabel.E_POINT_PLACE.eBelowCenter;
 
-                // The rotation is read from the Angle field of the row with object ID 1 and
+                // The rotation is read from the Angle field of the first row (object ID 0) and
                 // applied to every label of the layer.
                 ITable pTable = m_geoFeatureLayer as ITable;
                 int angleFieldIndex = pTable.FindField("Angle");
-                IRow row = pTable.GetRow(1);
+                IRow row = pTable.GetRow(0);
                 double angle = (double)row.get_Value(angleFieldIndex);
 
                 // Latitude labels are turned a further 90 degrees; for example, a stored 15 gives
@@ -128,7 +127,7 @@ namespace CybeVex
 
                 nSymbolSize = 1;
             }
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.WELL_MAX_TICK_LON)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpCornerTickLon)
             {
                 bTextLabel = true;
                 strExpression = "[TickLon]";
@@ -136,7 +135,7 @@ namespace CybeVex
 
                 ITable pTable = m_geoFeatureLayer as ITable;
                 int angleFieldIndex = pTable.FindField("Angle");
-                IRow row = pTable.GetRow(1);
+                IRow row = pTable.GetRow(0);
                 double angle = (double)row.get_Value(angleFieldIndex);
 
                 dAngle = angle;

@@ -21,12 +21,12 @@ namespace CybeVex
         {
             // 0 is passed for every template except the small one, which gets 500000.
             int nScaleDenomitor = 0;
-            if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.SMALL_TEMPLATE)//Small template.
+            if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)//Small template.
             {
                 nScaleDenomitor = 500000;
             }
             #region TOWNLSHIP_LINE
-            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.GRID_ARC)
+            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpTownship)
             {
                 //Get configuration:
                 EgSettings.CEgSettings settings = m_settingManager.GetLayerSettings(m_baseSetting.eLayer);
@@ -47,7 +47,7 @@ namespace CybeVex
             }
             #endregion
             #region TOWNSHIP_POST
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.GRID_ANNO)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpTownshipText)
             {
                 //Write label:
                 ISimpleMarkerSymbol pMarkerSymbol = new SimpleMarkerSymbol();
@@ -86,7 +86,7 @@ namespace CybeVex
             #region SECTION_LINE
             // This starts a new if chain instead of an else-if. A layer type matches only one
             // branch, so at most one branch runs.
-            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.SEC_ARC)
+            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpSection)
             {
                 //Get configuration:
                 EgSettings.CEgSettings settings = m_settingManager.GetLayerSettings(m_baseSetting.eLayer);
@@ -105,7 +105,7 @@ namespace CybeVex
             }
             #endregion
             #region SECTION_POST
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.SEC_ANNO)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpSectionText)
             {
                 //Write label:
                 ISimpleMarkerSymbol pMarkerSymbol = new SimpleMarkerSymbol();

@@ -28,11 +28,11 @@ namespace CybeVex
             // Width, boundary and fill settings sit under the sPost\sUSet subtree, while the text
             // settings read below sit directly under sPost.
             string sIDRoot = m_baseSetting.sPost + "\\" + m_baseSetting.sUSet + "\\";
-            es.GetInteger(sIDRoot + "WIDTH", out iLineWidth);
+            es.GetInteger(sIDRoot + "WIDTH", ref iLineWidth);
             bool bPlotBound = false;
-            es.GetBoolean(sIDRoot + "PLOT_BOUNDARY", out bPlotBound);
+            es.GetBoolean(sIDRoot + "PLOT_BOUNDARY", ref bPlotBound);
             bool bLeaseColorFill = false;
-            es.GetBoolean(sIDRoot + "LEASE_COLOR_FILL", out bLeaseColorFill);
+            es.GetBoolean(sIDRoot + "LEASE_COLOR_FILL", ref bLeaseColorFill);
 
             // set the layer transparency
             ILayerEffects iLayerEffects = (ILayerEffects)this.m_geoFeatureLayer;
@@ -61,7 +61,7 @@ namespace CybeVex
                 int min_scale = 0;
                 // Only the large template passes 500000 as the label scale limit; every other
                 // template level passes 0.
-                if (m_eTempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eLARGE)
+                if (m_eTempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
                     min_scale = 500000;
                 label.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePolygon, textExpression, strLabelName, min_scale, true);
             }
@@ -84,9 +84,9 @@ namespace CybeVex
             Boolean bPostNum = false;
             // A missing POST_UNIT_NAME setting counts as on, while a missing POST_UNIT_NUMBER
             // counts as off, so by default the label shows the name only.
-            if (!es.GetBoolean(m_baseSetting.sPost + "\\" + "POST_UNIT_NAME", out bPostName))
+            if (!es.GetBoolean(m_baseSetting.sPost + "\\" + "POST_UNIT_NAME", ref bPostName))
                 bPostName = true;
-            if (!es.GetBoolean(m_baseSetting.sPost + "\\" + "POST_UNIT_NUMBER", out bPostNum))
+            if (!es.GetBoolean(m_baseSetting.sPost + "\\" + "POST_UNIT_NUMBER", ref bPostNum))
                 bPostNum = false;
 
             if (bPostName && bPostNum)
@@ -98,13 +98,13 @@ namespace CybeVex
 
 
             int iColor = 0;
-            if (!es.GetInteger(m_baseSetting.sPost + "\\" + "UNIT_TEXT_COLOR", out iColor))
+            if (!es.GetInteger(m_baseSetting.sPost + "\\" + "UNIT_TEXT_COLOR", ref iColor))
                 iColor = 0;
             rgbColor = EgColor.GetRGBColor(iColor);
 
 
             string strTextHeight = "";
-            if (!es.GetString(m_baseSetting.sPost + "\\" + "UNIT_TEXT_HEIGHT", out strTextHeight))
+            if (!es.GetString(m_baseSetting.sPost + "\\" + "UNIT_TEXT_HEIGHT", ref strTextHeight))
                 textHeight = 0.2;
             else
                 textHeight = System.Convert.ToDouble(strTextHeight);

@@ -3,7 +3,6 @@ using System.Text;
 using ESRI.ArcGIS.Geodatabase;
 using EgExtensionCommon;
 using SysaRix;
-using SysaRix.CommonTypes;
 
 namespace CybeVex
 {
@@ -43,7 +42,7 @@ namespace CybeVex
             int nMinScale = 0;
             // Summary templates hide labels beyond 1:500000; other templates keep 0, meaning no
             // scale limit.
-            if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.TL_SUMMARY) nMinScale = 500000;
+            if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate) nMinScale = 500000;
             pDispLabel.AddLabelToLayer(
                 m_geoFeatureLayer,
                 EgDispLabel.E_EG_SHAPE_TYPE.ePolyline,

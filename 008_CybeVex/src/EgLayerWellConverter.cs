@@ -3,12 +3,8 @@ using System.Collections.Generic;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Display;
 using ESRI.ArcGIS.Carto;
-using EgDispLayer;
 using SysaRix;
-using EgUx;
 using EgExtensionCommon;
-using EgDbLayer;
-using EgDbDispLayer;
 
 namespace CybeVex
 {
@@ -48,7 +44,7 @@ namespace CybeVex
             // with each label.
             int nScaleExpression = 0;
 
-            if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.E_RESOLUTION_HIGH)
+            if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
             {
                 nScaleExpression = 500000;
             }
@@ -73,7 +69,7 @@ namespace CybeVex
 
             // strVBExpression starts with a newline so the first label line sits one line below
             // the symbol; strTemp collects the FindLabel body.
-            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.E_WELL)
+            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpWellBottom)
             {
                 bNoLabel = true;
                 strVBExpression = "vbnewline";
@@ -288,7 +284,7 @@ namespace CybeVex
                 }
 
             }
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.E_WELL_TEXT)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpWellText)
             {
                 ISimpleMarkerSymbol pMarkerSym = new SimpleMarkerSymbolClass();
                 // A tiny marker hides the point itself, so only its label shows.
@@ -316,7 +312,7 @@ namespace CybeVex
                 pLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, strExpressionTemp, strLabelID, nScaleExpression, true);
 
             }
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.E_WELL_POINT)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpWellTop)
             {
                 if (strPubmap == "NO")
                 {
@@ -348,11 +344,11 @@ namespace CybeVex
 
 
             }
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.E_DBOXLOG_L)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpWellDir)
             {
                 m_dispSettings.AssignLayerColorForPolyline(m_geoFeatureLayer, m_fInfo.Name);
             }
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.E_DIRECTION_ARROW_PT) 
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpWellDirLineText) 
             {
                 ISimpleMarkerSymbol pMarkerSym = new SimpleMarkerSymbolClass();
                 pMarkerSym.Size = 0.001;
@@ -386,7 +382,7 @@ namespace CybeVex
                 pLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, strExpressionTemp, strLabelID, nScaleExpression, true);
 
             }
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.E_FEET_OF_USE_CIRC_STAS)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpWellDirLinePolygon)
             {
                 int nSym, nFill;
                 nSym = 0;
@@ -405,7 +401,7 @@ namespace CybeVex
 
                 this.m_dispSettings.AssignLayerColorAndWidthForPolygon(m_geoFeatureLayer, m_fInfo.Name, 1, false, false);
             }
-            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.E_FEET_OF_USE_RECT_STAS)
+            else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpWellDirLinePolyline)
             {
                 int nSym, nFill;
                 nSym = 0;

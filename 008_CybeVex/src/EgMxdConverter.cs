@@ -385,7 +385,7 @@ namespace CybeVex
             // not reused here.
             this.m_dicGroupLayers.Clear();
             //Add all 
-            if (ConvertLayers(E_EG_LAYER.EG_ALL_LAYER) == true)
+            if (ConvertLayers(E_EG_LAYER.eALL_LAYERS) == true)
             {
                 AddLayersInOrder(pMap);
                 return true;
@@ -410,14 +410,14 @@ namespace CybeVex
                 if (m_dicGroupLayers.TryGetValue(eLayer, out pCurrentGroupLayer) == true)
                 {
                     List<string> subLayerNames = new List<string>();
-                    this.m_dispSettings.GetSubLayerNames(eLayer, ref subLayerNames);
+                    this.m_dispSettings.GetSubLayerNames(eLayer, out subLayerNames);
                     // The rebuilt group keeps the display name of the collected group.
                     pNewGroupLayer.Name = pCurrentGroupLayer.Name;
 
                     // The final border has no fixed sub-layer list. All of its children are kept
                     // in their current order, and a later child is skipped if one of the same name
                     // was already copied.
-                    if (eLayer == E_EG_LAYER.EG_FINALBORDER)
+                    if (eLayer == E_EG_LAYER.eFINALBORDER)
                     {
                         ICompositeLayer existComposite = pNewGroupLayer as ICompositeLayer;
                         ICompositeLayer comLayer = pCurrentGroupLayer as ICompositeLayer;
@@ -484,10 +484,10 @@ namespace CybeVex
             IGroupLayer pNewGroupLayer = new GroupLayerClass();
 
             List<string> subLayerNames = new List<string>();
-            this.m_dispSettings.GetSubLayerNames(eLayer, ref subLayerNames);
+            this.m_dispSettings.GetSubLayerNames(eLayer, out subLayerNames);
             pNewGroupLayer.Name = pCurrentGroupLayer.Name;
 
-            if (eLayer == E_EG_LAYER.EG_FINALBORDER)
+            if (eLayer == E_EG_LAYER.eFINALBORDER)
             {
                 ICompositeLayer existComposite = pNewGroupLayer as ICompositeLayer;
                 ICompositeLayer comLayer = pCurrentGroupLayer as ICompositeLayer;
@@ -562,13 +562,13 @@ namespace CybeVex
             EgAppExt pEgAppExt = this.m_app.FindExtensionByCLSID(egApp.ID) as EgAppExt;
             // In the single-project template level, a new group is created on every call even if
             // one is cached. The cached entry for this layer id is then replaced.
-            if (!m_dicGroupLayers.ContainsKey(eLayer) || pEgAppExt.TempLevel== EgAppExt.E_TEMPLATE_LEVEL.TL_SINGLE_PROJECT)
+            if (!m_dicGroupLayers.ContainsKey(eLayer) || pEgAppExt.TempLevel== EgAppExt.E_TEMPLATE_LEVEL.eExternal)
             {
         		pNewGroupLayer = new GroupLayerClass();
         		switch(eLayer)
         		{
-        			case E_EG_LAYER.EG_DATE_PROD_LEASE_POLY:
-        			case E_EG_LAYER.EG_WELLHIST_DRILLTYPE_SYMBOLS:
+        			case E_EG_LAYER.eLEASES:
+        			case E_EG_LAYER.eWELLS:
         				break;
         			default:
         				// Lease and well groups are left expanded, while all other groups start
@@ -577,7 +577,7 @@ namespace CybeVex
         				break;
         		}
         		string strLayerName = CEgSettings.GetLayerStringFromID(eLayer);
-                if (pEgAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.TL_SINGLE_PROJECT)
+                if (pEgAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eExternal)
                 {
                     // The "1" is appended by string concatenation. A layer string "X" gives "Eg
                     // X1", and the helper then raises the suffix until the name is unused.
@@ -677,95 +677,95 @@ namespace CybeVex
             EgLayerConverter pLayerConverter = null;
             switch (eLayer)
             {
-                case E_EG_LAYER.EG_DATE_PROD_LEASE_POLY:
+                case E_EG_LAYER.eLEASES:
                     pLayerConverter = new EgLayerLeaseConverter();
                     break;
-                case E_EG_LAYER.EG_WELLHIST_DRILLTYPE_SYMBOLS:// well
+                case E_EG_LAYER.eWELLS:// well
                     pLayerConverter = new EgLayerWellConverter();
                     break;
-                case E_EG_LAYER.EG_WATERDEPTHLESSTHAN12500_BETWEEN_25_12500_POLY:
+                case E_EG_LAYER.eLEASEBLOCKS:
                     pLayerConverter = new EgLayerLeaseBlockConverter();
                     break;
-                case E_EG_LAYER.EG_3DFEATURES_PLATFORM_POLY:
+                case E_EG_LAYER.ePLATFORMS:
                     pLayerConverter = new EgLayerPlatformConverter();
                     break;
-                case E_EG_LAYER.EG_3D_FACILITIES_SUBLOC_PIPELINESYMBOLOY:
+                case E_EG_LAYER.ePIPELINES:
                     pLayerConverter = new EgLayerPipelineConverter();
                     break;
-                case E_EG_LAYER.EG_PERMITS_INITIALLEADSALEBIDPARCELS_POLY:
+                case E_EG_LAYER.ePROSPECT:
                     pLayerConverter = new EgLayerProspectConverter();
                     break;
-                case E_EG_LAYER.EG_FIELDS_POLY_OFFSHORE:
+                case E_EG_LAYER.eFIELD:
                     pLayerConverter = new EgLayerFiledBaseConverter();
                     break;
 
-                case E_EG_LAYER.EG_FIELDBLOCK_POLY_OFFSHORE:
+                case E_EG_LAYER.eFIELDBLK:
                     pLayerConverter = new EgLayerFiledBaseConverter();
                     break;
-                case E_EG_LAYER.EG_RESERVOIRS_SHLD_FLDCHAR_POLY:
+                case E_EG_LAYER.eRESERVOIR:
                     pLayerConverter = new EgLayerFiledBaseConverter();
                     break;
-                case E_EG_LAYER.EG_SANDS_POLY:
+                case E_EG_LAYER.eSAND:
                     pLayerConverter = new EgLayerFiledBaseConverter();
                     break;
-                case E_EG_LAYER.EG_SURVEY_2DSHOTPOINTS2D:
+                case E_EG_LAYER.eSHOTPOINTS2D:
                     pLayerConverter = new EgLayer2DshotpointConverter();
                     break;
-                case E_EG_LAYER.EG_SURVEY_3DSURVEYS_SYMBOLOGY:
+                case E_EG_LAYER.eSHOTPOINTS3D:
                     pLayerConverter = new EgLayer3DshotpointConverter();
                     break;
-                case E_EG_LAYER.EG_3NM:
+                case E_EG_LAYER.eTHREEMILES:
                     pLayerConverter = new EgLayer3MileConverter();
                     break;
-                case E_EG_LAYER.EG_8G:
+                case E_EG_LAYER.e8GLINES:
                     pLayerConverter = new EgLayer8gConverter();
                     break;
-                case E_EG_LAYER.EG_FAIRWAY_EXCLUSION:
+                case E_EG_LAYER.eFAIRWAYS:
                     pLayerConverter = new EgLayerFairwayConverter();
                     break;
-                case E_EG_LAYER.EG_LEASETERM_POLY:
+                case E_EG_LAYER.eLTI:
                     pLayerConverter = new EgLayerLeasetermConverter();
                     break;
-                case E_EG_LAYER.EG_PLANNING_AREA:
+                case E_EG_LAYER.ePLANAREA:
                     pLayerConverter = new EgLayerPlanningAreaConverter();
                     break;
-                case E_EG_LAYER.EG_ARCGIS_OCS_MODIFIED_SHORELINE:
+                case E_EG_LAYER.eSHORELINES:
                     pLayerConverter = new EgLayerShorelineConverter();
                     break;
-                case E_EG_LAYER.EG_WATERDEPTH:
+                case E_EG_LAYER.eWATERDEPTHS:
                     pLayerConverter = new EgLayerWaterdepthConverter();
                     break;
-                case E_EG_LAYER.EG_UNIT_PARTICIPATIONPERCENT_POLY:
+                case E_EG_LAYER.eUNIT:
                     pLayerConverter = new EgLayerUnitConverter();
                     break;
-                case E_EG_LAYER.EG_CENTRALGOMA_OFFICIALPLANNING_AREA:
+                case E_EG_LAYER.eCONCESSIONS:
                     pLayerConverter = new EgLayerConcessionConverter();
                     break;
-                case E_EG_LAYER.EG_STATE_TERR_WATERS_LINE:
+                case E_EG_LAYER.eSTATELINE:
                     pLayerConverter = new EgLayerStatelineConverter();
                     break;
-                case E_EG_LAYER.EG_COUNTY_LINE:
+                case E_EG_LAYER.eCOUNTYLINE:
                     pLayerConverter = new EgLayerCountylineCOnverter();
                     break;
-                case E_EG_LAYER.EG_TOWNSHIPRANGE_LABELS:
+                case E_EG_LAYER.eTWNSEC:
                     pLayerConverter = new EgLayerTwnSecConverter();
                     break;
-                case E_EG_LAYER.EG_SURVEYABSTRACTS:
+                case E_EG_LAYER.eSRVABS:
                     pLayerConverter = new EgLayerSrvAbsConverter();
                     break;
-                case E_EG_LAYER.EG_CULTURE:
+                case E_EG_LAYER.eCULTURE:
                     pLayerConverter = new EgLayerLandCultureConverter();
                     break;
-                case E_EG_LAYER.EG_PIPELINE_PLAN:
+                case E_EG_LAYER.ePLANS:
                     pLayerConverter = new EgLayerPlanConverter();
                     break;
-                case E_EG_LAYER.EG_APD_PLAN:
+                case E_EG_LAYER.eAPD:
                     pLayerConverter = new EgLayerAPDConverter();
                     break;
-                case E_EG_LAYER.EG_TICKMARKS_LABELS:
+                case E_EG_LAYER.eTICKMARKS:
                     pLayerConverter = new EgLayerTickMarkConverter();
                     break;
-                case E_EG_LAYER.EG_FINALBORDER:
+                case E_EG_LAYER.eFINALBORDER:
                     pLayerConverter = new EgLayerFinalBorderConverter();
                     break;
                 default: pLayerConverter = new EgLayerConverter();
@@ -851,7 +851,7 @@ namespace CybeVex
                 stepProgressor.MinRange = 1;
                 stepProgressor.MaxRange = 100;
                 stepProgressor.StepValue = 1;
-                if (eLayer == E_EG_LAYER.EG_ALL_LAYER)
+                if (eLayer == E_EG_LAYER.eALL_LAYERS)
                 {
                     if (numShps > 0)
                     {
@@ -877,7 +877,7 @@ namespace CybeVex
                     {
                         EgDispSettings.LayerBaseSetting pLayerBS = null;
                         this.m_dispSettings.GetLayerBaseSettings(fInfo.Name, ref pLayerBS);
-                        if (pLayerBS != null && (eLayer == E_EG_LAYER.EG_ALL_LAYER || pLayerBS.eLayer == eLayer))
+                        if (pLayerBS != null && (eLayer == E_EG_LAYER.eALL_LAYERS || pLayerBS.eLayer == eLayer))
                         {
                                     //Convert Shape File to Feature Layer
                                     IFeatureLayer pFeatureLayer = new FeatureLayerClass();
@@ -935,7 +935,7 @@ namespace CybeVex
                                     // In a single-layer run, the target group is resolved once,
                                     // for the first matching shapefile. Later matches reuse
                                     // pNewGroupLayer.
-                                    if (eLayer != E_EG_LAYER.EG_ALL_LAYER)//create a group layer for these conversion
+                                    if (eLayer != E_EG_LAYER.eALL_LAYERS)//create a group layer for these conversion
                                     {
                                         EgAppExt egApp = new EgAppExt();
                                         EgAppExt pEgAppExt = this.m_app.FindExtensionByCLSID(egApp.ID) as EgAppExt;
@@ -950,7 +950,7 @@ namespace CybeVex
                                             // emptied rather than added again. In single-project
                                             // mode, a fresh uniquely named group is always
                                             // created.
-                                            if (pEgAppExt.TempLevel != EgAppExt.E_TEMPLATE_LEVEL.TL_SINGLE_PROJECT)
+                                            if (pEgAppExt.TempLevel != EgAppExt.E_TEMPLATE_LEVEL.eExternal)
                                             {
                                                 string newLayerName = CEgSettings.GetLayerStringFromID(eLayer);
                                                 for (int i = 0; i < existMap.LayerCount; i++)
@@ -1005,7 +1005,7 @@ namespace CybeVex
                                     {
                                         // Final-border pieces are split into named sub-groups
                                         // rather than added flat.
-                                        if (pLayerBS.eLayer == E_EG_LAYER.EG_FINALBORDER)
+                                        if (pLayerBS.eLayer == E_EG_LAYER.eFINALBORDER)
                                         {
                                             string filename = Path.GetFileNameWithoutExtension(fInfo.FullName);
 
@@ -1060,7 +1060,7 @@ namespace CybeVex
                     }
                 }
 
-                if (eLayer != E_EG_LAYER.EG_ALL_LAYER)
+                if (eLayer != E_EG_LAYER.eALL_LAYERS)
                 {
                     if (pNewGroupLayer != null)
                     {
@@ -1153,68 +1153,68 @@ namespace CybeVex
             }
             if (bOn == true)
             {
-                if (baseSetting.eLayer == E_EG_LAYER.EG_WATERDEPTHLESSTHAN12500_BETWEEN_25_12500_POLY)
+                if (baseSetting.eLayer == E_EG_LAYER.eLEASEBLOCKS)
                 {
                     pLayerConverter.Convert();
                 }
-                else if (baseSetting.eLayer == E_EG_LAYER.EG_3NM)
+                else if (baseSetting.eLayer == E_EG_LAYER.eTHREEMILES)
                 {
                     pLayerConverter.Convert();
                 }
-                else if (baseSetting.eLayer == E_EG_LAYER.EG_8G)
+                else if (baseSetting.eLayer == E_EG_LAYER.e8GLINES)
                 {
                     pLayerConverter.Convert();
                 }
-                else if (baseSetting.eLayer == E_EG_LAYER.EG_ARCGIS_OCS_MODIFIED_SHORELINE)
+                else if (baseSetting.eLayer == E_EG_LAYER.eSHORELINES)
                 {
                     pLayerConverter.Convert();
                 }
-                else if(baseSetting.eLayer == E_EG_LAYER.EG_FAIRWAY_EXCLUSION)
+                else if(baseSetting.eLayer == E_EG_LAYER.eFAIRWAYS)
                 {
                     pLayerConverter.Convert();
                 }
 
-                else if (baseSetting.eLayer == E_EG_LAYER.EG_CENTRALGOMA_OFFICIALPLANNING_AREA)
+                else if (baseSetting.eLayer == E_EG_LAYER.eCONCESSIONS)
                 {
                     pLayerConverter.Convert();
                 }
-                else if (baseSetting.eLayer == E_EG_LAYER.EG_WATERDEPTH)
+                else if (baseSetting.eLayer == E_EG_LAYER.eWATERDEPTHS)
                 {
                     pLayerConverter.Convert();
                 }
-                else if (baseSetting.eLayer == E_EG_LAYER.EG_DATE_PROD_LEASE_POLY)
+                else if (baseSetting.eLayer == E_EG_LAYER.eLEASES)
                 {
                     pLayerConverter.Convert();
                 }
-                else if (baseSetting.eLayer == E_EG_LAYER.EG_3D_FACILITIES_SUBLOC_PIPELINESYMBOLOY)
+                else if (baseSetting.eLayer == E_EG_LAYER.ePIPELINES)
                 {
                     pLayerConverter.Convert();
                 }
-                else if (baseSetting.eLayer == E_EG_LAYER.EG_SURVEY_2DSHOTPOINTS2D)
+                else if (baseSetting.eLayer == E_EG_LAYER.eSHOTPOINTS2D)
                 {
                     pLayerConverter.Convert();
                 }
-                else if (baseSetting.eLayer == E_EG_LAYER.EG_COUNTY_LINE)
+                else if (baseSetting.eLayer == E_EG_LAYER.eCOUNTYLINE)
                 {
                     pLayerConverter.Convert();
                 }
-                else if (baseSetting.eLayer == E_EG_LAYER.EG_STATE_TERR_WATERS_LINE)
+                else if (baseSetting.eLayer == E_EG_LAYER.eSTATELINE)
                 {
                     pLayerConverter.Convert();
                 }
-                else if (baseSetting.eLayer == E_EG_LAYER.EG_TOWNSHIPRANGE_LABELS)
+                else if (baseSetting.eLayer == E_EG_LAYER.eTWNSEC)
                 {
                     pLayerConverter.Convert();
                 }
-                else if (baseSetting.eLayer == E_EG_LAYER.EG_SURVEYABSTRACTS)
+                else if (baseSetting.eLayer == E_EG_LAYER.eSRVABS)
                 {
                     pLayerConverter.Convert();
                 }	
-                else if (baseSetting.eLayer == E_EG_LAYER.EG_CULTURE)
+                else if (baseSetting.eLayer == E_EG_LAYER.eCULTURE)
                 {
                     pLayerConverter.Convert();
                 }	
-                else if (baseSetting.eLayer == E_EG_LAYER.EG_WELLHIST_DRILLTYPE_SYMBOLS)
+                else if (baseSetting.eLayer == E_EG_LAYER.eWELLS)
                 {
                     // The well, final-border and platform converters need the feature class
                     // assigned explicitly before Convert.
@@ -1222,37 +1222,37 @@ namespace CybeVex
                     pLayerWellConve.FeatureClass = pFeatureClass;
                     pLayerWellConve.Convert();
                 }
-                else if (baseSetting.eLayer == E_EG_LAYER.EG_SURVEY_3DSURVEYS_SYMBOLOGY)
+                else if (baseSetting.eLayer == E_EG_LAYER.eSHOTPOINTS3D)
                 {
                     pLayerConverter.Convert();
                 }
-                else if (baseSetting.eLayer == E_EG_LAYER.EG_TICKMARKS_LABELS)
+                else if (baseSetting.eLayer == E_EG_LAYER.eTICKMARKS)
                 {
                     pLayerConverter.Convert();
                 }
-                else if (baseSetting.eLayer == E_EG_LAYER.EG_FINALBORDER)
+                else if (baseSetting.eLayer == E_EG_LAYER.eFINALBORDER)
                 {
                     EgLayerFinalBorderConverter pLayerFBConverter = pLayerConverter as EgLayerFinalBorderConverter;
                     pLayerFBConverter.FeatureClass = pFeatureClass;
                     pLayerFBConverter.Convert();
                 }
-                else if (baseSetting.eLayer == E_EG_LAYER.EG_PERMITS_INITIALLEADSALEBIDPARCELS_POLY)
+                else if (baseSetting.eLayer == E_EG_LAYER.ePROSPECT)
                 {
                     pLayerConverter.Convert();
                 }
-                else if (baseSetting.eLayer == E_EG_LAYER.EG_UNIT_PARTICIPATIONPERCENT_POLY)
+                else if (baseSetting.eLayer == E_EG_LAYER.eUNIT)
                 {
                     pLayerConverter.Convert();
                 }
-                else if (baseSetting.eLayer == E_EG_LAYER.EG_LEASETERM_POLY)
+                else if (baseSetting.eLayer == E_EG_LAYER.eLTI)
                 {
                     pLayerConverter.Convert();
                 }
-                else if (baseSetting.eLayer == E_EG_LAYER.EG_PLANNING_AREA)
+                else if (baseSetting.eLayer == E_EG_LAYER.ePLANAREA)
                 {
                     pLayerConverter.Convert();
                 }
-                else if (baseSetting.eLayer == E_EG_LAYER.EG_3DFEATURES_PLATFORM_POLY)
+                else if (baseSetting.eLayer == E_EG_LAYER.ePLATFORMS)
                 {
                     // The ESRI symbol set is loaded at most once per converter instance. It is
                     // then shared by the platform, APD and pipeline-plan converters.
@@ -1266,7 +1266,7 @@ namespace CybeVex
                     pLayerPtConve.PetroSym = m_pPetroSym;
                     pLayerPtConve.Convert();
                 }
-                else if (baseSetting.eLayer == E_EG_LAYER.EG_APD_PLAN)
+                else if (baseSetting.eLayer == E_EG_LAYER.eAPD)
                 {
                     if (m_bESRISymbolPopulated == false)
                     {
@@ -1277,7 +1277,7 @@ namespace CybeVex
                     pLayerPtConve.PetroSym = m_pPetroSym;
                     pLayerPtConve.Convert();
                 }
-                else if (baseSetting.eLayer == E_EG_LAYER.EG_PIPELINE_PLAN)
+                else if (baseSetting.eLayer == E_EG_LAYER.ePLANS)
                 {
                     // PetroSym is assigned before the symbols are loaded. This works because the
                     // same object is loaded in place.
@@ -1290,25 +1290,25 @@ namespace CybeVex
                     }
                     pLayerPtConve.Convert();
                 }
-                else if (baseSetting.eLayer == E_EG_LAYER.EG_FIELDS_POLY_OFFSHORE)
+                else if (baseSetting.eLayer == E_EG_LAYER.eFIELD)
                 {
                     #region Fields
                     pLayerConverter.Convert();
                     #endregion
                 }
-                else if (baseSetting.eLayer == E_EG_LAYER.EG_FIELDBLOCK_POLY_OFFSHORE)
+                else if (baseSetting.eLayer == E_EG_LAYER.eFIELDBLK)
                 {
                     #region FieldBlocks
                     pLayerConverter.Convert();
                     #endregion
                 }
-                else if (baseSetting.eLayer == E_EG_LAYER.EG_RESERVOIRS_SHLD_FLDCHAR_POLY)
+                else if (baseSetting.eLayer == E_EG_LAYER.eRESERVOIR)
                 {
                     #region Reservoirs
                     pLayerConverter.Convert();
                     #endregion
                 }
-                else if (baseSetting.eLayer == E_EG_LAYER.EG_SANDS_POLY)
+                else if (baseSetting.eLayer == E_EG_LAYER.eSAND)
                 {
                     #region Sands
                     pLayerConverter.Convert();

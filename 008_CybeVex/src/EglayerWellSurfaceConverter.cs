@@ -58,12 +58,13 @@ namespace CybeVex
 
             dispLabel.PointPlacement = EgDispLabel.E_POINT_PLACE.eBelowCenter;
 
-            // Zero leaves the label with no maximum scale; only the ekDG template limits it to
+            // Zero leaves the label with no maximum scale; only the eTemplate level limits it to
             // 500000.
             int maxScale = 0;
-            if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.ekDG)
+            if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
                 maxScale = 500000;
 
+            if (szProEx == "") return;
             dispLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, szProEx, szLabel, maxScale);
 
         }
@@ -399,7 +400,7 @@ namespace CybeVex
                                     m_dicPetroSymbol.Add("SUSP", pMarkerSym);
                                 else if (pStyleGalleryItem.ID == 28)
                                     m_dicPetroSymbol.Add("SWDW", pMarkerSym);
-                                else if (pStyleGalleryItem.ID == 161)
+                                else if (pStyleGalleryItem.ID == 27)
                                 {
                                     m_dicPetroSymbol.Add("UNDT", pMarkerSym);
                                     m_dicPetroSymbol.Add("VCW", pMarkerSym);

@@ -313,7 +313,7 @@ namespace ESRI.ArcGIS.Geodatabase
     {
         public FolderWorkspace(string path, esriWorkspaceType type)
         {
-            PathName = System.IO.Path.GetFullPath(path);
+            PathName = System.IO.Path.GetFullPath(StubPath.Normalize(path));
             Type = type;
         }
 
@@ -343,7 +343,7 @@ namespace ESRI.ArcGIS.DataSourcesFile
     {
         public IWorkspace OpenFromFile(string fileName, int hWnd)
         {
-            if (!Directory.Exists(fileName))
+            if (!Directory.Exists(StubPath.Normalize(fileName)))
                 throw new System.Runtime.InteropServices.COMException("Cannot open workspace " + fileName);
             return new FolderWorkspace(fileName, esriWorkspaceType.esriFileSystemWorkspace);
         }
@@ -358,7 +358,7 @@ namespace ESRI.ArcGIS.DataSourcesGDB
     {
         public IWorkspace OpenFromFile(string fileName, int hWnd)
         {
-            if (!Directory.Exists(fileName))
+            if (!Directory.Exists(StubPath.Normalize(fileName)))
                 throw new System.Runtime.InteropServices.COMException("Cannot open geodatabase " + fileName);
             return new FolderWorkspace(fileName, esriWorkspaceType.esriLocalDatabaseWorkspace);
         }

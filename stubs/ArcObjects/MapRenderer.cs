@@ -162,7 +162,8 @@ namespace ESRI.ArcGIS.Carto
                     continue;
                 Color color = RgbColorClass.ToColor(label.Symbol == null ? null : label.Symbol.Color);
                 float size = (float)Math.Max(1, label.Symbol == null ? 8 : label.Symbol.Size);
-                using (Font font = new Font(FontFamily.GenericSansSerif, (float)(size * ppp), GraphicsUnit.Pixel))
+                // Text sizes are in points, 96 screen pixels to the inch.
+                using (Font font = new Font(FontFamily.GenericSansSerif, (float)(size * 96 / 72 * ppp), GraphicsUnit.Pixel))
                 using (Brush brush = new SolidBrush(color.IsEmpty ? Color.Black : color))
                 {
                     foreach (ShapefileFeature feature in fc.Features)

@@ -200,15 +200,19 @@ namespace ESRI.ArcGIS.esriSystem
     }
 
     /// <summary>
-    /// Paths as the parts write them, with backslashes, made usable on this system.
+    /// Paths as the parts write them, with backslashes, made usable on this system. A drive letter
+    /// names a folder of that letter under the folder that ARCMAP_DRIVES names (the current folder
+    /// when it is not set): C:\Temp is ARCMAP_DRIVES/C/Temp.
     /// </summary>
     public static class StubPath
     {
         public static string Normalize(string path)
         {
-            if (path == null)
-                return null;
-            return System.IO.Path.DirectorySeparatorChar == '\\' ? path : path.Replace('\\', System.IO.Path.DirectorySeparatorChar);
+            if (path == null || System.IO.Path.DirectorySeparatorChar == '\\')
+                return path;
+            if (path.Length >= 2 && path[1] == ':' && char.IsLetter(path[0]))
+                path = (Environment.GetEnvironmentVariable("ARCMAP_DRIVES") ?? ".") + "/" + path.Substring(0, 1) + path.Substring(2);
+            return path.Replace('\\', System.IO.Path.DirectorySeparatorChar);
         }
     }
 }
