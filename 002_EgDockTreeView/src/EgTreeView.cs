@@ -45,7 +45,9 @@ namespace EgDockTreeView
             splitter.MinSize = 75;
             newListView.Dock = DockStyle.Fill;
             RefreshTree();
-            HideParentCheckBoxes(treeView1.Nodes[0]);         
+            try { HideParentCheckBoxes(treeView1.Nodes[0]); }
+            catch (DllNotFoundException) { }          // no user32.dll (Mono off Windows): folder checkboxes stay shown
+            catch (EntryPointNotFoundException) { }
 
             // AddRange with this order, together with the dock styles set above, decides the final
             // stacking of the list, the splitter and the tree.
@@ -60,192 +62,192 @@ namespace EgDockTreeView
         public void UpdateTemplateTree()
         {
             TreeNode[] tnFound = treeView1.Nodes.Find("Wells", true);
-            bool bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eWellsLayer);
+            bool bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eWELLS);
             // The trailing false arguments mean no layer is built and no data is queried here;
             // only the state is recorded.
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eWellsLayer, bLayerOn, false, false);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eWELLS, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Wells");
             LayerOnStateMap.Add("Wells", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Leases", true);
-            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eLeases);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eLeases, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eLEASES);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eLEASES, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Leases");
             LayerOnStateMap.Add("Leases", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Lease Blocks", true);
-            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eLeaseBlocks);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eLeaseBlocks, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eLEASEBLOCKS);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eLEASEBLOCKS, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Lease Blocks");
             LayerOnStateMap.Add("Lease Blocks", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Pipelines", true);
-            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.ePipelines);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.ePipelines, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.ePIPELINES);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.ePIPELINES, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Pipelines");
             LayerOnStateMap.Add("Pipelines", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Prospects", true);
-            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eProspect);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eProspect, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.ePROSPECT);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.ePROSPECT, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Prospects");
             LayerOnStateMap.Add("Prospects", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Concessions", true);
-            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eConcessions);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eConcessions, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eCONCESSIONS);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eCONCESSIONS, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Concessions");
             LayerOnStateMap.Add("Concessions", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Fairways", true);
-            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eFairWays);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eFairWays, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eFAIRWAYS);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eFAIRWAYS, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Fairways");
             LayerOnStateMap.Add("Fairways", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("3 Mile Lines", true);
-            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eThreeMileLines);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eThreeMileLines, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eTHREEMILES);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eTHREEMILES, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("3 Mile Lines");
             LayerOnStateMap.Add("3 Mile Lines", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("8 G Lines", true);
-            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eEightGLines);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eEightGLines, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.e8GLINES);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.e8GLINES, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("8 G Lines");
             LayerOnStateMap.Add("8 G Lines", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Shorelines", true);
-            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eShorelines);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eShorelines, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eSHORELINES);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eSHORELINES, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Shorelines");
             LayerOnStateMap.Add("Shorelines", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Water Depth", true);
-            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eWaterDepth);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eWaterDepth, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eWATERDEPTHS);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eWATERDEPTHS, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Water Depth");
             LayerOnStateMap.Add("Water Depth", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Tick Marks", true);
-            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eTickMarks);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eTickMarks, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eTICKMARKS);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eTICKMARKS, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Tick Marks");
             LayerOnStateMap.Add("Tick Marks", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Final Border", true);
-            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eFinalBorder);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eFinalBorder, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eFINALBORDER);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eFINALBORDER, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Final Border");
             LayerOnStateMap.Add("Final Border", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("2D Shotpoints", true);
-            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eSurveyPoints2D);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eSurveyPoints2D, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eSHOTPOINTS2D);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eSHOTPOINTS2D, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("2D Shotpoints");
             LayerOnStateMap.Add("2D Shotpoints", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("3D Shotpoints", true);
-            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eSurveyPoints3D);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eSurveyPoints3D, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eSHOTPOINTS3D);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eSHOTPOINTS3D, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("3D Shotpoints");
             LayerOnStateMap.Add("3D Shotpoints", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("APDs", true);
-            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eApds);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eApds, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eAPD);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eAPD, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("APDs");
             LayerOnStateMap.Add("APDs", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Plans", true);
-            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eXtraWellData);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eXtraWellData, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.ePLANS);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.ePLANS, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Plans");
             LayerOnStateMap.Add("Plans", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Platforms", true);
-            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.ePlatforms);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.ePlatforms, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.ePLATFORMS);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.ePLATFORMS, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Platforms");
             LayerOnStateMap.Add("Platforms", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Lease Term Data", true);
-            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.ePoolsLeaseTerm);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.ePoolsLeaseTerm, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eLTI);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eLTI, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Lease Term Data");
             LayerOnStateMap.Add("Lease Term Data", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Units", true);
-            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eUnits);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eUnits, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eUNIT);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eUNIT, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Units");
             LayerOnStateMap.Add("Units", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Planning Area", true);
-            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.ePlanningAreas);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.ePlanningAreas, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.ePLANAREA);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.ePLANAREA, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Planning Area");
             LayerOnStateMap.Add("Planning Area", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Fields", true);
-            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eFields);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eFields, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eFIELD);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eFIELD, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Fields");
             LayerOnStateMap.Add("Fields", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Field Blocks", true);
-            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eFieldBlocks);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eFieldBlocks, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eFIELDBLK);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eFIELDBLK, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Field Blocks");
             LayerOnStateMap.Add("Field Blocks", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Sands", true);
-            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eSands);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eSands, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eSAND);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eSAND, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Sands");
             LayerOnStateMap.Add("Sands", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Reservoirs", true);
-            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eReservoirs);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eReservoirs, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eRESERVOIR);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eRESERVOIR, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Reservoirs");
             LayerOnStateMap.Add("Reservoirs", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("County Lines", true);
-            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eOnCountyLines);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eOnCountyLines, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eCOUNTYLINE);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eCOUNTYLINE, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("County Lines");
             LayerOnStateMap.Add("County Lines", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("State Lines", true);
-            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eOnStateLines);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eOnStateLines, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eSTATELINE);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eSTATELINE, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("State Lines");
             LayerOnStateMap.Add("State Lines", bLayerOn);
@@ -253,19 +255,19 @@ namespace EgDockTreeView
             // The three onshore layers below only update the checkbox and map; no SetEGLayerOn
             // call is made for them.
             tnFound = treeView1.Nodes.Find("Land Culture", true);
-            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eLandCulture);
+            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eCULTURE);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Land Culture");
             LayerOnStateMap.Add("Land Culture", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Survey Abstract", true);
-            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eOnAbstract);
+            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eSRVABS);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Survey Abstract");
             LayerOnStateMap.Add("Survey Abstract", bLayerOn);
             
             tnFound = treeView1.Nodes.Find("Township Section", true);
-            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eOnTownship);
+            bLayerOn = m_cEgLib.GetTemplateLayerState(E_EG_LAYER.eTWNSEC);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Township Section");
             LayerOnStateMap.Add("Township Section", bLayerOn);
@@ -295,208 +297,208 @@ namespace EgDockTreeView
         {
             m_cEgLib.SetAppPointer(m_app);
             TreeNode[] tnFound = treeView1.Nodes.Find("Wells", true);
-            bool bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eWellsLayer);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eWellsLayer, bLayerOn, false, false);
+            bool bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eWELLS);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eWELLS, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Wells");
             LayerOnStateMap.Add("Wells", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Leases", true);
-            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eLeases);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eLeases, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eLEASES);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eLEASES, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Leases");
             LayerOnStateMap.Add("Leases", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Lease Blocks", true);
-            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eLeaseBlocks);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eLeaseBlocks, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eLEASEBLOCKS);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eLEASEBLOCKS, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Lease Blocks");
             LayerOnStateMap.Add("Lease Blocks", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Pipelines", true);
-            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.ePipelines);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.ePipelines, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.ePIPELINES);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.ePIPELINES, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Pipelines");
             LayerOnStateMap.Add("Pipelines", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Prospects", true);
-            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eProspect);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eProspect, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.ePROSPECT);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.ePROSPECT, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Prospects");
             LayerOnStateMap.Add("Prospects", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Concessions", true);
-            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eConcessions);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eConcessions, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eCONCESSIONS);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eCONCESSIONS, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Concessions");
             LayerOnStateMap.Add("Concessions", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Fairways", true);
-            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eFairWays);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eFairWays, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eFAIRWAYS);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eFAIRWAYS, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Fairways");
             LayerOnStateMap.Add("Fairways", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("3 Mile Lines", true);
-            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eThreeMileLines);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eThreeMileLines, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eTHREEMILES);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eTHREEMILES, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("3 Mile Lines");
             LayerOnStateMap.Add("3 Mile Lines", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("8 G Lines", true);
-            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eEightGLines);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eEightGLines, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.e8GLINES);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.e8GLINES, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("8 G Lines");
             LayerOnStateMap.Add("8 G Lines", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Shorelines", true);
-            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eShorelines);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eShorelines, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eSHORELINES);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eSHORELINES, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Shorelines");
             LayerOnStateMap.Add("Shorelines", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Water Depth", true);
-            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eWaterDepth);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eWaterDepth, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eWATERDEPTHS);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eWATERDEPTHS, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Water Depth");
             LayerOnStateMap.Add("Water Depth", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Tick Marks", true);
-            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eTickMarks);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eTickMarks, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eTICKMARKS);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eTICKMARKS, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Tick Marks");
             LayerOnStateMap.Add("Tick Marks", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Final Border", true);
-            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eFinalBorder);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eFinalBorder, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eFINALBORDER);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eFINALBORDER, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Final Border");
             LayerOnStateMap.Add("Final Border", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("2D Shotpoints", true);
-            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eSurveyPoints2D);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eSurveyPoints2D, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eSHOTPOINTS2D);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eSHOTPOINTS2D, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("2D Shotpoints");
             LayerOnStateMap.Add("2D Shotpoints", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("3D Shotpoints", true);
-            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eSurveyPoints3D);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eSurveyPoints3D, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eSHOTPOINTS3D);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eSHOTPOINTS3D, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("3D Shotpoints");
             LayerOnStateMap.Add("3D Shotpoints", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("APDs", true);
-            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eApds);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eApds, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eAPD);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eAPD, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("APDs");
             LayerOnStateMap.Add("APDs", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Plans", true);
-            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eXtraWellData);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eXtraWellData, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.ePLANS);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.ePLANS, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Plans");
             LayerOnStateMap.Add("Plans", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Platforms", true);
-            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.ePlatforms);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.ePlatforms, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.ePLATFORMS);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.ePLATFORMS, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Platforms");
             LayerOnStateMap.Add("Platforms", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Lease Term Data", true);
-            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.ePoolsLeaseTerm);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.ePoolsLeaseTerm, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eLTI);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eLTI, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Lease Term Data");
             LayerOnStateMap.Add("Lease Term Data", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Units", true);
-            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eUnits);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eUnits, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eUNIT);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eUNIT, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Units");
             LayerOnStateMap.Add("Units", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Planning Area", true);
-            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.ePlanningAreas);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.ePlanningAreas, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.ePLANAREA);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.ePLANAREA, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Planning Area");
             LayerOnStateMap.Add("Planning Area", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Fields", true);
-            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eFields);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eFields, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eFIELD);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eFIELD, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Fields");
             LayerOnStateMap.Add("Fields", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Field Blocks", true);
-            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eFieldBlocks);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eFieldBlocks, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eFIELDBLK);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eFIELDBLK, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Field Blocks");
             LayerOnStateMap.Add("Field Blocks", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Sands", true);
-            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eSands);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eSands, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eSAND);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eSAND, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Sands");
             LayerOnStateMap.Add("Sands", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Reservoirs", true);
-            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eReservoirs);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eReservoirs, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eRESERVOIR);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eRESERVOIR, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Reservoirs");
             LayerOnStateMap.Add("Reservoirs", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("County Lines", true);
-            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eOnCountyLines);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eOnCountyLines, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eCOUNTYLINE);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eCOUNTYLINE, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("County Lines");
             LayerOnStateMap.Add("County Lines", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("State Lines", true);
-            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eOnStateLines);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eOnStateLines, bLayerOn, false, false);
+            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eSTATELINE);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eSTATELINE, bLayerOn, false, false);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("State Lines");
             LayerOnStateMap.Add("State Lines", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Land Culture", true);
-            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eLandCulture);
+            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eCULTURE);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Land Culture");
             LayerOnStateMap.Add("Land Culture", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Survey Abstract", true);
-            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eOnAbstract);
+            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eSRVABS);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Survey Abstract");
             LayerOnStateMap.Add("Survey Abstract", bLayerOn);
 
             tnFound = treeView1.Nodes.Find("Township Section", true);
-            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eOnTownship);
+            bLayerOn = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eTWNSEC);
             tnFound[0].Checked = bLayerOn;
             LayerOnStateMap.Remove("Township Section");
             LayerOnStateMap.Add("Township Section", bLayerOn);
@@ -550,127 +552,130 @@ namespace EgDockTreeView
             }
             
             TreeNode[] tnFound = treeView1.Nodes.Find("Wells", true);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eWellsLayer, bState, false, false);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eWELLS, bState, false, false);
             tnFound[0].Checked = bState;
 
             tnFound = treeView1.Nodes.Find("Leases", true);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eLeases, bState, false, false);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eLEASES, bState, false, false);
             tnFound[0].Checked = bState;
 
             tnFound = treeView1.Nodes.Find("Lease Blocks", true);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eLeaseBlocks, bState, false, false);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eLEASEBLOCKS, bState, false, false);
             tnFound[0].Checked = bState;
 
             tnFound = treeView1.Nodes.Find("Pipelines", true);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.ePipelines, bState, false, false);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.ePIPELINES, bState, false, false);
             tnFound[0].Checked = bState;
 
             tnFound = treeView1.Nodes.Find("Prospects", true);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eProspect, bState, false, false);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.ePROSPECT, bState, false, false);
             tnFound[0].Checked = bState;
 
             tnFound = treeView1.Nodes.Find("Concessions", true);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eConcessions, bState, false, false);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eCONCESSIONS, bState, false, false);
             tnFound[0].Checked = bState;
 
             tnFound = treeView1.Nodes.Find("Fairways", true);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eFairWays, bState, false, false);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eFAIRWAYS, bState, false, false);
             tnFound[0].Checked = bState;
 
             tnFound = treeView1.Nodes.Find("3 Mile Lines", true);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eThreeMileLines, bState, false, false);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eTHREEMILES, bState, false, false);
             tnFound[0].Checked = bState;
 
             tnFound = treeView1.Nodes.Find("8 G Lines", true);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eEightGLines, bState, false, false);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.e8GLINES, bState, false, false);
             tnFound[0].Checked = bState;
 
             tnFound = treeView1.Nodes.Find("Shorelines", true);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eShorelines, bState, false, false);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eSHORELINES, bState, false, false);
             tnFound[0].Checked = bState;
 
             tnFound = treeView1.Nodes.Find("Water Depth", true);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eWaterDepth, bState, false, false);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eWATERDEPTHS, bState, false, false);
             tnFound[0].Checked = bState;
 
             tnFound = treeView1.Nodes.Find("Tick Marks", true);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eTickMarks, bState, false, false);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eTICKMARKS, bState, false, false);
             tnFound[0].Checked = bState;
 
             tnFound = treeView1.Nodes.Find("Final Border", true);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eFinalBorder, bState, false, false);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eFINALBORDER, bState, false, false);
             tnFound[0].Checked = bState;
 
             tnFound = treeView1.Nodes.Find("2D Shotpoints", true);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eSurveyPoints2D, bState, false, false);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eSHOTPOINTS2D, bState, false, false);
             tnFound[0].Checked = bState;
 
             tnFound = treeView1.Nodes.Find("3D Shotpoints", true);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eSurveyPoints3D, bState, false, false);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eSHOTPOINTS3D, bState, false, false);
             tnFound[0].Checked = bState;
 
             tnFound = treeView1.Nodes.Find("APDs", true);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eApds, bState, false, false);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eAPD, bState, false, false);
             tnFound[0].Checked = bState;
 
             tnFound = treeView1.Nodes.Find("Plans", true);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eXtraWellData, bState, false, false);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.ePLANS, bState, false, false);
             tnFound[0].Checked = bState;
 
             tnFound = treeView1.Nodes.Find("Platforms", true);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.ePlatforms, bState, false, false);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.ePLATFORMS, bState, false, false);
             tnFound[0].Checked = bState;
 
             tnFound = treeView1.Nodes.Find("Lease Term Data", true);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.ePoolsLeaseTerm, bState, false, false);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eLTI, bState, false, false);
             tnFound[0].Checked = bState;
 
             tnFound = treeView1.Nodes.Find("Units", true);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eUnits, bState, false, false);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eUNIT, bState, false, false);
             tnFound[0].Checked = bState;
 
             tnFound = treeView1.Nodes.Find("Planning Area", true);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.ePlanningAreas, bState, false, false);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.ePLANAREA, bState, false, false);
             tnFound[0].Checked = bState;
 
             tnFound = treeView1.Nodes.Find("Fields", true);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eFields, bState, false, false);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eFIELD, bState, false, false);
             tnFound[0].Checked = bState;
 
             tnFound = treeView1.Nodes.Find("Field Blocks", true);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eFieldBlocks, bState, false, false);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eFIELDBLK, bState, false, false);
             tnFound[0].Checked = bState;
 
             tnFound = treeView1.Nodes.Find("Sands", true);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eSands, bState, false, false);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eSAND, bState, false, false);
             tnFound[0].Checked = bState;
 
             tnFound = treeView1.Nodes.Find("Reservoirs", true);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eReservoirs, bState, false, false);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eRESERVOIR, bState, false, false);
             tnFound[0].Checked = bState;
 
             tnFound = treeView1.Nodes.Find("County Lines", true);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eOnCountyLines, bState, false, false);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eCOUNTYLINE, bState, false, false);
             tnFound[0].Checked = bState;
 
             tnFound = treeView1.Nodes.Find("State Lines", true);
-            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eOnStateLines, bState, false, false);
+            m_cEgLib.SetEGLayerOn(E_EG_LAYER.eSTATELINE, bState, false, false);
             tnFound[0].Checked = bState;
 
             // The last three onshore nodes are not forced off. They are re-read from the library,
-            // so bState changes here after both maps were already set to false.
+            // and LayerOnStateMap gets the same state as the checkbox.
             tnFound = treeView1.Nodes.Find("Land Culture", true);
-            bState = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eLandCulture);
+            bState = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eCULTURE);
             tnFound[0].Checked = bState;
+            LayerOnStateMap["Land Culture"] = bState;
 
             tnFound = treeView1.Nodes.Find("Survey Abstract", true);
-            bState = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eOnAbstract);
+            bState = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eSRVABS);
             tnFound[0].Checked = bState;
+            LayerOnStateMap["Survey Abstract"] = bState;
 
             tnFound = treeView1.Nodes.Find("Township Section", true);
-            bState = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eOnTownship);
+            bState = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eTWNSEC);
              
             tnFound[0].Checked = bState;
+            LayerOnStateMap["Township Section"] = bState;
         }
 
         /// <summary>
@@ -690,67 +695,67 @@ namespace EgDockTreeView
             // The two-argument Add sets both key and text. Nodes.Find searches by key, so every
             // lookup elsewhere depends on these exact names.
             TreeNode wells = offshore.Nodes.Add("Wells", "Wells");
-            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eWellsLayer);
+            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eWELLS);
             wells.Checked = state;
             LayerOnStateMap.Add(wells.Name, state);
 
             TreeNode leases = offshore.Nodes.Add("Leases", "Leases");
-            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eLeases);
+            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eLEASES);
             leases.Checked = state;
             LayerOnStateMap.Add(leases.Name, state);
 
             TreeNode leaseBlocks = offshore.Nodes.Add("Lease Blocks", "Lease Blocks");
-            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eLeaseBlocks);
+            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eLEASEBLOCKS);
             leaseBlocks.Checked = state;
             LayerOnStateMap.Add(leaseBlocks.Name, state);
 
             TreeNode pipelines = offshore.Nodes.Add("Pipelines", "Pipelines");
-            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.ePipelines);
+            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.ePIPELINES);
             pipelines.Checked = state;
             LayerOnStateMap.Add(pipelines.Name, state);
 
             TreeNode prospects = offshore.Nodes.Add("Prospects", "Prospects");
-            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eProspect);
+            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.ePROSPECT);
             prospects.Checked = state;
             LayerOnStateMap.Add(prospects.Name, state);
 
             TreeNode concessions = offshore.Nodes.Add("Concessions", "Concessions");
-            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eConcessions);
+            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eCONCESSIONS);
             concessions.Checked = state;
             LayerOnStateMap.Add(concessions.Name, state);
 
             TreeNode fairways = offshore.Nodes.Add("Fairways", "Fairways");
-            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eFairWays);
+            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eFAIRWAYS);
             fairways.Checked = state;
             LayerOnStateMap.Add(fairways.Name, state);
 
             TreeNode mile3lines = offshore.Nodes.Add("3 Mile Lines", "3 Mile Lines");
-            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eThreeMileLines);
+            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eTHREEMILES);
             mile3lines.Checked = state;
             LayerOnStateMap.Add(mile3lines.Name, state);
 
             TreeNode g8lines = offshore.Nodes.Add("8 G Lines", "8 G Lines");
-            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eEightGLines);
+            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.e8GLINES);
             g8lines.Checked = state;
             LayerOnStateMap.Add(g8lines.Name, state);
 
             TreeNode shorelines = offshore.Nodes.Add("Shorelines", "Shorelines");
-            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eShorelines);
+            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eSHORELINES);
             shorelines.Checked = state;
             LayerOnStateMap.Add(shorelines.Name, state);
 
             TreeNode waterdepth = offshore.Nodes.Add("Water Depth", "Water Depth");
-            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eWaterDepth);
+            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eWATERDEPTHS);
             waterdepth.Checked = state;
             LayerOnStateMap.Add(waterdepth.Name, state);
 
             TreeNode tickmarks = offshore.Nodes.Add("Tick Marks", "Tick Marks");
-            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eTickMarks);
+            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eTICKMARKS);
             tickmarks.Checked = state;
             LayerOnStateMap.Add(tickmarks.Name, state);
 
             TreeNode finalBoarder = offshore.Nodes.Add("Final Border", "Final Border");
-            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eFinalBorder);
+            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eFINALBORDER);
             finalBoarder.Checked = state;
             LayerOnStateMap.Add(finalBoarder.Name, state);
 
@@ -760,92 +765,92 @@ namespace EgDockTreeView
             // Create child nodes in top tree                
             // add shotpoint folder with 2D and 3D children
             TreeNode shotPoint2D = shotPointFolder.Nodes.Add("2D Shotpoints", "2D Shotpoints");
-            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eSurveyPoints2D);
+            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eSHOTPOINTS2D);
             shotPoint2D.Checked = state;
             LayerOnStateMap.Add(shotPoint2D.Name, state);
 
             TreeNode shotPoint3D = shotPointFolder.Nodes.Add("3D Shotpoints", "3D Shotpoints");
-            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eSurveyPoints3D);
+            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eSHOTPOINTS3D);
             shotPoint3D.Checked = state;
             LayerOnStateMap.Add(shotPoint3D.Name, state);
 
             TreeNode miscWellFolder = offshore.Nodes.Add("Misc Wells Layers");
             TreeNode wellApds = miscWellFolder.Nodes.Add("APDs", "APDs");
-            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eApds);
+            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eAPD);
             wellApds.Checked = state;
             LayerOnStateMap.Add(wellApds.Name, state);
 
             TreeNode wellPlans = miscWellFolder.Nodes.Add("Plans", "Plans");
-            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eXtraWellData);
+            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.ePLANS);
             wellPlans.Checked = state;
             LayerOnStateMap.Add(wellPlans.Name, state);
 
             TreeNode wellPlatfroms = miscWellFolder.Nodes.Add("Platforms", "Platforms");
-            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.ePlatforms);
+            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.ePLATFORMS);
             wellPlatfroms.Checked = state;
             LayerOnStateMap.Add(wellPlatfroms.Name, state);
 
             TreeNode miscLeaseFolder = offshore.Nodes.Add("Misc Lease Layers");
             TreeNode leaseTermData = miscLeaseFolder.Nodes.Add("Lease Term Data", "Lease Term Data");
-            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.ePoolsLeaseTerm);
+            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eLTI);
             leaseTermData.Checked = state;
             LayerOnStateMap.Add(leaseTermData.Name, state);
 
             TreeNode leaseUnits = miscLeaseFolder.Nodes.Add("Units", "Units");
-            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eUnits);
+            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eUNIT);
             leaseUnits.Checked = state;
             LayerOnStateMap.Add(leaseUnits.Name, state);
 
             TreeNode leaseArea = miscLeaseFolder.Nodes.Add("Planning Area", "Planning Area");
-            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.ePlanningAreas);
+            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.ePLANAREA);
             leaseArea.Checked = state;
             LayerOnStateMap.Add(leaseArea.Name, state);
 
             TreeNode fieldsFolder = offshore.Nodes.Add("Field Layers");
             TreeNode fields = fieldsFolder.Nodes.Add("Fields", "Fields");
-            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eFields);
+            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eFIELD);
             fields.Checked = state;
             LayerOnStateMap.Add(fields.Name, state);
 
             TreeNode fieldBlocks = fieldsFolder.Nodes.Add("Field Blocks", "Field Blocks");
-            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eFieldBlocks);
+            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eFIELDBLK);
             fieldBlocks.Checked = state;
             LayerOnStateMap.Add(fieldBlocks.Name, state);
 
             TreeNode sands = fieldsFolder.Nodes.Add("Sands", "Sands");
-            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eSands);
+            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eSAND);
             sands.Checked = state;
             LayerOnStateMap.Add(sands.Name, state);
 
             TreeNode reservoirs = fieldsFolder.Nodes.Add("Reservoirs", "Reservoirs");
-            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eReservoirs);
+            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eRESERVOIR);
             reservoirs.Checked = state;
             LayerOnStateMap.Add(reservoirs.Name, state);
 
             TreeNode onshore = treeView1.Nodes.Add("Onshore");
 
             TreeNode onshoreCountyLines = onshore.Nodes.Add("County Lines", "County Lines");
-            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eOnCountyLines);
+            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eCOUNTYLINE);
             onshoreCountyLines.Checked = state;
             LayerOnStateMap.Add(onshoreCountyLines.Name, state);
 
             TreeNode onshoreStateLines = onshore.Nodes.Add("State Lines", "State Lines");
-            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eOnStateLines);
+            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eSTATELINE);
             onshoreStateLines.Checked = state;
             LayerOnStateMap.Add(onshoreStateLines.Name, state);
 
             TreeNode onshoreLandCulture = onshore.Nodes.Add("Land Culture", "Land Culture");
-            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eLandCulture);
+            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eCULTURE);
             onshoreLandCulture.Checked = state;
             LayerOnStateMap.Add(onshoreLandCulture.Name, state);
 
             TreeNode onshoreAbstract = onshore.Nodes.Add("Survey Abstract", "Survey Abstract");
-            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eOnAbstract);
+            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eSRVABS);
             onshoreAbstract.Checked = state;
             LayerOnStateMap.Add(onshoreAbstract.Name, state);
 
             TreeNode onshoreTownship = onshore.Nodes.Add("Township Section", "Township Section");
-            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eOnTownship);
+            state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eTWNSEC);
             onshoreTownship.Checked = state;
             LayerOnStateMap.Add(onshoreTownship.Name, state);
 
@@ -871,7 +876,7 @@ namespace EgDockTreeView
             EgAppExt EgExtGlobal = new EgAppExt();
             EgAppExt egAppExt = m_app.FindExtensionByCLSID(EgExtGlobal.ID) as EgAppExt;
             // Rebuild is offered only at the onshore template level.
-            if (egAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.E_TL_ONSHORE)
+            if (egAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
             {
                 rebuildToolStripMenuItem.Enabled = true;
             }
@@ -916,7 +921,7 @@ namespace EgDockTreeView
 
             m_cEgLib.SetAppPointer(m_app);
 
-            E_EG_LAYER eLayer = E_EG_LAYER.eLag;
+            E_EG_LAYER eLayer = E_EG_LAYER.eBEGIN;
             //translate the node caption to the layerID, or to the unknown layer
 
             EgSettings.CEgSettings cCommon = new EgSettings.CEgSettings();
@@ -930,7 +935,7 @@ namespace EgDockTreeView
             EgAppExt EgExtGlobal = new EgAppExt();
             EgAppExt egAppExt = m_app.FindExtensionByCLSID(EgExtGlobal.ID) as EgAppExt;
 
-            if (eLayer != E_EG_LAYER.eLag)
+            if (eLayer != E_EG_LAYER.eBEGIN)
             {
                 if (e.Button == MouseButtons.Left)
                 {
@@ -974,7 +979,7 @@ namespace EgDockTreeView
                 // pop-up context menu
                 else if (e.Button == MouseButtons.Right)
                 {
-                    if (egAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.E_TL_ONSHORE)
+                    if (egAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
                     {
                         rebuildToolStripMenuItem.Enabled = true;
                     }
@@ -1011,7 +1016,7 @@ namespace EgDockTreeView
         private void configureToolStripMenuItem_MouseUp(object sender, MouseEventArgs e)
         {
             bool bOK = false;
-            if (m_currSelLayer != E_EG_LAYER.eLag)
+            if (m_currSelLayer != E_EG_LAYER.eBEGIN)
             {
                 m_cEgLib.SetAppPointer(m_app);
                 bOK = m_cEgLib.Config_Dialog(m_currSelLayer);
@@ -1019,7 +1024,7 @@ namespace EgDockTreeView
                 {
                     EgAppExt EgExtGlobal = new EgAppExt();
                     EgAppExt egAppExt = m_app.FindExtensionByCLSID(EgExtGlobal.ID) as EgAppExt;
-                    if (egAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.E_TL_ONSHORE)
+                    if (egAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
                     {
                         CreateMXDLayer(m_currSelLayer);
                     }
@@ -1034,7 +1039,7 @@ namespace EgDockTreeView
         /// </summary>
         private void offToolStripMenuItem_MouseUp(object sender, MouseEventArgs e)
         {
-            if (m_currSelLayer != E_EG_LAYER.eLag)
+            if (m_currSelLayer != E_EG_LAYER.eBEGIN)
             {
                 LayerOnStateMap.Remove(currSelTreeNode.Name);
                 LayerOnStateMap.Add(currSelTreeNode.Name, false);
@@ -1045,7 +1050,7 @@ namespace EgDockTreeView
 
                 EgAppExt EgExtGlobal = new EgAppExt();
                 EgAppExt egAppExt = m_app.FindExtensionByCLSID(EgExtGlobal.ID) as EgAppExt;
-                if (egAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.E_TL_ONSHORE)
+                if (egAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
                 {
                     IMxDocument pIMxDoc = m_app.Document as IMxDocument;
                     ILayer pCurrLayer = null;          
@@ -1082,7 +1087,7 @@ namespace EgDockTreeView
         private void onToolStripMenuItem_MouseUp(object sender, MouseEventArgs e)
         {
             bool bFoundLayerInDoc = false;
-            if (m_currSelLayer != E_EG_LAYER.eLag)
+            if (m_currSelLayer != E_EG_LAYER.eBEGIN)
             {
                 EgAppExt EgExtGlobal = new EgAppExt();
                 EgAppExt egAppExt = m_app.FindExtensionByCLSID(EgExtGlobal.ID) as EgAppExt;
@@ -1092,7 +1097,7 @@ namespace EgDockTreeView
                 LayerOnStateMap.Remove(currSelTreeNode.Name);
                 LayerOnStateMap.Add(currSelTreeNode.Name, true);
 
-                if (egAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.E_TL_GTG)//for ExG/GtG
+                if (egAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eExternal)//for ExG/GtG
                 {
                     // Saves the external settings before the chooser opens; ValidateBoundary later
                     // reads that settings file to find the dataset.
@@ -1144,7 +1149,7 @@ namespace EgDockTreeView
                 // pass false as the query flag.
                 LayerHasDataMap.Remove(currSelTreeNode.Name);
                 LayerHasDataMap.Add(currSelTreeNode.Name, true);
-                if (egAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.E_TL_ONSHORE)
+                if (egAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
                 {
                     IMxDocument pIMxDoc = m_app.Document as IMxDocument;
                     ILayer pCurrLayer = null;         
@@ -1183,7 +1188,7 @@ namespace EgDockTreeView
 
                         // After creating the final border, zoom to the bounds the builder wrote
                         // for this map document, when that file exists.
-                        if (m_currSelLayer == E_EG_LAYER.eFinalBorder)
+                        if (m_currSelLayer == E_EG_LAYER.eFINALBORDER)
                         {
                             // Zoom to the min-x... of selected border
                             double dMinx = 0;
@@ -1251,7 +1256,7 @@ namespace EgDockTreeView
                         }
                     }
                 }
-                else if (egAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.E_TL_GTG)
+                else if (egAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eExternal)
                 {
                     // At GTG level the layer is added to the external map but m_bCurrentLayerOn is
                     // cleared. The click handler then unchecks the node and sets the library state
@@ -1480,7 +1485,7 @@ namespace EgDockTreeView
         private void AddLayerToExternalMap()
         {
             bool bFoundLayerInDoc = false;
-            if (m_currSelLayer != E_EG_LAYER.eLag)
+            if (m_currSelLayer != E_EG_LAYER.eBEGIN)
             {
                 LayerOnStateMap.Remove(currSelTreeNode.Name);
                 LayerOnStateMap.Add(currSelTreeNode.Name, true);
@@ -1534,14 +1539,14 @@ namespace EgDockTreeView
         /// </summary>
         private void PopulateExternalData()
         {
-            if (m_currSelLayer != E_EG_LAYER.eLag)
+            if (m_currSelLayer != E_EG_LAYER.eBEGIN)
             {
                 EgAppExt EgExtGlobal = new EgAppExt();
                 EgAppExt egAppExt = m_app.FindExtensionByCLSID(EgExtGlobal.ID) as EgAppExt;
 
                 LayerOnStateMap.Remove(currSelTreeNode.Name);
                 LayerOnStateMap.Add(currSelTreeNode.Name, true);
-                if (egAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.E_TL_GTG)//for ExG/GtG
+                if (egAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eExternal)//for ExG/GtG
                 {
                     m_cEgLib.SaveSettingsForExternalMap(C_EXTERNAL_SETTINGS.ToCharArray());// THIS IS A MUST
                     ExternalMapBoundChooser extMap = new ExternalMapBoundChooser();
@@ -1585,7 +1590,7 @@ namespace EgDockTreeView
                 currSelTreeNode.Checked = true;
                 LayerHasDataMap.Remove(currSelTreeNode.Name);
                 LayerHasDataMap.Add(currSelTreeNode.Name, true);
-                if (egAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.E_TL_GTG)
+                if (egAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eExternal)
                 {
                     AddLayerToExternalMap();
                     m_bCurrentLayerOn = false;

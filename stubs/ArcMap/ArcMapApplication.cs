@@ -92,7 +92,8 @@ namespace ArcMap
         }
 
         /// <summary>
-        /// Starts each registered extension with this application and enables the configurable ones.
+        /// Starts each registered extension with this application and enables the configurable ones,
+        /// then makes the registered dockable windows.
         /// </summary>
         public void StartExtensions()
         {
@@ -109,6 +110,9 @@ namespace ArcMap
                     config.State = esriExtensionState.esriESEnabled;
                 m_extensions.Add(extension);
             }
+            // The dockable windows are made at start too, before the first document.
+            foreach (Type type in RegisteredIn("MxDockableWindows"))
+                GetComponent(type);
         }
 
         public IExtension FindExtensionByCLSID(UID extensionCLSID)
