@@ -180,16 +180,16 @@ namespace EgMapTemplate
             EgWrapper.EgLib cEgLib = new EgLib();
             // Stored template settings are reloaded only when the extension is leaving the combo
             // state. The check must run before TempLevel is overwritten below.
-            if (m_AppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eCOMBO_STATE)
+            if (m_AppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eExternal)
                 cEgLib.LoadTemplateSettings();
 
-            m_AppExt.TempLevel = EgAppExt.E_TEMPLATE_LEVEL.eTEMPLATE_STATE;
+            m_AppExt.TempLevel = EgAppExt.E_TEMPLATE_LEVEL.eTemplate;
             // The extension and the library keep separate copies of the level and type. Each
             // assignment is pushed to the library straight after, so the two stay in step.
             cEgLib.SetTemplateLevel((int)m_AppExt.TempLevel);
 
             // Set the Template Type to Fixed
-            m_AppExt.TempType = EgAppExt.E_Template_Type.eFIXED;
+            m_AppExt.TempType = EgAppExt.E_Template_Type.eGULFMEXICO;
             cEgLib.SetTemplateType((int)m_AppExt.TempType);
             
         }

@@ -246,32 +246,32 @@ namespace EgMapTemplate
                             {
                                 m_eLayer = curBaseSet.eLayer;
 
-                                if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eLEASE)
+                                if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eLEASES)
                                 {
                                     // The order of the fields added below sets the order of the
                                     // '#'-joined parts. GenerateRpt and the well handling in
                                     // EgListReport split the parts by this position.
                                     m_listIdentifyFileds.Add("LeaseNum");
                                 }
-                                else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eWELL)
+                                else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eWELLS)
                                 {
                                     m_listIdentifyFileds.Add("WellID");
                                     m_listIdentifyFileds.Add("PostUset");
                                 }
-                                else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eSEGMENT)
+                                else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.ePIPELINES)
                                 {
                                     m_listIdentifyFileds.Add("SegNum");
                                 }
-                                else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eWELLBORE)
+                                else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eWELLDIRECT)
                                 {
                                     m_listIdentifyFileds.Add("WellID");
                                 }
-                                else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eSTRUCTURE)
+                                else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.ePLATFORMS)
                                 {
                                     m_listIdentifyFileds.Add("ComplexNum");
                                     m_listIdentifyFileds.Add("StrucNum");
                                 }
-                                else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eWELLPAD)
+                                else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.ePLANS)
                                 {
                                     m_listIdentifyFileds.Add("PlanCode");
                                     m_listIdentifyFileds.Add("CtrlNum");
@@ -285,28 +285,28 @@ namespace EgMapTemplate
                                 {
                                     m_listIdentifyFileds.Add("FieldName");
                                 }
-                                else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eLINE) 
+                                else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eSHOTPOINTS2D) 
                                 {
                                     m_listIdentifyFileds.Add("LineNum");
                                     m_listIdentifyFileds.Add("Version");
                                 }
-                                else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eSURVEY)
+                                else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eSHOTPOINTS3D)
                                 {
                                     m_listIdentifyFileds.Add("Survey");
                                 }
-                                else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eSTRAT_UNIT)
+                                else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eUNIT)
                                 {
                                     m_listIdentifyFileds.Add("UnitName");
                                 }
-                                else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eSAND_UNIT)
+                                else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eSAND)
                                 {
                                     m_listIdentifyFileds.Add("SandName");
                                 }
-                                else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eRES_UNIT)
+                                else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eRESERVOIR)
                                 {
                                     m_listIdentifyFileds.Add("ResName");
                                 }
-                                else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eBLOCK)
+                                else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eLEASEBLOCKS)
                                 {
                                     // A block identifier comes out as area#block#extension.
                                     // GenerateRpt splits it back into these three parts.
@@ -504,7 +504,7 @@ namespace EgMapTemplate
                 this.m_enabled = false;
                 EgAppExt pExt = new EgAppExt();
                 EgAppExt pEgExt = m_app.FindExtensionByCLSID(pExt.ID) as EgAppExt;
-                if (pEgExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eEG_LEVEL_TEMPLATE_3)
+                if (pEgExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
                 {
                     this.m_enabled = true;
                 }
@@ -527,7 +527,7 @@ namespace EgMapTemplate
             {
                 EgAppExt pExt = new EgAppExt();
                 EgAppExt pEgExt = m_app.FindExtensionByCLSID(pExt.ID) as EgAppExt;
-                if (pEgExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eEG_LEVEL_TEMPLATE_3)
+                if (pEgExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
                 {
                     return true;
                 }
@@ -564,11 +564,11 @@ namespace EgMapTemplate
         private void GenerateRpt(EgIdentifyPickItems egIdentify)
         {
             string idString = sIdentify;
-            if (egIdentify.DispLayer == CommonTypes.E_EG_LAYER.eSTRUCTURE)
+            if (egIdentify.DispLayer == CommonTypes.E_EG_LAYER.ePLATFORMS)
             {
                 idString = sIdentify.Replace('#', '-');
             }
-            else if (egIdentify.DispLayer == CommonTypes.E_EG_LAYER.eWELLPAD)
+            else if (egIdentify.DispLayer == CommonTypes.E_EG_LAYER.ePLANS)
             {
                 idString = sIdentify.Replace("#", "");
             }
@@ -576,14 +576,14 @@ namespace EgMapTemplate
             {
                 idString = sIdentify.Replace('#', '-');
             }
-            else if (egIdentify.DispLayer == CommonTypes.E_EG_LAYER.eLINE)
+            else if (egIdentify.DispLayer == CommonTypes.E_EG_LAYER.eSHOTPOINTS2D)
             {
                 idString = sIdentify.Replace("#", "");
             }
 
             //  HANDLE THE SPECIAL CASE OF THE BLOCK REPORTS
             //  ------------------------------------------
-            if (egIdentify.DispLayer == CommonTypes.E_EG_LAYER.eBLOCK)
+            if (egIdentify.DispLayer == CommonTypes.E_EG_LAYER.eLEASEBLOCKS)
             {
                 if (!string.IsNullOrEmpty(sIdentify))
                 {
@@ -619,7 +619,7 @@ namespace EgMapTemplate
                     cEgLib.SetAppPointer(m_app);
                     // The application pointer is set before each run so that the library reports
                     // against the current application.
-                    cEgLib.Run_ListReport_ByAreaBlk(CommonTypes.E_EG_LAYER.eBLOCK, area.ToCharArray(), blk.ToCharArray());
+                    cEgLib.Run_ListReport_ByAreaBlk(CommonTypes.E_EG_LAYER.eLEASEBLOCKS, area.ToCharArray(), blk.ToCharArray());
                 }
             }
             else if (!string.IsNullOrEmpty(idString))
@@ -638,7 +638,7 @@ namespace EgMapTemplate
                 EgAppExt pEgExt = m_app.FindExtensionByCLSID(pExt.ID) as EgAppExt;
 
                 EgAppExt.E_TEMPLATE_LEVEL templateLevel = pEgExt.TempLevel;
-                if (templateLevel == EgAppExt.E_TEMPLATE_LEVEL.eEG_LEVEL_TEMPLATE_3)
+                if (templateLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
                 {
                     EgDispSettings egDispSettings = new EgDispSettings();
                     string workPath = EgUtRegistry.S_GetRegistry(EgUtRegistry.WorkPath, EgUtRegistry.WorkKey, true);
@@ -688,7 +688,7 @@ namespace EgMapTemplate
                         else
                         {
                             /* v2.0 extra well-specific requirement */
-                            if (egIdentify.DispLayer == CommonTypes.E_EG_LAYER.eWELL)
+                            if (egIdentify.DispLayer == CommonTypes.E_EG_LAYER.eWELLS)
                             {
                                 // A well pick is WellID#PostUset. Any '@' in the PostUset part is
                                 // turned back into '#' for the library.
@@ -749,7 +749,7 @@ namespace EgMapTemplate
             //  Populate the menu items
             for (int i = 0; i < strListItems.Count; i++)
             {
-                if (eLayer == CommonTypes.E_EG_LAYER.eWELL)
+                if (eLayer == CommonTypes.E_EG_LAYER.eWELLS)
                 {
                     string[] split_string = strListItems[i].ToString().Split(new Char[] { '#' });
 
@@ -798,7 +798,7 @@ namespace EgMapTemplate
             }
 
             /* ---- Show the menu only if more more than one item remains ---- */
-            if (eLayer == CommonTypes.E_EG_LAYER.eWELL)
+            if (eLayer == CommonTypes.E_EG_LAYER.eWELLS)
             {
                 // When the well descriptions collapse to one entry or none, no menu is shown. With
                 // one entry, the report runs for the last description that was built.

@@ -111,7 +111,7 @@ namespace EgMapTemplate
                 EgAppExt pAppExt = m_application.FindExtensionByCLSID(EgExt.ID) as EgAppExt;
                 // Enablement is decided once, when the command is created, from the template level
                 // at that moment. A later change to the level does not change it here.
-                if (pAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTEMPLATE_GO)
+                if (pAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
                 {
                     // Set Command enable only during Template view Mode
                     m_enabled = true;

@@ -147,16 +147,16 @@ namespace EgMapTemplate
 
             // Template settings are loaded only at level 1, so they are read only once before the
             // level moves on.
-            if (eExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.E_LEVEL_1)
+            if (eExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eExternal)
                 pEgLib.LoadTemplateSettings();
 
             // The level and type are set both on the extension and in EgLib so the two stay in
             // step; the level is set to 3, the level at which PickByWindowButton disables itself.
-            eExt.TempLevel = EgAppExt.E_TEMPLATE_LEVEL.E_LEVEL_3;
-            pEgLib.SetTemplateLevel((int)EgAppExt.E_TEMPLATE_LEVEL.E_LEVEL_3);
+            eExt.TempLevel = EgAppExt.E_TEMPLATE_LEVEL.eTemplate;
+            pEgLib.SetTemplateLevel((int)EgAppExt.E_TEMPLATE_LEVEL.eTemplate);
 
-            eExt.TempType = EgAppExt.E_Template_Type.E_TYPE_INDEX;
-            pEgLib.SetTemplateType((int)EgAppExt.E_Template_Type.E_TYPE_INDEX);
+            eExt.TempType = EgAppExt.E_Template_Type.eUSAONSHORE;
+            pEgLib.SetTemplateType((int)EgAppExt.E_Template_Type.eUSAONSHORE);
 
             pEgLib.SetAppPointer(m_pApp);
         }

@@ -168,16 +168,16 @@ namespace EgMapTemplate
             EgWrapper.EgLib cEgLib = new EgLib();
             // Saved template settings are reloaded only when leaving the combo state. This has to
             // be tested before TempLevel is set to the template state.
-            if (m_AppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eCOMBO_STATE)
+            if (m_AppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eExternal)
                 cEgLib.LoadTemplateSettings();
 
-            m_AppExt.TempLevel = EgAppExt.E_TEMPLATE_LEVEL.eTEMPLATE_STATE;
+            m_AppExt.TempLevel = EgAppExt.E_TEMPLATE_LEVEL.eTemplate;
             // Each change to TempLevel and TempType is mirrored into the library at once, so both
             // sides hold the same state.
             cEgLib.SetTemplateLevel((int)m_AppExt.TempLevel);
 
             // Set the Template Type to Fixed
-            m_AppExt.TempType = EgAppExt.E_Template_Type.eFIXED;
+            m_AppExt.TempType = EgAppExt.E_Template_Type.eGULFMEXICO;
             cEgLib.SetTemplateType((int)m_AppExt.TempType);
         }
 

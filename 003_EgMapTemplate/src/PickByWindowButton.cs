@@ -141,9 +141,9 @@ namespace EgMapTemplate
                 EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL pLevel = AppExt.TempLevel;
                 // The tool is disabled only for an index template at level 3; every other type and
                 // level enables it.
-                if (pType == EgExtensionCommon.EgAppExt.E_Template_Type.E_TYPE_INDEX)
+                if (pType == EgExtensionCommon.EgAppExt.E_Template_Type.eUSAONSHORE)
                 {
-                    if (pLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.E_LEVEL_3)
+                    if (pLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
                         return false;
                     return true;
                 }
@@ -196,11 +196,11 @@ namespace EgMapTemplate
             int iPrimeProj = 0;
             // Levels 3 and 4 use a fixed projection value; any other level except 5 leaves it at
             // 0.
-            if (eExt.TempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.E_LEVEL_3 || eExt.TempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.E_LEVEL_4)
+            if (eExt.TempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eTemplate || eExt.TempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eConcession)
             {
                 iPrimeProj = 115;
             }
-            else if (eExt.TempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.E_LEVEL_5)
+            else if (eExt.TempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eInspect)
             {
                 string mapTitle = m_app.Document.Title.ToString();
                 // The document title must contain ".mxd"; if it does not, IndexOf returns -1 and
@@ -257,7 +257,7 @@ namespace EgMapTemplate
 
                 bool bPublishMap = false;
                 EgSettings.CEgSettings egSetting = null;
-                SysaRix.CommonTypes.E_EG_LAYER pSettingLayerType = SysaRix.CommonTypes.E_EG_LAYER.E_MAP_BOUNDS_INFO;
+                SysaRix.CommonTypes.E_EG_LAYER pSettingLayerType = SysaRix.CommonTypes.E_EG_LAYER.eTEMPLATE;
                 egSetting = AppExt.SettingsManager.GetLayerSettings(pSettingLayerType);
                 if (egSetting != null)
                 {
@@ -304,7 +304,7 @@ namespace EgMapTemplate
 
                         // Level 5 marks a built map document; on the next drag the prime
                         // projection is read from that document's .mpi file.
-                        eExt.TempLevel = EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.E_LEVEL_5;
+                        eExt.TempLevel = EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eInspect;
                     }
                     System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
                 }

@@ -172,7 +172,7 @@ namespace EgMapTemplate
             bool bDatall = false;
             EgSettings.CEgSettings egSettings = null;
 
-            egSettings = AppExt.SettingsManager.GetLayerSettings (CommonTypes.E_EG_LAYER.eEgPublishMap);
+            egSettings = AppExt.SettingsManager.GetLayerSettings (CommonTypes.E_EG_LAYER.eTEMPLATE);
             if( egSettings != null)
             {
                 // The PUBLISHMAP setting decides which data the custom inspection uses. It stays
@@ -214,10 +214,10 @@ namespace EgMapTemplate
 
                     EgExtensionCommon.EgAppExt cEg = new EgExtensionCommon.EgAppExt();
                     EgExtensionCommon.EgAppExt m_EgMapTemplateAppExt = m_app.FindExtensionByCLSID(cEg.ID) as EgExtensionCommon.EgAppExt;
-                    m_EgMapTemplateAppExt.TempLevel = EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eCLASS_CUSTOM_TEMP;
+                    m_EgMapTemplateAppExt.TempLevel = EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eInspect;
 
                     ///// set units ////
-                    EgSettings.CEgSettings egMapBoundaries = m_EgMapTemplateAppExt.SettingsManager.MapBounds;
+                    SysaRix.CEgMapBounds egMapBoundaries = m_EgMapTemplateAppExt.SettingsManager.MapBounds;
 
                     // Map units follow the boundaries settings: feet when FeetMap is set, meters
                     // otherwise.

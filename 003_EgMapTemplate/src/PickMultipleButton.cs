@@ -47,7 +47,7 @@ namespace EgMapTemplate
         /// This is only a default. OnMouseUp replaces it with the shared extension's current level
         /// before it is used.
         /// </summary>
-        private EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL m_eTempLevel = EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eGULF_OF_MEXICO;
+        private EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL m_eTempLevel = EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eTemplate;
         #endregion
         List<string> m_listIdentifyFileds = new List<string>();
 
@@ -183,7 +183,7 @@ namespace EgMapTemplate
             EgExtensionCommon.EgAppExt cEg1 = m_app.FindExtensionByCLSID(cEg.ID) as EgExtensionCommon.EgAppExt;
             m_eTempLevel = cEg1.TempLevel;
             // select areas
-            if (m_eTempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eGULF_OF_MEXICO)
+            if (m_eTempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
             {
                 listFields.Add("AreaCode");
                 cIdentify.IdentifyFileds = listFields;
@@ -196,7 +196,7 @@ namespace EgMapTemplate
                     m_AppExt.PickedItems.AddRange(cIdentify.PickedItems);
                 }
             }
-            else if (m_eTempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eGOM_PLAN)
+            else if (m_eTempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eConcession)
             {
                 listFields.Add("AreaCode");
                 listFields.Add("BlockNum");

@@ -91,7 +91,7 @@ namespace EgMapTemplate
 
         string m_strTemplate = "";
         EgApplicationExtension.E_PICK_MODE m_ePickMode;
-        EgAppExt.E_TEMPLATE_LEVEL m_eTempLevel = EgAppExt.E_TEMPLATE_LEVEL.TMPLT_GR_FULL_PLAN;
+        EgAppExt.E_TEMPLATE_LEVEL m_eTempLevel = EgAppExt.E_TEMPLATE_LEVEL.eTemplate;
         EgLib cEgLib = new EgLib();
         
         public PickOneButton()
@@ -136,7 +136,7 @@ namespace EgMapTemplate
                 EgExtensionCommon.EgAppExt pAppExt = m_app.FindExtensionByCLSID(extAppExt.ID) as EgAppExt;
                 // This starts every session at the LD level. Only GR_FULL_PLAN and FULL_PLAN are
                 // acted on in OnMouseUp.
-                pAppExt.TempLevel = EgAppExt.E_TEMPLATE_LEVEL.TMPLT_LD_FULL_PLAN;
+                pAppExt.TempLevel = EgAppExt.E_TEMPLATE_LEVEL.eBlank;
             }
             catch
             {
@@ -187,9 +187,9 @@ namespace EgMapTemplate
             m_eTempLevel = pAppExt.TempLevel;
             EgAppExt.E_Template_Type eTemplateType = pAppExt.TempType;
 
-            if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.TMPLT_FULL_PLAN)
+            if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eConcession)
             {
-if (eTemplateType == EgAppExt.E_Template_Type.TMPLT_DRAWING_TEMPLATE)
+if (eTemplateType == EgAppExt.E_Template_Type.eGULFMEXICO)
 {
     lstIdentifyFileds.Add("AreaCode");
     lstIdentifyFileds.Add("BlockNum");
@@ -209,7 +209,7 @@ else
                 {
                     char[] delimiters;
 
-if (eTemplateType == EgAppExt.E_Template_Type.TMPLT_DRAWING_TEMPLATE)
+if (eTemplateType == EgAppExt.E_Template_Type.eGULFMEXICO)
 {
     delimiters = new char[] { '#' }; 
     // The picked value is '#'-joined. Only the first three parts are kept, and any missing part
@@ -261,7 +261,7 @@ else
                     bool bSaveTempFiles = false;
                     EgSettings.CEgSettings cSettings = null;
 
-                    cSettings = pAppExt.SettingsManager.GetLayerSettings(SysaRix.CommonTypes.E_EG_LAYER.EG_LAYER_MAP_SHEET);
+                    cSettings = pAppExt.SettingsManager.GetLayerSettings(SysaRix.CommonTypes.E_EG_LAYER.eTEMPLATE);
                     // If the map-sheet layer has no settings, bSaveTempFiles stays false.
                     if (cSettings != null)
                         cSettings.GetBoolean("PUBLISHMAP", ref bSaveTempFiles);
@@ -309,17 +309,17 @@ else
                             m_hookHelper.ActiveView.Refresh();
                             // This leaves the pick flow, so further clicks do nothing until
                             // TempLevel is reset.
-                            pAppExt.TempLevel = EgAppExt.E_TEMPLATE_LEVEL.TMPLT_GL_FULL_PLAN;  
+                            pAppExt.TempLevel = EgAppExt.E_TEMPLATE_LEVEL.eInspect;  
                         }
                     }
                 }
             }
-            else if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.TMPLT_GR_FULL_PLAN)
+            else if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
             {
                 string strAreaField = "";
                 string strFolder = "";
 
-if (eTemplateType == EgAppExt.E_Template_Type.TMPLT_DRAWING_TEMPLATE)
+if (eTemplateType == EgAppExt.E_Template_Type.eGULFMEXICO)
 
                 {
                     strAreaField = "AreaCode";
@@ -346,17 +346,16 @@ if (eTemplateType == EgAppExt.E_Template_Type.TMPLT_DRAWING_TEMPLATE)
 
                     // The level is advanced even though AddLayerFile may throw. If it throws, the
                     // level is not advanced.
-                    pAppExt.TempLevel = EgAppExt.E_TEMPLATE_LEVEL.TMPLT_FULL_PLAN;
+                    pAppExt.TempLevel = EgAppExt.E_TEMPLATE_LEVEL.eConcession;
 
-if (eTemplateType == EgAppExt.E_Template_Type.TMPLT_DRILLING_PLAN)
+if (eTemplateType == EgAppExt.E_Template_Type.eUSAONSHORE)
 
                     {
                         string strAreaName = "";
                         string strAreaOf = "";
                         string strTemp = identifyPick.PickedItems[0];
-                        // This relative path resolves against the process's current directory, not
-                        // the registry home path.
-                        string strTemplateFile = "\\Template\\onshore\\template.txt";
+                        // template.txt sits beside the state layer files under the registry home path.
+                        string strTemplateFile = strData + strFolder + "template.txt";
                         if (File.Exists(strTemplateFile))
                         {
                             StreamReader objReader = File.OpenText(strTemplateFile);

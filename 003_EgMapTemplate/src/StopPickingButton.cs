@@ -67,7 +67,7 @@ namespace EgMapTemplate
         #endregion
         #endregion
 
-        private EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL m_eTempLevel = EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eTEMPLATE_STATE;
+        private EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL m_eTempLevel = EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eTemplate;
         private IHookHelper m_hookHelper = null;
         private IApplication m_app;
 	EgApplicationExtension m_AppExt;
@@ -141,7 +141,7 @@ namespace EgMapTemplate
             if (m_AppExt.PickMode == EgApplicationExtension.E_PICK_MODE.ePickMultiple)
             {
                 // Template Level = Select Template State
-                if (pAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTEMPLATE_STATE)
+                if (pAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
                 {
                     // Get Scale for check
                     double Scale = m_hookHelper.FocusMap.ReferenceScale;
@@ -202,13 +202,13 @@ namespace EgMapTemplate
                     m_AppExt.PickedItems.Clear();
 
                     // Update Ext
-                    pAppExt.TempLevel = EgAppExt.E_TEMPLATE_LEVEL.eTEMPLATE_AREA;
+                    pAppExt.TempLevel = EgAppExt.E_TEMPLATE_LEVEL.eConcession;
                     // Both the extension and this field move to the area step, so the next click
                     // builds the map document.
-                    m_eTempLevel = EgAppExt.E_TEMPLATE_LEVEL.eTEMPLATE_AREA;
+                    m_eTempLevel = EgAppExt.E_TEMPLATE_LEVEL.eConcession;
                 }
                 // Template Level = Select Template Area
-                else if (pAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTEMPLATE_AREA)
+                else if (pAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eConcession)
                 {
                     // Build MXD
                     // Make Picked Item List to EGLib type
@@ -265,9 +265,9 @@ namespace EgMapTemplate
 
                         bool bBrowser = false;
                         EgSettings.CEgSettings settings = null;
-                        settings = AppExt.SettingsManager.GetLayerSettings(CommonTypes.E_EG_LAYER.eLayerStdSearch);
+                        settings = AppExt.SettingsManager.GetLayerSettings(CommonTypes.E_EG_LAYER.eTEMPLATE);
                         if (settings != null)
-                          settings.GetBoolean((object) "PUBLISHMAP", ref bBrowser);
+                          settings.GetBoolean("PUBLISHMAP", ref bBrowser);
                         // The library gets the list and the comma delimiter. The publish flag
                         // stays false when no search-layer settings exist.
                         if (cEgLib.Inspect_Multiple(chrItemList, strSplit.ToCharArray()[0], bBrowser) == true)
@@ -318,7 +318,7 @@ namespace EgMapTemplate
                                 }
 
                                 // Update Ext
-                                pAppExt.TempLevel = EgAppExt.E_TEMPLATE_LEVEL.eTEMPLATE_GO;
+                                pAppExt.TempLevel = EgAppExt.E_TEMPLATE_LEVEL.eInspect;
                             }
                         }
                     }

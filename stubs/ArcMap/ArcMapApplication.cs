@@ -93,7 +93,7 @@ namespace ArcMap
 
         /// <summary>
         /// Starts each registered extension with this application and enables the configurable ones,
-        /// then makes the registered dockable windows.
+        /// then makes the registered dockable windows and command bars.
         /// </summary>
         public void StartExtensions()
         {
@@ -110,9 +110,30 @@ namespace ArcMap
                     config.State = esriExtensionState.esriESEnabled;
                 m_extensions.Add(extension);
             }
-            // The dockable windows are made at start too, before the first document.
+            // The dockable windows are made at start too, before the first document, and so are the
+            // command bars with the commands on them.
             foreach (Type type in RegisteredIn("MxDockableWindows"))
                 GetComponent(type);
+            foreach (Type type in RegisteredIn("MxCommandBars"))
+                LoadBar(GetComponent(type));
+        }
+
+        private void LoadBar(object bar)
+        {
+            IMenuDef menu = bar as IMenuDef;
+            IToolBarDef toolbar = bar as IToolBarDef;
+            int count = menu != null ? menu.ItemCount : toolbar != null ? toolbar.ItemCount : 0;
+            ItemDef def = new ItemDef();
+            for (int i = 0; i < count; i++)
+            {
+                if (menu != null)
+                    menu.GetItemInfo(i, def);
+                else
+                    toolbar.GetItemInfo(i, def);
+                Type type = Resolve(def.ID);
+                if (type != null && !m_components.ContainsKey(type))
+                    LoadBar(GetComponent(type));
+            }
         }
 
         public IExtension FindExtensionByCLSID(UID extensionCLSID)

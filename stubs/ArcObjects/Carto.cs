@@ -658,9 +658,19 @@ namespace ESRI.ArcGIS.Carto
         void Activate(IScreenDisplay Display);
     }
 
+    /// <summary>
+    /// The element keeps a copy of the geometry it is given, as a graphic element does.
+    /// </summary>
     public class RectangleElementClass : IElement
     {
-        public IGeometry Geometry { get; set; }
+        private IGeometry m_geometry;
+
+        public IGeometry Geometry
+        {
+            get { return m_geometry; }
+            set { m_geometry = value is EnvelopeClass ? ((EnvelopeClass)value).Copy() : value; }
+        }
+
         public void Activate(IScreenDisplay Display) { }
     }
 
@@ -820,7 +830,7 @@ namespace ESRI.ArcGIS.Carto
 
         /// <summary>
         /// The scale is the ground width of the view over its width on screen, with the view's
-        /// pixels at 96 per inch; map units in degrees count 111 320 metres each.
+        /// pixels at 96 per inch.
         /// </summary>
         public double MapScale
         {
@@ -848,20 +858,15 @@ namespace ESRI.ArcGIS.Carto
             }
         }
 
+        // The stand-in draws the data in its own coordinates, which are degrees whatever the map units
+        // say: a degree counts 111 320 metres along the equator, less across it nearer the poles.
         private double MetersPerUnit
         {
             get
             {
-                switch (MapUnits)
-                {
-                    case esriUnits.esriFeet: return 0.3048;
-                    case esriUnits.esriMeters: return 1;
-                    default:
-                        // The stand-in draws the data in its own coordinates, which are degrees.
-                        IEnvelope vis = m_display.DisplayTransformation.VisibleBounds;
-                        double lat = vis.IsEmpty ? 0 : (vis.YMin + vis.YMax) / 2;
-                        return 111320 * Math.Max(0.1, Math.Cos(lat * Math.PI / 180));
-                }
+                IEnvelope vis = m_display.DisplayTransformation.VisibleBounds;
+                double lat = vis.IsEmpty ? 0 : (vis.YMin + vis.YMax) / 2;
+                return 111320 * Math.Max(0.1, Math.Cos(lat * Math.PI / 180));
             }
         }
 

@@ -266,6 +266,16 @@ namespace ESRI.ArcGIS.Geodatabase
                                                  f is NetTopologySuite.IO.Esri.Dbf.Fields.DbfNumericInt32Field ? esriFieldType.esriFieldTypeInteger :
                                                  esriFieldType.esriFieldTypeDouble));
                 }
+                // A shapefile holds field names of at most 10 characters; a <name>.fields file beside it
+                // gives the full names (one a line, in the order of the fields), as a geodatabase
+                // would hold them.
+                string full = System.IO.Path.ChangeExtension(ShpPath, ".fields");
+                if (File.Exists(full))
+                {
+                    string[] lines = File.ReadAllLines(full);
+                    for (int i = 0; i < lines.Length && i + 2 < fields.Count; i++)
+                        fields[i + 2] = new Field(lines[i].Trim(), fields[i + 2].Type);
+                }
                 m_fields = new Fields(fields);
                 bool deleted;
                 NtsFeature feature;

@@ -1,0 +1,194 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using ArcMap;
+using EgExtensionCommon;
+using ESRI.ArcGIS.Carto;
+using ESRI.ArcGIS.Display;
+using ESRI.ArcGIS.Geometry;
+using ESRI.ArcGIS.SystemUI;
+using Xunit;
+
+namespace Tests
+{
+    // Part 003: the template maps, the pick tools that build a map and the list report, as the toolbar runs them.
+    public class TemplateTests
+    {
+        public static ArcMapApplication StartHost()
+        {
+            SysaRix.EgColor.LoadFile("");
+            return TestEnv.StartHost();
+        }
+
+        public static CommandItem Command(ArcMapApplication app, string progID)
+        {
+            return app.FindCommandItem(progID);
+        }
+
+        public static EgAppExt Ext(ArcMapApplication app)
+        {
+            return (EgAppExt)app.FindExtensionByCLSID(new EgAppExt().ID);
+        }
+
+        /// <summary>
+        /// A mouse click of the current tool on the map at the point, as the map view sends it.
+        /// </summary>
+        public static void ClickAt(ArcMapApplication app, double x, double y)
+        {
+            IPoint p = new PointClass();
+            p.PutCoords(x, y);
+            int px, py;
+            ((IActiveView)app.MxDocument.FocusMap).ScreenDisplay.DisplayTransformation.FromMapPoint(p, out px, out py);
+            app.Tool.OnMouseDown(1, 0, px, py);
+            app.Tool.OnMouseUp(1, 0, px, py);
+        }
+
+        public static void OpenTemplate(ArcMapApplication app, string progID)
+        {
+            app.Click(Command(app, progID));
+            // The template sets the pick tool after a pause; the user's next click goes to it.
+            app.CurrentTool = Command(app, "EgMapTemplate.PickOneButton");
+        }
+
+        [Fact]
+        public void EachTemplateOpensItsMapAndLayer()
+        {
+            ArcMapApplication app = StartHost();
+            foreach (string[] t in new[] { new[] { "EgMapTemplate.WestCentralTemplate", "westcentgom_2", "W_C_TEMPLATE" },
+                                           new[] { "EgMapTemplate.EastTemplate", "eastgom", "EAST_GOM_TEMPLATE" },
+                                           new[] { "EgMapTemplate.GulfMexicoTemplate", "index_gom", "GOM_TEMPLATE" },
+                                           new[] { "EgMapTemplate.EgUSAtemplate", "EG_USA", "USA" } })
+            {
+                app.Click(Command(app, t[0]));
+                IMap map = app.MxDocument.FocusMap;
+                Assert.Equal(t[1], map.Name);
+                Assert.Equal(t[1] + ".mxd", app.Document.Title);
+                Assert.Equal(1, map.LayerCount);
+                Assert.Equal(EgAppExt.E_TEMPLATE_LEVEL.eTemplate, Ext(app).TempLevel);
+            }
+            Assert.Equal(EgAppExt.E_Template_Type.eUSAONSHORE, Ext(app).TempType);
+        }
+
+        [Fact]
+        public void OnePickOfAnAreaAndABlockBuildsTheBlocksMap()
+        {
+            ArcMapApplication app = StartHost();
+            OpenTemplate(app, "EgMapTemplate.WestCentralTemplate");
+            ClickAt(app, -90.75, 28.4);
+            // The area's blocks replace the template.
+            Assert.Equal(EgAppExt.E_TEMPLATE_LEVEL.eConcession, Ext(app).TempLevel);
+            Assert.Equal(20, ((ESRI.ArcGIS.Geodatabase.ShapefileFeatureClass)((IFeatureLayer)app.MxDocument.FocusMap.get_Layer(0)).FeatureClass).Features.Count);
+            ClickAt(app, -90.95, 28.35);
+            Assert.Equal("EW_910.mxd", app.Document.Title);
+            Assert.Equal(EgAppExt.E_TEMPLATE_LEVEL.eInspect, Ext(app).TempLevel);
+            Assert.NotNull(MapBuildTests.Group(app.MxDocument.FocusMap, "Leases"));
+        }
+
+        [Fact]
+        public void SeveralPicksBuildOneMapOfAllOfThem()
+        {
+            ArcMapApplication app = StartHost();
+            OpenTemplate(app, "EgMapTemplate.WestCentralTemplate");
+            app.CurrentTool = Command(app, "EgMapTemplate.PickMultipleButton");
+            ClickAt(app, -90.75, 28.4);
+            ClickAt(app, -91.05, 28.8);
+            app.Click(Command(app, "EgMapTemplate.StopPickingButton"));
+            Assert.Equal(2, app.MxDocument.FocusMap.LayerCount);
+            app.CurrentTool = Command(app, "EgMapTemplate.PickMultipleButton");
+            ClickAt(app, -90.95, 28.35);
+            ClickAt(app, -91.25, 28.95);
+            app.Click(Command(app, "EgMapTemplate.StopPickingButton"));
+            Assert.Equal("EW_910_SS_200.mxd", app.Document.Title);
+        }
+
+        [Fact]
+        public void DraggedWindowBuildsTheMapOfTheWindow()
+        {
+            ArcMapApplication app = StartHost();
+            OpenTemplate(app, "EgMapTemplate.WestCentralTemplate");
+            app.CurrentTool = Command(app, "EgMapTemplate.PickByWindowButton");
+            IActiveView view = (IActiveView)app.MxDocument.FocusMap;
+            IPoint ll = new PointClass(), ur = new PointClass();
+            ll.PutCoords(-91.0, 28.3);
+            ur.PutCoords(-90.9, 28.4);
+            int x0, y0, x1, y1;
+            view.ScreenDisplay.DisplayTransformation.FromMapPoint(ll, out x0, out y1);
+            view.ScreenDisplay.DisplayTransformation.FromMapPoint(ur, out x1, out y0);
+            ((ScreenDisplay)view.ScreenDisplay).PendingDrag = System.Drawing.Rectangle.FromLTRB(x0, y0, x1, y1);
+            app.Tool.OnMouseDown(1, 0, x0, y0);
+            Assert.StartsWith("Window_", app.Document.Title);
+            IEnvelope extent = ((IActiveView)app.MxDocument.FocusMap).FullExtent;
+            Assert.True(extent.XMin < -90.99 && extent.XMax > -90.91);
+        }
+
+        [Fact]
+        public void CustomMapIsBuiltForTheBoundsTheUserGives()
+        {
+            ArcMapApplication app = StartHost();
+            OpenTemplate(app, "EgMapTemplate.WestCentralTemplate");
+            Dialogs.Answer("Custom Map", "28.3", "-91.0", "28.4", "-90.9");
+            app.Click(Command(app, "EgMapTemplate.PickCustom"));
+            Assert.StartsWith("Custom_", app.Document.Title);
+            Assert.NotNull(MapBuildTests.Group(app.MxDocument.FocusMap, "Leases"));
+        }
+
+        [Fact]
+        public void ListReportShowsTheWellUnderTheClick()
+        {
+            ArcMapApplication app = TreeTests.OpenBuiltMap("EW#910");
+            app.CurrentTool = Command(app, "EgMapTemplate.EgListReport");
+            ESRI.ArcGIS.Geodatabase.ShapefileFeatureClass wells = (ESRI.ArcGIS.Geodatabase.ShapefileFeatureClass)MapBuildTests.Child(
+                MapBuildTests.Group(app.MxDocument.FocusMap, "Wells"), "wells").FeatureClass;
+            ESRI.ArcGIS.Geodatabase.ShapefileFeature well = wells.Features[0];
+            IEnvelope e = well.Shape.Envelope;
+            ClickAt(app, e.XMin, e.YMin);
+            Form report = Application.OpenForms.Cast<Form>().Last(f => f.Name == "EgLibListReport");
+            ListView rows = (ListView)report.Controls.Find("listReport", true)[0];
+            Assert.Contains(rows.Items.Cast<ListViewItem>(), i => i.SubItems.Cast<ListViewItem.ListViewSubItem>().Any(s => s.Text == well.GetValue("WellNum").ToString()));
+            report.Close();
+        }
+    }
+
+    /// <summary>
+    /// Answers the next modal dialog as a user would: from inside its message loop, as soon as it shows.
+    /// </summary>
+    public static class Dialogs
+    {
+        public static void Answer(string title, params string[] values)
+        {
+            When(title, form =>
+            {
+                TextBox[] boxes = Controls(form).OfType<TextBox>().OrderBy(b => b.Top).ToArray();
+                for (int i = 0; i < values.Length; i++)
+                    boxes[i].Text = values[i];
+                form.DialogResult = DialogResult.OK;
+            });
+        }
+
+        private static void When(string title, Action<Form> answer)
+        {
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += delegate
+            {
+                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Text == title);
+                if (form == null)
+                    return;
+                timer.Stop();
+                timer.Dispose();
+                answer(form);
+            };
+            timer.Start();
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> Controls(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (Control d in Controls(c))
+                    yield return d;
+            }
+        }
+    }
+}
