@@ -6,6 +6,8 @@ export MONO_IOMAP=all
 export MONO_REGISTRY_PATH="$RUN_DIR/registry"
 # A path with a drive letter, such as C:\Temp, is taken as a folder of that letter here.
 export ARCMAP_DRIVES="$RUN_DIR/drives"
+# Help.ShowHelp runs this viewer with the help file and topic.
+export MONO_HELP_VIEWER="$ROOT/stubs/HtmlHelp/hh.sh"
 WORK_DIR="$RUN_DIR/work"
 USER_NAME="$(id -un)"
 

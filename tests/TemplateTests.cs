@@ -166,7 +166,27 @@ namespace Tests
             });
         }
 
-        private static void When(string title, Action<Form> answer)
+        /// <summary>
+        /// Saves in the Save As dialog under the path.
+        /// </summary>
+        public static void SaveAs(string path)
+        {
+            When("Save As", form =>
+            {
+                Controls(form).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                Controls(form).OfType<Button>().First(b => b.Text == "Save").PerformClick();
+            });
+        }
+
+        /// <summary>
+        /// Closes the message box with the caption.
+        /// </summary>
+        public static void Ok(string caption)
+        {
+            When(caption, form => form.Close());
+        }
+
+        public static void When(string title, Action<Form> answer)
         {
             Timer timer = new Timer { Interval = 100 };
             timer.Tick += delegate

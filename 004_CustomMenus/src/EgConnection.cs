@@ -98,8 +98,8 @@ namespace CustomMenus
                 EgAppExt extApp = new EgAppExt();
                 // Null when the extension is absent, so the next line would throw.
                 extApp = m_application.FindExtensionByCLSID(extApp.ID) as EgAppExt;
-                if (extApp.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.E_TEMPLATE_SDE_PUB ||
-                    extApp.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.E_TEMPLATE_NOTCONNECT)
+                if (extApp.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect ||
+                    extApp.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eParent)
                 {
                     return false;
                 }

@@ -90,9 +90,8 @@ namespace CustomMenus
             string homePath = "";
 
             RegistryKey key = Registry.LocalMachine;
-            // CreateSubKey opens the key for writing under HKLM and creates it if absent, which
-            // needs rights to write there.
-            key = key.CreateSubKey("SOFTWARE\\ENERGY GRAPHICS\\INTELLEX EXTENSION");
+            // Opened read-only, at the HKLM path SysaRix.EgUtRegistry names for HOME_DIR.
+            key = key.OpenSubKey(SysaRix.EgUtRegistry.HomePath);
             // With no HOME_DIR value homePath stays empty and the help path becomes root-relative,
             // \Help\IntGIS.chm.
             if (key != null && key.GetValue("HOME_DIR") != null)

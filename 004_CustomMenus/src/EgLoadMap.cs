@@ -138,7 +138,7 @@ namespace CustomMenus
                 {
                     application.OpenDocument(mpi);
 
-                    IUID argUID = new UIDClass();
+                    UID argUID = new UIDClass();
                     argUID.Value = "{bdd92572-5641-470a-b7ce-89e9843642c2}";
 
                     CybeVexAppExt mxdbuilderAppExt = application.FindExtensionByCLSID(argUID) as CybeVexAppExt;

@@ -117,7 +117,7 @@ namespace CustomMenus
                         // keeps the converter that produced this document.
                         application.OpenDocument(mpi);
 
-                        IUID argUID = new UIDClass();
+                        UID argUID = new UIDClass();
                         // Same CLSID used elsewhere to find the CybeVexAppExt extension.
                         argUID.Value = "{bdd92572-5641-470a-b7ce-89e9843642c2}";
 

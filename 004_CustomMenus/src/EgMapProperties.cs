@@ -64,7 +64,7 @@ namespace CustomMenus
                 EgAppExt pEgAppExt = m_application.FindExtensionByCLSID(pExtSrc.ID) as EgAppExt;
                 // This sets the initial state. The Enabled getter below recomputes it on every
                 // poll.
-                if (pEgAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.TEMP_LEVEL_IEG_AFTER_AUTHORIZATION)
+                if (pEgAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
                     this.m_enabled = true;
                 else
                     this.m_enabled = false;
@@ -83,7 +83,7 @@ namespace CustomMenus
             {
                 EgAppExt pExtSrc = new EgAppExt();
                 EgAppExt pEgAppExt = m_application.FindExtensionByCLSID(pExtSrc.ID) as EgAppExt;
-                if (pEgAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.TEMP_LEVEL_IEG_AFTER_AUTHORIZATION)
+                if (pEgAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
                     return true;
                 return false;
             }
@@ -117,7 +117,7 @@ namespace CustomMenus
                     // Raising the level enables the commands whose Enabled getters check
                     // TEMP_LEVEL_IEG_AFTER_AUTHORIZATION, such as SaveMapAs and
                     // EgReferenceScaleClear.
-                    pEgAppExt.TempLevel = EgAppExt.E_TEMPLATE_LEVEL.TEMP_LEVEL_IEG_AFTER_AUTHORIZATION;
+                    pEgAppExt.TempLevel = EgAppExt.E_TEMPLATE_LEVEL.eInspect;
                 }
             }
         }

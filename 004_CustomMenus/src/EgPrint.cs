@@ -125,7 +125,7 @@ namespace CustomMenus
                 EgAppExt pAppExt;
                 pAppExt = m_application.FindExtensionByCLSID(extAttach.ID) as EgAppExt;
 
-                if (pAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.TEMP_EDITOR)
+                if (pAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
                 {
                     return true;
                 }
@@ -211,7 +211,7 @@ namespace CustomMenus
             }
 
 
-            if (pAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.TEMP_AUDIENCE)
+            if (pAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
             {
 
 
@@ -219,12 +219,12 @@ namespace CustomMenus
                 // map's own extent and units through CalculateClosed.
                 bRet = CalculateClosed(out fPaperWidth, out fPaperHeight, out fScale);
             }
-            else if (pAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.TEMP_EXPORT)
+            else if (pAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eExternal)
             {
                
                 bRet = CalculateClosed(out fPaperWidth, out fPaperHeight, out fScale);
            }
-            else if (pAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.TEMP_ADHOC)
+            else if (pAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
             {
 
                 if (bDiagnostic) MessageBox.Show(@"ReadNewSettings " + @sSettingsFile.ToString());
@@ -367,12 +367,13 @@ namespace CustomMenus
             // visible extent is drawn.
             if (bFullMap)
             {
-                m_hookHelper.ActiveView.Output(g.GetHdc().ToInt32(), (int)(iDpi), ref DeviceRECT, pAV.FullExtent, null);
+                m_hookHelper.ActiveView.Output(DeviceContexts.Register(g.GetHdc()), (int)(iDpi), ref DeviceRECT, pAV.FullExtent, null);
             }
             else
             {
-                m_hookHelper.ActiveView.Output(g.GetHdc().ToInt32(), (int)(iDpi), ref DeviceRECT, pAV.Extent, null);
+                m_hookHelper.ActiveView.Output(DeviceContexts.Register(g.GetHdc()), (int)(iDpi), ref DeviceRECT, pAV.Extent, null);
             }
+            g.ReleaseHdc();
 
         }
 
@@ -416,18 +417,20 @@ namespace CustomMenus
 
             if (bFullMap)
             {
-                m_hookHelper.ActiveView.Output(g.GetHdc().ToInt32(), (int)(iDpi), ref DeviceRECT, pAV.FullExtent, null);
+                m_hookHelper.ActiveView.Output(DeviceContexts.Register(g.GetHdc()), (int)(iDpi), ref DeviceRECT, pAV.FullExtent, null);
             }
             else
             {
-                m_hookHelper.ActiveView.Output(g.GetHdc().ToInt32(), (int)(iDpi), ref DeviceRECT, pAV.Extent, null);
+                m_hookHelper.ActiveView.Output(DeviceContexts.Register(g.GetHdc()), (int)(iDpi), ref DeviceRECT, pAV.Extent, null);
             }
+            g.ReleaseHdc();
             
         }
 
         /// <summary>
         /// Picks a fixed map scale from the smaller side of the full extent divided by 36, then
-        /// returns the paper size in map units per scale unit. It always returns true.
+        /// returns the paper size in inches, the scale being map units an inch of paper. It always
+        /// returns true.
         /// </summary>
         public bool CalculateClosed(out float PaperWidth, out float PaperHeight, out float Scale)
         {
@@ -454,7 +457,8 @@ namespace CustomMenus
             }
 
             // Metre maps are converted to feet before bucketing, and their scales are much larger.
-            // For example, a smaller side of 3600 m gives 100 × 3.2808 ≈ 328, which maps to 12500.
+            // For example, a smaller side of 3600 m gives 100 × 3.2808 ≈ 328, which maps to 1:12500,
+            // that is 12500 × 0.0254 = 317.5 m of ground an inch of paper.
             if (pUnits == esriUnits.esriMeters)
             {
                 dScaling = dScaling * 3.28083333;     // Convert from meters to feet
@@ -486,6 +490,7 @@ namespace CustomMenus
                 {
                     fRetScale = 800000f;
                 }
+                fRetScale = fRetScale * 0.0254f;    // 1:N in metres an inch, so the paper is in inches
             }
             else if (pUnits == esriUnits.esriFeet)
             {

@@ -87,7 +87,7 @@ namespace CustomMenus
             EgLib egLib = new EgLib();
             // The application pointer must be set before Rebuild runs.
             egLib.SetAppPointer(m_application);
-            bool b = egLib.Rebuild(CommonTypes.E_EG_LAYER.eData, true);
+            bool b = egLib.Rebuild(CommonTypes.E_EG_LAYER.eALL_LAYERS, true);
             // A failed rebuild leaves the current document and mode unchanged.
             if (b)
             {
@@ -102,7 +102,7 @@ namespace CustomMenus
                 {
                         application.OpenDocument(mpi);
 
-                        IUID argUID = new UIDClass();
+                        UID argUID = new UIDClass();
                         argUID.Value = "{bdd92572-5641-470a-b7ce-89e9843642c2}";
 
                         // The converter is handed over after the open, so the builder keeps the

@@ -104,7 +104,7 @@ namespace CustomMenus
                 // This instance is created only to read its ID for the extension lookup.
                 EgAppExt pExtSrc = new EgAppExt();
                 EgAppExt pEgAppExt = m_application.FindExtensionByCLSID(pExtSrc.ID) as EgAppExt;
-                if (pEgAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.TEMP_LEVEL_IEG_AFTER_AUTHORIZATION)
+                if (pEgAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
                     return true;
                 return false;
             }

@@ -13,7 +13,6 @@ using ESRI.ArcGIS.SystemUI;
 using EgWrapper;
 using ESRI.ArcGIS.ADF.BaseClasses;
 using ESRI.ArcGIS.ADF.CATIDs;
-using SysaRix.Controls;
 using EgDockTreeView;
 using EgExtensionCommon;
 
@@ -93,8 +92,8 @@ namespace CustomMenus
                 // The cast yields null when the extension is not loaded, and the next line would
                 // then throw.
                 extApp = m_application.FindExtensionByCLSID(extApp.ID) as EgAppExt;
-                if (extApp.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.E_TEMPLATE_SDE_PUB ||
-                    extApp.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.E_TEMPLATE_NOTCONNECT)
+                if (extApp.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect ||
+                    extApp.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eParent)
                 {
                     m_enabled = false;
                 }
@@ -117,8 +116,8 @@ namespace CustomMenus
                 extApp = m_application.FindExtensionByCLSID(extApp.ID) as EgAppExt;
                 // Disabled for the SDE_PUB and NOTCONNECT template levels; every other level
                 // enables the command.
-                if (extApp.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.E_TEMPLATE_SDE_PUB ||
-                    extApp.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.E_TEMPLATE_NOTCONNECT)
+                if (extApp.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect ||
+                    extApp.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eParent)
                 {
                     return false;
                 }

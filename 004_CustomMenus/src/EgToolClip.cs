@@ -122,7 +122,7 @@ namespace CustomMenus
                 // m_app is null for a non-IApplication hook and the cast is null without the
                 // extension; either case throws here.
                 extApp = m_app.FindExtensionByCLSID(extApp.ID) as EgAppExt;
-                if (extApp.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.E_TEMPLATE_SDE_PUB )
+                if (extApp.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect )
                 {
                     return true;
                 }            

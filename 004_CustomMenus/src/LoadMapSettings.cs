@@ -260,7 +260,7 @@ namespace CustomMenus
                     // cleared and the builder extension gets a fresh converter.
                     treeview.ClearTreeSettings();
 
-                    IUID argUID = new UIDClass();
+                    UID argUID = new UIDClass();
                     // CLSID used to find the CybeVexAppExt extension, the same value the map
                     // commands use.
                     argUID.Value = "{bdd92572-5641-470a-b7ce-89e9843642c2}";

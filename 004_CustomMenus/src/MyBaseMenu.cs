@@ -70,7 +70,7 @@ namespace CustomMenus
             AddItem("CustomMenus.EgMapProperties");
             AddItem("CustomMenus.EgRebuildMap");
             BeginGroup();
-            AddItem("CustomMenus.EgReferenceScale");
+            AddItem("CustomMenus.EgReferenceScaleClear");
             BeginGroup();
             AddItem("CustomMenus.EgConnection");
             BeginGroup();

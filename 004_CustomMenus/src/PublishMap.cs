@@ -99,7 +99,7 @@ namespace CustomMenus
             EgExtensionCommon.EgAppExt pExtSrc = new EgExtensionCommon.EgAppExt();
             EgExtensionCommon.EgAppExt pEgAppExt = pApp.FindExtensionByCLSID(pExtSrc.ID) as EgExtensionCommon.EgAppExt;
             // Saves the new state as the PUBLISHMAP boolean in the MPI layer settings.
-            pEgAppExt.SettingsManager.GetLayerSettings(SysaRix.CommonTypes.E_EG_LAYER.IEG_LAYER_MPI).SetBoolean("PUBLISHMAP", m_checked);
+            pEgAppExt.SettingsManager.GetLayerSettings(SysaRix.CommonTypes.E_EG_LAYER.eTEMPLATE).SetBoolean("PUBLISHMAP", m_checked);
         }
 
         #endregion

@@ -42,8 +42,7 @@ namespace CustomMenus
         }
         #endregion
         /// <summary>
-        /// Being a field, a path found on an earlier click stays set until another existing .mpi
-        /// file replaces it.
+        /// The existing .mpi path of the map at this click; it is cleared on every click.
         /// </summary>
         private string strCurrMpi = "";
         private IApplication m_application;
@@ -82,7 +81,7 @@ namespace CustomMenus
             {
                 EgAppExt pExtSrc = new EgAppExt();
                 EgAppExt pEgAppExt = m_application.FindExtensionByCLSID(pExtSrc.ID) as EgAppExt;
-                if (pEgAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.TEMP_LEVEL_IEG_AFTER_AUTHORIZATION)
+                if (pEgAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
                     return true;
                 return false;
             }
@@ -119,8 +118,9 @@ namespace CustomMenus
                 strMpiPath = @"\" + PrevMapName + ".mpi";
             }
 
-            // strCurrMpi is only set when the settings file is actually there. Otherwise any
-            // earlier value stays.
+            // strCurrMpi is only set when the settings file is actually there. Otherwise it
+            // stays empty.
+            strCurrMpi = "";
             if (File.Exists(strMpiPath))
             {                          
                 strCurrMpi = strMpiPath;

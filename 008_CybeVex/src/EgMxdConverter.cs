@@ -201,8 +201,8 @@ namespace CybeVex
             IMapDocument mapDoc = null;
             IMap existMap = null;
             // When the open document already carries this map's .mxd name, its focus map is
-            // rebuilt in place. Otherwise a new map document is created at m_strMXD, and only that
-            // one is saved and closed at the end.
+            // rebuilt in place and saved at the end. Otherwise a new map document is created at
+            // m_strMXD, which is saved and closed at the end.
             if (this.m_app.Document.Title == mxdName)
             {
                 existMap = pMxd.FocusMap;
@@ -355,6 +355,11 @@ namespace CybeVex
                 {
                     mapDoc.Save(false, false);
                     mapDoc.Close();
+                }
+                else
+                {
+                    // The callers open m_strMXD again, so the map rebuilt in place is saved there.
+                    this.m_app.SaveAsDocument(m_strMXD, false);
                 }
                 }
                 else

@@ -99,7 +99,7 @@ namespace ArcMap
             foreach (IGrouping<string, Type> category in m_app.RegisteredIn("MxCommands")
                      .GroupBy(t => ((ICommand)m_app.GetComponent(t)).Category ?? "").OrderBy(g => g.Key))
             {
-                ToolStripMenuItem sub = new ToolStripMenuItem(category.Key);
+                ToolStripMenuItem sub = new ToolStripMenuItem(category.Key == "" ? "[No Category]" : category.Key);
                 foreach (Type type in category)
                     sub.DropDownItems.Add(MakeCommandItem(new CommandItem(type, m_app.GetComponent(type)), false));
                 commands.DropDownItems.Add(sub);

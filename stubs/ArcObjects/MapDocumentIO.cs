@@ -156,9 +156,10 @@ namespace ESRI.ArcGIS.Carto
             }
             FeatureLayerClass fl = new FeatureLayerClass();
             string source = (string)e.Attribute("dataSource");
-            if (source != null)
+            string path = source == null ? null : Path.IsPathRooted(source) ? source : Path.GetFullPath(Path.Combine(dir, source));
+            // A layer whose data is gone opens without it (a broken data link), as in ArcMap.
+            if (path != null && File.Exists(path))
             {
-                string path = Path.IsPathRooted(source) ? source : Path.GetFullPath(Path.Combine(dir, source));
                 fl.FeatureClass = new FolderWorkspace(Path.GetDirectoryName(path), esriWorkspaceType.esriFileSystemWorkspace)
                     .OpenFeatureClass(Path.GetFileName(path));
             }

@@ -270,7 +270,8 @@ namespace EgWrapper
         }
 
         /// <summary>
-        /// The paper size (inches) and scale (feet an inch) of the current map bounds.
+        /// The paper size (inches) and scale of the current map bounds: the map units an inch of
+        /// paper holds, and the engine's maps are in degrees.
         /// </summary>
         public bool GetMapOutputParams(ref float fWidth, ref float fHeight, ref float fScale)
         {
@@ -289,7 +290,7 @@ namespace EgWrapper
             double dMapScale = bounds.FeetMap ? bounds.Scale * 12 : bounds.Scale * 12 * 0.3048;
             fWidth = (float)(dWidthFeet * 12 / dMapScale);
             fHeight = (float)(dHeightFeet * 12 / dMapScale);
-            fScale = (float)bounds.Scale;
+            fScale = (float)(dMapScale / 12 / dFeetPerDegree);
             return true;
         }
 

@@ -70,7 +70,8 @@ namespace GARDETRA
             RipRolls =      1,
             RipPlotters =   2,
             RipAll =        3,
-            RipSmart =      4
+            RipSmart =      4,
+            gardetra2008 =  5
         }
 
         /// <summary>
@@ -228,7 +229,7 @@ namespace GARDETRA
         {
             get 
             {
-                nint value = new IntPtr(*(int*)((nint)gardetra_print + 20));
+                nint value = ESRI.ArcGIS.Carto.DeviceContexts.Get(*(int*)((nint)gardetra_print + 20));
                 // A new Graphics is created on every read and the caller must dispose it. This
                 // fails if HDC has not been set.
                 return System.Drawing.Graphics.FromHdc(value);
@@ -785,5 +786,63 @@ namespace GARDETRA
         unsafe static private GARDETRA_END_DOC_FUNC gardetra_end_doc_func_ = null;
         unsafe static private GARDETRA_START_PAGE_FUNC gardetra_start_page_func_ = null;
         unsafe static private GARDETRA_END_PAGE_FUNC gardetra_end_page_func_ = null;
+
+        /// <summary>
+        /// Allocates the native block, zeroed, and takes the engine's entry points into the shared
+        /// slots.
+        /// </summary>
+        public unsafe Print()
+        {
+            gardetra_print = (GARDETRA_PRINT*)Module1.AllocateMemory((uint)sizeof(GARDETRA_PRINT));
+            gardetra_print_func_ = GardetraEngine.gardetra_print;
+            gardetra_start_doc_func_ = GardetraEngine.gardetra_start_doc;
+            gardetra_end_doc_func_ = GardetraEngine.gardetra_end_doc;
+            gardetra_start_page_func_ = GardetraEngine.gardetra_start_page;
+            gardetra_end_page_func_ = GardetraEngine.gardetra_end_page;
+        }
+
+        /// <summary>
+        /// Shows the engine's print dialog, which previews the page through PreviewDelegate. It
+        /// returns true when the user chose to print.
+        /// </summary>
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe bool ShowDialog()
+        {
+            return gardetra_print_func_(gardetra_print, preview_page) != 0;
+        }
+
+        // the engine's preview callback: the device context it put in HDC goes to PreviewDelegate
+        unsafe private void preview_page(GARDETRA_PRINT* print, int page)
+        {
+            if (PreviewDelegate != null)
+            {
+                Graphics g = Graphics;
+                PreviewDelegate(g, page);
+                g.Dispose();
+            }
+        }
+
+        public unsafe void BeginPrint()
+        {
+            gardetra_start_doc_func_(gardetra_print);
+        }
+
+        /// <summary>
+        /// The engine starts a page and puts its device context in HDC, which Graphics then draws on.
+        /// </summary>
+        public unsafe void BeginPage()
+        {
+            gardetra_start_page_func_(gardetra_print);
+        }
+
+        public unsafe void EndPage()
+        {
+            gardetra_end_page_func_(gardetra_print);
+        }
+
+        public unsafe void EndPrint()
+        {
+            gardetra_end_doc_func_(gardetra_print);
+        }
     }
 }
