@@ -367,11 +367,31 @@ namespace ArcMap
             return ((ModifierKeys & Keys.Shift) != 0 ? 1 : 0) | ((ModifierKeys & Keys.Control) != 0 ? 2 : 0) | ((ModifierKeys & Keys.Alt) != 0 ? 4 : 0);
         }
 
+        // A tool's mouse-down may track the mouse (a rubber band) until the button comes up; that
+        // mouse-up goes to the tool after its mouse-down is done, as ArcMap delivers them in turn.
+        private bool m_bInMouseDown;
+        private MouseEventArgs m_pendingUp;
+
         protected override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);
-            if (m_app.Tool != null)
+            if (m_app.Tool == null)
+                return;
+            m_bInMouseDown = true;
+            try
+            {
                 Guard(() => m_app.Tool.OnMouseDown(ButtonOf(e.Button), ShiftOf(), e.X, e.Y));
+            }
+            finally
+            {
+                m_bInMouseDown = false;
+            }
+            if (m_pendingUp != null)
+            {
+                MouseEventArgs up = m_pendingUp;
+                m_pendingUp = null;
+                OnMouseUp(up);
+            }
         }
 
         protected override void OnMouseMove(MouseEventArgs e)
@@ -383,6 +403,11 @@ namespace ArcMap
 
         protected override void OnMouseUp(MouseEventArgs e)
         {
+            if (m_bInMouseDown)
+            {
+                m_pendingUp = e;
+                return;
+            }
             base.OnMouseUp(e);
             if (m_app.Tool != null)
                 Guard(() => m_app.Tool.OnMouseUp(ButtonOf(e.Button), ShiftOf(), e.X, e.Y));
