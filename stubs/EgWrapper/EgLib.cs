@@ -151,7 +151,7 @@ namespace EgWrapper
             string strMap = CurrentMapName();
             if (strMap != "")
             {
-                WriteSettingsFile(CurrentSettings(), SaveFilesFolder() + "\\" + strMap + ".mpi");
+                WriteMapSettings(CurrentSettings(), strMap);
             }
         }
 
@@ -498,6 +498,16 @@ namespace EgWrapper
         /// "type id value" records (lists: "type id", one item a line, END_OF_LIST) and END_OF_FILE.
         /// The file ends with the last END_OF_FILE and its newline.
         /// </summary>
+        /// <summary>
+        /// A map's settings: WORK\savefiles\&lt;map&gt;.mpi, and a copy beside the map's document in
+        /// WORK\MXD Files, where LoadMap finds the maps saved.
+        /// </summary>
+        private static void WriteMapSettings(CEgSettingsManager manager, string strMap)
+        {
+            WriteSettingsFile(manager, SaveFilesFolder() + "\\" + strMap + ".mpi");
+            WriteSettingsFile(manager, MxdFolder() + "\\" + strMap + ".mpi");
+        }
+
         private static void WriteSettingsFile(CEgSettingsManager manager, string strFile)
         {
             CEgMapBounds bounds = manager.MapBounds;

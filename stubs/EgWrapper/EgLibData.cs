@@ -170,16 +170,17 @@ namespace EgWrapper
         }
 
         /// <summary>
-        /// Lets the user choose a saved map (its .mpi) and extracts it as the current map.
+        /// Lets the user choose a saved map (its document, with its .mpi beside it) and extracts it
+        /// as the current map.
         /// </summary>
         public void LoadMap()
         {
             m_strCurrMapPath = "";
             OpenFileDialog dialog = new OpenFileDialog();
             dialog.Title = "Load Map";
-            dialog.Filter = "Maps (*.mpi)|*.mpi";
-            dialog.InitialDirectory = SaveFilesFolder().Replace('\\', Path.DirectorySeparatorChar);
-            if (dialog.ShowDialog() == DialogResult.OK && ReadSettingsFile(CurrentSettings(), dialog.FileName)
+            dialog.Filter = "Maps (*.mxd)|*.mxd";
+            dialog.InitialDirectory = MxdFolder().Replace('\\', Path.DirectorySeparatorChar);
+            if (dialog.ShowDialog() == DialogResult.OK && ReadSettingsFile(CurrentSettings(), Path.ChangeExtension(dialog.FileName, ".mpi"))
                 && ExtractCurrentMap(MapName(Path.GetFileNameWithoutExtension(dialog.FileName))))
             {
                 m_strCurrMapPath = dialog.FileName;
@@ -328,7 +329,7 @@ namespace EgWrapper
             File.WriteAllLines(strFolder + "\\color.txt", listColors.ToArray());
 
             File.WriteAllText(MxdFolder() + "\\map_param.txt", strMap + "\n");
-            WriteSettingsFile(manager, SaveFilesFolder() + "\\" + strMap + ".mpi");
+            WriteMapSettings(manager, strMap);
             if (m_nTemplateLevel != (int)E_TEMPLATE_LEVEL.eExternal)
             {
                 m_nTemplateLevel = (int)E_TEMPLATE_LEVEL.eInspect;
@@ -388,7 +389,7 @@ namespace EgWrapper
                 File.WriteAllLines(strFolder + "\\layerSettings.txt", listLines.ToArray());
                 File.WriteAllLines(strFolder + "\\color.txt", listColors.ToArray());
             }
-            WriteSettingsFile(manager, SaveFilesFolder() + "\\" + strMap + ".mpi");
+            WriteMapSettings(manager, strMap);
             return true;
         }
 
