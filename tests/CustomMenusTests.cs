@@ -24,9 +24,7 @@ namespace Tests
 
         private static bool TreeChecked(string caption)
         {
-            return DockWin.m_dockTreeview.treeView1.Nodes.Find(caption, true).Concat(
-                DockWin.m_dockTreeview.treeView1.Nodes.Cast<System.Windows.Forms.TreeNode>().SelectMany(n => n.Nodes.Cast<System.Windows.Forms.TreeNode>()))
-                .First(n => n.Text == caption).Checked;
+            return TreeTests.Node(DockWin.m_dockTreeview, caption).Checked;
         }
 
         [Fact]

@@ -88,15 +88,24 @@ END_OF_FILE
 
         public static ArcMapApplication BuildAndOpen(ExportFolder export)
         {
-            EgColor.LoadFile("");
-            ArcMapApplication app = TestEnv.StartHost();
+            ArcMapApplication app = TemplateTests.StartHost();
+            string mxd = BuildAndOpen(app);
+            Assert.Equal(Path.GetFullPath(export.Mxd), Path.GetFullPath(mxd.Replace('\\', '/')));
+            return app;
+        }
+
+        /// <summary>
+        /// As the commands do: CybeVex builds the map of the export folder, the host opens it and
+        /// CybeVexAppExt keeps the converter.
+        /// </summary>
+        public static string BuildAndOpen(ArcMapApplication app)
+        {
             EgMxdConverter converter = new EgMxdConverter { APP = app };
             string mxd = "";
             Assert.True(converter.CreateMXDFile(ref mxd));
-            Assert.Equal(Path.GetFullPath(export.Mxd), Path.GetFullPath(mxd.Replace('\\', '/')));
             app.OpenDocument(mxd);
             ((CybeVexAppExt)app.FindExtensionByCLSID(new CybeVexAppExt().ID)).MxdConverter = converter;
-            return app;
+            return mxd;
         }
 
         [Fact]

@@ -21,21 +21,16 @@ namespace Tests
         /// </summary>
         public static ArcMapApplication OpenBuiltMap(string key)
         {
-            SysaRix.EgColor.LoadFile("");
-            ArcMapApplication app = TestEnv.StartHost();
+            ArcMapApplication app = TemplateTests.StartHost();
             EgLib lib = new EgLib();
             lib.SetAppPointer(app);
             Assert.True(lib.Inspect(key.ToCharArray(), false));
-            EgMxdConverter converter = new EgMxdConverter { APP = app };
-            string mxd = "";
-            Assert.True(converter.CreateMXDFile(ref mxd));
-            app.OpenDocument(mxd);
-            ((CybeVexAppExt)app.FindExtensionByCLSID(new CybeVexAppExt().ID)).MxdConverter = converter;
+            MapBuildTests.BuildAndOpen(app);
             ((EgAppExt)app.FindExtensionByCLSID(new EgAppExt().ID)).TempLevel = EgAppExt.E_TEMPLATE_LEVEL.eInspect;
             return app;
         }
 
-        private static TreeNode Node(EgTreeView tree, string caption)
+        public static TreeNode Node(EgTreeView tree, string caption)
         {
             return tree.treeView1.Nodes.Find(caption, true).FirstOrDefault() ?? Flatten(tree.treeView1.Nodes).First(n => n.Text == caption);
         }

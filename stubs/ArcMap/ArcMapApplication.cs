@@ -120,6 +120,17 @@ namespace ArcMap
 
         private void LoadBar(object bar)
         {
+            foreach (KeyValuePair<Type, bool> item in BarItems(bar))
+                if (!m_components.ContainsKey(item.Key))
+                    LoadBar(GetComponent(item.Key));
+        }
+
+        /// <summary>
+        /// The classes of a menu's or toolbar's items, each with whether a group starts before it;
+        /// an item that no registered class carries is skipped, as ArcMap skips it.
+        /// </summary>
+        public IEnumerable<KeyValuePair<Type, bool>> BarItems(object bar)
+        {
             IMenuDef menu = bar as IMenuDef;
             IToolBarDef toolbar = bar as IToolBarDef;
             int count = menu != null ? menu.ItemCount : toolbar != null ? toolbar.ItemCount : 0;
@@ -131,8 +142,8 @@ namespace ArcMap
                 else
                     toolbar.GetItemInfo(i, def);
                 Type type = Resolve(def.ID);
-                if (type != null && !m_components.ContainsKey(type))
-                    LoadBar(GetComponent(type));
+                if (type != null)
+                    yield return new KeyValuePair<Type, bool>(type, def.Group);
             }
         }
 

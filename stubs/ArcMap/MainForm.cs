@@ -110,21 +110,15 @@ namespace ArcMap
         private ToolStripMenuItem MakeMenu(IMenuDef menu)
         {
             ToolStripMenuItem item = new ToolStripMenuItem(menu.Caption);
-            ItemDef def = new ItemDef();
-            for (int i = 0; i < menu.ItemCount; i++)
+            foreach (KeyValuePair<Type, bool> entry in m_app.BarItems(menu))
             {
-                menu.GetItemInfo(i, def);
-                Type type = m_app.Resolve(def.ID);
-                // An item that no registered class carries is skipped, as ArcMap skips it.
-                if (type == null)
-                    continue;
-                if (def.Group && item.DropDownItems.Count > 0)
+                if (entry.Value && item.DropDownItems.Count > 0)
                     item.DropDownItems.Add(new ToolStripSeparator());
-                object component = m_app.GetComponent(type);
+                object component = m_app.GetComponent(entry.Key);
                 if (component is IMenuDef)
                     item.DropDownItems.Add(MakeMenu((IMenuDef)component));
                 else if (component is ICommand)
-                    item.DropDownItems.Add(MakeCommandItem(new CommandItem(type, component), false));
+                    item.DropDownItems.Add(MakeCommandItem(new CommandItem(entry.Key, component), false));
             }
             item.DropDownOpening += delegate { PollItems(); };
             return item;
@@ -168,14 +162,10 @@ namespace ArcMap
                 if (bar == null)
                     continue;
                 ToolStrip strip = new ToolStrip { Text = bar.Caption };
-                ItemDef def = new ItemDef();
-                for (int i = 0; i < bar.ItemCount; i++)
+                foreach (KeyValuePair<Type, bool> entry in m_app.BarItems(bar))
                 {
-                    bar.GetItemInfo(i, def);
-                    Type itemType = m_app.Resolve(def.ID);
-                    if (itemType == null)
-                        continue;
-                    if (def.Group && strip.Items.Count > 0)
+                    Type itemType = entry.Key;
+                    if (entry.Value && strip.Items.Count > 0)
                         strip.Items.Add(new ToolStripSeparator());
                     object component = m_app.GetComponent(itemType);
                     if (component is IMenuDef)
