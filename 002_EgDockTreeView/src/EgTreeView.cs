@@ -45,9 +45,7 @@ namespace EgDockTreeView
             splitter.MinSize = 75;
             newListView.Dock = DockStyle.Fill;
             RefreshTree();
-            try { HideParentCheckBoxes(treeView1.Nodes[0]); }
-            catch (DllNotFoundException) { }          // no user32.dll (Mono off Windows): folder checkboxes stay shown
-            catch (EntryPointNotFoundException) { }
+            HideParentCheckBoxes(treeView1.Nodes[0]);         
 
             // AddRange with this order, together with the dock styles set above, decides the final
             // stacking of the list, the splitter and the tree.

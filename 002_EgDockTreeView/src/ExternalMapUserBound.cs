@@ -28,6 +28,26 @@ namespace EgDockTreeView
             Controls.AddRange(new Control[] { ok, cancel });
             AcceptButton = ok;
             CancelButton = cancel;
+            FormClosing += CheckNumbers;
+        }
+
+        /// <summary>
+        /// OK stays on the form, and says which field it is, while a field is not a number.
+        /// </summary>
+        private void CheckNumbers(object sender, FormClosingEventArgs e)
+        {
+            double value;
+            if (DialogResult != DialogResult.OK)
+                return;
+            foreach (TextBox box in new[] { textBox_LL_LAT, textBox_LL_LON, textBox_UR_LAT, textBox_UR_LON })
+            {
+                if (!double.TryParse(box.Text, out value))
+                {
+                    MessageBox.Show(this, "'" + box.Text + "' is not a number.", Text);
+                    e.Cancel = true;
+                    return;
+                }
+            }
         }
 
         private TextBox AddRow(string caption, int y)

@@ -140,8 +140,8 @@ namespace EgMapTemplate
             // document is built.
             if (m_AppExt.PickMode == EgApplicationExtension.E_PICK_MODE.ePickMultiple)
             {
-                // Template Level = Select Template State
-                if (pAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
+                // Template Level = Select Template State; with nothing picked the template stays
+                if (pAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate && m_AppExt.PickedItems.Count > 0)
                 {
                     // Get Scale for check
                     double Scale = m_hookHelper.FocusMap.ReferenceScale;
@@ -177,7 +177,7 @@ namespace EgMapTemplate
                     // Set Extent
                     ESRI.ArcGIS.Geometry.IEnvelope pEnvelope = new ESRI.ArcGIS.Geometry.EnvelopeClass();
                     // The envelope starts from layer 0 and is grown to the union of all layer
-                    // extents. With no picked items the map has no layers, and this call fails.
+                    // extents.
                     pEnvelope = this.m_hookHelper.FocusMap.get_Layer(0).AreaOfInterest.Envelope;
 
                     for (int i = 0; i <= this.m_hookHelper.FocusMap.LayerCount - 1; i++)

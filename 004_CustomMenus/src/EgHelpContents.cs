@@ -90,8 +90,9 @@ namespace CustomMenus
             string homePath = "";
 
             RegistryKey key = Registry.LocalMachine;
-            // Opened read-only, at the HKLM path SysaRix.EgUtRegistry names for HOME_DIR.
-            key = key.OpenSubKey(SysaRix.EgUtRegistry.HomePath);
+            // CreateSubKey opens the key for writing under HKLM and creates it if absent, which
+            // needs rights to write there.
+            key = key.CreateSubKey(SysaRix.EgUtRegistry.HomePath);
             // With no HOME_DIR value homePath stays empty and the help path becomes root-relative,
             // \Help\IntGIS.chm.
             if (key != null && key.GetValue("HOME_DIR") != null)

@@ -157,10 +157,8 @@ namespace CustomMenus
             displayName = documentName.Substring(0, documentName.IndexOf(".mxd"));
             egappExt.PreviousMapName = displayName;
 
-            // MapName is set only by the first document opened. Later opens keep it for the
-            // comparison below.
-            if (egappExt.MapName == null)
-                egappExt.MapName = displayName;
+            // The opened map becomes the current one.
+            egappExt.MapName = displayName;
             
             IApplication application = m_application;
             EgMxdConverter newmxdConverter = new EgMxdConverter();
@@ -208,12 +206,9 @@ namespace CustomMenus
                 egappExt.TempLevel = EgAppExt.E_TEMPLATE_LEVEL.eInspect;
              
                 m_strTemplateLevel = "eInspect";
-                string currentMapName = egappExt.MapName;
 
-                // When the opened map is not the first one recorded, its name is written to
-                // map_param.txt, replacing what was there. Write errors are only logged to the
-                // console.
-                if (currentMapName != displayName)
+                // The opened map's name is written to map_param.txt, replacing what was there.
+                // Write errors are only logged to the console.
                 {
                     string dir = EgUtRegistry.S_GetRegistry(EgUtRegistry.WorkPath, EgUtRegistry.WorkKey, true);
                     string paramFile = dir + "\\MXD Files\\";

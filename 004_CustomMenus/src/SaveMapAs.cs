@@ -146,8 +146,9 @@ namespace CustomMenus
                     MessageBox.Show("Map name has been changed! The corresponding mpi settings will also be changed.");
                     string strSettlementPath = EgUtRegistry.S_GetRegistry(EgUtRegistry.WorkPath, EgUtRegistry.WorkKey, true) + @"\Savefiles\";
                     string strNewMPIPath = strSettlementPath + _currMap + ".mpi";
-                    // Moves Parcels.mpi to Roads.mpi in the same folder. File.Move throws if the
-                    // target already exists or the source is gone.
+                    // Moves Parcels.mpi to Roads.mpi in the same folder, over a Roads.mpi saved
+                    // before. File.Move throws if the source is gone.
+                    File.Delete(strNewMPIPath);
                     File.Move(strCurrMpi, strNewMPIPath);
                 }
             }

@@ -103,9 +103,9 @@ namespace CybeVex
                 switch (value)
                 {
                     case esriExtensionState.esriESEnabled:
-                        // Enabling is refused with a COMException once the extension is in the
-                        // Disabled state, so it can only be enabled from Unavailable.
-                        if (m_enableState == esriExtensionState.esriESDisabled)
+                        // Enabling is refused with a COMException while the extension is
+                        // Unavailable.
+                        if (m_enableState == esriExtensionState.esriESUnavailable)
                             throw new COMException("Cannot enable extension");
 
                         m_enableState = StateCheck(true);

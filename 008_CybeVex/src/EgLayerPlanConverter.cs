@@ -84,7 +84,6 @@ namespace CybeVex
                 string sLabelPlacement = CalculatePlanTextPosition();
 
                 pLabel.PointPlacement = GetPointPlace(sLabelPlacement);
-                if (strExpression == "") return;
                 pLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, strExpression, strLabelID, nScaleExpression, true);
             }
             else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpPlanSite)
@@ -109,7 +108,6 @@ namespace CybeVex
                     pLabel.TextColor = pTextColor;
                     pLabel.TextSize = (int)(dHeight * 72 + 0.5);
                     pLabel.PointPlacement = EgDispLabel.E_POINT_PLACE.eBelowCenter;
-                    if (strExpression == "") return;
                     pLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, strExpression, strLabelID, nScaleExpression, true);
 
                 }

@@ -44,7 +44,6 @@ namespace CybeVex
             pDispLabel.PointPlacement = EgDispLabel.E_POINT_PLACE.eBelowCenter;
             int nMinScale = 0;
             if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate) nMinScale = 500000;
-            if (strField == "") return;
             pDispLabel.AddLabelToLayer(
                 m_geoFeatureLayer,
                 EgDispLabel.E_EG_SHAPE_TYPE.ePoint,

@@ -835,6 +835,8 @@ namespace CybeVex
             if (folder.Exists && folder.GetFiles().Length > 0)
             {
                 FileInfo[] fileInfos = folder.GetFiles();
+                // In name order, as Windows lists a folder.
+                Array.Sort(fileInfos, (a, b) => StringComparer.OrdinalIgnoreCase.Compare(a.Name, b.Name));
                 // Marks that no group has been resolved yet for this single-layer run.
                 bool bFirst = true;
                 //Step1: fileter file info to get relevant count of shp 

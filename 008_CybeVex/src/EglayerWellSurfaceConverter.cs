@@ -64,7 +64,6 @@ namespace CybeVex
             if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
                 maxScale = 500000;
 
-            if (szProEx == "") return;
             dispLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, szProEx, szLabel, maxScale);
 
         }
@@ -400,7 +399,7 @@ namespace CybeVex
                                     m_dicPetroSymbol.Add("SUSP", pMarkerSym);
                                 else if (pStyleGalleryItem.ID == 28)
                                     m_dicPetroSymbol.Add("SWDW", pMarkerSym);
-                                else if (pStyleGalleryItem.ID == 27)
+                                else if (pStyleGalleryItem.ID == 161)
                                 {
                                     m_dicPetroSymbol.Add("UNDT", pMarkerSym);
                                     m_dicPetroSymbol.Add("VCW", pMarkerSym);

@@ -88,6 +88,14 @@ namespace ArcMap
             view.DropDownItems.Add("&Full Extent", null, delegate { m_app.MxDocument.Map.Extent = m_app.MxDocument.Map.FullExtent; m_app.MxDocument.Map.Refresh(); });
             m_menu.Items.Add(view);
 
+            ToolStripMenuItem customize = new ToolStripMenuItem("&Customize");
+            customize.DropDownItems.Add("&Extensions...", null, delegate
+            {
+                using (ExtensionsDialog dialog = new ExtensionsDialog(m_app))
+                    dialog.ShowDialog(this);
+            });
+            m_menu.Items.Add(customize);
+
             foreach (Type type in m_app.RegisteredIn("MxCommandBars"))
             {
                 IMenuDef menu = m_app.GetComponent(type) as IMenuDef;

@@ -389,7 +389,7 @@ namespace ESRI.ArcGIS.Display
     /// </summary>
     public class StyleGallery : ComObject, IStyleGallery, IStyleGalleryStorage
     {
-        private static readonly int[] s_markerIDs = { 1, 2, 4, 6, 7, 8, 13, 14, 15, 20, 21, 22, 24, 27, 28, 33, 41, 42, 43, 47, 57, 61, 75, 84, 86, 161, 184, 302, 435 };
+        private static readonly int[] s_markerIDs = { 1, 2, 4, 6, 7, 8, 13, 14, 15, 20, 21, 22, 24, 28, 33, 41, 42, 43, 47, 57, 61, 75, 84, 86, 161, 184, 302, 435 };
         private readonly List<string> m_files = new List<string>();
 
         public int ClassCount { get { return 1; } }
