@@ -61,8 +61,6 @@ namespace ArcMap
             UpdateTitle();
         }
 
-        public MapView MapView { get { return m_mapView; } }
-
         private void UpdateTitle()
         {
             Text = m_app.MxDocument.Title + " - ArcMap";

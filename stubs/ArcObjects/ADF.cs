@@ -102,8 +102,6 @@ namespace ESRI.ArcGIS.ADF.BaseClasses
         protected string m_message;
         protected string m_toolTip;
         protected string m_name;
-        protected string m_helpFile;
-        protected int m_helpID;
         protected Bitmap m_bitmap;
         protected bool m_enabled = true;
         protected bool m_checked;
@@ -113,8 +111,6 @@ namespace ESRI.ArcGIS.ADF.BaseClasses
         public virtual string Message { get { return m_message; } }
         public virtual string Tooltip { get { return m_toolTip; } }
         public virtual string Name { get { return m_name; } }
-        public virtual string HelpFile { get { return m_helpFile; } }
-        public virtual int HelpContextID { get { return m_helpID; } }
         public virtual bool Enabled { get { return m_enabled; } }
         public virtual bool Checked { get { return m_checked; } }
         public virtual int Bitmap { get { return m_bitmap == null ? 0 : m_bitmap.GetHbitmap().ToInt32(); } }
@@ -131,7 +127,6 @@ namespace ESRI.ArcGIS.ADF.BaseClasses
         public virtual void OnMouseDown(int Button, int Shift, int X, int Y) { }
         public virtual void OnMouseMove(int Button, int Shift, int X, int Y) { }
         public virtual void OnMouseUp(int Button, int Shift, int X, int Y) { }
-        public virtual void OnDblClick() { }
         public virtual bool Deactivate() { return true; }
     }
 

@@ -16,29 +16,19 @@ namespace ESRI.ArcGIS.Carto
 {
     public enum esriViewDrawPhase
     {
-        esriViewNone = 0,
-        esriViewBackground = 1,
-        esriViewGeography = 2,
-        esriViewGeoSelection = 4,
-        esriViewGraphics = 8,
-        esriViewGraphicSelection = 16,
-        esriViewForeground = 32
+        esriViewGraphics = 8
     }
 
     public enum esriOverposterPointPlacementMethod
     {
         esriAroundPoint = 0,
         esriOnTopPoint = 1,
-        esriSpecifiedAngles = 2,
-        esriRotationField = 3
+        esriSpecifiedAngles = 2
     }
 
     public enum esriBasicNumLabelsOption
     {
-        esriNoLabelRestrictions = 0,
-        esriOneLabelPerName = 1,
-        esriOneLabelPerPart = 2,
-        esriOneLabelPerShape = 3
+        esriOneLabelPerPart = 2
     }
 
     public enum esriBasicOverposterFeatureType
@@ -51,38 +41,27 @@ namespace ESRI.ArcGIS.Carto
     public enum esriBasicOverposterWeight
     {
         esriNoWeight = 0,
-        esriLowWeight = 1,
-        esriMediumWeight = 2,
-        esriHighWeight = 3
+        esriLowWeight = 1
     }
 
     public enum esriOverposterPolygonPlacementMethod
     {
-        esriAlwaysHorizontal = 0,
-        esriAlwaysStraight = 1,
-        esriMixedStrategy = 2
+        esriAlwaysHorizontal = 0
     }
 
     public enum esriAnnotationStorageType
     {
-        esriMapAnnotation = 0,
         esriDatabaseAnnotation = 1
     }
 
     public enum esriLabelWhichFeatures
     {
-        esriAllFeatures = 0,
-        esriVisibleExtent = 1,
-        esriSelectedFeatures = 2
+        esriAllFeatures = 0
     }
 
     public enum esriVertPosEnum
     {
-        esriAbove = 0,
-        esriTop = 1,
-        esriOn = 2,
-        esriBottom = 3,
-        esriBelow = 4
+        esriOn = 2
     }
 
     // --- Layers ---------------------------------------------------------------------------------
@@ -423,55 +402,27 @@ namespace ESRI.ArcGIS.Carto
     public interface ILineLabelPlacementPriorities
     {
         int AboveStart { get; set; }
-        int AboveAfter { get; set; }
-        int AboveEnd { get; set; }
-        int AboveAlong { get; set; }
-        int AboveBefore { get; set; }
-        int CenterStart { get; set; }
-        int CenterAlong { get; set; }
-        int CenterEnd { get; set; }
-        int BelowStart { get; set; }
-        int BelowAlong { get; set; }
-        int BelowEnd { get; set; }
     }
 
     public class LineLabelPlacementPrioritiesClass : ILineLabelPlacementPriorities
     {
         public int AboveStart { get; set; }
-        public int AboveAfter { get; set; }
-        public int AboveEnd { get; set; }
-        public int AboveAlong { get; set; }
-        public int AboveBefore { get; set; }
-        public int CenterStart { get; set; }
-        public int CenterAlong { get; set; }
-        public int CenterEnd { get; set; }
-        public int BelowStart { get; set; }
-        public int BelowAlong { get; set; }
-        public int BelowEnd { get; set; }
     }
 
     public interface ILineLabelPosition
     {
         bool Above { get; set; }
-        bool Below { get; set; }
-        bool OnTop { get; set; }
         bool AtStart { get; set; }
         bool AtEnd { get; set; }
         bool InLine { get; set; }
-        bool Parallel { get; set; }
-        bool Horizontal { get; set; }
     }
 
     public class LineLabelPositionClass : ILineLabelPosition
     {
         public bool Above { get; set; }
-        public bool Below { get; set; }
-        public bool OnTop { get; set; }
         public bool AtStart { get; set; }
         public bool AtEnd { get; set; }
         public bool InLine { get; set; }
-        public bool Parallel { get; set; }
-        public bool Horizontal { get; set; }
     }
 
     public interface IPointPlacementPriorities
@@ -706,7 +657,6 @@ namespace ESRI.ArcGIS.Carto
     {
         void AddElement(IElement Element, int zorder);
         void DeleteElement(IElement Element);
-        void DeleteAllElements();
         void Reset();
         IElement Next();
         IFrameElement FindFrame(object frameObject);
@@ -733,7 +683,6 @@ namespace ESRI.ArcGIS.Carto
         ILayer get_Layer(int index);
         void AddLayer(ILayer Layer);
         void AddLayers(IEnumLayer Layers, bool autoArrange);
-        void DeleteLayer(ILayer Layer);
         void ClearLayers();
         ISpatialReference SpatialReference { get; set; }
         double ReferenceScale { get; set; }
@@ -795,7 +744,6 @@ namespace ESRI.ArcGIS.Carto
                 AddLayer(l);
         }
 
-        public void DeleteLayer(ILayer Layer) { m_layers.Remove(Layer); }
         public void ClearLayers() { m_layers.Clear(); }
 
         public IEnvelope Extent
@@ -904,7 +852,6 @@ namespace ESRI.ArcGIS.Carto
 
         public void AddElement(IElement Element, int zorder) { m_elements.Add(Element); }
         public void DeleteElement(IElement Element) { m_elements.Remove(Element); }
-        public void DeleteAllElements() { m_elements.Clear(); }
         public void Reset() { m_nNextElement = 0; }
         public IElement Next() { return m_nNextElement < m_elements.Count ? m_elements[m_nNextElement++] : null; }
         public IFrameElement FindFrame(object frameObject) { return null; }
@@ -946,7 +893,6 @@ namespace ESRI.ArcGIS.Carto
         ILayer Layer { get; }
         void Open(string Filename);
         void New(string Filename);
-        void ReplaceContents(ILayer Layer);
         void Save();
         void Close();
     }
@@ -964,7 +910,6 @@ namespace ESRI.ArcGIS.Carto
         }
 
         public void New(string Filename) { m_strFile = Filename; Layer = null; }
-        public void ReplaceContents(ILayer Layer) { this.Layer = Layer; }
         public void Save() { MapDocumentIO.WriteLayerFile(m_strFile, Layer); }
         public void Close() { Layer = null; m_strFile = null; }
     }
@@ -972,7 +917,6 @@ namespace ESRI.ArcGIS.Carto
     public interface IMapDocument
     {
         string DocumentFilename { get; }
-        int MapCount { get; }
         IMap get_Map(int mapIndex);
         IActiveView ActiveView { get; }
         void New(string sDocument);
@@ -991,7 +935,6 @@ namespace ESRI.ArcGIS.Carto
         private List<MapClass> m_maps = new List<MapClass>();
 
         public string DocumentFilename { get; private set; }
-        public int MapCount { get { return m_maps.Count; } }
         public IMap get_Map(int mapIndex) { return m_maps[mapIndex]; }
         public IActiveView ActiveView { get { return m_maps.Count > 0 ? m_maps[0] : null; } }
         public IList<MapClass> Maps { get { return m_maps; } }

@@ -21,36 +21,27 @@ namespace ESRI.ArcGIS.Display
 
     public enum esriSimpleLineStyle
     {
-        esriSLSSolid = 0,
-        esriSLSDash = 1,
-        esriSLSDot = 2,
-        esriSLSNull = 5
+        esriSLSSolid = 0
     }
 
     public enum esriSimpleFillStyle
     {
         esriSFSSolid = 0,
-        esriSFSNull = 1,
-        esriSFSHollow = 1
+        esriSFSNull = 1
     }
 
     public enum esriLineCapStyle
     {
-        esriLCSButt = 0,
-        esriLCSRound = 1,
-        esriLCSSquare = 2
+        esriLCSButt = 0
     }
 
     public enum esriLineJoinStyle
     {
-        esriLJSMitre = 0,
-        esriLJSRound = 1,
         esriLJSBevel = 2
     }
 
     public enum esriScreenCache
     {
-        esriAllScreenCaches = -2,
         esriNoScreenCache = -1
     }
 

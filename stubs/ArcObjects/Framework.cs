@@ -28,7 +28,6 @@ namespace ESRI.ArcGIS.SystemUI
         void OnMouseDown(int Button, int Shift, int X, int Y);
         void OnMouseMove(int Button, int Shift, int X, int Y);
         void OnMouseUp(int Button, int Shift, int X, int Y);
-        void OnDblClick();
         bool Deactivate();
     }
 }
@@ -121,8 +120,7 @@ namespace ESRI.ArcGIS.Framework
     public enum esriProgressAnimationTypes
     {
         esriProgressSpiral = 0,
-        esriProgressGlobe = 1,
-        esriDownloadFile = 2
+        esriProgressGlobe = 1
     }
 
     public interface IProgressDialog2

@@ -15,23 +15,18 @@ namespace ESRI.ArcGIS.Geodatabase
 {
     public enum esriDatasetType
     {
-        esriDTAny = 1,
-        esriDTFeatureDataset = 4,
         esriDTFeatureClass = 5
     }
 
     public enum esriWorkspaceType
     {
         esriFileSystemWorkspace = 0,
-        esriLocalDatabaseWorkspace = 1,
-        esriRemoteDatabaseWorkspace = 2
+        esriLocalDatabaseWorkspace = 1
     }
 
     public enum esriFieldType
     {
-        esriFieldTypeSmallInteger = 0,
         esriFieldTypeInteger = 1,
-        esriFieldTypeSingle = 2,
         esriFieldTypeDouble = 3,
         esriFieldTypeString = 4,
         esriFieldTypeDate = 5,
@@ -66,7 +61,6 @@ namespace ESRI.ArcGIS.Geodatabase
 
     public interface IQueryFilter
     {
-        string WhereClause { get; set; }
     }
 
     public interface ITable

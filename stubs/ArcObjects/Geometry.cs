@@ -22,7 +22,6 @@ namespace ESRI.ArcGIS.Geometry
 
     public enum esriTransformDirection
     {
-        esriTransformForward = 0,
         esriTransformReverse = 1
     }
 
@@ -35,8 +34,7 @@ namespace ESRI.ArcGIS.Geometry
 
     public enum esriSRProjectionType
     {
-        esriSRProjection_Mercator = 43004,
-        esriSRProjection_TransverseMercator = 43006
+        esriSRProjection_Mercator = 43004
     }
 
     public enum esriSRUnitType
@@ -53,7 +51,6 @@ namespace ESRI.ArcGIS.Geometry
         ISpatialReference SpatialReference { get; set; }
         bool IsEmpty { get; }
         void SetEmpty();
-        void Project(ISpatialReference newReferenceSystem);
     }
 
     public interface IGeometry2 : IGeometry
@@ -95,11 +92,6 @@ namespace ESRI.ArcGIS.Geometry
         public ISpatialReference SpatialReference { get; set; }
         public abstract bool IsEmpty { get; }
         public abstract void SetEmpty();
-
-        public void Project(ISpatialReference newReferenceSystem)
-        {
-            SpatialReference = newReferenceSystem;
-        }
 
         public void ProjectEx(ISpatialReference newReferenceSystem, esriTransformDirection direction, object transformation,
                               bool bAngularDensify, double maxSegmentLength, double maxDeviation)
@@ -332,7 +324,6 @@ namespace ESRI.ArcGIS.Geometry
     {
         IGeographicCoordinateSystem GeographicCoordinateSystem { get; }
         ILinearUnit CoordinateUnit { get; }
-        double get_CentralMeridian(bool inDegrees);
         void set_CentralMeridian(bool inDegrees, double value);
         double StandardParallel1 { get; set; }
     }
@@ -510,7 +501,6 @@ namespace ESRI.ArcGIS.Geometry
         public IGeographicCoordinateSystem GeographicCoordinateSystem { get { return m_gcs; } }
         public ILinearUnit CoordinateUnit { get { return m_unit; } }
         public double StandardParallel1 { get; set; }
-        public double get_CentralMeridian(bool inDegrees) { return m_dCentralMeridian; }
         public void set_CentralMeridian(bool inDegrees, double value) { m_dCentralMeridian = value; }
 
         public void PutLinearAndAngularUnits(ILinearUnit linearUnit, IAngularUnit angularUnit)

@@ -15,19 +15,9 @@ namespace ESRI.ArcGIS.esriSystem
 
     public enum esriUnits
     {
-        esriUnknownUnits = 0,
-        esriInches = 1,
-        esriPoints = 2,
         esriFeet = 3,
-        esriYards = 4,
-        esriMiles = 5,
-        esriNauticalMiles = 6,
-        esriMillimeters = 7,
-        esriCentimeters = 8,
         esriMeters = 9,
-        esriKilometers = 10,
-        esriDecimalDegrees = 11,
-        esriDecimeters = 12
+        esriDecimalDegrees = 11
     }
 
     public interface IUID
