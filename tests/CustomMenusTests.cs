@@ -56,13 +56,129 @@ namespace Tests
         {
             ArcMapApplication app = TreeTests.OpenBuiltMap("EW#911");
             string saved = Path.Combine(TestEnv.Work, "MXD Files", "Renamed.mxd");
+            // A map saved under that name before: its settings give way to this map's.
+            File.WriteAllText(Path.Combine(TestEnv.Work, "savefiles", "Renamed.mpi"), "");
             Dialogs.SaveAs(saved);
             Dialogs.Ok("");
             Run(app, "CustomMenus.SaveMapAs");
             Assert.Equal("Renamed.mxd", app.Document.Title);
             Assert.True(File.Exists(saved));
-            Assert.True(File.Exists(Path.Combine(TestEnv.Work, "savefiles", "Renamed.mpi")));
+            Assert.Contains("BLOCK 911", File.ReadAllText(Path.Combine(TestEnv.Work, "savefiles", "Renamed.mpi")));
             Assert.False(File.Exists(Path.Combine(TestEnv.Work, "savefiles", "EW_911.mpi")));
+        }
+
+        [Fact]
+        public void ReopeningAMapMakesItTheCurrentMapAgain()
+        {
+            ArcMapApplication app = TreeTests.OpenBuiltMap("EW#910");
+            string first = app.MxDocument.Path;
+            EgLib lib = new EgLib();
+            lib.SetAppPointer(app);
+            Assert.True(lib.Inspect("EW#911".ToCharArray(), false));
+            MapBuildTests.BuildAndOpen(app);
+            app.OpenDocument(first);
+            Assert.Equal("EW_910", File.ReadAllLines(Path.Combine(TestEnv.Work, "MXD Files", "map_param.txt"))[0]);
+            Assert.Equal("EW_910", TemplateTests.Ext(app).MapName);
+        }
+
+        [Fact]
+        public void LayerStatesAreSavedWithTheDocument()
+        {
+            ArcMapApplication app = TreeTests.OpenBuiltMap("EW#910");
+            string mxd = app.MxDocument.Path;
+            new EgLib().SetEGLayerOn(E_EG_LAYER.eWELLS, false);
+            app.SaveDocument();
+            app.NewDocument();
+            new EgLib().SetEGLayerOn(E_EG_LAYER.eWELLS, true);
+            app.OpenDocument(mxd);
+            Assert.False(TreeChecked("Wells"));
+            Assert.Equal(new System.Collections.Generic.List<string> { "910" }, TemplateTests.Ext(app).SettingsManager.MapBounds.listBlock);
+        }
+
+        [Fact]
+        public void SettingsSavedAreLoadedBackIntoTheMap()
+        {
+            ArcMapApplication app = TreeTests.OpenBuiltMap("EW#910");
+            string file = Path.Combine(TestEnv.Work, "savefiles", "NoWells.mpi");
+            EgLib lib = new EgLib();
+            lib.SetEGLayerOn(E_EG_LAYER.eWELLS, false);
+            Dialogs.SaveAs(file, "Save Settings");
+            Run(app, "CustomMenus.EgSaveSettings");
+            lib.SetEGLayerOn(E_EG_LAYER.eWELLS, true);
+            Dialogs.SaveAs(file, "Load Settings");
+            Run(app, "CustomMenus.EgLoadSettings");
+            Assert.False(TreeChecked("Wells"));
+            Assert.Null(MapBuildTests.Group(app.MxDocument.FocusMap, "Wells"));
+            Assert.NotNull(MapBuildTests.Group(app.MxDocument.FocusMap, "Leases"));
+        }
+
+        [Fact]
+        public void DataLoadedIntoTheConnectedStoreIsInTheMapAndItsExport()
+        {
+            ArcMapApplication app = TemplateTests.StartHost();
+            string store = TestEnv.NewFolder("store");
+            string bin = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "EgWrapperData");
+            foreach (string f in Directory.GetFiles(bin))
+                File.Copy(f, Path.Combine(store, Path.GetFileName(f)));
+            string said = null;
+            Dialogs.Answer("Connection", store);
+            Dialogs.Ok("Connection", text => said = text);
+            Run(app, "CustomMenus.EgConnection");
+            Assert.Equal("Connected to the data store " + store, said);
+            try
+            {
+                string shp = Path.Combine(TestEnv.NewFolder("load"), "New Leases.shp");
+                DispSettingsTests.WriteShapefile(shp, new NetTopologySuite.Geometries.GeometryFactory().ToGeometry(new NetTopologySuite.Geometries.Envelope(-90.99, -90.98, 28.31, 28.32)),
+                    new System.Collections.Generic.Dictionary<string, object> { { "LeaseNum", "OCS-G 99999" } });
+                Dialogs.SaveAs(shp, "DB Loader");
+                Dialogs.Answer("DB Loader", "Leases");
+                Dialogs.Ok("DB Loader");
+                Run(app, "CustomMenus.EgDbMgr");
+
+                TreeTests.OpenBuiltMap(app, "EW#910");
+                string target = TestEnv.NewFolder("export");
+                Dialogs.Folder(target);
+                Dialogs.Ok("File Export");
+                Run(app, "CustomMenus.EgExport");
+                Assert.Contains("OCS-G 99999", NetTopologySuite.IO.Esri.Shapefile.ReadAllFeatures(Path.Combine(target, "Shapefiles_EW_910", "new_leases.shp"))
+                    .Select(f => f.Attributes["LeaseNum"].ToString()));
+            }
+            finally
+            {
+                app.NewDocument();
+                Dialogs.Answer("Connection", bin);
+                Dialogs.Ok("Connection");
+                Run(app, "CustomMenus.EgConnection");
+            }
+        }
+
+        [Fact]
+        public void HelpShowsAboutReleaseNotesAndKeepsFeedback()
+        {
+            ArcMapApplication app = TemplateTests.StartHost();
+            string about = null, notes = null;
+            Dialogs.When("About CustomMenus", form => { about = string.Join(" ", Dialogs.Controls(form).Select(c => c.Text)); form.Close(); });
+            Run(app, "CustomMenus.EgHelpAbout");
+            Assert.Contains("Intellex Extension", about);
+            Dialogs.Ok("Release Notes", text => notes = text);
+            Run(app, "CustomMenus.EgHelpReleaseNotes");
+            Assert.Equal(File.ReadAllText(Path.Combine(TestEnv.Home, "ReleaseNotes.txt")), notes);
+            Dialogs.Answer("Send Feedback", "The map is fine.");
+            Dialogs.Ok("Send Feedback");
+            Run(app, "CustomMenus.EgHelpSendFeedback");
+            Assert.Contains("The map is fine.", File.ReadAllText(Path.Combine(TestEnv.Work, "Feedback.txt")));
+        }
+
+        [Fact]
+        public void PublishMapFlagGoesWithTheNextPick()
+        {
+            ArcMapApplication app = TemplateTests.StartHost();
+            TemplateTests.OpenTemplate(app, "EgMapTemplate.WestCentralTemplate");
+            Run(app, "CustomMenus.PublishMap");
+            Assert.True(((ESRI.ArcGIS.SystemUI.ICommand)app.FindCommandItem("CustomMenus.PublishMap").Command).Checked);
+            TemplateTests.ClickAt(app, -90.75, 28.4);
+            TemplateTests.ClickAt(app, -90.95, 28.35);
+            Assert.Contains("3 PUBLISHMAP 1", File.ReadAllText(Path.Combine(TestEnv.Work, "savefiles", "EW_910.mpi")));
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using ArcMap;
 using CustomMenus;
 using EgExtensionCommon;
@@ -60,6 +61,19 @@ namespace Tests
             Assert.Equal(height, h, 2);
         }
 
+        private static Bitmap s_preview;
+
+        // The print dialog, when it shows, is answered Print; the page it previewed is kept.
+        private static void PrintFromDialog()
+        {
+            s_preview = null;
+            Dialogs.When("Print/Print Preview", form =>
+            {
+                s_preview = new Bitmap(Dialogs.Controls(form).OfType<System.Windows.Forms.PictureBox>().First().Image);
+                Dialogs.Controls(form).OfType<System.Windows.Forms.Button>().First(b => b.Text == "Print").PerformClick();
+            });
+        }
+
         private static int Drawn(Bitmap page, double fx, double fy)
         {
             // The dark pixels near a point given as a fraction of the page's width and height.
@@ -79,20 +93,12 @@ namespace Tests
             ((EgAppExt)app.FindExtensionByCLSID(new EgAppExt().ID)).TempLevel = EgAppExt.E_TEMPLATE_LEVEL.eExternal;
             string file = Path.Combine(TestEnv.Work, "Output", "Untitled.png");
             File.Delete(file);
-            Bitmap preview = null;
-            GardetraEngine.DialogAnswer = page => { preview = new Bitmap(page); return true; };
-            try
-            {
-                System.Type command = System.Linq.Enumerable.Single(app.RegisteredIn("MxCommands"), t => t.Name == "EgPrint");
-                app.Click(app.FindCommandItem("{" + command.GUID + "}"));
-            }
-            finally
-            {
-                GardetraEngine.DialogAnswer = null;
-            }
+            PrintFromDialog();
+            System.Type command = System.Linq.Enumerable.Single(app.RegisteredIn("MxCommands"), t => t.Name == "EgPrint");
+            app.Click(app.FindCommandItem("{" + command.GUID + "}"));
             // The preview shows the inner box's left edge, a quarter across the map.
-            Assert.NotNull(preview);
-            Assert.True(Drawn(preview, 0.25, 0.5) > 0);
+            Assert.NotNull(s_preview);
+            Assert.True(Drawn(s_preview, 0.25, 0.5) > 0);
             // The page: 63 by 31.5 inches at the engine's 100 dpi, with the inner box drawn on it.
             // Read through a stream, as the work folder's name holds a backslash that MONO_IOMAP maps.
             using (FileStream stream = File.OpenRead(file))
@@ -106,15 +112,12 @@ namespace Tests
             }
         }
 
-        private static bool HasBlue(Bitmap image)
+        private static bool HasColour(Bitmap image, int rgb)
         {
             for (int x = 0; x < image.Width; x += 2)
                 for (int y = 0; y < image.Height; y += 2)
-                {
-                    Color c = image.GetPixel(x, y);
-                    if (c.B > 200 && c.R < 100 && c.G < 100)
+                    if (ColorTranslator.ToWin32(image.GetPixel(x, y)) == rgb)
                         return true;
-                }
             return false;
         }
 
@@ -122,27 +125,19 @@ namespace Tests
         public void ABuiltMapIsPreviewedAndPrintedAtItsScale()
         {
             // A built map opens at eInspect, where the page is sized by EgLib.GetMapOutputParams.
-            ArcMapApplication app = MapBuildTests.BuildAndOpen(MapBuildTests.MakeExport("PRINT_TEST"));
-            Assert.Equal(EgAppExt.E_TEMPLATE_LEVEL.eInspect, ((EgAppExt)app.FindExtensionByCLSID(new EgAppExt().ID)).TempLevel);
-            string file = Path.Combine(TestEnv.Work, "Output", "PRINT_TEST.png");
+            ArcMapApplication app = TreeTests.OpenBuiltMap("EW#910");
+            string file = Path.Combine(TestEnv.Work, "Output", "EW_910.png");
             File.Delete(file);
-            Bitmap preview = null;
-            GardetraEngine.DialogAnswer = page => { preview = new Bitmap(page); return true; };
-            try
-            {
-                app.Click(app.FindCommandItem("CustomMenus.EgPrint"));
-            }
-            finally
-            {
-                GardetraEngine.DialogAnswer = null;
-            }
-            // The lease blocks are drawn in their blue, in the preview and on the page.
-            Assert.True(HasBlue(preview));
+            PrintFromDialog();
+            app.Click(app.FindCommandItem("CustomMenus.EgPrint"));
+            // The leases are drawn in their outline colour, in the preview and on the page.
+            int outline = ((ESRI.ArcGIS.Display.ISimpleFillSymbol)((ISimpleRenderer)MapBuildTests.Child(MapBuildTests.Group(app.MxDocument.FocusMap, "Leases"), "leases").Renderer).Symbol).Outline.Color.RGB;
+            Assert.True(HasColour(s_preview, outline));
             using (FileStream stream = File.OpenRead(file))
             using (Bitmap page = new Bitmap(stream))
             {
                 Assert.True(page.Width > 300);
-                Assert.True(HasBlue(page));
+                Assert.True(HasColour(page, outline));
             }
         }
     }

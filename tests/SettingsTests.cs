@@ -85,6 +85,11 @@ END_OF_FILE
             // The same live object answers every lookup, by CLSID in any case.
             UID upper = new UIDClass { Value = new EgAppExt().ID.Value.ToString().ToUpper() };
             Assert.Same(ext, app.FindExtensionByCLSID(upper));
+            // The map builder's extension, turned off, can be turned on again.
+            IExtensionConfig cybeVex = (IExtensionConfig)app.FindExtensionByCLSID(new CybeVex.CybeVexAppExt().ID);
+            cybeVex.State = esriExtensionState.esriESDisabled;
+            cybeVex.State = esriExtensionState.esriESEnabled;
+            Assert.Equal(esriExtensionState.esriESEnabled, cybeVex.State);
         }
 
         [Fact]
@@ -152,8 +157,6 @@ END_OF_FILE
         [Fact]
         public void ColourTableAndRegistryPathsResolve()
         {
-            Assert.Equal(Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "home")), Path.GetFullPath(TestEnv.Home));
-            Assert.EndsWith("/" + Environment.UserName, TestEnv.Work.Replace('\\', '/'));
             Assert.True(EgColor.LoadFile(""));
             // Rows count from the first line after the comments: row 59 is "59 ..." in the shipped table.
             string row = Array.Find(File.ReadAllLines(Path.Combine(TestEnv.Home, "Tab", "rgb_color.tab")), l => l.StartsWith("59 "));

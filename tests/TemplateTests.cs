@@ -34,7 +34,7 @@ namespace Tests
         /// <summary>
         /// A mouse click of the current tool on the map at the point, as the map view sends it.
         /// </summary>
-        public static void ClickAt(ArcMapApplication app, double x, double y)
+        internal static void ClickAt(ArcMapApplication app, double x, double y)
         {
             IPoint p = new PointClass();
             p.PutCoords(x, y);
@@ -44,7 +44,7 @@ namespace Tests
             app.Tool.OnMouseUp(1, 0, px, py);
         }
 
-        public static void OpenTemplate(ArcMapApplication app, string progID)
+        internal static void OpenTemplate(ArcMapApplication app, string progID)
         {
             app.Click(Command(app, progID));
             // The template sets the pick tool after a pause; the user's next click goes to it.
@@ -91,6 +91,10 @@ namespace Tests
             ArcMapApplication app = StartHost();
             OpenTemplate(app, "EgMapTemplate.WestCentralTemplate");
             app.CurrentTool = Command(app, "EgMapTemplate.PickMultipleButton");
+            // STOP PICKING with nothing picked leaves the template as it is.
+            app.Click(Command(app, "EgMapTemplate.StopPickingButton"));
+            Assert.Equal("westcentgom_2", app.MxDocument.FocusMap.Name);
+            Assert.Equal(1, app.MxDocument.FocusMap.LayerCount);
             ClickAt(app, -90.75, 28.4);
             ClickAt(app, -91.05, 28.8);
             app.Click(Command(app, "EgMapTemplate.StopPickingButton"));
@@ -157,41 +161,78 @@ namespace Tests
     {
         public static void Answer(string title, params string[] values)
         {
-            When(title, form =>
+            When(f => f.Text == title && !IsFileDialog(f) && !IsMessageBox(f), form =>
             {
-                TextBox[] boxes = Controls(form).OfType<TextBox>().OrderBy(b => b.Top).ToArray();
+                Control[] inputs = Controls(form).Where(c => c is TextBox || c is ComboBox).OrderBy(b => b.Top).ToArray();
                 for (int i = 0; i < values.Length; i++)
-                    boxes[i].Text = values[i];
+                {
+                    if (inputs[i] is ComboBox)
+                        ((ComboBox)inputs[i]).SelectedItem = values[i];
+                    else
+                        inputs[i].Text = values[i];
+                }
                 form.DialogResult = DialogResult.OK;
             });
         }
 
         /// <summary>
-        /// Saves in the Save As dialog under the path.
+        /// Saves or opens in the file dialog with the title under the path.
         /// </summary>
-        public static void SaveAs(string path)
+        public static void SaveAs(string path, string title = "Save As")
         {
-            When("Save As", form =>
+            When(f => f.Text == title && IsFileDialog(f), form =>
             {
                 Controls(form).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
-                Controls(form).OfType<Button>().First(b => b.Text == "Save").PerformClick();
+                Controls(form).OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
             });
         }
 
         /// <summary>
-        /// Closes the message box with the caption.
+        /// Chooses the folder in the folder browser, as a click on its node and OK do.
         /// </summary>
-        public static void Ok(string caption)
+        public static void Folder(string path)
         {
-            When(caption, form => form.Close());
+            When(f => f.Text == "Browse For Folder", form =>
+            {
+                ((FolderBrowserDialog)form.GetType().GetField("owner", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form)).SelectedPath = path;
+                Controls(form).OfType<Button>().First(b => b.Text == "OK").PerformClick();
+            });
+        }
+
+        /// <summary>
+        /// Closes the message box with the caption; the text it showed goes to the action.
+        /// </summary>
+        public static void Ok(string caption, Action<string> text = null)
+        {
+            When(f => f.Text == caption && IsMessageBox(f), form =>
+            {
+                if (text != null)
+                    text((string)form.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form));
+                form.Close();
+            });
+        }
+
+        private static bool IsFileDialog(Form form)
+        {
+            return form.GetType().Name == "DialogForm";
+        }
+
+        private static bool IsMessageBox(Form form)
+        {
+            return form.GetType().Name == "MessageBoxForm";
         }
 
         public static void When(string title, Action<Form> answer)
         {
+            When(f => f.Text == title, answer);
+        }
+
+        public static void When(Func<Form, bool> match, Action<Form> answer)
+        {
             Timer timer = new Timer { Interval = 100 };
             timer.Tick += delegate
             {
-                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Text == title);
+                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && match(f));
                 if (form == null)
                     return;
                 timer.Stop();
@@ -201,7 +242,7 @@ namespace Tests
             timer.Start();
         }
 
-        private static System.Collections.Generic.IEnumerable<Control> Controls(Control parent)
+        internal static System.Collections.Generic.IEnumerable<Control> Controls(Control parent)
         {
             foreach (Control c in parent.Controls)
             {

@@ -21,7 +21,11 @@ namespace Tests
         /// </summary>
         public static ArcMapApplication OpenBuiltMap(string key)
         {
-            ArcMapApplication app = TemplateTests.StartHost();
+            return OpenBuiltMap(TemplateTests.StartHost(), key);
+        }
+
+        public static ArcMapApplication OpenBuiltMap(ArcMapApplication app, string key)
+        {
             EgLib lib = new EgLib();
             lib.SetAppPointer(app);
             Assert.True(lib.Inspect(key.ToCharArray(), false));
@@ -74,13 +78,67 @@ namespace Tests
             Assert.True(((ICompositeLayer)MapBuildTests.Group(map, "Water Depth")).Count > 0);
 
             // Rebuild, from the layer's menu, builds its group anew.
-            tree.treeView1_NodeMouseClick(tree.treeView1, new TreeNodeMouseClickEventArgs(leases, MouseButtons.Right, 1, 0, 0));
-            ToolStripItem rebuild = tree.treeView1.ContextMenuStrip.Items.Cast<ToolStripItem>().First(i => i.Text.Contains("Rebuild"));
-            Assert.True(rebuild.Enabled);
+            MenuItem(tree, leases, "Rebuild");
+            Assert.True(((ICompositeLayer)MapBuildTests.Group(map, "Leases")).Count > 0);
+        }
+
+        // A right click on the node, then a click on the item of its menu.
+        private static void MenuItem(EgTreeView tree, TreeNode node, string text)
+        {
+            tree.treeView1_NodeMouseClick(tree.treeView1, new TreeNodeMouseClickEventArgs(node, MouseButtons.Right, 1, 0, 0));
+            ToolStripItem item = tree.treeView1.ContextMenuStrip.Items.Cast<ToolStripItem>().First(i => i.Text.Contains(text));
+            Assert.True(item.Enabled);
             tree.treeView1.ContextMenuStrip.Close();
             typeof(ToolStripItem).GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic)
-                .Invoke(rebuild, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0) });
-            Assert.True(((ICompositeLayer)MapBuildTests.Group(map, "Leases")).Count > 0);
+                .Invoke(item, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0) });
+        }
+
+        [Fact]
+        public void ConfigurationOfALayerRebuildsItWithTheNewSettings()
+        {
+            ArcMapApplication app = OpenBuiltMap("EW#910");
+            Dialogs.When("Leases Settings", form =>
+            {
+                Label label = Dialogs.Controls(form).OfType<Label>().First(l => l.Text == "Default\\Set1\\FILL_COLOR");
+                label.Parent.Controls.OfType<TextBox>().First(b => b.Top == label.Top - 3).Text = "3";
+                form.DialogResult = DialogResult.OK;
+            });
+            MenuItem(DockWin.m_dockTreeview, Node(DockWin.m_dockTreeview, "Leases"), "Configuration");
+            ILayer leases = MapBuildTests.Child(MapBuildTests.Group(app.MxDocument.FocusMap, "Leases"), "leases");
+            ESRI.ArcGIS.Display.ISimpleFillSymbol fill = (ESRI.ArcGIS.Display.ISimpleFillSymbol)((ISimpleRenderer)((IGeoFeatureLayer)leases).Renderer).Symbol;
+            Assert.Equal(SysaRix.EgColor.GetRGBColor(3).RGB, fill.Color.RGB);
+        }
+
+        [Fact]
+        public void LayerTurnedOnInAnExternalMapIsExtractedForTheBoundsTheUserEnters()
+        {
+            ArcMapApplication app = OpenBuiltMap("EW#910");
+            string external = System.IO.Path.Combine(TestEnv.Work, "MXD Files", "External_Tree.mxd");
+            System.IO.File.Copy(System.IO.Path.Combine(TestEnv.Work, "MXD Files", "EW_910.mxd"), external, true);
+            app.OpenDocument(external);
+            Dialogs.When(f => f is ExternalMapBoundChooser, form =>
+            {
+                ((ExternalMapBoundChooser)form).radioUser.Checked = true;
+                form.DialogResult = DialogResult.OK;
+            });
+            // A typo keeps the bounds form open and says so; the bounds put right are taken.
+            string said = null;
+            Dialogs.When(f => f is ExternalMapUserBound, form =>
+            {
+                Dialogs.Ok("External Map Bounds", text =>
+                {
+                    said = text;
+                    Dialogs.Answer("External Map Bounds", "28.3", "-91.0", "28.4", "-90.9");
+                });
+                Dialogs.Answer("External Map Bounds", "28.3-91.0", "-91.0", "28.4", "-90.9");
+            });
+            TreeNode leases = Node(DockWin.m_dockTreeview, "Leases");
+            ClickCheckbox(DockWin.m_dockTreeview, leases, false);
+            ClickCheckbox(DockWin.m_dockTreeview, leases, true);
+            Assert.Equal("'28.3-91.0' is not a number.", said);
+            IMap map = app.MxDocument.FocusMap;
+            ILayer added = Enumerable.Range(0, map.LayerCount).Select(i => map.get_Layer(i)).First(l => l.Name.StartsWith("Eg Leases"));
+            Assert.True(((ICompositeLayer)added).Count > 0);
         }
     }
 }

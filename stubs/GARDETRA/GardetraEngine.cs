@@ -20,12 +20,6 @@ namespace GARDETRA
         public const int PAGE_DPI = 100;
         public const double MAX_PIXELS = 25e6;
 
-        /// <summary>
-        /// When set, the print dialog is not shown: this gets the previewed page and answers it,
-        /// true for Print. A test's own way to answer the dialog.
-        /// </summary>
-        public static Func<Image, bool> DialogAnswer;
-
         private class Job
         {
             public int nPage;
@@ -55,8 +49,6 @@ namespace GARDETRA
                     print->hdc = 0;
                     g.ReleaseHdc(hdc);
                 }
-                if (DialogAnswer != null)
-                    return DialogAnswer(page) ? 1 : 0;
                 return ShowDialog(Text(print->window_title), page) ? 1 : 0;
             }
         }
