@@ -293,10 +293,12 @@ namespace ArcMap
                 if (m_map != null)
                 {
                     m_map.Refreshed -= OnRefreshed;
+                    m_map.ContentsChangedEvent -= OnContentsChanged;
                     m_map.Display.Control = null;
                 }
                 m_map = map;
                 m_map.Refreshed += OnRefreshed;
+                m_map.ContentsChangedEvent += OnContentsChanged;
                 m_map.Display.Control = this;
             }
             SetFrame();
@@ -311,6 +313,12 @@ namespace ArcMap
         private void OnRefreshed(object sender, EventArgs e)
         {
             Invalidate();
+        }
+
+        // ArcMap refills its contents and redraws when a map's layers change.
+        private void OnContentsChanged(object sender, EventArgs e)
+        {
+            m_app.MxDocument.UpdateContents();
         }
 
         private void SetFrame()

@@ -786,6 +786,7 @@ namespace ESRI.ArcGIS.Carto
             m_layers.Insert(0, Layer);
             if (m_display.DisplayTransformation.VisibleBounds.IsEmpty)
                 Extent = FullExtent;
+            ContentsChanged();
         }
 
         public void AddLayers(IEnumLayer Layers, bool autoArrange)
@@ -796,7 +797,7 @@ namespace ESRI.ArcGIS.Carto
         }
 
         public void DeleteLayer(ILayer Layer) { m_layers.Remove(Layer); }
-        public void ClearLayers() { m_layers.Clear(); }
+        public void ClearLayers() { m_layers.Clear(); ContentsChanged(); }
 
         public IEnvelope Extent
         {
