@@ -98,6 +98,7 @@ namespace EgWrapper
                 return false;
             }
             Geometry region = Rectangle(numbers[1], numbers[0], numbers[3], numbers[2]);
+            CurrentSettings().MapBounds.PrimeProj = Projection(region);
             return ExtractMap(WindowMapName("Custom", numbers[1], numbers[0]), region, C_PICK_CUSTOM, null, bPublish);
         }
 
@@ -204,7 +205,21 @@ namespace EgWrapper
                 return false;
             }
             List<string> listNames = listKeys.ConvertAll(strKey => MapName(strKey));
+            CurrentSettings().MapBounds.PrimeProj = Projection(region);
             return ExtractMap(string.Join("_", listNames.ToArray()), region, nKind, picks, bPublish);
+        }
+
+        /// <summary>
+        /// The projection of a map of the region: the projdef that HOME\Template\USAonShore\template.txt
+        /// gives the state whose lines hold the region (as PickOneButton reads it for a county),
+        /// else the Gulf's 115 (as PickByWindowButton gives it).
+        /// </summary>
+        private static int Projection(Geometry region)
+        {
+            List<string> listLines = ReadLines(HomeFolder() + "\\Template\\USAonShore\\template.txt");
+            int nIndex = Store().Exists ? listLines.IndexOf("name: " + Store().StateAt(region.InteriorPoint)) : -1;
+            // The state's name line is followed by its "projdef: <number>" line.
+            return nIndex < 0 ? 115 : Convert.ToInt32(listLines[nIndex + 1].Substring("projdef: ".Length));
         }
 
         /// <summary>

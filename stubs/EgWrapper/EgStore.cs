@@ -197,6 +197,28 @@ namespace EgWrapper
             return listLines.Count == 0 ? null : Polygons(listLines).Union();
         }
 
+        /// <summary>
+        /// The name of the state whose state lines enclose the point, "" when none does.
+        /// </summary>
+        public string StateAt(Geometry point)
+        {
+            foreach (Entry entry in Entries(E_EG_LAYER.eSTATELINE))
+            {
+                if (entry.ShpLayer != (int)E_SHP_FILE_Layer.eShpStateLine)
+                {
+                    continue;
+                }
+                foreach (Feature feature in Read(entry))
+                {
+                    if (Polygons(new List<Geometry> { feature.Geometry }).Contains(point))
+                    {
+                        return Text(feature, "StateName");
+                    }
+                }
+            }
+            return "";
+        }
+
         private static Geometry Polygons(List<Geometry> listLines)
         {
             Polygonizer polygonizer = new Polygonizer();
