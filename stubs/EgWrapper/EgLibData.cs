@@ -32,6 +32,12 @@ namespace EgWrapper
         private const int C_PICK_MULT = 2;
         private const int C_PICK_WIN = 3;
         private const int C_PICK_CUSTOM = 4;
+        // The layer kinds the final border's legend has an entry for, with the LegendType that
+        // EgMxdConverter groups the entry by.
+        private static readonly Dictionary<E_EG_LAYER, string> C_LEGENDS = new Dictionary<E_EG_LAYER, string> {
+            { E_EG_LAYER.eLEASES, "LEASE" }, { E_EG_LAYER.eWELLS, "WELL" }, { E_EG_LAYER.ePLATFORMS, "PLATFORM" },
+            { E_EG_LAYER.ePIPELINES, "PIPE" }, { E_EG_LAYER.ePROSPECT, "PROSPECT" }, { E_EG_LAYER.eFIELD, "FIELD" },
+            { E_EG_LAYER.eFIELDBLK, "FIELDBLOCK" }, { E_EG_LAYER.eSAND, "SAND" }, { E_EG_LAYER.eRESERVOIR, "RESERVOIR" } };
 
         // The connected data store: the sample store built beside this assembly, until ConnectDB
         // connects another.
@@ -426,7 +432,7 @@ namespace EgWrapper
             }
             else if (eLayer == E_EG_LAYER.eFINALBORDER)
             {
-                WriteFinalBorder(strFolder, strMap, region.EnvelopeInternal, manager.MapBounds, listWritten);
+                WriteFinalBorder(strFolder, strMap, region.EnvelopeInternal, manager.MapBounds, listLines, listWritten);
             }
             else
             {
@@ -514,9 +520,10 @@ namespace EgWrapper
         /// <summary>
         /// The final border: the border of the map bounds and the trim line of its frame, and in the
         /// frame's margin the projection and scale text, the title block, the north arrow and the
-        /// lease legend.
+        /// legend: an entry, one below the other, for each layer kind of the map (its lines in
+        /// listLines) that the final border converter has a legend for.
         /// </summary>
-        private static void WriteFinalBorder(string strFolder, string strMap, Envelope env, CEgMapBounds bounds, List<EgStore.Entry> listWritten)
+        private static void WriteFinalBorder(string strFolder, string strMap, Envelope env, CEgMapBounds bounds, List<string> listLines, List<EgStore.Entry> listWritten)
         {
             GeometryFactory factory = new GeometryFactory();
             double dMargin = Margin(env);
@@ -538,10 +545,25 @@ namespace EgWrapper
             WriteFrameFile(strFolder, "fbdr_titleblock_text", E_SHP_FILE_Layer.eShpFbdrTitleblocktext, new List<Geometry> { factory.CreatePoint(title.Centre) },
                 new string[] { "TitleBlock" }, new List<object[]> { new object[] { strMap.Replace('_', ' ') } }, listWritten);
             WriteFrameFile(strFolder, "fbdr_northarrow_polygon", E_SHP_FILE_Layer.eShpFbdrNortharrow, new List<Geometry> { arrow }, id, one, listWritten);
-            WriteFrameFile(strFolder, "fbdr_legend_polygon", E_SHP_FILE_Layer.eShpFbdrLegendpolygon, new List<Geometry> { factory.ToGeometry(legend) },
-                new string[] { "LegendType" }, new List<object[]> { new object[] { "LEASE" } }, listWritten);
-            WriteFrameFile(strFolder, "fbdr_legend_text", E_SHP_FILE_Layer.eShpFbdrLegendtext, new List<Geometry> { factory.CreatePoint(new Coordinate(legend.MaxX, legend.Centre.Y)) },
-                new string[] { "LegendSym", "LegendType" }, new List<object[]> { new object[] { "Leases", "LEASE" } }, listWritten);
+            List<Geometry> listBoxes = new List<Geometry>(), listPoints = new List<Geometry>();
+            List<object[]> listTypes = new List<object[]>(), listTexts = new List<object[]>();
+            foreach (KeyValuePair<E_EG_LAYER, string> kind in C_LEGENDS)
+            {
+                if (listLines.Exists(strLine => strLine.Split(' ')[3] == ((int)kind.Key).ToString()))
+                {
+                    Envelope box = new Envelope(legend);
+                    box.Translate(0, -0.3 * dMargin * listBoxes.Count);
+                    listBoxes.Add(factory.ToGeometry(box));
+                    listPoints.Add(factory.CreatePoint(new Coordinate(box.MaxX, box.Centre.Y)));
+                    listTypes.Add(new object[] { kind.Value });
+                    listTexts.Add(new object[] { CEgSettings.GetLayerStringFromID(kind.Key), kind.Value });
+                }
+            }
+            if (listBoxes.Count > 0)
+            {
+                WriteFrameFile(strFolder, "fbdr_legend_polygon", E_SHP_FILE_Layer.eShpFbdrLegendpolygon, listBoxes, new string[] { "LegendType" }, listTypes, listWritten);
+                WriteFrameFile(strFolder, "fbdr_legend_text", E_SHP_FILE_Layer.eShpFbdrLegendtext, listPoints, new string[] { "LegendSym", "LegendType" }, listTexts, listWritten);
+            }
         }
 
         /// <summary>
