@@ -110,7 +110,8 @@ namespace EgWrapper
 
         /// <summary>
         /// The data for an external map (one this program didn't make), within the bounds: the map
-        /// "External", whose layers are then built one at a time.
+        /// "External_&lt;n&gt;", a new one each time so that the layers built from one keep their
+        /// data, whose layers are then built one at a time.
         /// </summary>
         public bool Inspect_ExternalMXD(double llLat, double llLon, double urLat, double urLon, int nProjection)
         {
@@ -120,7 +121,12 @@ namespace EgWrapper
                 return false;
             }
             CurrentSettings().MapBounds.PrimeProj = nProjection;
-            return ExtractMap("External", region, C_PICK_WIN, null, false);
+            int nMap = 1;
+            while (Directory.Exists(ShapefileFolder("External_" + nMap)))
+            {
+                nMap++;
+            }
+            return ExtractMap("External_" + nMap, region, C_PICK_WIN, null, false);
         }
 
         /// <summary>
