@@ -144,12 +144,13 @@ namespace EgWrapper
         #region Settings
 
         /// <summary>
-        /// Saves the current settings as the current map's WORK\savefiles\&lt;map&gt;.mpi.
+        /// Saves the current settings as the current map's WORK\savefiles\&lt;map&gt;.mpi, while that
+        /// map is the open one (the inspect level).
         /// </summary>
         public void SaveMPI()
         {
             string strMap = CurrentMapName();
-            if (strMap != "")
+            if (strMap != "" && m_nTemplateLevel == (int)E_TEMPLATE_LEVEL.eInspect)
             {
                 WriteMapSettings(CurrentSettings(), strMap);
             }
