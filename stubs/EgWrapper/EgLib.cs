@@ -493,13 +493,6 @@ namespace EgWrapper
         }
 
         /// <summary>
-        /// Writes the settings as a .mpi file: two "# NAME value" lines, one "MONIKER value" line
-        /// for each map bound in ReadNewBounds' order (LIST_SIZE followed by the picked areas,
-        /// blocks and extensions), then one block a layer: "LAYER EgLib Layer_Name", a comment line,
-        /// "type id value" records (lists: "type id", one item a line, END_OF_LIST) and END_OF_FILE.
-        /// The file ends with the last END_OF_FILE and its newline.
-        /// </summary>
-        /// <summary>
         /// A map's settings: WORK\savefiles\&lt;map&gt;.mpi, and a copy beside the map's document in
         /// WORK\MXD Files, where LoadMap finds the maps saved.
         /// </summary>
@@ -509,6 +502,13 @@ namespace EgWrapper
             WriteSettingsFile(manager, MxdFolder() + "\\" + strMap + ".mpi");
         }
 
+        /// <summary>
+        /// Writes the settings as a .mpi file: two "# NAME value" lines, one "MONIKER value" line
+        /// for each map bound in ReadNewBounds' order (LIST_SIZE followed by the picked areas,
+        /// blocks and extensions), then one block a layer: "LAYER EgLib Layer_Name", a comment line,
+        /// "type id value" records (lists: "type id", one item a line, END_OF_LIST) and END_OF_FILE.
+        /// The file ends with the last END_OF_FILE and its newline.
+        /// </summary>
         private static void WriteSettingsFile(CEgSettingsManager manager, string strFile)
         {
             CEgMapBounds bounds = manager.MapBounds;
