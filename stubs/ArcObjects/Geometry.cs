@@ -6,6 +6,8 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using NtsGeometry = NetTopologySuite.Geometries.Geometry;
 
 namespace ESRI.ArcGIS.Geometry
@@ -594,16 +596,22 @@ namespace ESRI.ArcGIS.Geometry
         }
 
         /// <summary>
-        /// Reads a .prj file back, by its name: a PROJCS is a projected system, anything else NAD 1927
-        /// geographic unless it names another datum.
+        /// Reads a .prj file back: a PROJCS is a projected system, with its name, geographic system,
+        /// projection, parameters and unit; anything else NAD 1927 geographic unless it names another
+        /// datum.
         /// </summary>
         public static ISpatialReference FromPrj(string strPrj)
         {
             if (strPrj.StartsWith("PROJCS"))
             {
                 ProjectedCoordinateSystemClass pcs = new ProjectedCoordinateSystemClass();
-                object name = strPrj.Split('"')[1], empty = null;
-                pcs.Define(ref name, ref empty, ref empty, ref empty, ref empty, ref empty, ref empty, ref empty, ref empty);
+                object name = strPrj.Split('"')[1], empty = null, gcs = FromPrj(strPrj.Substring(strPrj.IndexOf("GEOGCS")));
+                object projection = new ProjectionClass(Regex.Match(strPrj, "PROJECTION\\[\"([^\"]*)\"").Groups[1].Value, 0);
+                Match unit = Regex.Match(strPrj, "UNIT\\[\"([^\"]*)\",([^\\]]*)\\]\\]\\s*$");
+                object linear = new UnitClass(unit.Groups[1].Value, 0, double.Parse(unit.Groups[2].Value, CultureInfo.InvariantCulture));
+                object parameters = Regex.Matches(strPrj, "PARAMETER\\[\"([^\"]*)\",([^\\]]*)\\]").Cast<Match>()
+                    .Select(m => (IParameter)new ParameterClass(m.Groups[1].Value, double.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture))).ToArray();
+                pcs.Define(ref name, ref empty, ref empty, ref empty, ref empty, ref gcs, ref linear, ref projection, ref parameters);
                 return pcs;
             }
             if (strPrj.Contains("1983"))
