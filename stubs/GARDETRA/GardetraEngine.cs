@@ -46,6 +46,7 @@ namespace GARDETRA
             double dScale = Math.Min(800 / print->paper_width, 600 / print->paper_height);
             using (Bitmap page = new Bitmap(Math.Max(1, (int)(print->paper_width * dScale)), Math.Max(1, (int)(print->paper_height * dScale))))
             {
+                page.SetResolution((float)dScale, (float)dScale);
                 using (Graphics g = Graphics.FromImage(page))
                 {
                     g.Clear(Color.White);
