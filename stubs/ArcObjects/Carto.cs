@@ -611,11 +611,13 @@ namespace ESRI.ArcGIS.Carto
                 IGeoFeatureLayer layer = entry.Item1;
                 ShapefileFeatureClass fc = (ShapefileFeatureClass)layer.FeatureClass;
                 List<NetTopologySuite.Features.IFeature> anno = new List<NetTopologySuite.Features.IFeature>();
+                ITextSymbol symbol = new TextSymbolClass();
                 for (int c = 0; c < layer.AnnotationProperties.Count; c++)
                 {
                     LabelEngineLayerPropertiesClass props = layer.AnnotationProperties.get_Properties(c) as LabelEngineLayerPropertiesClass;
                     if (props == null)
                         continue;
+                    symbol = props.Symbol;
                     foreach (ShapefileFeature f in fc.Features)
                     {
                         string text = LabelExpression.Evaluate(props.Expression, f);
@@ -635,7 +637,7 @@ namespace ESRI.ArcGIS.Carto
                 annoLayer.FeatureClass = entry.Item3.OpenFeatureClass(entry.Item2);
                 annoLayer.Name = entry.Item2;
                 annoLayer.Renderer = new SimpleRendererClass { Symbol = new SimpleMarkerSymbolClass { Size = 0 } };
-                LabelEngineLayerPropertiesClass annoText = new LabelEngineLayerPropertiesClass { Expression = "[TextString]", Class = "Annotation" };
+                LabelEngineLayerPropertiesClass annoText = new LabelEngineLayerPropertiesClass { Expression = "[TextString]", Class = "Annotation", Symbol = symbol };
                 annoLayer.AnnotationProperties.Add(annoText);
                 annoLayer.DisplayAnnotation = true;
                 GroupLayerClass group = new GroupLayerClass { Name = entry.Item2 };
