@@ -58,7 +58,7 @@ namespace Tests
             string saved = Path.Combine(TestEnv.Work, "MXD Files", "Renamed.mxd");
             // A map saved under that name before: its settings give way to this map's.
             File.WriteAllText(Path.Combine(TestEnv.Work, "savefiles", "Renamed.mpi"), "");
-            Dialogs.SaveAs(saved);
+            Dialogs.ChooseFile(saved);
             Dialogs.Ok("");
             Run(app, "CustomMenus.SaveMapAs");
             Assert.Equal("Renamed.mxd", app.Document.Title);
@@ -102,10 +102,10 @@ namespace Tests
             string file = Path.Combine(TestEnv.Work, "savefiles", "NoWells.mpi");
             EgLib lib = new EgLib();
             lib.SetEGLayerOn(E_EG_LAYER.eWELLS, false);
-            Dialogs.SaveAs(file, "Save Settings");
+            Dialogs.ChooseFile(file, "Save Settings");
             Run(app, "CustomMenus.EgSaveSettings");
             lib.SetEGLayerOn(E_EG_LAYER.eWELLS, true);
-            Dialogs.SaveAs(file, "Load Settings");
+            Dialogs.ChooseFile(file, "Load Settings");
             Run(app, "CustomMenus.EgLoadSettings");
             Assert.False(TreeChecked("Wells"));
             Assert.Null(MapBuildTests.Group(app.MxDocument.FocusMap, "Wells"));
@@ -130,7 +130,7 @@ namespace Tests
                 string shp = Path.Combine(TestEnv.NewFolder("load"), "New Leases.shp");
                 DispSettingsTests.WriteShapefile(shp, new NetTopologySuite.Geometries.GeometryFactory().ToGeometry(new NetTopologySuite.Geometries.Envelope(-90.99, -90.98, 28.31, 28.32)),
                     new System.Collections.Generic.Dictionary<string, object> { { "LeaseNum", "OCS-G 99999" } });
-                Dialogs.SaveAs(shp, "DB Loader");
+                Dialogs.ChooseFile(shp, "DB Loader");
                 Dialogs.Answer("DB Loader", "Leases");
                 Dialogs.Ok("DB Loader");
                 Run(app, "CustomMenus.EgDbMgr");

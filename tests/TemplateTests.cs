@@ -178,7 +178,7 @@ namespace Tests
         /// <summary>
         /// Saves or opens in the file dialog with the title under the path.
         /// </summary>
-        public static void SaveAs(string path, string title = "Save As")
+        public static void ChooseFile(string path, string title = "Save As")
         {
             When(f => f.Text == title && IsFileDialog(f), form =>
             {
