@@ -130,14 +130,14 @@ namespace Tests
             File.Delete(file);
             PrintFromDialog();
             app.Click(app.FindCommandItem("CustomMenus.EgPrint"));
-            // The leases are drawn in their outline colour, in the preview and on the page.
-            int outline = ((ESRI.ArcGIS.Display.ISimpleFillSymbol)((ISimpleRenderer)MapBuildTests.Child(MapBuildTests.Group(app.MxDocument.FocusMap, "Leases"), "leases").Renderer).Symbol).Outline.Color.RGB;
-            Assert.True(HasColour(s_preview, outline));
+            // The pipelines are drawn in their colour, in the preview and on the page.
+            int pipeline = ((ESRI.ArcGIS.Display.ILineSymbol)((ISimpleRenderer)MapBuildTests.Child(MapBuildTests.Group(app.MxDocument.FocusMap, "Pipelines"), "pipelines").Renderer).Symbol).Color.RGB;
+            Assert.True(HasColour(s_preview, pipeline));
             using (FileStream stream = File.OpenRead(file))
             using (Bitmap page = new Bitmap(stream))
             {
                 Assert.True(page.Width > 300);
-                Assert.True(HasColour(page, outline));
+                Assert.True(HasColour(page, pipeline));
             }
         }
     }

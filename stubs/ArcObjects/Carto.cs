@@ -787,8 +787,7 @@ namespace ESRI.ArcGIS.Carto
         {
             get
             {
-                DisplayTransformation dt = (DisplayTransformation)m_display.DisplayTransformation;
-                return dt.UnitsPerPixel * MetersPerUnit * 96 / 0.0254;
+                return ScaleOf((DisplayTransformation)m_display.DisplayTransformation, 96);
             }
             set
             {
@@ -807,6 +806,14 @@ namespace ESRI.ArcGIS.Carto
                 env.CenterAt(centre);
                 Extent = env;
             }
+        }
+
+        /// <summary>
+        /// The scale that the transformation draws the map at, on a device of the dpi.
+        /// </summary>
+        public double ScaleOf(DisplayTransformation dt, double dpi)
+        {
+            return dt.UnitsPerPixel * MetersPerUnit * dpi / 0.0254;
         }
 
         // The stand-in draws the data in its own coordinates, which are degrees whatever the map units

@@ -18,14 +18,16 @@ namespace ESRI.ArcGIS.Carto
         public static void Draw(MapClass map, Graphics g, DisplayTransformation dt, double pixelsPerScreenPixel)
         {
             g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-            double scale = map.MapScale;
+            double scale = map.ScaleOf(dt, 96 * pixelsPerScreenPixel);
+            // With a reference scale, text is drawn at its size at that scale, as ArcMap draws it.
+            double textScale = pixelsPerScreenPixel * (map.ReferenceScale > 0 ? map.ReferenceScale / scale : 1);
             List<FeatureLayerClass> layers = new List<FeatureLayerClass>();
             for (int i = map.LayerCount - 1; i >= 0; i--)
                 Collect(map.get_Layer(i), layers);
             foreach (FeatureLayerClass layer in layers)
                 DrawFeatures(layer, g, dt, pixelsPerScreenPixel);
             foreach (FeatureLayerClass layer in layers)
-                DrawLabels(layer, g, dt, pixelsPerScreenPixel, scale);
+                DrawLabels(layer, g, dt, textScale, scale);
             foreach (IElement element in map.Elements)
             {
                 if (element.Geometry == null || element.Geometry.IsEmpty)
