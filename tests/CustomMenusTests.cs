@@ -220,5 +220,78 @@ namespace Tests
             Assert.True(TreeChecked("Shorelines"));
             File.Delete(Path.Combine(TestEnv.Work, "Settings", "Default.mpi"));
         }
+
+        [Fact]
+        public void LoadMapOpensAMapSavedElsewhereWithItsSettings()
+        {
+            ArcMapApplication app = TreeTests.OpenBuiltMap("EW#910");
+            // A map handed on: its document with its .mpi beside it, under a name with a space.
+            string mxd = Path.Combine(TestEnv.NewFolder("shared"), "Gulf 910.mxd");
+            File.Copy(app.MxDocument.Path.Replace('\\', '/'), mxd);
+            File.Copy(Path.Combine(TestEnv.Work, "savefiles", "EW_910.mpi"), Path.ChangeExtension(mxd, ".mpi"));
+            app.NewDocument();
+            Dialogs.ChooseFile(mxd, "Load Map");
+            Run(app, "CustomMenus.EgLoadMap");
+            Assert.True(File.Exists(Path.Combine(TestEnv.Work, "savefiles", "Gulf_910.mpi")));
+            Assert.Equal(EgAppExt.E_TEMPLATE_LEVEL.eInspect, TemplateTests.Ext(app).TempLevel);
+            Assert.NotNull(MapBuildTests.Group(app.MxDocument.FocusMap, "Leases"));
+        }
+
+        [Fact]
+        public void MapPropertiesBuildTheMapAnewForTheBoundsAndScaleGiven()
+        {
+            ArcMapApplication app = TreeTests.OpenBuiltMap("EW#910");
+            Dialogs.Answer("Map Properties - EW_910", "28.3", "-91.0", "28.35", "-90.95", "1000", "1");
+            Run(app, "CustomMenus.EgMapProperties");
+            Assert.Equal("EW_910.mxd", app.Document.Title);
+            Assert.Equal(1000, TemplateTests.Ext(app).SettingsManager.MapBounds.Scale);
+            IEnvelope extent = ((IActiveView)app.MxDocument.FocusMap).FullExtent;
+            Assert.True(extent.YMax < 28.4 && extent.XMax < -90.9);
+        }
+
+        [Fact]
+        public void ReferenceScaleIsClearedOnTheBuiltMap()
+        {
+            ArcMapApplication app = TreeTests.OpenBuiltMap("EW#910");
+            Assert.NotEqual(0, app.MxDocument.FocusMap.ReferenceScale);
+            Run(app, "CustomMenus.EgReferenceScaleClear");
+            Assert.Equal(0, app.MxDocument.FocusMap.ReferenceScale);
+        }
+
+        [Fact]
+        public void ResetSettingsPutsTheStartSettingsBackInTheTree()
+        {
+            ArcMapApplication app = TemplateTests.StartHost();
+            EgLib lib = new EgLib();
+            lib.SetEGLayerOn(E_EG_LAYER.eLEASES, false);
+            DockWin.m_dockTreeview.UpdateTree();
+            Run(app, "CustomMenus.EgResetSettings");
+            Assert.True(lib.GetEGLayerOn(E_EG_LAYER.eLEASES));
+            Assert.True(TreeChecked("Leases"));
+        }
+
+        [Fact]
+        public void HelpContentsOpensTheHelpFileOfTheHomeFolderAtItsTopic()
+        {
+            ArcMapApplication app = TemplateTests.StartHost();
+            // The help viewer is told the file and topic; here it writes them down.
+            string said = Path.Combine(TestEnv.NewFolder("help"), "said.txt");
+            string viewer = Path.ChangeExtension(said, ".sh");
+            File.WriteAllText(viewer, "#!/bin/sh\necho \"$1\" > '" + said + "'\n");
+            System.Diagnostics.Process.Start("chmod", "+x '" + viewer + "'").WaitForExit();
+            string before = System.Environment.GetEnvironmentVariable("MONO_HELP_VIEWER");
+            System.Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", viewer);
+            try
+            {
+                Run(app, "CustomMenus.EgHelpContents");
+                for (int i = 0; i < 100 && !File.Exists(said); i++)
+                    System.Threading.Thread.Sleep(50);
+                Assert.Equal(Path.Combine(TestEnv.Home, "Help", "IntGIS.chm") + "::/hlp18pc.htm", File.ReadAllText(said).Trim());
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", before);
+            }
+        }
     }
 }
