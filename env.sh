@@ -13,8 +13,9 @@ USER_NAME="$(id -un)"
 
 # HKLM\SOFTWARE\SOLLETRO\INTELLEX EXTENSION: HOME_DIR is the shipped home folder, WORK_DIR a writable one,
 # PUBMAP NO: the maps are not for publishing, so the wells get their full symbols.
+# Create Anno (testAnno) writes its annotation into the file geodatabase C:\Temp\TestGeodatabase.gdb.
 KEY_DIR="$MONO_REGISTRY_PATH/LocalMachine/software/solletro/intellex extension"
-mkdir -p "$KEY_DIR" "$ARCMAP_DRIVES/C/Temp" "$WORK_DIR/$USER_NAME/savefiles" "$WORK_DIR/$USER_NAME/MXD Files" "$WORK_DIR/$USER_NAME/Output"
+mkdir -p "$KEY_DIR" "$ARCMAP_DRIVES/C/Temp/TestGeodatabase.gdb" "$WORK_DIR/$USER_NAME/savefiles" "$WORK_DIR/$USER_NAME/MXD Files" "$WORK_DIR/$USER_NAME/Output"
 # The parts spell this folder both savefiles and Savefiles, and this file system tells them apart.
 [ -e "$WORK_DIR/$USER_NAME/Savefiles" ] || ln -s savefiles "$WORK_DIR/$USER_NAME/Savefiles"
 cat > "$KEY_DIR/values.xml" <<XML

@@ -83,9 +83,8 @@ namespace Tests
         public void CreateAnnoFromTheCommandsListConvertsTheBlockLabels()
         {
             ArcMapApplication app = TreeTests.OpenBuiltMap("EW#910");
-            // testAnno writes to C:\\Temp\\TestGeodatabase.gdb, which must exist: here, below ARCMAP_DRIVES.
+            // testAnno writes to C:\\Temp\\TestGeodatabase.gdb, which env.sh makes below ARCMAP_DRIVES.
             string gdb = Path.Combine(System.Environment.GetEnvironmentVariable("ARCMAP_DRIVES"), "C", "Temp", "TestGeodatabase.gdb");
-            Directory.CreateDirectory(gdb);
             System.Type command = app.RegisteredIn("MxCommands").Single(t => t.Name == "testAnno");
             app.Click(app.FindCommandItem("{" + command.GUID + "}"));
             IMap map = app.MxDocument.FocusMap;
