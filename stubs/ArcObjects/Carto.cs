@@ -797,7 +797,7 @@ namespace ESRI.ArcGIS.Carto
                 IEnvelope vis = dt.VisibleBounds;
                 if (vis.IsEmpty)
                     return;
-                double upp = value * 0.0254 / 96 / MetersPerUnit;
+                double upp = value * 0.0254 / 96 / MetersPerUnit(vis);
                 tagRECT frame = dt.DeviceFrame;
                 IPoint centre = new PointClass();
                 centre.PutCoords((vis.XMin + vis.XMax) / 2, (vis.YMin + vis.YMax) / 2);
@@ -809,23 +809,20 @@ namespace ESRI.ArcGIS.Carto
         }
 
         /// <summary>
-        /// The scale that the transformation draws the map at, on a device of the dpi.
+        /// The scale that the transformation draws the map at, on a device of the dpi, at the latitude
+        /// of the bounds it shows.
         /// </summary>
-        public double ScaleOf(DisplayTransformation dt, double dpi)
+        public static double ScaleOf(DisplayTransformation dt, double dpi)
         {
-            return dt.UnitsPerPixel * MetersPerUnit * dpi / 0.0254;
+            return dt.UnitsPerPixel * MetersPerUnit(dt.VisibleBounds) * dpi / 0.0254;
         }
 
         // The stand-in draws the data in its own coordinates, which are degrees whatever the map units
         // say: a degree counts 111 320 metres along the equator, less across it nearer the poles.
-        private double MetersPerUnit
+        private static double MetersPerUnit(IEnvelope vis)
         {
-            get
-            {
-                IEnvelope vis = m_display.DisplayTransformation.VisibleBounds;
-                double lat = vis.IsEmpty ? 0 : (vis.YMin + vis.YMax) / 2;
-                return 111320 * Math.Max(0.1, Math.Cos(lat * Math.PI / 180));
-            }
+            double lat = vis.IsEmpty ? 0 : (vis.YMin + vis.YMax) / 2;
+            return 111320 * Math.Max(0.1, Math.Cos(lat * Math.PI / 180));
         }
 
         public void Refresh()

@@ -18,7 +18,7 @@ namespace ESRI.ArcGIS.Carto
         public static void Draw(MapClass map, Graphics g, DisplayTransformation dt, double pixelsPerScreenPixel)
         {
             g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-            double scale = map.ScaleOf(dt, 96 * pixelsPerScreenPixel);
+            double scale = MapClass.ScaleOf(dt, 96 * pixelsPerScreenPixel);
             // With a reference scale, text is drawn at its size at that scale, as ArcMap draws it.
             double textScale = pixelsPerScreenPixel * (map.ReferenceScale > 0 ? map.ReferenceScale / scale : 1);
             List<FeatureLayerClass> layers = new List<FeatureLayerClass>();
