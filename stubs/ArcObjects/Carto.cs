@@ -735,7 +735,10 @@ namespace ESRI.ArcGIS.Carto
         public void AddLayer(ILayer Layer)
         {
             m_layers.Insert(0, Layer);
-            if (m_display.DisplayTransformation.VisibleBounds.IsEmpty)
+            // The view takes the layers' full extent until it has an area: a first layer of one
+            // point gives it none.
+            IEnvelope view = ((DisplayTransformation)m_display.DisplayTransformation).Bounds;
+            if (view.IsEmpty || view.Width == 0 || view.Height == 0)
                 Extent = FullExtent;
             ContentsChanged();
         }

@@ -374,10 +374,12 @@ namespace EgWrapper
             string strMap = CurrentMapName();
             string strFolder = ShapefileFolder(strMap);
             EgStore store = Store();
-            if (strMap == "" || !Directory.Exists(strFolder) || !store.Exists)
+            if (strMap == "" || !store.Exists)
             {
                 return false;
             }
+            // A map saved under a new name has no export folder yet.
+            Directory.CreateDirectory(strFolder);
             if (!store.Layers().Contains(eLayer) && eLayer != E_EG_LAYER.eTICKMARKS && eLayer != E_EG_LAYER.eFINALBORDER)
             {
                 return false;
@@ -574,10 +576,15 @@ namespace EgWrapper
 
         /// <summary>
         /// Writes one shapefile the engine draws (NAD27 .prj); string values become 60-character
-        /// fields, doubles and ints numeric fields.
+        /// fields, doubles and ints numeric fields. None is written without features, as for a
+        /// side that no tick falls on.
         /// </summary>
         private static void WriteFrameFile(string strFolder, string strName, E_SHP_FILE_Layer eShpLayer, List<Geometry> listGeometries, string[] fields, List<object[]> listValues, List<EgStore.Entry> listWritten)
         {
+            if (listGeometries.Count == 0)
+            {
+                return;
+            }
             DbfField[] dbfFields = new DbfField[fields.Length];
             for (int i = 0; i < fields.Length; i++)
             {
