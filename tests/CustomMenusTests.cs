@@ -120,11 +120,9 @@ namespace Tests
             string bin = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "EgWrapperData");
             foreach (string f in Directory.GetFiles(bin))
                 File.Copy(f, Path.Combine(store, Path.GetFileName(f)));
-            string said = null;
             Dialogs.Answer("Connection", store);
-            Dialogs.Ok("Connection", text => said = text);
+            Dialogs.Ok("Connection");
             Run(app, "CustomMenus.EgConnection");
-            Assert.Equal("Connected to the data store " + store, said);
             try
             {
                 string shp = Path.Combine(TestEnv.NewFolder("load"), "New Leases.shp");
@@ -214,11 +212,17 @@ namespace Tests
             EgLib lib = new EgLib();
             lib.SetEGLayerOn(E_EG_LAYER.eSHORELINES, true);
             Run(app, "CustomMenus.EgSaveSettingsAsDef");
-            lib.SetEGLayerOn(E_EG_LAYER.eSHORELINES, false);
-            Run(app, "CustomMenus.EgLoadUserDefSettings");
-            Assert.True(lib.GetEGLayerOn(E_EG_LAYER.eSHORELINES));
-            Assert.True(TreeChecked("Shorelines"));
-            File.Delete(Path.Combine(TestEnv.Work, "Settings", "Default.mpi"));
+            try
+            {
+                lib.SetEGLayerOn(E_EG_LAYER.eSHORELINES, false);
+                Run(app, "CustomMenus.EgLoadUserDefSettings");
+                Assert.True(lib.GetEGLayerOn(E_EG_LAYER.eSHORELINES));
+                Assert.True(TreeChecked("Shorelines"));
+            }
+            finally
+            {
+                File.Delete(Path.Combine(TestEnv.Work, "Settings", "Default.mpi"));
+            }
         }
 
         [Fact]

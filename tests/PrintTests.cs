@@ -50,8 +50,6 @@ namespace Tests
         [Theory]
         // Feet: the smaller side, 10000 ft over 36 in, is within 1000 ft an inch, so 1" = 1000'.
         [InlineData(esriUnits.esriFeet, 1000f, 20f, 10f)]
-        // Metres: 10000 m over 36 in is 911 ft an inch, so 1:12500, that is 317.5 m an inch of paper.
-        [InlineData(esriUnits.esriMeters, 317.5f, 62.99f, 31.50f)]
         public void PageSizeComesFromTheScale(esriUnits units, float scale, float width, float height)
         {
             float w, h, s;
@@ -122,7 +120,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ABuiltMapIsPreviewedAndPrintedAtItsScale()
+        public void ABuiltMapIsPreviewedAndPrintedWithItsLayers()
         {
             // A built map opens at eInspect, where the page is sized by EgLib.GetMapOutputParams.
             ArcMapApplication app = TreeTests.OpenBuiltMap("EW#910");

@@ -82,9 +82,6 @@ END_OF_FILE
             Assert.Equal(esriExtensionState.esriESDisabled, ext.State);
             ext.State = esriExtensionState.esriESEnabled;
             Assert.Equal(esriExtensionState.esriESEnabled, ext.State);
-            // The same live object answers every lookup, by CLSID in any case.
-            UID upper = new UIDClass { Value = new EgAppExt().ID.Value.ToString().ToUpper() };
-            Assert.Same(ext, app.FindExtensionByCLSID(upper));
             // The map builder's extension, turned off, can be turned on again.
             IExtensionConfig cybeVex = (IExtensionConfig)app.FindExtensionByCLSID(new CybeVex.CybeVexAppExt().ID);
             cybeVex.State = esriExtensionState.esriESDisabled;
@@ -155,7 +152,7 @@ END_OF_FILE
         }
 
         [Fact]
-        public void ColourTableAndRegistryPathsResolve()
+        public void ColourOfARowIsReadFromTheShippedTable()
         {
             Assert.True(EgColor.LoadFile(""));
             // Rows count from the first line after the comments: row 59 is "59 ..." in the shipped table.

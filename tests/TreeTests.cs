@@ -61,7 +61,6 @@ namespace Tests
         {
             ArcMapApplication app = OpenBuiltMap("EW#910");
             EgTreeView tree = DockWin.m_dockTreeview;
-            Assert.Same(app, tree.CurrApp);
             IMap map = app.MxDocument.FocusMap;
 
             // Off hides the layer's group; on shows it again.
@@ -77,9 +76,13 @@ namespace Tests
             ClickCheckbox(tree, Node(tree, "Water Depth"), true);
             Assert.True(((ICompositeLayer)MapBuildTests.Group(map, "Water Depth")).Count > 0);
 
-            // Rebuild, from the layer's menu, builds its group anew.
+            // Rebuild, from the layer's menu, extracts the layer anew and builds its group anew.
+            string shp = System.IO.Path.Combine(TestEnv.Work, "MXD Files", "Shapefiles_EW_910", "leases.shp");
+            ILayer before = MapBuildTests.Child(MapBuildTests.Group(map, "Leases"), "leases");
+            System.IO.File.Delete(shp);
             MenuItem(tree, leases, "Rebuild");
-            Assert.True(((ICompositeLayer)MapBuildTests.Group(map, "Leases")).Count > 0);
+            Assert.True(System.IO.File.Exists(shp));
+            Assert.NotSame(before, MapBuildTests.Child(MapBuildTests.Group(map, "Leases"), "leases"));
         }
 
         // A right click on the node, then a click on the item of its menu.

@@ -32,7 +32,7 @@ namespace EgDockTreeView
         }
 
         /// <summary>
-        /// OK stays on the form, and says which field it is, while a field is not a number.
+        /// OK stays on the form, and names the first value that is not a number, while a field is not one.
         /// </summary>
         private void CheckNumbers(object sender, FormClosingEventArgs e)
         {

@@ -836,7 +836,7 @@ namespace CybeVex
             {
                 FileInfo[] fileInfos = folder.GetFiles();
                 // In name order, as Windows lists a folder.
-                Array.Sort(fileInfos, (a, b) => StringComparer.OrdinalIgnoreCase.Compare(a.Name, b.Name));
+                Array.Sort(fileInfos, delegate(FileInfo a, FileInfo b) { return StringComparer.OrdinalIgnoreCase.Compare(a.Name, b.Name); });
                 // Marks that no group has been resolved yet for this single-layer run.
                 bool bFirst = true;
                 //Step1: fileter file info to get relevant count of shp 
