@@ -378,8 +378,6 @@ namespace EgWrapper
             {
                 return false;
             }
-            // A map saved under a new name has no export folder yet.
-            Directory.CreateDirectory(strFolder);
             if (!store.Layers().Contains(eLayer) && eLayer != E_EG_LAYER.eTICKMARKS && eLayer != E_EG_LAYER.eFINALBORDER)
             {
                 return false;
@@ -414,6 +412,8 @@ namespace EgWrapper
                     }
                 }
                 EgColor.LoadFile("");
+                // A map saved under a new name has no export folder yet.
+                Directory.CreateDirectory(strFolder);
                 ExportLayer(store, manager, eLayer, region, strMap, listLines, listColors);
                 File.WriteAllLines(strFolder + "\\layerSettings.txt", listLines.ToArray());
                 File.WriteAllLines(strFolder + "\\color.txt", listColors.ToArray());
@@ -567,11 +567,8 @@ namespace EgWrapper
                     listTexts.Add(new object[] { CEgSettings.GetLayerStringFromID(kind.Key), kind.Value });
                 }
             }
-            if (listBoxes.Count > 0)
-            {
-                WriteFrameFile(strFolder, "fbdr_legend_polygon", E_SHP_FILE_Layer.eShpFbdrLegendpolygon, listBoxes, new string[] { "LegendType" }, listTypes, listWritten);
-                WriteFrameFile(strFolder, "fbdr_legend_text", E_SHP_FILE_Layer.eShpFbdrLegendtext, listPoints, new string[] { "LegendSym", "LegendType" }, listTexts, listWritten);
-            }
+            WriteFrameFile(strFolder, "fbdr_legend_polygon", E_SHP_FILE_Layer.eShpFbdrLegendpolygon, listBoxes, new string[] { "LegendType" }, listTypes, listWritten);
+            WriteFrameFile(strFolder, "fbdr_legend_text", E_SHP_FILE_Layer.eShpFbdrLegendtext, listPoints, new string[] { "LegendSym", "LegendType" }, listTexts, listWritten);
         }
 
         /// <summary>
