@@ -126,6 +126,23 @@ END_OF_FILE
             Assert.False(blocks.GetString("Default\\Set1\\WIDTH", ref asText));
             // A layer this program has no kind for is read past, and its settings are nowhere.
             Assert.Null(manager.GetLayerSettings(CommonTypes.E_EG_LAYER.ePLAY));
+
+            // A map of no picks, read next, has no areas or blocks.
+            File.WriteAllText(file, File.ReadAllText(file).Replace("LIST_SIZE 1\nAREA EW\nBLOCK 910\nEXT 0\n", "LIST_SIZE 0\n"));
+            manager.ReadNewSettings(file);
+            Assert.Empty(manager.MapBounds.listArea);
+            Assert.Empty(manager.MapBounds.listBlock);
+
+            // A file cut short, without its end markers, is read up to its end.
+            string text = File.ReadAllText(file);
+            File.WriteAllText(file, text.Substring(0, text.LastIndexOf("END_OF_FILE")));
+            manager.ReadNewSettings(file);
+            Assert.True(manager.GetLayerSettings(CommonTypes.E_EG_LAYER.eLEASEBLOCKS).GetBoolean("Default\\ON_OFF", ref on));
+            File.WriteAllText(file, text.Substring(0, text.IndexOf("Default\nEND_OF_LIST") + "Default\n".Length));
+            manager.ReadNewSettings(file);
+            List<string> posts = new List<string>();
+            Assert.True(manager.GetLayerSettings(CommonTypes.E_EG_LAYER.eTEMPLATE).GetListString("POST_LIST", posts));
+            Assert.Equal(new List<string> { "Default" }, posts);
         }
 
         [Fact]

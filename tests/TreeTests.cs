@@ -115,9 +115,11 @@ namespace Tests
         [Fact]
         public void LayerTurnedOnInAnExternalMapIsExtractedForTheBoundsTheUserEnters()
         {
-            ArcMapApplication app = OpenBuiltMap("EW#910");
+            ArcMapApplication app = OpenBuiltMap("42001");
+            TreeNode culture = Node(DockWin.m_dockTreeview, "Land Culture");
+            ClickCheckbox(DockWin.m_dockTreeview, culture, true);
             string external = System.IO.Path.Combine(TestEnv.Work, "MXD Files", "External_Tree.mxd");
-            System.IO.File.Copy(System.IO.Path.Combine(TestEnv.Work, "MXD Files", "EW_910.mxd"), external, true);
+            System.IO.File.Copy(System.IO.Path.Combine(TestEnv.Work, "MXD Files", "42001.mxd"), external, true);
             app.OpenDocument(external);
             Dialogs.When(f => f is ExternalMapBoundChooser, form =>
             {
@@ -135,6 +137,9 @@ namespace Tests
                 });
                 Dialogs.Answer("External Map Bounds", "28.3-91.0", "-91.0", "28.4", "-90.9");
             });
+            // The onshore layer the tree left on is still on: a click that doesn't toggle it does nothing.
+            ClickCheckbox(DockWin.m_dockTreeview, culture, true);
+            Assert.Null(said);
             TreeNode leases = Node(DockWin.m_dockTreeview, "Leases");
             ClickCheckbox(DockWin.m_dockTreeview, leases, false);
             ClickCheckbox(DockWin.m_dockTreeview, leases, true);

@@ -61,6 +61,7 @@ namespace EgExtensionCommon
             p.StartInfo.Arguments = string.Format("\"{0}\" /p:Desktop /s", this.GetType().Assembly.Location);
             // Start the ESRIRegasm process
             p.Start();
+            p.Dispose();
         }
 
         /// <summary>
@@ -84,8 +85,10 @@ namespace EgExtensionCommon
             // These are the same arguments as in Install plus /u, which removes the registration
             // instead of adding it.
             p.StartInfo.Arguments = string.Format("\"{0}\" /p:Desktop /u /s", this.GetType().Assembly.Location);
-            // Start the ESRIRegasm process
+            // Start the ESRIRegasm process, and wait for it: setup deletes the assembly after this step.
             p.Start();
+            p.WaitForExit();
+            p.Dispose();
         }
     }
 }

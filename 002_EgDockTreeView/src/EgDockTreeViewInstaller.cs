@@ -59,6 +59,7 @@ namespace EgDockTreeView
             {
                 MessageBox.Show("Register EgDockTreeView failed");
             }
+            p.Dispose();
         }
         public override void Uninstall(IDictionary savedState)
         {
@@ -75,6 +76,7 @@ namespace EgDockTreeView
             {
                 MessageBox.Show("UnRegister EgDockTreeView failed");
             }
+            p.Dispose();
             
         }
   

@@ -49,9 +49,9 @@ namespace EgSettings
             {
                 Console.WriteLine(strRead);
                 strRead = SR.ReadLine();
-                // Reaching END_OF_FILE ends the read normally; a stream without it ends with
-                // ReadLine returning null, which is not equal to the marker.
-                if (strRead == C_EOF_STR) return;
+                // Reaching END_OF_FILE ends the read normally, and so does the end of a stream
+                // without it, where ReadLine returns null.
+                if (strRead == C_EOF_STR || strRead == null) return;
                 // A blank line stops reading at once with a message, and all records after it are
                 // lost.
                 if (strRead == "")
@@ -108,10 +108,10 @@ namespace EgSettings
                     case "4":
                         string nRestS = SR.ReadLine();
                         List<int> listInt = new List<int>();
-                        // List items are read until END_OF_LIST; an empty list is just the marker
-                        // on the next line. Any text after the ID on the header line is ignored
-                        // for lists.
-                        while (nRestS != C_END_LIST)
+                        // List items are read until END_OF_LIST, or the end of the stream; an empty
+                        // list is just the marker on the next line. Any text after the ID on the
+                        // header line is ignored for lists.
+                        while (nRestS != C_END_LIST && nRestS != null)
                         {
                             int value = Convert.ToInt32(nRestS);
                             listInt.Add(value);
@@ -122,7 +122,7 @@ namespace EgSettings
                     case "5":
                         string dRestS = SR.ReadLine();
                         List<double> listDbl = new List<double>();
-                        while (dRestS != C_END_LIST)
+                        while (dRestS != C_END_LIST && dRestS != null)
                         {
                             double value = Convert.ToDouble(dRestS);
                             listDbl.Add(value);
@@ -133,7 +133,7 @@ namespace EgSettings
                     case "6":
                         string sRestS = SR.ReadLine();
                         List<string> listStr = new List<string>();
-                        while (sRestS != C_END_LIST)
+                        while (sRestS != C_END_LIST && sRestS != null)
                         {
                             // String list items are trimmed of surrounding whitespace, while
                             // single string values keep their text as split.
@@ -146,7 +146,7 @@ namespace EgSettings
                     case "7":
                         string bRestS = SR.ReadLine();
                         List<bool> listBool = new List<bool>();
-                        while (bRestS != C_END_LIST)
+                        while (bRestS != C_END_LIST && bRestS != null)
                         {
                             // Bool list items use Convert.ToBoolean on text, so they must be
                             // "True" or "False", not 0 or 1 as single bools are.

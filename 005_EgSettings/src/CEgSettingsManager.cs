@@ -401,10 +401,9 @@ namespace EgSettings
                 {
                     return false;
                 }
-                // The list is only assigned inside the loop. With a count of 0, listArea,
-                // listBlock and listExt keep whatever values they held before.
-                m_cMapBounds.listArea = listStrArea;
             }
+            // Assigned after the loop, so that a count of 0 leaves the list empty.
+            m_cMapBounds.listArea = listStrArea;
             List<string> listStrBlock = new List<string>();
             for (int i=0; i<TempSize; i++)
             {
@@ -416,8 +415,8 @@ namespace EgSettings
                 {
                     return false;
                 }
-                m_cMapBounds.listBlock = listStrBlock;
             }
+            m_cMapBounds.listBlock = listStrBlock;
             List<string> listStrExt = new List<string>();
             for (int i=0; i<TempSize; i++)
             {
@@ -429,8 +428,8 @@ namespace EgSettings
                 {
                     return false;
                 }
-                m_cMapBounds.listExt = listStrExt;
             }
+            m_cMapBounds.listExt = listStrExt;
 
             if (ReadLineSettings(SR, out sMoniker, out sResults) == true)
             {

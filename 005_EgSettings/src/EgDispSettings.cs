@@ -173,10 +173,12 @@ namespace EgSettings
                            listSubLayers.Add(strFileName);
                         }
                     }
-                    // Flushes the last group after the final line. If the file is empty, ePreLayer
-                    // is still the default and listSubLayers is null, so a null list is stored
-                    // under the default layer kind.
-                    AddItemsToSubLayer(ePreLayer, listSubLayers);
+                    // Flushes the last group after the final line. If the file is empty, or all its
+                    // lines are of the default layer kind, no group was opened and none is stored.
+                    if (listSubLayers != null)
+                    {
+                        AddItemsToSubLayer(ePreLayer, listSubLayers);
+                    }
                 }
 
             }

@@ -94,9 +94,8 @@ namespace SysaRix
         }
 
         /// <summary>
-        /// Reads a value from HKEY_LOCAL_MACHINE. A missing value shows a message box and returns
-        /// an empty string. A missing subkey makes OpenSubKey return null, and the GetValue call
-        /// then throws.
+        /// Reads a value from HKEY_LOCAL_MACHINE. A missing value or subkey shows a message box and
+        /// returns an empty string.
         /// </summary>
         public static string S_GetRegistry(string strPath, string strKey, bool bAttachUserName)
         {
@@ -104,7 +103,8 @@ namespace SysaRix
 
             RegistryKey key = Registry.LocalMachine;
             key = key.OpenSubKey(strPath);
-            Object obj = key.GetValue(strKey);
+            Object obj = key == null ? null : key.GetValue(strKey);
+            if (key != null) key.Close();
 
             if (obj != null)
             {
@@ -683,9 +683,9 @@ namespace SysaRix
 
             StreamReader sr = File.OpenText(strFile);
             string strLine = sr.ReadLine();
-            // Leading lines that start with '#' are skipped as comments. An empty first line or an
-            // empty file fails here, because strLine[0] needs at least one character.
-            while (strLine[0] == '#')
+            // Leading lines that start with '#' are skipped as comments. An empty first line is
+            // read as a data line below.
+            while (strLine != null && strLine.StartsWith("#"))
             {
                 strLine = sr.ReadLine();
             }
@@ -796,10 +796,11 @@ namespace SysaRix
 			            // and shift the column indexes used below.
 			            string []strTok = sVar.Split(wc);
 			            string sFeatureClass = strTok[0];
-			            // This is a substring match, not equality, so every line whose first token
-			            // contains strFeatureFile is applied in file order. The last match wins
-			            // for each ref value it sets.
-			            if(sFeatureClass.Contains(strFeatureFile))
+			            // The first token is the file name with its extension and a suffix, such as
+			            // "wells.shp_SymbolColor", so only the lines of strFeatureFile's own file
+			            // match. They are applied in file order; the last match wins for each ref
+			            // value it sets.
+			            if(sFeatureClass.StartsWith(strFeatureFile + "."))
 			            {
 				            int iLineColorIndex     = 8;
 				            int iTextAlign			= 0;
