@@ -102,8 +102,18 @@ namespace Tests
             app.CurrentTool = Command(app, "EgMapTemplate.PickMultipleButton");
             ClickAt(app, -90.95, 28.35);
             ClickAt(app, -91.25, 28.95);
+            // A metre map is shown at its reference scale, set as soon as the map is built.
+            Ext(app).SettingsManager.MapBounds.FeetMap = false;
             app.Click(Command(app, "EgMapTemplate.StopPickingButton"));
             Assert.Equal("EW_910_SS_200.mxd", app.Document.Title);
+            AssertShownAtReferenceScale(app);
+        }
+
+        private static void AssertShownAtReferenceScale(ArcMapApplication app)
+        {
+            IMap map = app.MxDocument.FocusMap;
+            Assert.Equal(Ext(app).SettingsManager.MapBounds.Scale * 12, map.ReferenceScale);
+            Assert.InRange(map.MapScale / map.ReferenceScale, 0.99, 1.01);
         }
 
         [Fact]
@@ -120,7 +130,14 @@ namespace Tests
             view.ScreenDisplay.DisplayTransformation.FromMapPoint(ll, out x0, out y1);
             view.ScreenDisplay.DisplayTransformation.FromMapPoint(ur, out x1, out y0);
             ((ScreenDisplay)view.ScreenDisplay).PendingDrag = System.Drawing.Rectangle.FromLTRB(x0, y0, x1, y1);
+            Ext(app).SettingsManager.MapBounds.FeetMap = false;
             app.Tool.OnMouseDown(1, 0, x0, y0);
+            AssertShownAtReferenceScale(app);
+            // The mouse-up that ends the drag shows the user no message.
+            string shown = null;
+            using (Dialogs.Ok("", text => shown = text))
+                app.Tool.OnMouseUp(1, 0, x1, y1);
+            Assert.Null(shown);
             Assert.StartsWith("Window_", app.Document.Title);
             IEnvelope extent = ((IActiveView)app.MxDocument.FocusMap).FullExtent;
             Assert.True(extent.XMin < -90.99 && extent.XMax > -90.91);
@@ -132,7 +149,10 @@ namespace Tests
             ArcMapApplication app = StartHost();
             OpenTemplate(app, "EgMapTemplate.WestCentralTemplate");
             Dialogs.Answer("Custom Map", "28.3", "-91.0", "28.4", "-90.9");
+            // A metre map gets its reference scale as soon as it is built.
+            Ext(app).SettingsManager.MapBounds.FeetMap = false;
             app.Click(Command(app, "EgMapTemplate.PickCustom"));
+            Assert.Equal(Ext(app).SettingsManager.MapBounds.Scale * 12, app.MxDocument.FocusMap.ReferenceScale);
             Assert.StartsWith("Custom_", app.Document.Title);
             Assert.NotNull(MapBuildTests.Group(app.MxDocument.FocusMap, "Leases"));
         }
@@ -200,11 +220,12 @@ namespace Tests
         }
 
         /// <summary>
-        /// Closes the message box with the caption; the text it showed goes to the action.
+        /// Closes the message box with the caption; the text it showed goes to the action. Disposing
+        /// the timer returned stops the wait.
         /// </summary>
-        public static void Ok(string caption, Action<string> text = null)
+        public static Timer Ok(string caption, Action<string> text = null)
         {
-            When(f => f.Text == caption && IsMessageBox(f), form =>
+            return When(f => f.Text == caption && IsMessageBox(f), form =>
             {
                 if (text != null)
                     text((string)form.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form));
@@ -227,7 +248,7 @@ namespace Tests
             When(f => f.Text == title, answer);
         }
 
-        public static void When(Func<Form, bool> match, Action<Form> answer)
+        public static Timer When(Func<Form, bool> match, Action<Form> answer)
         {
             Timer timer = new Timer { Interval = 100 };
             timer.Tick += delegate
@@ -240,6 +261,7 @@ namespace Tests
                 answer(form);
             };
             timer.Start();
+            return timer;
         }
 
         internal static System.Collections.Generic.IEnumerable<Control> Controls(Control parent)

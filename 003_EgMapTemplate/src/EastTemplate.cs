@@ -106,9 +106,9 @@ namespace EgMapTemplate
                 m_app = hook as IApplication;
 
 
-                // The command is enabled only when the hook exposes an active view. Any failure
-                // while hooking leaves it disabled.
-                if (m_hookHelper.ActiveView == null)
+                // The command is enabled only when the hook is the application and exposes an
+                // active view. Any failure while hooking leaves it disabled.
+                if (m_hookHelper.ActiveView == null || m_app == null)
                 {
                     m_hookHelper = null;
                 }
@@ -133,8 +133,9 @@ namespace EgMapTemplate
             
             LoadTemplate();
 
-            // A new Tick handler is added on every click, so after n clicks one tick calls
-            // SetCurrentTool n times. Each call stops the timer and selects the same tool.
+            // The handler of an earlier click is taken off first, so one tick calls SetCurrentTool
+            // once.
+            m_Clock.Tick -= new EventHandler(SetCurrentTool);
             m_Clock.Tick += new EventHandler(SetCurrentTool);
 
             // Set the Interval property of the Timer object (myTimer)

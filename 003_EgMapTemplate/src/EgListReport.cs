@@ -95,11 +95,13 @@ namespace EgMapTemplate
             StringBuilder sb = new StringBuilder();
             IRow row = o.Row;
             string pickedItem = "";
+            int nField = 0;
             foreach (string idFiled in m_listIdentifyFileds)
             {
-                // The '#' goes in before each id field except the first, even when that field
-                // matches no column. A row with no match for the first field then gives "#A".
-                if (pickedItem != "")
+                // The '#' goes in before each id field except the first, even when a field before
+                // it matches no column or is empty. A row with no value for the first field then
+                // gives "#A".
+                if (nField++ > 0)
                     pickedItem += "#";
 
                 for (int i = 0; i < row.Fields.FieldCount; i++)
@@ -116,7 +118,7 @@ namespace EgMapTemplate
             }
 
             // Rows with no matching field value add nothing to the pick list.
-            if (pickedItem != "")
+            if (pickedItem.Replace("#", "") != "")
             {
                 m_listPickedItems.Add(pickedItem);
             }
@@ -126,7 +128,7 @@ namespace EgMapTemplate
 
             // Only rows that produced an identifier are flashed. The 200 ms pause keeps several
             // flashes from running together.
-            if (o is IIdentifyObj && pickedItem!="")
+            if (o is IIdentifyObj && pickedItem.Replace("#", "")!="")
             {
                 IIdentifyObj iIdentifyObj = o as IIdentifyObj;
                 iIdentifyObj.Flash(m_hookHelper.ActiveView.ScreenDisplay);
@@ -486,8 +488,8 @@ namespace EgMapTemplate
                 m_hookHelper.Hook = hook;
                 this.m_app = hook as IApplication;
 
-                // Without an active view the hook is dropped, and enablement then depends only on
-                // the template level of the extension.
+                // Without an active view the hook is dropped, and Enabled then keeps the tool
+                // disabled whatever the template level of the extension.
                 if (m_hookHelper.ActiveView == null)
                 {
                     m_hookHelper = null;
@@ -518,13 +520,15 @@ namespace EgMapTemplate
         }
 
         /// <summary>
-        /// The tool is enabled only when the extension reports template level 3, whatever OnCreate
-        /// set.
+        /// The tool is enabled only when the extension reports a built map (level 5) and the hook
+        /// is the application with an active view.
         /// </summary>
         public override bool Enabled
         {
             get
             {
+                if (m_app == null || m_hookHelper == null)
+                    return false;
                 EgAppExt pExt = new EgAppExt();
                 EgAppExt pEgExt = m_app.FindExtensionByCLSID(pExt.ID) as EgAppExt;
                 if (pEgExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)

@@ -100,7 +100,7 @@ namespace EgMapTemplate
                 m_hookHelper = new HookHelperClass();
                 m_hookHelper.Hook = hook;
                 m_app = hook as IApplication;
-                if (m_hookHelper.ActiveView == null) { m_hookHelper = null; }
+                if (m_hookHelper.ActiveView == null || m_app == null) { m_hookHelper = null; }
             }
             catch {m_hookHelper = null; }
 
@@ -113,8 +113,9 @@ namespace EgMapTemplate
             // Opening the template document replaces the current document before the template
             // settings are updated.
             LoadTemplate();
-            // The handler is added again on every click, so repeated clicks make SetCurrentTool
-            // run more than once per tick.
+            // The handler of an earlier click is taken off first, so repeated clicks make
+            // SetCurrentTool run once per tick.
+            m_Clock.Tick -= new EventHandler(SetCurrentTool);
             m_Clock.Tick += new EventHandler(SetCurrentTool);
             // The picking tool is switched on 2000 ms after the click, which gives the opened
             // document time to load.

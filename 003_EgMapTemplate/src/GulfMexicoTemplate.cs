@@ -103,9 +103,9 @@ namespace EgMapTemplate
                 m_hookHelper.Hook = hook;
                 m_app = hook as IApplication;
 
-                // The command is enabled only for hooks with an active view. An exception while
-                // hooking also disables it.
-                if (m_hookHelper.ActiveView == null)
+                // The command is enabled only for an application hook with an active view. An
+                // exception while hooking also disables it.
+                if (m_hookHelper.ActiveView == null || m_app == null)
                 {
                     m_hookHelper = null;
                 }
@@ -128,8 +128,9 @@ namespace EgMapTemplate
         {
             LoadTemplate();
 
-            // Each click adds one more Tick handler, so repeated clicks make SetCurrentTool run
-            // several times on the next tick.
+            // The handler of an earlier click is taken off first, so repeated clicks still run
+            // SetCurrentTool once on the next tick.
+            m_Clock.Tick -= new EventHandler(SetCurrentTool);
             m_Clock.Tick += new EventHandler(SetCurrentTool);
 
             // Switch to the pick tool after two seconds (2000 milliseconds).

@@ -135,6 +135,9 @@ namespace EgMapTemplate
         {
             get
             {
+                // A tool that OnCreate left disabled, or that found no extension, stays disabled.
+                if (!base.m_enabled || AppExt == null)
+                    return false;
                 EgExtensionCommon.EgAppExt myExt = new EgExtensionCommon.EgAppExt();
                 m_app.FindExtensionByCLSID(myExt.ID);
                 EgExtensionCommon.EgAppExt.E_Template_Type pType = AppExt.TempType;
@@ -203,17 +206,16 @@ namespace EgMapTemplate
             else if (eExt.TempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eInspect)
             {
                 string mapTitle = m_app.Document.Title.ToString();
-                // The document title must contain ".mxd"; if it does not, IndexOf returns -1 and
-                // Substring throws.
-                string mapName = mapTitle.Substring(0, mapTitle.IndexOf(".mxd"));
+                // A title without ".mxd", such as that of an unsaved document, is the map name as
+                // it stands.
+                string mapName = mapTitle.IndexOf(".mxd") < 0 ? mapTitle : mapTitle.Substring(0, mapTitle.IndexOf(".mxd"));
                 string sFullPath = SysaRix.EgUtRegistry.S_GetRegistry(SysaRix.EgUtRegistry.WorkPath, SysaRix.EgUtRegistry.WorkKey, true);
                 sFullPath = sFullPath + @"\Savefiles" + @"\";
                 string mpiPath = sFullPath + mapName + ".mpi";
 
                 if (System.IO.File.Exists(mpiPath) == true)
                 {
-                    // The reader is never closed, so the .mpi file stays open after this method
-                    // returns.
+                    // The reader is closed once its lines have been read.
                     System.IO.StreamReader objReader = System.IO.File.OpenText(mpiPath);
                     string sLine = "";
                     while ((sLine = objReader.ReadLine()) != null)
@@ -237,6 +239,7 @@ namespace EgMapTemplate
                             break;
                         }
                     }
+                    objReader.Dispose();
                 }
             }
 
@@ -273,10 +276,9 @@ namespace EgMapTemplate
                     if (pMxdCvt.CreateMXDFile(ref inputFVPath) == true)
                     {
                         m_pApp.OpenDocument(inputFVPath);
-                        // The reference scale is set on a separate thread, so it runs in parallel
-                        // with the scale and unit settings below, not after them in a fixed order.
-                        Thread cT = new Thread(SetReferenceScale);
-                        cT.Start();
+                        // The reference scale is set on this thread, which owns the map, before
+                        // the scale and unit settings below.
+                        SetReferenceScale();
 
                         ESRI.ArcGIS.esriSystem.UID uid = new ESRI.ArcGIS.esriSystem.UIDClass();
                         uid.Value = "{bdd92572-5641-470a-b7ce-89e9843642c2}";
@@ -295,9 +297,9 @@ namespace EgMapTemplate
                         }
                         else
                         {
-                            // The extra factor of 0.3048 is the feet-to-meters ratio; for example,
-                            // a Scale of 100 gives 100 * 12 * 0.3048 = 365.76.
-                            m_hookHelper.ActiveView.FocusMap.MapScale       = eExt.SettingsManager.MapBounds.Scale * 12*0.3048;
+                            // The map scale is a ratio, the same whatever the units: a Scale of 100
+                            // gives 1:1200 here too, as the reference scale does.
+                            m_hookHelper.ActiveView.FocusMap.MapScale       = eExt.SettingsManager.MapBounds.Scale * 12;
                             m_hookHelper.ActiveView.FocusMap.DistanceUnits  = ESRI.ArcGIS.esriSystem.esriUnits.esriMeters;
                             m_hookHelper.ActiveView.FocusMap.MapUnits       = ESRI.ArcGIS.esriSystem.esriUnits.esriMeters;
                         }
@@ -320,7 +322,7 @@ namespace EgMapTemplate
             // This uses the envelope from the last drag, so a mouse-up before any mouse-down
             // throws because pEnv is still null.
             m_pLL = pEnv.LowerLeft;             m_pUR = pEnv.UpperRight;
-            System.Windows.Forms.MessageBox.Show("Up!");
+            System.Diagnostics.Debug.WriteLine("Up!");
 
         }
 
@@ -330,8 +332,7 @@ namespace EgMapTemplate
             uid.Value = "{9858f26b-d299-4035-a3bf-6ffdcfbb8998}";
             EgExtensionCommon.EgAppExt pEgAppExt = m_app.FindExtensionByCLSID(uid) as EgExtensionCommon.EgAppExt;
 
-            // The reference scale always uses Scale * 12, even when the map is in meters, so it
-            // can differ from the map scale set in the meters branch.
+            // The reference scale is Scale * 12, the map scale that both branches set.
             m_hookHelper.FocusMap.ReferenceScale = pEgAppExt.SettingsManager.MapBounds.Scale * 12;
 
             IActiveView pAv = m_hookHelper.FocusMap as ESRI.ArcGIS.Carto.IActiveView;

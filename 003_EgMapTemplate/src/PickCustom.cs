@@ -201,10 +201,8 @@ namespace EgMapTemplate
                     // Opening the document replaces the focus map, so the units and scale below
                     // are applied to the new map and not the old one.
                     pApp.OpenDocument(sMxdFileName);         
-                    // The reference scale is set on a separate thread, apart from the rest of this
-                    // click handler.
-                    Thread thread = new Thread(SetReferenceScale);
-                    thread.Start();
+                    // The reference scale is set on this thread, which owns the map just opened.
+                    SetReferenceScale();
                     UID id1 = new UIDClass();
                     id1.Value = "{bdd92572-5641-470a-b7ce-89e9843642c2}";
                     CybeVexAppExt m_CybeVexAppExt = m_app.FindExtensionByCLSID(id1) as CybeVexAppExt;
@@ -243,8 +241,7 @@ namespace EgMapTemplate
         #endregion
 
         /// <summary>
-        /// Runs on the worker thread started from OnClick. It reads the same map that OnClick has
-        /// just opened.
+        /// Runs from OnClick. It reads the same map that OnClick has just opened.
         /// </summary>
         private void SetReferenceScale()
         {

@@ -128,7 +128,7 @@ namespace EgMapTemplate
                 m_hookHelper.Hook = hook;
                 m_app = hook as IApplication;
 
-                if (m_hookHelper.ActiveView == null)
+                if (m_hookHelper.ActiveView == null || m_app == null)
                 {
                     m_hookHelper = null;
                 }

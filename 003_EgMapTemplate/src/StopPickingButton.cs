@@ -289,10 +289,9 @@ namespace EgMapTemplate
 
                                 OutApp.OpenDocument(strFileName);
 
-                                // The reference scale is set on a separate thread after the open.
-                                // That thread reads the hook's focus map.
-                                System.Threading.Thread thrd = new System.Threading.Thread(new System.Threading.ThreadStart(SetReferenceScale));
-                                thrd.Start();
+                                // The reference scale is set after the open, on this thread, which
+                                // owns the hook's focus map.
+                                SetReferenceScale();
 
                                 UID BuilderUID = new UIDClass();
                                 BuilderUID.Value = "{bdd92572-5641-470a-b7ce-89e9843642c2}";
@@ -310,9 +309,9 @@ namespace EgMapTemplate
                                 }
                                 else
                                 {
+                                    // The map scale is a ratio, the same whatever the units.
                                     m_hookHelper.ActiveView.FocusMap.MapScale =
-                                    pAppExt.SettingsManager.MapBounds.Scale * 12
-                                    * 0.3048;
+                                    pAppExt.SettingsManager.MapBounds.Scale * 12;
                                     m_hookHelper.ActiveView.FocusMap.DistanceUnits = ESRI.ArcGIS.esriSystem.esriUnits.esriMeters;
                                     m_hookHelper.ActiveView.FocusMap.MapUnits = ESRI.ArcGIS.esriSystem.esriUnits.esriMeters;
                                 }
@@ -326,8 +325,8 @@ namespace EgMapTemplate
             }
         }
         /// <summary>
-        /// This runs on a background thread. It looks up the extension by a fixed CLSID and uses
-        /// the result without a null check.
+        /// This runs on the thread that built the map. It looks up the extension by a fixed CLSID
+        /// and uses the result without a null check.
         /// </summary>
         private void SetReferenceScale()
         {
@@ -336,8 +335,8 @@ namespace EgMapTemplate
             ExtensionUID.Value = "{9858f26b-d299-4035-a3bf-6ffdcfbb8998}";
             EgAppExt eAppExt = m_app.FindExtensionByCLSID(ExtensionUID) as EgAppExt;
 
-            // The reference scale is set to the configured scale times 12 whatever the units. For
-            // example, 100 gives 1200.
+            // The reference scale is set to the configured scale times 12 whatever the units, as
+            // the map scale is. For example, 100 gives 1200.
             m_hookHelper.FocusMap.ReferenceScale = 
                 eAppExt.SettingsManager.MapBounds.Scale * 12;
             IActiveView m_AV2 = m_hookHelper.FocusMap as IActiveView;

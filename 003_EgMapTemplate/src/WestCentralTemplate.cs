@@ -123,7 +123,7 @@ namespace EgMapTemplate
                 m_hookHelper.Hook = hook;
                 m_app = hook as IApplication;
 
-                if (m_hookHelper.ActiveView == null)
+                if (m_hookHelper.ActiveView == null || m_app == null)
                 {
                     m_hookHelper = null;
                 }
@@ -190,8 +190,9 @@ namespace EgMapTemplate
         public override void OnClick()
         {
             LoadTemplate();
-            // This adds a new handler on every click. After n clicks, a single tick runs
-            // SetCurrentTool n times.
+            // The handler of an earlier click is taken off first, so a single tick runs
+            // SetCurrentTool once.
+            m_Clock.Tick -= new EventHandler(SetCurrentTool);
             m_Clock.Tick += new EventHandler(SetCurrentTool);
             // The tool is set 2000 ms after the template loads. Opening a document can reset the
             // current tool, so it is set again once loading has settled.
