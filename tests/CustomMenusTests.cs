@@ -22,6 +22,14 @@ namespace Tests
             app.Click(item);
         }
 
+        // A copy of the map that the host saves under an upper-case extension.
+        private static string SaveAsUpperCase(ArcMapApplication app)
+        {
+            string mxd = Path.Combine(TestEnv.NewFolder("upper"), Path.GetFileNameWithoutExtension(app.Document.Title) + ".MXD");
+            app.SaveAsDocument(mxd, true);
+            return mxd;
+        }
+
         private static bool TreeChecked(string caption)
         {
             return TreeTests.Node(DockWin.m_dockTreeview, caption).Checked;
@@ -44,17 +52,21 @@ namespace Tests
             Assert.Equal(EgAppExt.E_TEMPLATE_LEVEL.eInspect, TemplateTests.Ext(app).TempLevel);
             Assert.True(TreeChecked("Leases"));
             Assert.False(TreeChecked("Water Depth"));
+            string upper = SaveAsUpperCase(app);
 
             string other = Path.Combine(TestEnv.Work, "MXD Files", "Other.mxd");
             File.Copy(mxd.Replace('\\', '/'), other);
             app.OpenDocument(other);
             Assert.Equal(EgAppExt.E_TEMPLATE_LEVEL.eExternal, TemplateTests.Ext(app).TempLevel);
+            app.OpenDocument(upper);
+            Assert.Equal(EgAppExt.E_TEMPLATE_LEVEL.eInspect, TemplateTests.Ext(app).TempLevel);
         }
 
         [Fact]
         public void SaveMapAsTakesTheMapsSettingsToTheNewName()
         {
             ArcMapApplication app = TreeTests.OpenBuiltMap("EW#911");
+            app.OpenDocument(SaveAsUpperCase(app));
             string saved = Path.Combine(TestEnv.Work, "MXD Files", "Renamed.mxd");
             // A map saved under that name before: its settings give way to this map's.
             File.WriteAllText(Path.Combine(TestEnv.Work, "savefiles", "Renamed.mpi"), "");
@@ -195,6 +207,7 @@ namespace Tests
         public void ClipCutsTheSelectedLayerToTheMapBound()
         {
             ArcMapApplication app = TreeTests.OpenBuiltMap("EW#910");
+            app.OpenDocument(SaveAsUpperCase(app));
             ILayer leases = MapBuildTests.Child(MapBuildTests.Group(app.MxDocument.FocusMap, "Leases"), "leases");
             app.MxDocument.Contents.SelectedItem = leases;
             Run(app, "CustomMenus.EgToolClip");
@@ -203,6 +216,13 @@ namespace Tests
             Assert.False(leases.Visible);
             IEnvelope bound = ((IGeoDataset)clipped.FeatureClass).Extent;
             Assert.True(bound.XMin >= -91.0 - 1e-9 && bound.XMax <= -90.9 + 1e-9 && bound.YMin >= 28.3 - 1e-9 && bound.YMax <= 28.4 + 1e-9);
+
+            // A layer of a geodatabase (Create Anno's) clipped twice: the second clip takes a new name.
+            app.Click(app.FindCommandItem("{" + app.RegisteredIn("MxCommands").Single(t => t.Name == "testAnno").GUID + "}"));
+            app.MxDocument.Contents.SelectedItem = MapBuildTests.Child(MapBuildTests.Group(app.MxDocument.FocusMap, "leaseBlockText_Anno"), "leaseBlockText_Anno");
+            Run(app, "CustomMenus.EgToolClip");
+            Run(app, "CustomMenus.EgToolClip");
+            Assert.Equal("leaseBlockText_Anno_egClip1", app.MxDocument.FocusMap.get_Layer(0).Name);
         }
 
         [Fact]

@@ -73,7 +73,7 @@ namespace CustomMenus
             if (hook == null)
                 return;
 
-            // Null if the hook is not an IApplication; Enabled dereferences it without a check.
+            // Null if the hook is not an IApplication; Enabled then keeps the command off.
             m_application = hook as IApplication;
 
             //Disable if it is not ArcMap
@@ -95,9 +95,13 @@ namespace CustomMenus
         {
             get
             {
+                if (m_application == null)
+                    return false;
                 EgAppExt extApp = new EgAppExt();
-                // Null when the extension is absent, so the next line would throw.
+                // Null when the extension is absent, and the command is then off.
                 extApp = m_application.FindExtensionByCLSID(extApp.ID) as EgAppExt;
+                if (extApp == null)
+                    return false;
                 if (extApp.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect ||
                     extApp.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eParent)
                 {

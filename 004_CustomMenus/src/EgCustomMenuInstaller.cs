@@ -51,6 +51,7 @@ namespace CustomMenus
             {
                 MessageBox.Show("Register CustomMenus failed");
             }
+            process.Dispose();
         }
 
         //Installer overrides.
@@ -75,6 +76,7 @@ namespace CustomMenus
             {
                 MessageBox.Show("UnRegister CustomMenus failed");
             }
+            process.Dispose();
         }
 
         

@@ -90,20 +90,21 @@ namespace CustomMenus
             string homePath = "";
 
             RegistryKey key = Registry.LocalMachine;
-            // CreateSubKey opens the key for writing under HKLM and creates it if absent, which
-            // needs rights to write there.
-            key = key.CreateSubKey(SysaRix.EgUtRegistry.HomePath);
+            // Opened read-only, which needs no rights to write under HKLM; null when absent.
+            key = key.OpenSubKey(SysaRix.EgUtRegistry.HomePath);
             // With no HOME_DIR value homePath stays empty and the help path becomes root-relative,
             // \Help\IntGIS.chm.
             if (key != null && key.GetValue("HOME_DIR") != null)
             {
                 homePath = key.GetValue("HOME_DIR").ToString();
-                // ToString never returns null here, so the key is never closed on this path.
+                // ToString never returns null here; the key is closed below.
                 if (homePath == null)
                 {
                     key.Close();
                 }
             }
+            if (key != null)
+                key.Close();
             string mystring = homePath + @"\Help\IntGIS.chm";
 
             // Opens the compiled help file at the named topic; a null parent means no owner

@@ -45,8 +45,11 @@ namespace CustomMenus
         {
             get
             {
+                // Off without the application (another host, or no hook) or without its extension.
+                if (m_application == null) return false;
                EgAppExt egAppExt = new EgAppExt();
                 EgAppExt egappExt = m_application.FindExtensionByCLSID(egAppExt.ID) as EgAppExt;
+                if (egappExt == null) return false;
                 if (egappExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eExternal)
                 {
                     return false;

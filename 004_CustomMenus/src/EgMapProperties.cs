@@ -64,7 +64,7 @@ namespace CustomMenus
                 EgAppExt pEgAppExt = m_application.FindExtensionByCLSID(pExtSrc.ID) as EgAppExt;
                 // This sets the initial state. The Enabled getter below recomputes it on every
                 // poll.
-                if (pEgAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
+                if (pEgAppExt != null && pEgAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
                     this.m_enabled = true;
                 else
                     this.m_enabled = false;
@@ -81,8 +81,13 @@ namespace CustomMenus
         {
             get
             {
+                // Off without the application (another host, or no hook) or without its extension.
+                if (m_application == null)
+                    return false;
                 EgAppExt pExtSrc = new EgAppExt();
                 EgAppExt pEgAppExt = m_application.FindExtensionByCLSID(pExtSrc.ID) as EgAppExt;
+                if (pEgAppExt == null)
+                    return false;
                 if (pEgAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
                     return true;
                 return false;

@@ -123,7 +123,10 @@ namespace CustomMenus
             {
                 EgAppExt extAttach = new EgAppExt();
                 EgAppExt pAppExt;
+                // Off without the application (another host, or no hook) or without its extension.
+                if (m_application == null) return false;
                 pAppExt = m_application.FindExtensionByCLSID(extAttach.ID) as EgAppExt;
+                if (pAppExt == null) return false;
 
                 if (pAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
                 {
@@ -424,6 +427,7 @@ namespace CustomMenus
                 m_hookHelper.ActiveView.Output(DeviceContexts.Register(g.GetHdc()), (int)(iDpi), ref DeviceRECT, pAV.Extent, null);
             }
             g.ReleaseHdc();
+            blue.Dispose();
             
         }
 

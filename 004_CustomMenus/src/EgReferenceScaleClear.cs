@@ -93,17 +93,20 @@ namespace CustomMenus
 
         /// <summary>
         /// This getter replaces the base one, so the m_enabled value set in OnCreate is not what
-        /// the framework sees. The command is enabled only when TempLevel is
-        /// TEMP_LEVEL_IEG_AFTER_AUTHORIZATION. It needs m_application and the EgAppExt extension to
-        /// be non-null.
+        /// the framework sees. The command is enabled only when TempLevel is eInspect, and never
+        /// without the hook helper that OnClick uses, m_application or the EgAppExt extension.
         /// </summary>
         public override bool Enabled
         {
             get
             {
+                if (m_hookHelper == null || m_application == null)
+                    return false;
                 // This instance is created only to read its ID for the extension lookup.
                 EgAppExt pExtSrc = new EgAppExt();
                 EgAppExt pEgAppExt = m_application.FindExtensionByCLSID(pExtSrc.ID) as EgAppExt;
+                if (pEgAppExt == null)
+                    return false;
                 if (pEgAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
                     return true;
                 return false;

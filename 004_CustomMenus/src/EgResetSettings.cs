@@ -79,7 +79,7 @@ namespace CustomMenus
             if (hook == null)
                 return;
 
-            // Stays null for a non-IApplication hook; Enabled then dereferences it, so this
+            // Stays null for a non-IApplication hook; Enabled then keeps the command off, so this
             // command is only usable under ArcMap.
             m_application = hook as IApplication;
    
@@ -89,10 +89,10 @@ namespace CustomMenus
                 m_enabled = true;
                 
                 EgAppExt extApp = new EgAppExt();
-                // The cast yields null when the extension is not loaded, and the next line would
-                // then throw.
+                // The cast yields null when the extension is not loaded, and the command is then
+                // off.
                 extApp = m_application.FindExtensionByCLSID(extApp.ID) as EgAppExt;
-                if (extApp.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect ||
+                if (extApp == null || extApp.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect ||
                     extApp.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eParent)
                 {
                     m_enabled = false;
@@ -112,8 +112,12 @@ namespace CustomMenus
         {
             get 
             {
+                if (m_application == null)
+                    return false;
                 EgAppExt extApp = new EgAppExt();
                 extApp = m_application.FindExtensionByCLSID(extApp.ID) as EgAppExt;
+                if (extApp == null)
+                    return false;
                 // Disabled for the SDE_PUB and NOTCONNECT template levels; every other level
                 // enables the command.
                 if (extApp.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect ||

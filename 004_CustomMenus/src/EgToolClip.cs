@@ -120,8 +120,12 @@ namespace CustomMenus
             {
                 EgAppExt extApp = new EgAppExt();
                 // m_app is null for a non-IApplication hook and the cast is null without the
-                // extension; either case throws here.
+                // extension; either case leaves the command off.
+                if (m_app == null)
+                    return false;
                 extApp = m_app.FindExtensionByCLSID(extApp.ID) as EgAppExt;
+                if (extApp == null)
+                    return false;
                 if (extApp.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect )
                 {
                     return true;
@@ -176,9 +180,9 @@ namespace CustomMenus
             System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
      
             string OriProjectName = m_app.Document.Title;
-            // Assumes the title contains ".mxd"; otherwise IndexOf returns -1 and Substring
-            // throws.
-            string sProjectName=OriProjectName.Substring(0,OriProjectName.IndexOf(".mxd"));
+            // The name ends before ".mxd" in any case, or is the whole title without it.
+            int iMxd = OriProjectName.IndexOf(".mxd", StringComparison.OrdinalIgnoreCase);
+            string sProjectName = iMxd < 0 ? OriProjectName : OriProjectName.Substring(0, iMxd);
 
             string RootPath = EgUtRegistry.S_GetRegistry(EgUtRegistry.WorkPath, EgUtRegistry.WorkKey, true);
             // Output folder is <work path>\MXD Files\Shapefiles_<project>, shared with the
@@ -223,7 +227,8 @@ namespace CustomMenus
 
                     string pOutputSingleName = pOutPutFile;
                     string pOutputFullName = pOutPutPath;
-                    CreateClippingFileName(pOutPutPath, pOutPutFile, ref pOutputFullName, ref pOutputSingleName, 0, pSelectedDataSet);
+                    // Name collisions are resolved in GisMapDir, where the file is written.
+                    CreateClippingFileName(pOutPutPath, pOutPutFile, ref pOutputFullName, ref pOutputSingleName, 0, GetFeatureClassFromShapefileOnDisk(GisMapDir, "MapBound") as IDataset);
                                                        
                     pOper.out_feature_class = pOutputFullName;
 
@@ -307,11 +312,10 @@ namespace CustomMenus
             string OriProjectName = m_app.Document.Title;
             string sProjectName = OriProjectName;
 
-            // The test ignores case but IndexOf is case-sensitive, so a title ending ".MXD" gives
-            // -1 and Substring throws.
+            // Both the test and IndexOf ignore case, so a title ending ".MXD" gives its name too.
             if (OriProjectName.ToUpper().Contains(".mxd".ToUpper()))
             {
-                sProjectName = OriProjectName.Substring(0, OriProjectName.IndexOf(".mxd"));
+                sProjectName = OriProjectName.Substring(0, OriProjectName.IndexOf(".mxd", StringComparison.OrdinalIgnoreCase));
             }
 
             string RootPath = EgUtRegistry.S_GetRegistry(EgUtRegistry.WorkPath, EgUtRegistry.WorkKey, true);
@@ -354,9 +358,9 @@ namespace CustomMenus
 
                     string pOutputSingleName = pOutPutFile;
                     string pOutputFullName = pOutPutPath;
-                    // Name collisions are resolved against the selected layer's workspace type,
-                    // while the file itself is written to GisMapDir.
-                    CreateClippingFileName(pOutPutPath, pOutPutFile, ref pOutputFullName, ref pOutputSingleName, 0, pSelectedDataSet);
+                    // Name collisions are resolved in GisMapDir, the shapefile folder of MapBound,
+                    // where the file itself is written, whatever store the selected layer is in.
+                    CreateClippingFileName(pOutPutPath, pOutPutFile, ref pOutputFullName, ref pOutputSingleName, 0, MapBoundFtCls as IDataset);
 
                     pOper.out_feature_class = pOutputFullName;
 

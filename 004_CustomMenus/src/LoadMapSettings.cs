@@ -152,9 +152,10 @@ namespace CustomMenus
             treeview = DockWin.m_dockTreeview;
             string documentName = m_application.Document.Title.ToString();
             string displayName = documentName; 
-            // The title must contain ".mxd". If it does not, IndexOf returns -1 and Substring
-            // throws. For example, "eastgom.mxd" becomes "eastgom".
-            displayName = documentName.Substring(0, documentName.IndexOf(".mxd"));
+            // The name ends before ".mxd" in any case, or is the whole title without it. For
+            // example, "eastgom.mxd" and "eastgom.MXD" become "eastgom".
+            int iMxd = documentName.IndexOf(".mxd", StringComparison.OrdinalIgnoreCase);
+            displayName = iMxd < 0 ? documentName : documentName.Substring(0, iMxd);
             egappExt.PreviousMapName = displayName;
 
             // The opened map becomes the current one.

@@ -78,11 +78,15 @@ namespace CustomMenus
                 m_hookHelper = null;
             }
 
-            // This plugin can work with ArcMap, MapControl and PageLayoutControl
+            // The flag is kept by the application's extension, so a MapControl or PageLayoutControl
+            // hook, which is no application, or a missing extension leaves the command off as well.
             if (m_hookHelper == null)
                 m_enabled = false;
             else
                 m_enabled = true;
+            IApplication pHookApp = hook as IApplication;
+            if (pHookApp == null || pHookApp.FindExtensionByCLSID(new EgExtensionCommon.EgAppExt().ID) == null)
+                m_enabled = false;
             // Keeps the check mark in step with the toggle state when the command is created.
             m_checked = m_Selected;
         }
@@ -93,8 +97,8 @@ namespace CustomMenus
             m_Selected = m_Selected ? false : true;
             m_checked = m_Selected;
 
-            // Requires an IApplication hook and a loaded EgAppExt. In other hosts pApp is null and
-            // the lookup throws.
+            // Requires an IApplication hook and a loaded EgAppExt, without which OnCreate left the
+            // command off.
             IApplication pApp = m_hookHelper.Hook as IApplication;
             EgExtensionCommon.EgAppExt pExtSrc = new EgExtensionCommon.EgAppExt();
             EgExtensionCommon.EgAppExt pEgAppExt = pApp.FindExtensionByCLSID(pExtSrc.ID) as EgExtensionCommon.EgAppExt;

@@ -72,15 +72,18 @@ namespace CustomMenus
         }
 
         /// <summary>
-        /// Enabled only once TempLevel is TEMP_LEVEL_IEG_AFTER_AUTHORIZATION. It needs
-        /// m_application and EgAppExt to be non-null.
+        /// Enabled only once TempLevel is eInspect, and never without m_application or EgAppExt.
         /// </summary>
         public override bool Enabled
         {
             get
             {
+                if (m_application == null)
+                    return false;
                 EgAppExt pExtSrc = new EgAppExt();
                 EgAppExt pEgAppExt = m_application.FindExtensionByCLSID(pExtSrc.ID) as EgAppExt;
+                if (pEgAppExt == null)
+                    return false;
                 if (pEgAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
                     return true;
                 return false;
@@ -92,9 +95,10 @@ namespace CustomMenus
             EgAppExt pExtSrc = new EgAppExt();
             EgAppExt pEgAppExt = m_application.FindExtensionByCLSID(pExtSrc.ID) as EgAppExt;
             string PrevMapTitle = m_application.Document.Title.ToString();
-            // The title must contain ".mxd", otherwise IndexOf returns -1 and Substring throws.
-            // For example, "Parcels.mxd" gives "Parcels".
-            string PrevMapName = PrevMapTitle.Substring(0, PrevMapTitle.IndexOf(".mxd"));
+            // The name ends before ".mxd" in any case, or is the whole title without it. For
+            // example, "Parcels.mxd" and "Parcels.MXD" give "Parcels".
+            int iMxd = PrevMapTitle.IndexOf(".mxd", StringComparison.OrdinalIgnoreCase);
+            string PrevMapName = iMxd < 0 ? PrevMapTitle : PrevMapTitle.Substring(0, iMxd);
             // Records the name before the save so the extension knows the map's previous name.
             pEgAppExt.PreviousMapName = PrevMapName;
 
@@ -132,9 +136,10 @@ namespace CustomMenus
 
             if (!string.IsNullOrEmpty(strCurrMpi))
             {
-                // Drops the last four characters, assumed to be ".mxd". For example, "Roads.mxd"
-                // gives "Roads".
-                string _currMap = m_application.Document.Title.ToString().Substring(0, m_application.Document.Title.ToString().Length - 4);
+                // The name is taken as PrevMapName was. For example, "Roads.mxd" gives "Roads".
+                string _currMap = m_application.Document.Title.ToString();
+                iMxd = _currMap.IndexOf(".mxd", StringComparison.OrdinalIgnoreCase);
+                _currMap = iMxd < 0 ? _currMap : _currMap.Substring(0, iMxd);
                 // Takes the file name between the last backslash and the four-character extension.
                 // For example, C:\Work\Savefiles\Parcels.mpi gives "Parcels".
                 string oMapName = strCurrMpi.Substring(strCurrMpi.LastIndexOf(@"\") + 1, strCurrMpi.Length - (strCurrMpi.LastIndexOf(@"\") + 1) - 4);

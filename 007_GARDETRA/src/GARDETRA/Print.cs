@@ -274,7 +274,8 @@ namespace GARDETRA
         }
 
         /// <summary>
-        /// Flags and RemoveFlags share offset 84, so writing either one overwrites the other.
+        /// Flags is at offset 84 and RemoveFlags in the 4-byte slot after it, at 88, so each keeps
+        /// its own value.
         /// </summary>
         public unsafe FlagEnums Flags 
         {
@@ -292,11 +293,11 @@ namespace GARDETRA
         {
             get
             {
-                return *(NoFlagEnums*)((nint)gardetra_print + 84);
+                return *(NoFlagEnums*)((nint)gardetra_print + 88);
             }
             set
             {
-                *(int*)((nint)gardetra_print + 84) = (int)value;
+                *(int*)((nint)gardetra_print + 88) = (int)value;
             }
         }
 
