@@ -5,7 +5,9 @@ using ArcMap;
 using CybeVex;
 using ESRI.ArcGIS.Carto;
 using ESRI.ArcGIS.Display;
+using EgWrapper;
 using Xunit;
+using E_EG_LAYER = SysaRix.CommonTypes.E_EG_LAYER;
 
 namespace Tests
 {
@@ -77,6 +79,28 @@ namespace Tests
             Assert.Equal(ESRI.ArcGIS.esriSystem.esriUnits.esriFeet, map.MapUnits);
             Assert.Equal(24000, map.ReferenceScale);
             Assert.StartsWith("GEOGCS[\"GCS_North_American_1927\"", File.ReadAllText(Path.Combine(TestEnv.Work, "MXD Files", "Shapefiles_EW_910", "leases.prj")));
+
+            // Settings loaded that plot the 2D line numbers at neither end: the map is built without them.
+            new EgLib().SetEGLayerOn(E_EG_LAYER.eSHOTPOINTS2D, true);
+            string settings = Path.Combine(TestEnv.Work, "savefiles", "No2DNumbers.mpi");
+            Dialogs.ChooseFile(settings, "Save Settings");
+            app.Click(TemplateTests.Command(app, "CustomMenus.EgSaveSettings"));
+            string text = File.ReadAllText(settings);
+            File.WriteAllText(settings, text.Insert(text.IndexOf("END_OF_FILE", text.IndexOf("LAYER EgLib 2D_Shotpoints")),
+                "3 Default\\2D_PLOT_LN_AT_BEG 0\n3 Default\\2D_PLOT_LN_AT_END 0\n"));
+            Dialogs.ChooseFile(settings, "Load Settings");
+            app.Click(TemplateTests.Command(app, "CustomMenus.EgLoadSettings"));
+            Assert.False(Child(Group(app.MxDocument.FocusMap, "2D Shotpoints"), "lines_2d").DisplayAnnotation);
+
+            // A map picked while an external map is open, its layers reset to the defaults, keeps every
+            // file of a layer kind in its group.
+            string external = Path.Combine(TestEnv.Work, "MXD Files", "External_Build.mxd");
+            File.Copy(Path.Combine(TestEnv.Work, "MXD Files", "EW_910.mxd"), external, true);
+            app.OpenDocument(external);
+            app.Click(TemplateTests.Command(app, "CustomMenus.EgResetSettings"));
+            Dialogs.Answer("Custom Map", "28.3", "-91.0", "28.4", "-90.9");
+            app.Click(TemplateTests.Command(app, "EgMapTemplate.PickCustom"));
+            Assert.Equal(new[] { "well_paths", "well_surface", "wells" }, Children(Group(app.MxDocument.FocusMap, "Wells")));
         }
 
         [Fact]

@@ -33,10 +33,12 @@ namespace CybeVex
             // install folder survive.
             proc.StartInfo.Arguments = string.Format("\"{0}\" /p:Desktop /s", GetType().Assembly.Location);
             proc.Start();
-            // The wait is 5 seconds and only a timeout is reported; the exit code is never
-            // checked, and the process is left running.
-            if (!proc.WaitForExit(5000))
+            // The registration is waited for, however long it takes, and a nonzero exit code is
+            // reported.
+            proc.WaitForExit();
+            if (proc.ExitCode != 0)
                 MessageBox.Show("Register CybeVex failed");
+            proc.Dispose();
         }
 
         public override void Uninstall(IDictionary savedState)
@@ -49,8 +51,10 @@ namespace CybeVex
             proc.StartInfo.FileName = regasm;
             proc.StartInfo.Arguments = string.Format("\"{0}\" /p:Desktop /u /s", GetType().Assembly.Location);
             proc.Start();
-            if (!proc.WaitForExit(5000))
+            proc.WaitForExit();
+            if (proc.ExitCode != 0)
                 MessageBox.Show("UnRegister CybeVex failed");
+            proc.Dispose();
         }
 
         protected override void Dispose(bool disposing)

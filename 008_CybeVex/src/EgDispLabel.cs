@@ -180,6 +180,7 @@ namespace CybeVex
 
             ILabelEngineLayerProperties pLabelEngineLayerProperties = new LabelEngineLayerPropertiesClass();
             pLabelEngineLayerProperties.BasicOverposterLayerProperties = basicOverPostLP as IBasicOverposterLayerProperties;
+            pLabelEngineLayerProperties.IsExpressionSimple = bSimpleExpression;
             pLabelEngineLayerProperties.Expression = strExpression;
 
             ITextSymbol textSym = new TextSymbolClass();
@@ -210,6 +211,7 @@ namespace CybeVex
 
             ILabelEngineLayerProperties pLabelEngineLayerProperties = new LabelEngineLayerPropertiesClass();
             pLabelEngineLayerProperties.BasicOverposterLayerProperties = basicOverPostLP as IBasicOverposterLayerProperties;
+            pLabelEngineLayerProperties.IsExpressionSimple = bSimpleExpression;
             pLabelEngineLayerProperties.Expression = strExpression;          
 
             ITextSymbol textSym = new TextSymbolClass();

@@ -273,8 +273,13 @@ namespace CybeVex
             else if (m_nProj == 199)
             {
                 // The coded reference built above is thrown away, and the custom Mercator set up
-                // from RectLon and RectLat is returned in its place.
+                // from RectLon and RectLat is returned in its place, with the same default
+                // resolution and tolerance.
                 clsSpatialReference = CreateStraightMercator();
+                pSpatialReferenceResolution = (ISpatialReferenceResolution)clsSpatialReference;
+                pSpatialReferenceResolution.ConstructFromHorizon();
+                pSpatialReferenceResolution.SetDefaultXYResolution();
+                ((ISpatialReferenceTolerance)clsSpatialReference).SetDefaultXYTolerance();
             }
             
             // Return the value

@@ -40,7 +40,8 @@ namespace CybeVex
                 string sNameSpace = "2dShotpoint_label";
                 EgDispLabel labels = new EgDispLabel();
 
-                // bPlotText is filled in here but not used by the caller.
+                // bPlotText is false when neither the begin nor the end placement is set: then
+                // no line number is added.
                 Get2DTextPositionColorHeight(ref ePlace, ref pRGB, ref textHeight, ref bPlotText);
                 labels.LinePlacement = ePlace;
                 labels.TextColor = pRGB;
@@ -51,6 +52,7 @@ namespace CybeVex
                 {
                     iScale = 500000;
                 }
+                if (!bPlotText) return;
                 labels.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePolyline, sUnitType,
                     sNameSpace, iScale, true);
             }

@@ -60,6 +60,8 @@ namespace CybeVex
         private IUniqueValueRenderer m_WellSurfRenderer = new UniqueValueRendererClass();
         private bool m_bWellSymbolPopulated = false;
         private bool m_bESRISymbolPopulated = false;
+        // True while ConvertLayers builds all layers of a map, false while it builds one layer.
+        private bool m_bAllLayers = false;
 
         /// <summary>
         /// The final-border sub-groups are cached on this instance and created lazily on first use.
@@ -364,6 +366,9 @@ namespace CybeVex
                 }
                 else
                 {
+                    // A cancelled build closes the new document, unsaved.
+                    if (mapDoc != null)
+                        mapDoc.Close();
                     return false;
                 }
             }
@@ -556,8 +561,8 @@ namespace CybeVex
 
         #region returns a group layer and adds it to the Dictionary if it doesn't exist
         /// <summary>
-        /// Returns the group for this layer id, creating and caching it when none exists. It is
-        /// created new every time in the single-project level.
+        /// Returns the group for this layer id, creating and caching it when none exists. A layer
+        /// built alone into an external map gets a new group every time.
         /// </summary>
         private IGroupLayer CreateGroupLayer(E_EG_LAYER eLayer)
         {
@@ -565,9 +570,11 @@ namespace CybeVex
 
             EgAppExt egApp = new EgAppExt();
             EgAppExt pEgAppExt = this.m_app.FindExtensionByCLSID(egApp.ID) as EgAppExt;
-            // In the single-project template level, a new group is created on every call even if
-            // one is cached. The cached entry for this layer id is then replaced.
-            if (!m_dicGroupLayers.ContainsKey(eLayer) || pEgAppExt.TempLevel== EgAppExt.E_TEMPLATE_LEVEL.eExternal)
+            // At the external level a layer built alone gets a new, uniquely named group even if one
+            // is cached, and the cached entry for this layer id is then replaced. A whole map's
+            // build keeps one group per layer id at every level.
+            bool bExternal = pEgAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eExternal && !m_bAllLayers;
+            if (!m_dicGroupLayers.ContainsKey(eLayer) || bExternal)
             {
         		pNewGroupLayer = new GroupLayerClass();
         		switch(eLayer)
@@ -582,7 +589,7 @@ namespace CybeVex
         				break;
         		}
         		string strLayerName = CEgSettings.GetLayerStringFromID(eLayer);
-                if (pEgAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eExternal)
+                if (bExternal)
                 {
                     // The "1" is appended by string concatenation. A layer string "X" gives "Eg
                     // X1", and the helper then raises the suffix until the name is unused.
@@ -814,6 +821,7 @@ namespace CybeVex
         private bool ConvertLayers(E_EG_LAYER eLayer)
         {
             System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Arrow;
+            m_bAllLayers = eLayer == E_EG_LAYER.eALL_LAYERS;
             //Show Progress
             ShowProgressDialog();
 
@@ -1077,6 +1085,10 @@ namespace CybeVex
                     }
                 }
             }
+            // A counter that stopped short of 100 with a shapefile last, or an empty folder, left
+            // the dialog shown.
+            if (progressDialog2 != null)
+                progressDialog2.HideDialog();
             // The working directory captured at the start is put back here, on the normal exit
             // path.
             Environment.CurrentDirectory = currentPath;

@@ -399,7 +399,9 @@ namespace CybeVex
                                     m_dicPetroSymbol.Add("SUSP", pMarkerSym);
                                 else if (pStyleGalleryItem.ID == 28)
                                     m_dicPetroSymbol.Add("SWDW", pMarkerSym);
-                                else if (pStyleGalleryItem.ID == 161)
+                                // ID 161 is KIL's symbol too, taken in the chain above, so its
+                                // second use starts a chain of its own.
+                                if (pStyleGalleryItem.ID == 161)
                                 {
                                     m_dicPetroSymbol.Add("UNDT", pMarkerSym);
                                     m_dicPetroSymbol.Add("VCW", pMarkerSym);

@@ -136,8 +136,9 @@ namespace CybeVex
         public void CreateAnnotation(IApplication pApp)
         {
             IMap map = null;
-            IMxDocument mxdoc = (IMxDocument)pApp.Document;
-            map = mxdoc.FocusMap;
+            // A map or page layout control hooks no application: its map comes from the hook.
+            IMxDocument mxdoc = pApp == null ? null : (IMxDocument)pApp.Document;
+            map = mxdoc == null ? m_hookHelper.FocusMap : mxdoc.FocusMap;
             int index = 0;
             bool bFound = false;
             while (index < map.LayerCount && !bFound)
@@ -197,9 +198,13 @@ namespace CybeVex
                 IWorkspace ws = wsf.OpenFromFile(strGDBName, 0);
                 IFeatureClass pFeatureClass = pGeoFeatureLayer.FeatureClass;
                 IFeatureWorkspace pFWS = ws as IFeatureWorkspace;
+                // The annotation joins the source's feature dataset only when that lies in this
+                // geodatabase; otherwise it goes to the geodatabase's root.
+                IFeatureDataset pFeatureDataset = pFeatureClass.FeatureDataset;
+                if (pFeatureDataset != null && pFeatureDataset.Workspace != ws) pFeatureDataset = null;
                 //Add Feature Layer
                 pConvertLabelsToAnnotation.AddFeatureLayer(pGeoFeatureLayer as IFeatureLayer,
-                    pGeoFeatureLayer.Name + "_Anno", pFWS, pFeatureClass.FeatureDataset, featureLinked, false, false,
+                    pGeoFeatureLayer.Name + "_Anno", pFWS, pFeatureDataset, featureLinked, false, false,
                     true, true, "");
                 //Convert labels
                 pConvertLabelsToAnnotation.ConvertLabels();
