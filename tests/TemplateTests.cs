@@ -79,10 +79,13 @@ namespace Tests
             // The area's blocks replace the template.
             Assert.Equal(EgAppExt.E_TEMPLATE_LEVEL.eConcession, Ext(app).TempLevel);
             Assert.Equal(20, ((ESRI.ArcGIS.Geodatabase.ShapefileFeatureClass)((IFeatureLayer)app.MxDocument.FocusMap.get_Layer(0)).FeatureClass).Features.Count);
+            Ext(app).SettingsManager.MapBounds.FeetMap = false;
             ClickAt(app, -90.95, 28.35);
             Assert.Equal("EW_910.mxd", app.Document.Title);
             Assert.Equal(EgAppExt.E_TEMPLATE_LEVEL.eInspect, Ext(app).TempLevel);
             Assert.NotNull(MapBuildTests.Group(app.MxDocument.FocusMap, "Leases"));
+            // A metre map is shown at its reference scale.
+            AssertShownAtReferenceScale(app);
         }
 
         [Fact]

@@ -300,9 +300,9 @@ else
                             }
                             else
                             {
-                                // In metric, the same product is multiplied by 0.3048. For
-                                // example, a setting of 100 gives 1200 × 0.3048 = 365.76.
-                                m_hookHelper.ActiveView.FocusMap.MapScale = pAppExt.SettingsManager.MapBounds.Scale * 12 * 0.3048;
+                                // The map scale is a ratio, the same whatever the units: a
+                                // setting of 100 gives 1200 here too.
+                                m_hookHelper.ActiveView.FocusMap.MapScale = pAppExt.SettingsManager.MapBounds.Scale * 12;
                                 m_hookHelper.ActiveView.FocusMap.DistanceUnits = ESRI.ArcGIS.esriSystem.esriUnits.esriMeters;
                                 m_hookHelper.ActiveView.FocusMap.MapUnits = ESRI.ArcGIS.esriSystem.esriUnits.esriMeters;
                             }

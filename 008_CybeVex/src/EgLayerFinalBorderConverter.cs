@@ -591,7 +591,7 @@ namespace CybeVex
         }
 
         /// <summary>
-        /// Scans color.txt for lines whose first token contains strFeatureFile. Each matching
+        /// Scans color.txt for the lines of strFeatureFile's own file. Each matching
         /// CUSTOM or FBDR "_TEXT" line overwrites the outputs, so the last match wins. The last two
         /// parameters are never written.
         /// </summary>
@@ -621,7 +621,9 @@ namespace CybeVex
                         string[] strTmp = strLine.Split(' ');
                         string strFile1 = strTmp[0];
                         #region
-                        if (strFile1.Contains(strFeatureFile))
+                        // The first token is the file name with its extension and a suffix, so
+                        // only the lines of strFeatureFile's own file match.
+                        if (strFile1.StartsWith(strFeatureFile + "."))
                         {
                             int nFont = 8;
                             int nAlign = 0x63;//'c'

@@ -344,10 +344,10 @@ namespace CybeVex
                 }
                 else
                 {
-                    // In meter maps the feet result is also multiplied by 0.3048. For example,
-                    // Scale 2000 gives 2000 * 12 * 0.3048 = 7315.2. Both distance and map units
-                    // switch to meters together, so the two never disagree.
-                    existMap.ReferenceScale = pEgAppExt.SettingsManager.MapBounds.Scale * 12 * 0.3048;
+                    // The reference scale is a ratio, the same in meter maps: Scale 2000 gives
+                    // 24000 here too. Both distance and map units switch to meters together, so
+                    // the two never disagree.
+                    existMap.ReferenceScale = pEgAppExt.SettingsManager.MapBounds.Scale * 12;
                     existMap.DistanceUnits = esriUnits.esriMeters;
                     existMap.MapUnits = esriUnits.esriMeters;
                 }

@@ -282,13 +282,13 @@ namespace EgWrapper
                 return false;
             }
             // About 364,000 feet to a degree of latitude; a degree of longitude is shorter by the
-            // cosine of the latitude. The map scale is Scale * 12 (feet maps) or Scale * 12 * 0.3048
-            // (meter maps), as the parts set it.
+            // cosine of the latitude. The map scale is Scale * 12, in feet and meter maps, as the
+            // parts set it.
             double dFeetPerDegree = 364000.0;
             double dMidLat = (bounds.LatMin + bounds.LatMax) / 2 * Math.PI / 180;
             double dWidthFeet = (bounds.LonMax - bounds.LonMin) * dFeetPerDegree * Math.Cos(dMidLat);
             double dHeightFeet = (bounds.LatMax - bounds.LatMin) * dFeetPerDegree;
-            double dMapScale = bounds.FeetMap ? bounds.Scale * 12 : bounds.Scale * 12 * 0.3048;
+            double dMapScale = bounds.Scale * 12;
             fWidth = (float)(dWidthFeet * 12 / dMapScale);
             fHeight = (float)(dHeightFeet * 12 / dMapScale);
             fScale = (float)(dMapScale / 12 / dFeetPerDegree);

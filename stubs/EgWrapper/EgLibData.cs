@@ -540,7 +540,8 @@ namespace EgWrapper
             Polygon arrow = factory.CreatePolygon(new Coordinate[] {
                 new Coordinate(env.MaxX + 0.3 * dMargin, env.MaxY - 0.6 * dMargin), new Coordinate(env.MaxX + 0.5 * dMargin, env.MaxY - 0.1 * dMargin),
                 new Coordinate(env.MaxX + 0.7 * dMargin, env.MaxY - 0.6 * dMargin), new Coordinate(env.MaxX + 0.3 * dMargin, env.MaxY - 0.6 * dMargin) });
-            string strScale = "1 inch = " + Number(bounds.Scale) + (bounds.FeetMap ? " feet" : " meters");
+            // Scale is feet an inch; a meter map says it in meters.
+            string strScale = "1 inch = " + Number(bounds.FeetMap ? bounds.Scale : bounds.Scale * 0.3048) + (bounds.FeetMap ? " feet" : " meters");
             string[] id = { "Id" };
             List<object[]> one = new List<object[]> { new object[] { 1 } };
             WriteFrameFile(strFolder, "fbdr_border_polyline", E_SHP_FILE_Layer.eShpFbdrBorderline, new List<Geometry> { Outline(env) }, id, one, listWritten);
