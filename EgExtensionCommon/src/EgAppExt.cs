@@ -69,7 +69,7 @@ namespace EgExtensionCommon
         /// The field is created at construction, so SettingsManager is non-null until a caller
         /// assigns null.
         /// </summary>
-        private CEgSettingsManager m_settingMangager = new CEgSettingsManager();
+        private CEgSettingsManager m_settingManager = new CEgSettingsManager();
 
         /// <summary>
         /// The numeric values are explicit, so reordering the members does not change them.
@@ -93,8 +93,8 @@ namespace EgExtensionCommon
 
         public CEgSettingsManager SettingsManager
         {
-            set { m_settingMangager = value; }
-            get { return m_settingMangager; }
+            set { m_settingManager = value; }
+            get { return m_settingManager; }
         }
 
         #region "Test"
