@@ -199,8 +199,7 @@ namespace EgExtensionCommon
                                 throw new COMException("Cannot enable extension");
                             else
                             {
-                                esriExtensionState state = StateCheck(true);
-                                m_enableState = state;
+                                m_enableState = StateCheck(true);
                             }
 
 
