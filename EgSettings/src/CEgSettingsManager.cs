@@ -368,7 +368,7 @@ namespace EgSettings
             if (ReadLineSettings(SR, out sMoniker, out sResults) == true)
             {
                int nTemp2 = Convert.ToInt32(sResults);
-               m_cMapBounds.CumstomMap = Convert.ToBoolean(nTemp2);
+               m_cMapBounds.CustomMap = Convert.ToBoolean(nTemp2);
             }
             else
             {

@@ -276,7 +276,7 @@ namespace SysaRix
             set { m_bPickWin = value; }
         }
 
-        public bool CumstomMap
+        public bool CustomMap
         {
             get { return m_bCustomMap; }
             set { m_bCustomMap = value; }

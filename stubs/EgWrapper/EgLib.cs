@@ -539,7 +539,7 @@ namespace EgWrapper
             lines.Add("PICK_ONE " + Flag(bounds.PickOne));
             lines.Add("PICK_MULT " + Flag(bounds.PickMult));
             lines.Add("PICK_WIN " + Flag(bounds.PickWin));
-            lines.Add("CUSTOM_MAP " + Flag(bounds.CumstomMap));
+            lines.Add("CUSTOM_MAP " + Flag(bounds.CustomMap));
             int nPicks = bounds.listArea == null ? 0 : bounds.listArea.Count;
             lines.Add("LIST_SIZE " + nPicks);
             for (int i = 0; i < nPicks; i++)

@@ -290,7 +290,7 @@ namespace EgWrapper
             CEgMapBounds bounds = CurrentSettings().MapBounds;
             List<string>[] picks;
             Geometry region = CurrentRegion(bounds, out picks);
-            int nKind = bounds.PickOne ? C_PICK_ONE : (bounds.PickMult ? C_PICK_MULT : (bounds.CumstomMap ? C_PICK_CUSTOM : C_PICK_WIN));
+            int nKind = bounds.PickOne ? C_PICK_ONE : (bounds.PickMult ? C_PICK_MULT : (bounds.CustomMap ? C_PICK_CUSTOM : C_PICK_WIN));
             return ExtractMap(strMap, region, nKind, picks, IsPublished());
         }
 
@@ -316,7 +316,7 @@ namespace EgWrapper
             bounds.PickOne = nKind == C_PICK_ONE;
             bounds.PickMult = nKind == C_PICK_MULT;
             bounds.PickWin = nKind == C_PICK_WIN;
-            bounds.CumstomMap = nKind == C_PICK_CUSTOM;
+            bounds.CustomMap = nKind == C_PICK_CUSTOM;
             bounds.listArea = picks == null ? new List<string>() : picks[0];
             bounds.listBlock = picks == null ? new List<string>() : picks[1];
             bounds.listExt = picks == null ? new List<string>() : picks[2];
