@@ -520,7 +520,7 @@ namespace SysaRix
         public const int SHPT_POINT     = 1;
         public const int SHPT_ARC       = 3;
         public const int SHPT_POLYGON   = 5;
-        public const int SHPT_MULTIPOIN = 8;
+        public const int SHPT_MULTIPOINT = 8;
         public const int SHPT_POINTZ    = 11;
         public const int SHPT_ARCZ      = 13;
         public const int SHPT_POLYGONZ  = 15;
