@@ -23,7 +23,7 @@ namespace CybeVex
             {
                 iScale = 500000;
             }
-            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpCulturePolicalLine)
+            if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpCulturePoliticalLine)
             {
                 EgSettings.CEgSettings eLayerSettings = m_settingManager.GetLayerSettings(m_baseSetting.eLayer);
                 // If the key is missing, bPostLine keeps its false default and the line colour and

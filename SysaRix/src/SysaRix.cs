@@ -587,7 +587,7 @@ namespace SysaRix
             eShpSrvAbsBlockText   = 42,
             eShpSrvAbsSection   = 43,
             eShpSrvAbsSectionText   = 44,
-            eShpCulturePolicalLine   = 45,
+            eShpCulturePoliticalLine   = 45,
             eShpCultureRailRoadLine   = 46,
             eShpCultureTransportationLine   = 47,
             eShpCultureWaterFeatureLine   = 48,
