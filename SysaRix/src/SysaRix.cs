@@ -802,7 +802,7 @@ namespace SysaRix
 			            // value it sets.
 			            if(sFeatureClass.StartsWith(strFeatureFile + "."))
 			            {
-				            int iLineColorIndex     = 8;
+				            int iTextHeight     = 8;
 				            int iTextAlign			= 0;
 				            int iTextJustify		= 0;
 
@@ -838,12 +838,12 @@ namespace SysaRix
 				            {
 					            if(strUpper.Contains("_TEXT"))
 					            {
-						            // The text-height column is parsed into iLineColorIndex first,
+						            // The text-height column is parsed into iTextHeight first,
 						            // so a non-numeric column gives a height of 8 rather than
 						            // zero.
-						            bResult = int.TryParse(strTok[8], out iLineColorIndex);
-						            if(!bResult) iLineColorIndex = 8;
-						            dTextHeight = (double)iLineColorIndex;
+						            bResult = int.TryParse(strTok[8], out iTextHeight);
+						            if(!bResult) iTextHeight = 8;
+						            dTextHeight = (double)iTextHeight;
 
 						            bResult = int.TryParse(strTok[9], out iTextJustify);
 						            // 99 is the character code of 'c', so an unreadable justify
