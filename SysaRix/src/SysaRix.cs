@@ -230,8 +230,8 @@ namespace SysaRix
 
         public double Scale
         {
-            get { return m_nScale; }
-            set { m_nScale = value; }
+            get { return m_dScale; }
+            set { m_dScale = value; }
         }
 
         public bool FeetMap
@@ -339,7 +339,7 @@ namespace SysaRix
         int m_nPrimeProj;
         int m_nSecProj;
         bool m_bXYBounded;
-        double m_nScale;
+        double m_dScale;
         bool m_bFeet;
         string m_strMapWidth;
         string m_strMapHeight;
