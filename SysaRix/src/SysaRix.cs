@@ -230,8 +230,8 @@ namespace SysaRix
 
         public double Scale
         {
-            get { return m_nScale; }
-            set { m_nScale = value; }
+            get { return m_dScale; }
+            set { m_dScale = value; }
         }
 
         public bool FeetMap
@@ -276,7 +276,7 @@ namespace SysaRix
             set { m_bPickWin = value; }
         }
 
-        public bool CumstomMap
+        public bool CustomMap
         {
             get { return m_bCustomMap; }
             set { m_bCustomMap = value; }
@@ -339,7 +339,7 @@ namespace SysaRix
         int m_nPrimeProj;
         int m_nSecProj;
         bool m_bXYBounded;
-        double m_nScale;
+        double m_dScale;
         bool m_bFeet;
         string m_strMapWidth;
         string m_strMapHeight;
@@ -520,7 +520,7 @@ namespace SysaRix
         public const int SHPT_POINT     = 1;
         public const int SHPT_ARC       = 3;
         public const int SHPT_POLYGON   = 5;
-        public const int SHPT_MULTIPOIN = 8;
+        public const int SHPT_MULTIPOINT = 8;
         public const int SHPT_POINTZ    = 11;
         public const int SHPT_ARCZ      = 13;
         public const int SHPT_POLYGONZ  = 15;
@@ -587,7 +587,7 @@ namespace SysaRix
             eShpSrvAbsBlockText   = 42,
             eShpSrvAbsSection   = 43,
             eShpSrvAbsSectionText   = 44,
-            eShpCulturePolicalLine   = 45,
+            eShpCulturePoliticalLine   = 45,
             eShpCultureRailRoadLine   = 46,
             eShpCultureTransportationLine   = 47,
             eShpCultureWaterFeatureLine   = 48,
@@ -802,7 +802,7 @@ namespace SysaRix
 			            // value it sets.
 			            if(sFeatureClass.StartsWith(strFeatureFile + "."))
 			            {
-				            int iLineColorIndex     = 8;
+				            int iTextHeight     = 8;
 				            int iTextAlign			= 0;
 				            int iTextJustify		= 0;
 
@@ -838,12 +838,12 @@ namespace SysaRix
 				            {
 					            if(strUpper.Contains("_TEXT"))
 					            {
-						            // The text-height column is parsed into iLineColorIndex first,
+						            // The text-height column is parsed into iTextHeight first,
 						            // so a non-numeric column gives a height of 8 rather than
 						            // zero.
-						            bResult = int.TryParse(strTok[8], out iLineColorIndex);
-						            if(!bResult) iLineColorIndex = 8;
-						            dTextHeight = (double)iLineColorIndex;
+						            bResult = int.TryParse(strTok[8], out iTextHeight);
+						            if(!bResult) iTextHeight = 8;
+						            dTextHeight = (double)iTextHeight;
 
 						            bResult = int.TryParse(strTok[9], out iTextJustify);
 						            // 99 is the character code of 'c', so an unreadable justify
