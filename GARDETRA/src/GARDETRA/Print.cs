@@ -704,30 +704,30 @@ namespace GARDETRA
         /// </summary>
         unsafe private static void StringToLPWString(string s_in, char** s_out)
         {
-            uint l;
-            uint s, u;
+            uint i;
+            uint chars, bytes;
 
             if ((uint)(*(int*)s_out) != 0)
             {
                 Module1.FreeMemory(* (int*)s_out);
                 * (int*)s_out = 0;
             }
-            // The count includes room for the terminator. A null input gives s = 1 and a single
+            // The count includes room for the terminator. A null input gives chars = 1 and a single
             // terminator, so it reads back as an empty string.
-            s = (uint)(s_in == null ? 0 : s_in.Length) + 1;
+            chars = (uint)(s_in == null ? 0 : s_in.Length) + 1;
             
             // The byte count is two per char. Doubling is clamped to 0xFFFFFFFF when it would
-            // overflow 32 bits; for example, "abc" gives s = 4 and u = 8.
-            if (s <= 0x7fffffff)
+            // overflow 32 bits; for example, "abc" gives chars = 4 and bytes = 8.
+            if (chars <= 0x7fffffff)
             {
-                u = s << 1;
+                bytes = chars << 1;
             }
             else
             {
-                u = 0xffffffff;
+                bytes = 0xffffffff;
             }
 
-            char* ptr = (char*)Module1.AllocateMemory(u);
+            char* ptr = (char*)Module1.AllocateMemory(bytes);
 
             if (s_in == null)
             {
@@ -737,17 +737,17 @@ namespace GARDETRA
             else
             {
                 // The loop copies the string one char at a time, then writes the terminator at
-                // index l, which equals Length.
-                l = 0;
+                // index i, which equals Length.
+                i = 0;
                 if ((uint)0 < (uint)s_in.Length)
                 {
                     do
                     {
-                        *(char*)((nint)(l * 2) + (nint)ptr) = s_in[(int)l];
-                        l = l + 1;
-                    } while (l < (uint)s_in.Length);
+                        *(char*)((nint)(i * 2) + (nint)ptr) = s_in[(int)i];
+                        i = i + 1;
+                    } while (i < (uint)s_in.Length);
                 }
-                *(short*)((nint)(l * 2) + (nint)ptr) = 0;
+                *(short*)((nint)(i * 2) + (nint)ptr) = 0;
                 *(int*)s_out = (int)ptr;
             }
         }
