@@ -62,7 +62,7 @@ namespace GARDETRA
             NoSource =              0x02000000,
 
             NoNetwork =             0x00200000,
-            NoADvanced =            0x20000000
+            NoAdvanced =            0x20000000
         }
         public enum GardetraRipEnum
         {
