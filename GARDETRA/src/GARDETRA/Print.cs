@@ -93,12 +93,12 @@ namespace GARDETRA
             if (f != null)
             {
 #pragma warning disable 1585
-                if ((uint)(* (int*)((nint)f + 12)) != 0)
+                if (* (int*)((nint)f + 12) != 0)
                 {
                     Module1.GlobalFree((uint)(* (int*)((nint)f + 12)));
                     *(int*)((nint)gardetra_print + 12) = 0;
                 }
-                if ((uint)(* (int*)((nint)f + 8)) != 0)
+                if (* (int*)((nint)f + 8) != 0)
                 {
                     Module1.GlobalFree((uint)(*(int*)((nint)f + 8)));
                     *(int*)((nint)gardetra_print + 8) = 0;
@@ -125,7 +125,7 @@ namespace GARDETRA
             }
             // The license strings are owned by this object apart from the native block, so they
             // are freed here even when gardetra_print is null.
-            Module1.@delete((void*)gardetra_print);
+            Module1.@delete(gardetra_print);
             gardetra_print = null;
             Module1.FreeMemory((void*)application_code);
             application_code = null;
@@ -707,7 +707,7 @@ namespace GARDETRA
             uint i;
             uint chars, bytes;
 
-            if ((uint)(*(int*)s_out) != 0)
+            if (*(int*)s_out != 0)
             {
                 Module1.FreeMemory(* (int*)s_out);
                 * (int*)s_out = 0;
@@ -739,7 +739,7 @@ namespace GARDETRA
                 // The loop copies the string one char at a time, then writes the terminator at
                 // index i, which equals Length.
                 i = 0;
-                if ((uint)0 < (uint)s_in.Length)
+                if (0 < (uint)s_in.Length)
                 {
                     do
                     {
