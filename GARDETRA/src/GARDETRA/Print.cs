@@ -229,10 +229,9 @@ namespace GARDETRA
         {
             get 
             {
-                nint value = ESRI.ArcGIS.Carto.DeviceContexts.Get(*(int*)((nint)gardetra_print + 20));
                 // A new Graphics is created on every read and the caller must dispose it. This
                 // fails if HDC has not been set.
-                return System.Drawing.Graphics.FromHdc(value);
+                return System.Drawing.Graphics.FromHdc(ESRI.ArcGIS.Carto.DeviceContexts.Get(*(int*)((nint)gardetra_print + 20)));
             }
         }
 
