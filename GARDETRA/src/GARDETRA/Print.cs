@@ -62,7 +62,7 @@ namespace GARDETRA
             NoSource =              0x02000000,
 
             NoNetwork =             0x00200000,
-            NoADvanced =            0x20000000
+            NoAdvanced =            0x20000000
         }
         public enum GardetraRipEnum
         {
@@ -93,12 +93,12 @@ namespace GARDETRA
             if (f != null)
             {
 #pragma warning disable 1585
-                if ((uint)(* (int*)((nint)f + 12)) != 0)
+                if (* (int*)((nint)f + 12) != 0)
                 {
                     Module1.GlobalFree((uint)(* (int*)((nint)f + 12)));
                     *(int*)((nint)gardetra_print + 12) = 0;
                 }
-                if ((uint)(* (int*)((nint)f + 8)) != 0)
+                if (* (int*)((nint)f + 8) != 0)
                 {
                     Module1.GlobalFree((uint)(*(int*)((nint)f + 8)));
                     *(int*)((nint)gardetra_print + 8) = 0;
@@ -125,7 +125,7 @@ namespace GARDETRA
             }
             // The license strings are owned by this object apart from the native block, so they
             // are freed here even when gardetra_print is null.
-            Module1.@delete((void*)gardetra_print);
+            Module1.@delete(gardetra_print);
             gardetra_print = null;
             Module1.FreeMemory((void*)application_code);
             application_code = null;
@@ -229,10 +229,9 @@ namespace GARDETRA
         {
             get 
             {
-                nint value = ESRI.ArcGIS.Carto.DeviceContexts.Get(*(int*)((nint)gardetra_print + 20));
                 // A new Graphics is created on every read and the caller must dispose it. This
                 // fails if HDC has not been set.
-                return System.Drawing.Graphics.FromHdc(value);
+                return System.Drawing.Graphics.FromHdc(ESRI.ArcGIS.Carto.DeviceContexts.Get(*(int*)((nint)gardetra_print + 20)));
             }
         }
 
@@ -704,30 +703,30 @@ namespace GARDETRA
         /// </summary>
         unsafe private static void StringToLPWString(string s_in, char** s_out)
         {
-            uint l;
-            uint s, u;
+            uint i;
+            uint chars, bytes;
 
-            if ((uint)(*(int*)s_out) != 0)
+            if (*(int*)s_out != 0)
             {
                 Module1.FreeMemory(* (int*)s_out);
                 * (int*)s_out = 0;
             }
-            // The count includes room for the terminator. A null input gives s = 1 and a single
+            // The count includes room for the terminator. A null input gives chars = 1 and a single
             // terminator, so it reads back as an empty string.
-            s = (uint)(s_in == null ? 0 : s_in.Length) + 1;
+            chars = (uint)(s_in == null ? 0 : s_in.Length) + 1;
             
             // The byte count is two per char. Doubling is clamped to 0xFFFFFFFF when it would
-            // overflow 32 bits; for example, "abc" gives s = 4 and u = 8.
-            if (s <= 0x7fffffff)
+            // overflow 32 bits; for example, "abc" gives chars = 4 and bytes = 8.
+            if (chars <= 0x7fffffff)
             {
-                u = s << 1;
+                bytes = chars << 1;
             }
             else
             {
-                u = 0xffffffff;
+                bytes = 0xffffffff;
             }
 
-            char* ptr = (char*)Module1.AllocateMemory(u);
+            char* ptr = (char*)Module1.AllocateMemory(bytes);
 
             if (s_in == null)
             {
@@ -737,17 +736,17 @@ namespace GARDETRA
             else
             {
                 // The loop copies the string one char at a time, then writes the terminator at
-                // index l, which equals Length.
-                l = 0;
-                if ((uint)0 < (uint)s_in.Length)
+                // index i, which equals Length.
+                i = 0;
+                if (0 < (uint)s_in.Length)
                 {
                     do
                     {
-                        *(char*)((nint)(l * 2) + (nint)ptr) = s_in[(int)l];
-                        l = l + 1;
-                    } while (l < (uint)s_in.Length);
+                        *(char*)((nint)(i * 2) + (nint)ptr) = s_in[(int)i];
+                        i = i + 1;
+                    } while (i < (uint)s_in.Length);
                 }
-                *(short*)((nint)(l * 2) + (nint)ptr) = 0;
+                *(short*)((nint)(i * 2) + (nint)ptr) = 0;
                 *(int*)s_out = (int)ptr;
             }
         }
