@@ -16,7 +16,7 @@ namespace EgSettings
         public CEgSetDbl()
         {
             m_dValue = 0.0;
-            this.Type = 1;
+            this.Type = C_SET_DBL;
         }
         public double dValue
         {
@@ -46,7 +46,7 @@ namespace EgSettings
         public CEgSetBool()
         {
             m_bValue = false;
-            this.Type = 3;
+            this.Type = C_SET_BOOL;
         }
         public bool bValue
         {
@@ -73,7 +73,7 @@ namespace EgSettings
         public CEgSetListString()
         {
             m_listString.Clear();
-            this.Type = 6;
+            this.Type = C_SET_LSTR;
         }
         /// <summary>
         /// The getter hands out the live list, so edits made through it change the entry without
@@ -132,7 +132,7 @@ namespace EgSettings
         public CEgSetListInteger()
         {
             m_listInteger.Clear();
-            this.Type = 4;
+            this.Type = C_SET_LINT;
         }
         public List<int> listInteger
         {

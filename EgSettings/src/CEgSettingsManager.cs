@@ -605,7 +605,7 @@ namespace EgSettings
         private void PopulateMap()
         {
             // Can't add sorted because the order depends on the key and NOT on the state name!
-            for (int nLayer = 1; nLayer < 100; nLayer++)
+            for (int nLayer = 1; nLayer < (int)CommonTypes.E_EG_LAYER.eEND; nLayer++)
             {
                 CommonTypes.E_EG_LAYER eLayer = (CommonTypes.E_EG_LAYER)nLayer;
                 switch (eLayer)
