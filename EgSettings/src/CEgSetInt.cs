@@ -14,7 +14,7 @@ namespace EgSettings
       {
          // A new item starts at 0, so assigning 0 does not set Changed.
          m_nValue = 0;
-         Type = CommonTypes.E_SETTING_TYPE.INTEGER;
+         Type = C_SET_INT;
       }
 
       public int nValue

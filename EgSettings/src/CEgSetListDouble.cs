@@ -14,7 +14,7 @@ namespace EgSettings
       public CEgSetListDouble()
       {
          m_listDouble.Clear();
-         Type = CommonTypes.E_SETTING_TYPE.LIST_DOUBLE;
+         Type = C_SET_LDBL;
       }
 
       public List<double> listDouble

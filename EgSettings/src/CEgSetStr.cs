@@ -13,7 +13,7 @@ namespace EgSettings
       {
          // "N/A" is the initial value, so setting "N/A" on a new item does not mark it changed.
          m_strValue = "N/A";
-         Type = CommonTypes.E_SETTING_TYPE.STRING;
+         Type = C_SET_STR;
       }
 
       public string sValue
