@@ -430,16 +430,6 @@ namespace SysaRix
         }
 
         /// <summary>
-        /// The type codes of the settings items; each equals its CEgSetItem.C_SET_* code.
-        /// </summary>
-        public static class E_SETTING_TYPE
-        {
-            public const int INTEGER = 0;
-            public const int STRING = 2;
-            public const int LIST_DOUBLE = 5;
-        }
-
-        /// <summary>
         /// The gaps in the numbering are part of the values, so a layer's number can't be assumed
         /// to be its position in a list or array.
         /// </summary>
