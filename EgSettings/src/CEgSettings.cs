@@ -175,7 +175,7 @@ namespace EgSettings
             {
                 CEgSetBool setBool = new CEgSetBool();
                 setBool.bValue = bValue;
-                m_dicSettings[sID] = (CEgSetItem)setBool;
+                m_dicSettings[sID] = setBool;
             }
             else
             {
@@ -189,7 +189,7 @@ namespace EgSettings
                 {
                     CEgSetBool setBool = new CEgSetBool();
                     setBool.bValue = bValue;
-                    m_dicSettings[sID] = (CEgSetItem)setBool;
+                    m_dicSettings[sID] = setBool;
                 }
             }
             return true;
@@ -204,7 +204,7 @@ namespace EgSettings
             {
                 CEgSetDbl setDbl = new CEgSetDbl();
                 setDbl.dValue = dValue;
-                m_dicSettings[sID] = (CEgSetItem)setDbl;
+                m_dicSettings[sID] = setDbl;
             }
             else
             {
@@ -216,7 +216,7 @@ namespace EgSettings
                 {
                     CEgSetDbl setDbl = new CEgSetDbl();
                     setDbl.dValue = dValue;
-                    m_dicSettings[sID] = (CEgSetItem)setDbl;
+                    m_dicSettings[sID] = setDbl;
                 }
             }
             return true;
@@ -231,7 +231,7 @@ namespace EgSettings
             {
                 CEgSetStr setStr = new CEgSetStr();
                 setStr.sValue = sValue;
-                m_dicSettings[sID] = (CEgSetItem)setStr;
+                m_dicSettings[sID] = setStr;
             }
             else
             {
@@ -243,7 +243,7 @@ namespace EgSettings
                 {
                     CEgSetStr setStr = new CEgSetStr();
                     setStr.sValue = sValue;
-                    m_dicSettings[sID] = (CEgSetItem)setStr;
+                    m_dicSettings[sID] = setStr;
                 }
             }
             return true;
@@ -258,7 +258,7 @@ namespace EgSettings
             {
                 CEgSetInt setInt = new CEgSetInt();
                 setInt.nValue = nValue;
-                m_dicSettings[sID] = (CEgSetItem)setInt;
+                m_dicSettings[sID] = setInt;
             }
             else
             {
@@ -270,7 +270,7 @@ namespace EgSettings
                 {
                     CEgSetInt setInt = new CEgSetInt();
                     setInt.nValue = nValue;
-                    m_dicSettings[sID] = (CEgSetItem)setInt;
+                    m_dicSettings[sID] = setInt;
                 }
             }
             return true;
@@ -286,7 +286,7 @@ namespace EgSettings
             {
                 CEgSetListInteger setListInt = new CEgSetListInteger();
                 setListInt.listInteger = listInt;
-                m_dicSettings[sID] = (CEgSetItem)setListInt;
+                m_dicSettings[sID] = setListInt;
             }
             else
             {
@@ -298,7 +298,7 @@ namespace EgSettings
                 {
                     CEgSetListInteger setListInt = new CEgSetListInteger();
                     setListInt.listInteger = listInt;
-                    m_dicSettings[sID] = (CEgSetItem)setListInt;
+                    m_dicSettings[sID] = setListInt;
                 }
             }
             return true;
@@ -310,7 +310,7 @@ namespace EgSettings
             {
                 CEgSetListString setListStr = new CEgSetListString();
                 setListStr.listString = listStr;
-                m_dicSettings[sID] = (CEgSetItem)setListStr;
+                m_dicSettings[sID] = setListStr;
             }
             else
             {
@@ -322,7 +322,7 @@ namespace EgSettings
                 {
                     CEgSetListString setListStr = new CEgSetListString();
                     setListStr.listString = listStr;
-                    m_dicSettings[sID] = (CEgSetItem)setListStr;
+                    m_dicSettings[sID] = setListStr;
                 }
             }
             return true;
@@ -338,7 +338,7 @@ namespace EgSettings
             {
                 CEgSetListBool setListBool = new CEgSetListBool();
                 setListBool.listBool = listBool;
-                m_dicSettings[sID] = (CEgSetItem)setListBool;
+                m_dicSettings[sID] = setListBool;
             }
             else
             {
@@ -350,7 +350,7 @@ namespace EgSettings
                 {
                     CEgSetListBool setListBool = new CEgSetListBool();
                     setListBool.listBool = listBool;
-                    m_dicSettings[sID] = (CEgSetItem)setListBool;
+                    m_dicSettings[sID] = setListBool;
                 }
             }
             return true;
@@ -362,7 +362,7 @@ namespace EgSettings
             {
                 CEgSetListDouble setListDouble = new CEgSetListDouble();
                 setListDouble.listDouble = listDbl;
-                m_dicSettings[sID] = (CEgSetItem)setListDouble;
+                m_dicSettings[sID] = setListDouble;
             }
             else
             {
@@ -374,7 +374,7 @@ namespace EgSettings
                 {
                     CEgSetListDouble setListDouble = new CEgSetListDouble();
                     setListDouble.listDouble = listDbl;
-                    m_dicSettings[sID] = (CEgSetItem)setListDouble;
+                    m_dicSettings[sID] = setListDouble;
                 }
             }
             return true;

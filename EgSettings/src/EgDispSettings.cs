@@ -252,20 +252,20 @@ namespace EgSettings
             bool bFillColor = GetLayerColor(strFileName + "_FillColor", rgbColor);
             if (bFillColor == true)
             {
-                polygonFillSymbol.Color = (IColor)rgbColor;
+                polygonFillSymbol.Color = rgbColor;
             }
             else
             {
                 rgbColor.NullColor = true;
                 rgbColor.Transparency = 0;
-                polygonFillSymbol.Color = (IColor)rgbColor;
+                polygonFillSymbol.Color = rgbColor;
             }
             ILineSymbol lineSymbol = new SimpleLineSymbol();
             IRgbColor lineRgbColor = new RgbColor();
             // The outline always uses the looked-up or default line color at width 1, whether or
             // not a _LineColor entry exists.
             bool bLineColor = GetLayerColor(strFileName + "_LineColor", lineRgbColor);
-                lineSymbol.Color = (IColor)lineRgbColor;
+                lineSymbol.Color = lineRgbColor;
                 lineSymbol.Width = 1;
             polygonFillSymbol.Outline = lineSymbol;
         }
@@ -284,13 +284,13 @@ namespace EgSettings
             // gives a filled polygon in the default color.
             if (bFill == true)
             {
-                polygonFillSymbol.Color = (IColor)rgbColor;
+                polygonFillSymbol.Color = rgbColor;
             }
             else
             {
                 rgbColor.NullColor = true;
                 rgbColor.Transparency = 0;
-                polygonFillSymbol.Color = (IColor)rgbColor;
+                polygonFillSymbol.Color = rgbColor;
             }
             ILineSymbol lineSymbol = new SimpleLineSymbol();
             IRgbColor lineRgbColor = new RgbColor();
@@ -298,7 +298,7 @@ namespace EgSettings
             if(bBoundaryOn)
             {
                 GetLayerColor(strFileName + "_LineColor", lineRgbColor);
-                lineSymbol.Color = (IColor)lineRgbColor;
+                lineSymbol.Color = lineRgbColor;
                 // Widths are stored one less than drawn. For example, nLineWidth 0 gives a 1-point
                 // outline.
                 lineSymbol.Width = nLineWidth + 1;
@@ -314,7 +314,7 @@ namespace EgSettings
             GetLayerColor(strFileName + "_LineColor", rgbColor);
             if (lineSymbol != null)
             {
-                lineSymbol.Color = (IColor)rgbColor;
+                lineSymbol.Color = rgbColor;
             }
         }
         public void AssignLayerColorAndWidthForPolyline(IGeoFeatureLayer geoFeatureLayer, string strFileName, int nLineWidth)
@@ -325,7 +325,7 @@ namespace EgSettings
             GetLayerColor(strFileName + "_LineColor", rgbColor);
             if (lineSymbol != null)
             {
-                lineSymbol.Color = (IColor)rgbColor;
+                lineSymbol.Color = rgbColor;
                 // Same offset as the polygon outline: the stored width plus one.
                 lineSymbol.Width = nLineWidth + 1;
             }
@@ -339,7 +339,7 @@ namespace EgSettings
             IMarkerSymbol  symbol= simpleRenderer.Symbol as IMarkerSymbol;
             IRgbColor rgbColor = new RgbColor();
             GetLayerColor(strFileName + "_SymbolColor", rgbColor);
-            symbol.Color = (IColor)rgbColor;
+            symbol.Color = rgbColor;
 
         }
         /// <summary>
@@ -362,7 +362,7 @@ namespace EgSettings
                     IMarkerSymbol symbol0 = multiLayerMarkerSymbol.get_Layer(k++);
                     IRgbColor rgbColor = new RgbColor();
                     GetLayerColor(strFileName + "_LineColor", rgbColor);
-                    symbol0.Color = (IColor)rgbColor;
+                    symbol0.Color = rgbColor;
                 }
                 
                 if (nLayer >= (k + 1))
@@ -371,7 +371,7 @@ namespace EgSettings
                     IMarkerSymbol symbol1 = multiLayerMarkerSymbol.get_Layer(k);
                     IRgbColor rgbColor1 = new RgbColor();
                     GetLayerColor(strFileName + "_FillColor", rgbColor1);
-                    symbol1.Color = (IColor)rgbColor1;
+                    symbol1.Color = rgbColor1;
                 }
             }
         }
@@ -420,7 +420,7 @@ namespace EgSettings
                 ISimpleLineSymbol lineSymbol = simpleRenderer.Symbol as ISimpleLineSymbol;
                 if (lineSymbol != null)
                 {
-                    lineSymbol.Color = (IColor)rgbColor;
+                    lineSymbol.Color = rgbColor;
                     lineSymbol.Width = nLineWidth;
                 }
                 else
@@ -486,7 +486,7 @@ namespace EgSettings
             cartographicLineSymbol.Join = esriLineJoinStyle.esriLJSBevel;
 
 
-            cartographicLineSymbol.Color = (IColor)rgbColor;
+            cartographicLineSymbol.Color = rgbColor;
             return cartographicLineSymbol;
         }
         #endregion
