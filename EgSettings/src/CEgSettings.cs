@@ -59,8 +59,7 @@ namespace EgSettings
                     MessageBox.Show("Internal Error");
                     return;
                 }
-                string strTrim = strRead;
-                string[] slPieces = strTrim.Split(' ');
+                string[] slPieces = strRead.Split(' ');
                 // A line with no space has only one piece and cannot name both a type and an ID,
                 // so reading stops here too.
                 if (slPieces.Length < 2)
@@ -500,8 +499,7 @@ namespace EgSettings
                 listValue.Clear();
                 foreach (double outdbl in listDbl)
                 {
-                    double output = (double)outdbl;
-                    listValue.Add(output);
+                    listValue.Add(outdbl);
                 }
                 return true;
             }

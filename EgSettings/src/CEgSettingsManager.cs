@@ -571,13 +571,11 @@ namespace EgSettings
         //
         public List<string> GetLayerStrings()
         {
-            string strName;
             List<string> listStrNames = new List<string>();
 
             foreach(CEgSettings state in m_dicLayerSettings.Values)
             {
-                strName = state.GetLayerString();
-                listStrNames.Add(strName);
+                listStrNames.Add(state.GetLayerString());
             }
 
             return listStrNames;

@@ -264,7 +264,7 @@ namespace EgSettings
             IRgbColor lineRgbColor = new RgbColor();
             // The outline always uses the looked-up or default line color at width 1, whether or
             // not a _LineColor entry exists.
-            bool bLineColor = GetLayerColor(strFileName + "_LineColor", lineRgbColor);
+            GetLayerColor(strFileName + "_LineColor", lineRgbColor);
                 lineSymbol.Color = lineRgbColor;
                 lineSymbol.Width = 1;
             polygonFillSymbol.Outline = lineSymbol;
