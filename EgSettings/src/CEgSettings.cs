@@ -68,7 +68,7 @@ namespace EgSettings
                     return;
                 }
                 string sType = slPieces[0];
-                string sValue = slPieces[1];
+                string sID = slPieces[1];
                 string sRest = "";
                 // Everything after the ID is joined back with single spaces, so a string value may
                 // contain spaces. For example "2 Title Gulf of Mexico" stores "Gulf of Mexico"
@@ -88,21 +88,21 @@ namespace EgSettings
                         // Convert.ToInt32 throws on text that is not a whole number, and an
                         // exception here leaves the reading half done.
                         int nRead = Convert.ToInt32(sRest);
-                        SetInteger(sValue, nRead);
+                        SetInteger(sID, nRead);
                         break;
                     case "1":
                         double dRead = Convert.ToDouble(sRest);
-                        SetDouble(sValue, dRead);
+                        SetDouble(sID, dRead);
                         break;
                     case "2":
-                        SetString(sValue, sRest);
+                        SetString(sID, sRest);
                         break;
                     case "3":
                         // The bool is stored as a number: "0" reads as false and any other integer
                         // as true.
                         int nBool = Convert.ToInt32(sRest);
                         bool bRead = Convert.ToBoolean(nBool);
-                        SetBoolean(sValue, bRead);
+                        SetBoolean(sID, bRead);
                         break;
                     case "4":
                         string nRestS = SR.ReadLine();
@@ -116,7 +116,7 @@ namespace EgSettings
                             listInt.Add(value);
                             nRestS = SR.ReadLine();
                         }
-                        SetListInteger(sValue, listInt);
+                        SetListInteger(sID, listInt);
                         break;
                     case "5":
                         string dRestS = SR.ReadLine();
@@ -127,7 +127,7 @@ namespace EgSettings
                             listDbl.Add(value);
                             dRestS = SR.ReadLine();
                         }
-                        SetListDouble(sValue, listDbl);
+                        SetListDouble(sID, listDbl);
                         break;
                     case "6":
                         string sRestS = SR.ReadLine();
@@ -140,7 +140,7 @@ namespace EgSettings
                             listStr.Add(value);
                             sRestS = SR.ReadLine();
                         }
-                        SetListString(sValue, listStr);
+                        SetListString(sID, listStr);
                         break;
                     case "7":
                         string bRestS = SR.ReadLine();
@@ -153,7 +153,7 @@ namespace EgSettings
                             listBool.Add(value);
                             bRestS = SR.ReadLine();
                         }
-                        SetListBoolean(sValue, listBool);
+                        SetListBoolean(sID, listBool);
                         break;
                 }
             }

@@ -101,7 +101,7 @@ namespace EgSettings
 
                 // Each layer block starts with a three-token header line. The second and third
                 // tokens are taken as the module and layer names.
-                if (ReadLineSettings1(fstream, out strModule, out strLayer) ==  false)
+                if (ReadHeaderLineSettings(fstream, out strModule, out strLayer) ==  false)
                 {   
                     //
                     // Since the file is terminated with a blank new line, this will always be hit at the end of the file!!!
@@ -124,8 +124,8 @@ namespace EgSettings
                     {
                        // An unknown layer's body is still read into a throwaway object. This keeps
                        // the stream aligned with the next layer header.
-                       CEgSettings settings1 = new CEgSettings();
-                       settings1.ReadSettings(fstream);
+                       CEgSettings skippedSettings = new CEgSettings();
+                       skippedSettings.ReadSettings(fstream);
                     }
                 }
             }
@@ -144,7 +144,7 @@ namespace EgSettings
 
             // The first two lines use the three-token format: the middle token is the moniker and
             // the third is the value. Every line after that uses the two-token format.
-            if (ReadLineSettings1(SR, out sMoniker, out sResults) == true)
+            if (ReadHeaderLineSettings(SR, out sMoniker, out sResults) == true)
             {
                 m_cMapBounds.AppName = sResults;
             }
@@ -153,7 +153,7 @@ namespace EgSettings
                 return false;
             }
 
-            if (ReadLineSettings1(SR, out sMoniker, out sResults) == true)
+            if (ReadHeaderLineSettings(SR, out sMoniker, out sResults) == true)
             {
                 m_cMapBounds.Version = sResults;
             }
@@ -340,8 +340,8 @@ namespace EgSettings
 
             if (ReadLineSettings(SR, out sMoniker, out sResults) == true)
             {
-                int nTemp2 = Convert.ToInt32(sResults);
-                m_cMapBounds.PickOne = Convert.ToBoolean(nTemp2);
+                int nTemp = Convert.ToInt32(sResults);
+                m_cMapBounds.PickOne = Convert.ToBoolean(nTemp);
             }
             else
             {
@@ -349,8 +349,8 @@ namespace EgSettings
             }
             if (ReadLineSettings(SR, out sMoniker, out sResults) == true)
             {
-                int nTemp2 = Convert.ToInt32(sResults);
-                m_cMapBounds.PickMult = Convert.ToBoolean(nTemp2);
+                int nTemp = Convert.ToInt32(sResults);
+                m_cMapBounds.PickMult = Convert.ToBoolean(nTemp);
             }
             else
             {
@@ -358,8 +358,8 @@ namespace EgSettings
             }
             if (ReadLineSettings(SR, out sMoniker, out sResults) == true)
             {
-                int nTemp2 = Convert.ToInt32(sResults);
-                m_cMapBounds.PickWin = Convert.ToBoolean(nTemp2);
+                int nTemp = Convert.ToInt32(sResults);
+                m_cMapBounds.PickWin = Convert.ToBoolean(nTemp);
             }
             else
             {
@@ -367,8 +367,8 @@ namespace EgSettings
             }
             if (ReadLineSettings(SR, out sMoniker, out sResults) == true)
             {
-               int nTemp2 = Convert.ToInt32(sResults);
-               m_cMapBounds.CumstomMap = Convert.ToBoolean(nTemp2);
+               int nTemp = Convert.ToInt32(sResults);
+               m_cMapBounds.CumstomMap = Convert.ToBoolean(nTemp);
             }
             else
             {
@@ -378,12 +378,12 @@ namespace EgSettings
             //
             // Read in the list sizes.
             //
-            int TempSize = 0;
+            int nListSize = 0;
             // One count is shared by all three lists. The file must hold exactly that many area
             // lines, then that many block lines, then that many extension lines.
             if (ReadLineSettings(SR, out sMoniker, out sResults) == true)
             {
-                TempSize = Convert.ToInt32(sResults);
+                nListSize = Convert.ToInt32(sResults);
             }
             else
             {
@@ -391,7 +391,7 @@ namespace EgSettings
             }
 
             List<string> listStrArea = new List<string>();
-            for (int i=0; i<TempSize; i++)
+            for (int i=0; i<nListSize; i++)
             {
                 if (ReadLineSettings(SR, out sMoniker, out sResults) == true)
                 {
@@ -405,7 +405,7 @@ namespace EgSettings
             // Assigned after the loop, so that a count of 0 leaves the list empty.
             m_cMapBounds.listArea = listStrArea;
             List<string> listStrBlock = new List<string>();
-            for (int i=0; i<TempSize; i++)
+            for (int i=0; i<nListSize; i++)
             {
                 if (ReadLineSettings(SR, out sMoniker, out sResults) == true)
                 {
@@ -418,7 +418,7 @@ namespace EgSettings
             }
             m_cMapBounds.listBlock = listStrBlock;
             List<string> listStrExt = new List<string>();
-            for (int i=0; i<TempSize; i++)
+            for (int i=0; i<nListSize; i++)
             {
                 if (ReadLineSettings(SR, out sMoniker, out sResults) == true)
                 {
@@ -442,8 +442,8 @@ namespace EgSettings
 
             if (ReadLineSettings(SR, out sMoniker, out sResults) == true)
             {
-               int nTemp2 = Convert.ToInt32(sResults);
-                m_cMapBounds.RectLatLonChoice = Convert.ToBoolean(nTemp2);
+               int nTemp = Convert.ToInt32(sResults);
+                m_cMapBounds.RectLatLonChoice = Convert.ToBoolean(nTemp);
             }
             else
             {
@@ -510,7 +510,7 @@ namespace EgSettings
         /// This is the three-token variant for header lines, where the first token is ignored. At
         /// end of file it returns false quietly, which is how the layer loop stops.
         /// </summary>
-        private bool ReadLineSettings1(StreamReader SR, out string sMoniker, out string sResults)
+        private bool ReadHeaderLineSettings(StreamReader SR, out string sMoniker, out string sResults)
         {
             string fileLine = SR.ReadLine();
 
@@ -587,14 +587,14 @@ namespace EgSettings
         /// </summary>
         public List<CommonTypes.E_EG_LAYER> GetLayerIDs()
         {
-            List<CommonTypes.E_EG_LAYER> listStrNames = new List<CommonTypes.E_EG_LAYER>();
+            List<CommonTypes.E_EG_LAYER> listLayerIDs = new List<CommonTypes.E_EG_LAYER>();
 
-            foreach (CommonTypes.E_EG_LAYER eLAYER in m_dicLayerSettings.Keys)
+            foreach (CommonTypes.E_EG_LAYER eLayer in m_dicLayerSettings.Keys)
             {
-                listStrNames.Add(eLAYER);
+                listLayerIDs.Add(eLayer);
             }
 
-            return listStrNames;
+            return listLayerIDs;
         }
 
         //
