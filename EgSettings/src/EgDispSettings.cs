@@ -34,18 +34,18 @@ namespace EgSettings
         /// </summary>
         public bool GetLayerBaseSettings(string strFileName, ref LayerBaseSetting layerbaseSettings)
         {
-            bool bNullLayer = false;
+            bool bFound = false;
             if(m_dicLayerBaseSettings.ContainsKey(strFileName) == true)
             {
                 layerbaseSettings = m_dicLayerBaseSettings[strFileName];
-                bNullLayer = true;
+                bFound = true;
             }
             else
             {
                 layerbaseSettings = null;
-                bNullLayer = false;
+                bFound = false;
             }
-            return bNullLayer;
+            return bFound;
         }
 
         /// <summary>
@@ -56,20 +56,20 @@ namespace EgSettings
         public bool GetLayerColor(string strFileName, IRgbColor rgbColor)
         {
             EGC.RGB getColor;
-            bool bNullLayer = false;
+            bool bFound = false;
             if (m_dicLayerColor.ContainsKey(strFileName) == true)
             {
                 getColor = m_dicLayerColor[strFileName];
                 EgDispSettings.SetRGBColor(getColor.nR, getColor.nG, getColor.nB, rgbColor);
-                bNullLayer = true;
+                bFound = true;
             }
             else
             {
                 EgDispSettings.SetRGBColor(m_RGB.nR, m_RGB.nG, m_RGB.nB, rgbColor);
-                bNullLayer = false;
+                bFound = false;
             }
 
-            return bNullLayer;
+            return bFound;
         }
 
         public bool GetSubLayerNames(EGC.E_EG_LAYER eLayer, out List<string> listSubLayers)
@@ -452,31 +452,31 @@ namespace EgSettings
 
             //선 유형
             ITemplate template = new Template();
-            double[] nVar1 = { 4, 4 };
-            double[] nVar2 = { 2, 2 };
-            double[] nVar4 = { 4, 2, 2, 2 };
-            double[] nVar5 = { 4, 2, 2, 2, 2, 2 };
+            double[] dPattern1 = { 4, 4 };
+            double[] dPattern2 = { 2, 2 };
+            double[] dPattern3 = { 4, 2, 2, 2 };
+            double[] dPattern4 = { 4, 2, 2, 2, 2, 2 };
             template.Interval = 1;
             if (lineType == 1)
             {
-                template.AddPatternElement(nVar1[0], nVar1[1]);
+                template.AddPatternElement(dPattern1[0], dPattern1[1]);
             }
             if (lineType == 2)
             {
-                template.AddPatternElement(nVar2[0], nVar2[1]);
+                template.AddPatternElement(dPattern2[0], dPattern2[1]);
             }
             if (lineType == 3)
             {
-                for (int i = 0; i < nVar4.Length; i += 2)
+                for (int i = 0; i < dPattern3.Length; i += 2)
                 {
-                    template.AddPatternElement(nVar4[i], nVar4[i + 1]);
+                    template.AddPatternElement(dPattern3[i], dPattern3[i + 1]);
                 }
             }
             if (lineType == 4)
             {
-                for (int i = 0; i < nVar5.Length; i += 2)
+                for (int i = 0; i < dPattern4.Length; i += 2)
                 {
-                    template.AddPatternElement(nVar5[i], nVar5[i + 1]);
+                    template.AddPatternElement(dPattern4[i], dPattern4[i + 1]);
                 }
             }
             lineProperties.Template = template;
