@@ -654,11 +654,7 @@ namespace EgSettings
         public const string C_SET_LC_POLITICAL_LINETYPE =   "LC_POLITICAL_LINE_TYPE";
         public const string C_SET_LC_POLITICAL_LINEWIDTH =   "LC_POLITICAL_LINE_WIDTH";
         public const string C_SET_LC_POLITICAL_TEXT =   "LC_POLITICAL_SURVEY_NAME";
-        /// <summary>
-        /// The constant name is spelled "POTITICAL", but the stored text is "POLITICAL". Code
-        /// should refer to the constant by its name as declared.
-        /// </summary>
-        public const string C_SET_LC_POTITICAL_COLORFILL_CHECK =   "LC_POLITICAL_COLORFILL_CHECK";
+        public const string C_SET_LC_POLITICAL_COLORFILL_CHECK =   "LC_POLITICAL_COLORFILL_CHECK";
         public const string C_SET_LC_POLITICAL_COLORFILL =   "LC_POLITICAL_COLORFILL";
         public const string C_SET_LC_RAILROAD_POST_LINE =   "LC_RAILROAD_POST_LINE";
         public const string C_SET_LC_RAILROAD_LINECOLOR =   "LC_RAILROAD_LINE_COLOR";
