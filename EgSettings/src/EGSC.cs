@@ -202,7 +202,7 @@ namespace EgSettings
         /// </summary>
         public const string C_SET_VERT_OFF  = "VERTICAL_OFFSET" ;
         /// <summary>
-        /// Duplicates the text of C_SET_HOR_OFFSET, so the two names are interchangeable when
+        /// Duplicates the text of C_SET_HORIZ_OFFSET, so the two names are interchangeable when
         /// reading or writing.
         /// </summary>
         public const string C_SET_HOR_OFF  =  "HORIZONTAL_OFFSET" ;
