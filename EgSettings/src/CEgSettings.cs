@@ -59,8 +59,7 @@ namespace EgSettings
                     MessageBox.Show("Internal Error");
                     return;
                 }
-                string strTrim = strRead;
-                string[] slPieces = strTrim.Split(' ');
+                string[] slPieces = strRead.Split(' ');
                 // A line with no space has only one piece and cannot name both a type and an ID,
                 // so reading stops here too.
                 if (slPieces.Length < 2)
@@ -69,7 +68,7 @@ namespace EgSettings
                     return;
                 }
                 string sType = slPieces[0];
-                string sValue = slPieces[1];
+                string sID = slPieces[1];
                 string sRest = "";
                 // Everything after the ID is joined back with single spaces, so a string value may
                 // contain spaces. For example "2 Title Gulf of Mexico" stores "Gulf of Mexico"
@@ -89,21 +88,21 @@ namespace EgSettings
                         // Convert.ToInt32 throws on text that is not a whole number, and an
                         // exception here leaves the reading half done.
                         int nRead = Convert.ToInt32(sRest);
-                        SetInteger(sValue, nRead);
+                        SetInteger(sID, nRead);
                         break;
                     case "1":
                         double dRead = Convert.ToDouble(sRest);
-                        SetDouble(sValue, dRead);
+                        SetDouble(sID, dRead);
                         break;
                     case "2":
-                        SetString(sValue, sRest);
+                        SetString(sID, sRest);
                         break;
                     case "3":
                         // The bool is stored as a number: "0" reads as false and any other integer
                         // as true.
                         int nBool = Convert.ToInt32(sRest);
                         bool bRead = Convert.ToBoolean(nBool);
-                        SetBoolean(sValue, bRead);
+                        SetBoolean(sID, bRead);
                         break;
                     case "4":
                         string nRestS = SR.ReadLine();
@@ -117,7 +116,7 @@ namespace EgSettings
                             listInt.Add(value);
                             nRestS = SR.ReadLine();
                         }
-                        SetListInteger(sValue, listInt);
+                        SetListInteger(sID, listInt);
                         break;
                     case "5":
                         string dRestS = SR.ReadLine();
@@ -128,7 +127,7 @@ namespace EgSettings
                             listDbl.Add(value);
                             dRestS = SR.ReadLine();
                         }
-                        SetListDouble(sValue, listDbl);
+                        SetListDouble(sID, listDbl);
                         break;
                     case "6":
                         string sRestS = SR.ReadLine();
@@ -141,7 +140,7 @@ namespace EgSettings
                             listStr.Add(value);
                             sRestS = SR.ReadLine();
                         }
-                        SetListString(sValue, listStr);
+                        SetListString(sID, listStr);
                         break;
                     case "7":
                         string bRestS = SR.ReadLine();
@@ -154,7 +153,7 @@ namespace EgSettings
                             listBool.Add(value);
                             bRestS = SR.ReadLine();
                         }
-                        SetListBoolean(sValue, listBool);
+                        SetListBoolean(sID, listBool);
                         break;
                 }
             }
@@ -175,7 +174,7 @@ namespace EgSettings
             {
                 CEgSetBool setBool = new CEgSetBool();
                 setBool.bValue = bValue;
-                m_dicSettings[sID] = (CEgSetItem)setBool;
+                m_dicSettings[sID] = setBool;
             }
             else
             {
@@ -189,7 +188,7 @@ namespace EgSettings
                 {
                     CEgSetBool setBool = new CEgSetBool();
                     setBool.bValue = bValue;
-                    m_dicSettings[sID] = (CEgSetItem)setBool;
+                    m_dicSettings[sID] = setBool;
                 }
             }
             return true;
@@ -204,7 +203,7 @@ namespace EgSettings
             {
                 CEgSetDbl setDbl = new CEgSetDbl();
                 setDbl.dValue = dValue;
-                m_dicSettings[sID] = (CEgSetItem)setDbl;
+                m_dicSettings[sID] = setDbl;
             }
             else
             {
@@ -216,7 +215,7 @@ namespace EgSettings
                 {
                     CEgSetDbl setDbl = new CEgSetDbl();
                     setDbl.dValue = dValue;
-                    m_dicSettings[sID] = (CEgSetItem)setDbl;
+                    m_dicSettings[sID] = setDbl;
                 }
             }
             return true;
@@ -231,7 +230,7 @@ namespace EgSettings
             {
                 CEgSetStr setStr = new CEgSetStr();
                 setStr.sValue = sValue;
-                m_dicSettings[sID] = (CEgSetItem)setStr;
+                m_dicSettings[sID] = setStr;
             }
             else
             {
@@ -243,7 +242,7 @@ namespace EgSettings
                 {
                     CEgSetStr setStr = new CEgSetStr();
                     setStr.sValue = sValue;
-                    m_dicSettings[sID] = (CEgSetItem)setStr;
+                    m_dicSettings[sID] = setStr;
                 }
             }
             return true;
@@ -258,7 +257,7 @@ namespace EgSettings
             {
                 CEgSetInt setInt = new CEgSetInt();
                 setInt.nValue = nValue;
-                m_dicSettings[sID] = (CEgSetItem)setInt;
+                m_dicSettings[sID] = setInt;
             }
             else
             {
@@ -270,7 +269,7 @@ namespace EgSettings
                 {
                     CEgSetInt setInt = new CEgSetInt();
                     setInt.nValue = nValue;
-                    m_dicSettings[sID] = (CEgSetItem)setInt;
+                    m_dicSettings[sID] = setInt;
                 }
             }
             return true;
@@ -286,7 +285,7 @@ namespace EgSettings
             {
                 CEgSetListInteger setListInt = new CEgSetListInteger();
                 setListInt.listInteger = listInt;
-                m_dicSettings[sID] = (CEgSetItem)setListInt;
+                m_dicSettings[sID] = setListInt;
             }
             else
             {
@@ -298,7 +297,7 @@ namespace EgSettings
                 {
                     CEgSetListInteger setListInt = new CEgSetListInteger();
                     setListInt.listInteger = listInt;
-                    m_dicSettings[sID] = (CEgSetItem)setListInt;
+                    m_dicSettings[sID] = setListInt;
                 }
             }
             return true;
@@ -310,7 +309,7 @@ namespace EgSettings
             {
                 CEgSetListString setListStr = new CEgSetListString();
                 setListStr.listString = listStr;
-                m_dicSettings[sID] = (CEgSetItem)setListStr;
+                m_dicSettings[sID] = setListStr;
             }
             else
             {
@@ -322,7 +321,7 @@ namespace EgSettings
                 {
                     CEgSetListString setListStr = new CEgSetListString();
                     setListStr.listString = listStr;
-                    m_dicSettings[sID] = (CEgSetItem)setListStr;
+                    m_dicSettings[sID] = setListStr;
                 }
             }
             return true;
@@ -338,7 +337,7 @@ namespace EgSettings
             {
                 CEgSetListBool setListBool = new CEgSetListBool();
                 setListBool.listBool = listBool;
-                m_dicSettings[sID] = (CEgSetItem)setListBool;
+                m_dicSettings[sID] = setListBool;
             }
             else
             {
@@ -350,7 +349,7 @@ namespace EgSettings
                 {
                     CEgSetListBool setListBool = new CEgSetListBool();
                     setListBool.listBool = listBool;
-                    m_dicSettings[sID] = (CEgSetItem)setListBool;
+                    m_dicSettings[sID] = setListBool;
                 }
             }
             return true;
@@ -362,7 +361,7 @@ namespace EgSettings
             {
                 CEgSetListDouble setListDouble = new CEgSetListDouble();
                 setListDouble.listDouble = listDbl;
-                m_dicSettings[sID] = (CEgSetItem)setListDouble;
+                m_dicSettings[sID] = setListDouble;
             }
             else
             {
@@ -374,7 +373,7 @@ namespace EgSettings
                 {
                     CEgSetListDouble setListDouble = new CEgSetListDouble();
                     setListDouble.listDouble = listDbl;
-                    m_dicSettings[sID] = (CEgSetItem)setListDouble;
+                    m_dicSettings[sID] = setListDouble;
                 }
             }
             return true;
@@ -500,8 +499,7 @@ namespace EgSettings
                 listValue.Clear();
                 foreach (double outdbl in listDbl)
                 {
-                    double output = (double)outdbl;
-                    listValue.Add(output);
+                    listValue.Add(outdbl);
                 }
                 return true;
             }

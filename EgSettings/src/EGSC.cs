@@ -202,7 +202,7 @@ namespace EgSettings
         /// </summary>
         public const string C_SET_VERT_OFF  = "VERTICAL_OFFSET" ;
         /// <summary>
-        /// Duplicates the text of C_SET_HOR_OFFSET, so the two names are interchangeable when
+        /// Duplicates the text of C_SET_HORIZ_OFFSET, so the two names are interchangeable when
         /// reading or writing.
         /// </summary>
         public const string C_SET_HOR_OFF  =  "HORIZONTAL_OFFSET" ;
@@ -654,11 +654,7 @@ namespace EgSettings
         public const string C_SET_LC_POLITICAL_LINETYPE =   "LC_POLITICAL_LINE_TYPE";
         public const string C_SET_LC_POLITICAL_LINEWIDTH =   "LC_POLITICAL_LINE_WIDTH";
         public const string C_SET_LC_POLITICAL_TEXT =   "LC_POLITICAL_SURVEY_NAME";
-        /// <summary>
-        /// The constant name is spelled "POTITICAL", but the stored text is "POLITICAL". Code
-        /// should refer to the constant by its name as declared.
-        /// </summary>
-        public const string C_SET_LC_POTITICAL_COLORFILL_CHECK =   "LC_POLITICAL_COLORFILL_CHECK";
+        public const string C_SET_LC_POLITICAL_COLORFILL_CHECK =   "LC_POLITICAL_COLORFILL_CHECK";
         public const string C_SET_LC_POLITICAL_COLORFILL =   "LC_POLITICAL_COLORFILL";
         public const string C_SET_LC_RAILROAD_POST_LINE =   "LC_RAILROAD_POST_LINE";
         public const string C_SET_LC_RAILROAD_LINECOLOR =   "LC_RAILROAD_LINE_COLOR";

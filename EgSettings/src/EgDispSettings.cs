@@ -34,18 +34,18 @@ namespace EgSettings
         /// </summary>
         public bool GetLayerBaseSettings(string strFileName, ref LayerBaseSetting layerbaseSettings)
         {
-            bool bNullLayer = false;
+            bool bFound = false;
             if(m_dicLayerBaseSettings.ContainsKey(strFileName) == true)
             {
                 layerbaseSettings = m_dicLayerBaseSettings[strFileName];
-                bNullLayer = true;
+                bFound = true;
             }
             else
             {
                 layerbaseSettings = null;
-                bNullLayer = false;
+                bFound = false;
             }
-            return bNullLayer;
+            return bFound;
         }
 
         /// <summary>
@@ -56,20 +56,20 @@ namespace EgSettings
         public bool GetLayerColor(string strFileName, IRgbColor rgbColor)
         {
             EGC.RGB getColor;
-            bool bNullLayer = false;
+            bool bFound = false;
             if (m_dicLayerColor.ContainsKey(strFileName) == true)
             {
                 getColor = m_dicLayerColor[strFileName];
                 EgDispSettings.SetRGBColor(getColor.nR, getColor.nG, getColor.nB, rgbColor);
-                bNullLayer = true;
+                bFound = true;
             }
             else
             {
                 EgDispSettings.SetRGBColor(m_RGB.nR, m_RGB.nG, m_RGB.nB, rgbColor);
-                bNullLayer = false;
+                bFound = false;
             }
 
-            return bNullLayer;
+            return bFound;
         }
 
         public bool GetSubLayerNames(EGC.E_EG_LAYER eLayer, out List<string> listSubLayers)
@@ -252,20 +252,20 @@ namespace EgSettings
             bool bFillColor = GetLayerColor(strFileName + "_FillColor", rgbColor);
             if (bFillColor == true)
             {
-                polygonFillSymbol.Color = (IColor)rgbColor;
+                polygonFillSymbol.Color = rgbColor;
             }
             else
             {
                 rgbColor.NullColor = true;
                 rgbColor.Transparency = 0;
-                polygonFillSymbol.Color = (IColor)rgbColor;
+                polygonFillSymbol.Color = rgbColor;
             }
             ILineSymbol lineSymbol = new SimpleLineSymbol();
             IRgbColor lineRgbColor = new RgbColor();
             // The outline always uses the looked-up or default line color at width 1, whether or
             // not a _LineColor entry exists.
-            bool bLineColor = GetLayerColor(strFileName + "_LineColor", lineRgbColor);
-                lineSymbol.Color = (IColor)lineRgbColor;
+            GetLayerColor(strFileName + "_LineColor", lineRgbColor);
+                lineSymbol.Color = lineRgbColor;
                 lineSymbol.Width = 1;
             polygonFillSymbol.Outline = lineSymbol;
         }
@@ -284,13 +284,13 @@ namespace EgSettings
             // gives a filled polygon in the default color.
             if (bFill == true)
             {
-                polygonFillSymbol.Color = (IColor)rgbColor;
+                polygonFillSymbol.Color = rgbColor;
             }
             else
             {
                 rgbColor.NullColor = true;
                 rgbColor.Transparency = 0;
-                polygonFillSymbol.Color = (IColor)rgbColor;
+                polygonFillSymbol.Color = rgbColor;
             }
             ILineSymbol lineSymbol = new SimpleLineSymbol();
             IRgbColor lineRgbColor = new RgbColor();
@@ -298,7 +298,7 @@ namespace EgSettings
             if(bBoundaryOn)
             {
                 GetLayerColor(strFileName + "_LineColor", lineRgbColor);
-                lineSymbol.Color = (IColor)lineRgbColor;
+                lineSymbol.Color = lineRgbColor;
                 // Widths are stored one less than drawn. For example, nLineWidth 0 gives a 1-point
                 // outline.
                 lineSymbol.Width = nLineWidth + 1;
@@ -314,7 +314,7 @@ namespace EgSettings
             GetLayerColor(strFileName + "_LineColor", rgbColor);
             if (lineSymbol != null)
             {
-                lineSymbol.Color = (IColor)rgbColor;
+                lineSymbol.Color = rgbColor;
             }
         }
         public void AssignLayerColorAndWidthForPolyline(IGeoFeatureLayer geoFeatureLayer, string strFileName, int nLineWidth)
@@ -325,7 +325,7 @@ namespace EgSettings
             GetLayerColor(strFileName + "_LineColor", rgbColor);
             if (lineSymbol != null)
             {
-                lineSymbol.Color = (IColor)rgbColor;
+                lineSymbol.Color = rgbColor;
                 // Same offset as the polygon outline: the stored width plus one.
                 lineSymbol.Width = nLineWidth + 1;
             }
@@ -339,7 +339,7 @@ namespace EgSettings
             IMarkerSymbol  symbol= simpleRenderer.Symbol as IMarkerSymbol;
             IRgbColor rgbColor = new RgbColor();
             GetLayerColor(strFileName + "_SymbolColor", rgbColor);
-            symbol.Color = (IColor)rgbColor;
+            symbol.Color = rgbColor;
 
         }
         /// <summary>
@@ -362,7 +362,7 @@ namespace EgSettings
                     IMarkerSymbol symbol0 = multiLayerMarkerSymbol.get_Layer(k++);
                     IRgbColor rgbColor = new RgbColor();
                     GetLayerColor(strFileName + "_LineColor", rgbColor);
-                    symbol0.Color = (IColor)rgbColor;
+                    symbol0.Color = rgbColor;
                 }
                 
                 if (nLayer >= (k + 1))
@@ -371,7 +371,7 @@ namespace EgSettings
                     IMarkerSymbol symbol1 = multiLayerMarkerSymbol.get_Layer(k);
                     IRgbColor rgbColor1 = new RgbColor();
                     GetLayerColor(strFileName + "_FillColor", rgbColor1);
-                    symbol1.Color = (IColor)rgbColor1;
+                    symbol1.Color = rgbColor1;
                 }
             }
         }
@@ -420,7 +420,7 @@ namespace EgSettings
                 ISimpleLineSymbol lineSymbol = simpleRenderer.Symbol as ISimpleLineSymbol;
                 if (lineSymbol != null)
                 {
-                    lineSymbol.Color = (IColor)rgbColor;
+                    lineSymbol.Color = rgbColor;
                     lineSymbol.Width = nLineWidth;
                 }
                 else
@@ -452,31 +452,31 @@ namespace EgSettings
 
             //선 유형
             ITemplate template = new Template();
-            double[] nVar1 = { 4, 4 };
-            double[] nVar2 = { 2, 2 };
-            double[] nVar4 = { 4, 2, 2, 2 };
-            double[] nVar5 = { 4, 2, 2, 2, 2, 2 };
+            double[] dPattern1 = { 4, 4 };
+            double[] dPattern2 = { 2, 2 };
+            double[] dPattern3 = { 4, 2, 2, 2 };
+            double[] dPattern4 = { 4, 2, 2, 2, 2, 2 };
             template.Interval = 1;
             if (lineType == 1)
             {
-                template.AddPatternElement(nVar1[0], nVar1[1]);
+                template.AddPatternElement(dPattern1[0], dPattern1[1]);
             }
             if (lineType == 2)
             {
-                template.AddPatternElement(nVar2[0], nVar2[1]);
+                template.AddPatternElement(dPattern2[0], dPattern2[1]);
             }
             if (lineType == 3)
             {
-                for (int i = 0; i < nVar4.Length; i += 2)
+                for (int i = 0; i < dPattern3.Length; i += 2)
                 {
-                    template.AddPatternElement(nVar4[i], nVar4[i + 1]);
+                    template.AddPatternElement(dPattern3[i], dPattern3[i + 1]);
                 }
             }
             if (lineType == 4)
             {
-                for (int i = 0; i < nVar5.Length; i += 2)
+                for (int i = 0; i < dPattern4.Length; i += 2)
                 {
-                    template.AddPatternElement(nVar5[i], nVar5[i + 1]);
+                    template.AddPatternElement(dPattern4[i], dPattern4[i + 1]);
                 }
             }
             lineProperties.Template = template;
@@ -486,7 +486,7 @@ namespace EgSettings
             cartographicLineSymbol.Join = esriLineJoinStyle.esriLJSBevel;
 
 
-            cartographicLineSymbol.Color = (IColor)rgbColor;
+            cartographicLineSymbol.Color = rgbColor;
             return cartographicLineSymbol;
         }
         #endregion
