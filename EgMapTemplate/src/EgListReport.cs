@@ -37,7 +37,7 @@ namespace EgMapTemplate
         /// when the same feature is reported more than once.
         /// </summary>
         private List<string> m_listPickedItems = new List<string>();
-        private List<string> m_listIdentifyFileds = new List<string>();
+        private List<string> m_listIdentifyFields = new List<string>();
         /// <summary>
         /// This stays true while layers keep returning no hits. The first layer that returns hits
         /// ends the walk over the map's top-level layers.
@@ -79,10 +79,10 @@ namespace EgMapTemplate
             set { m_listPickedItems = value; }
         }
 
-        public List<string> IdentifyFileds
+        public List<string> IdentifyFields
         {
-            get { return m_listIdentifyFileds; }
-            set { m_listIdentifyFileds = value; }
+            get { return m_listIdentifyFields; }
+            set { m_listIdentifyFields = value; }
         }
 
         /// <summary>
@@ -96,7 +96,7 @@ namespace EgMapTemplate
             IRow row = o.Row;
             string pickedItem = "";
             int nField = 0;
-            foreach (string idFiled in m_listIdentifyFileds)
+            foreach (string idField in m_listIdentifyFields)
             {
                 // The '#' goes in before each id field except the first, even when a field before
                 // it matches no column or is empty. A row with no value for the first field then
@@ -106,7 +106,7 @@ namespace EgMapTemplate
 
                 for (int i = 0; i < row.Fields.FieldCount; i++)
                 {
-                    if (row.Fields.get_Field(i).Name.IndexOf(idFiled) != -1)
+                    if (row.Fields.get_Field(i).Name.IndexOf(idField) != -1)
                     {
                         pickedItem += row.get_Value(i).ToString();
                     }
@@ -141,7 +141,7 @@ namespace EgMapTemplate
         /// straight onto the screen display without any screen cache, so the next graphics refresh
         /// erases it.
         /// </summary>
-        public void drawEnvelope(ESRI.ArcGIS.Geometry.Point p, double lenght)
+        public void drawEnvelope(ESRI.ArcGIS.Geometry.Point p, double length)
         {
             IActiveView av = (IActiveView)m_hookHelper.ActiveView;
             IScreenDisplay pScreenDisplay = av.ScreenDisplay;
@@ -153,8 +153,8 @@ namespace EgMapTemplate
             env.YMin = 0;
             env.XMax = 0;
             env.YMax = 0;
-            env.Width = lenght;
-            env.Height = lenght;
+            env.Width = length;
+            env.Height = length;
             env.CenterAt(p);
 
             IRgbColor cl = new RgbColorClass();
@@ -192,18 +192,18 @@ namespace EgMapTemplate
             double xWidth = av.ScreenDisplay.DisplayTransformation.VisibleBounds.Width;
 
             double unitLength = xWidth / longPix;
-            double mapLenght = unitLength * dist;
+            double mapLength = unitLength * dist;
 
             IEnvelope retEnv = new EnvelopeClass();
             retEnv.XMin = 0;
             retEnv.YMin = 0;
             retEnv.XMax = 0;
             retEnv.YMax = 0;
-            retEnv.Width = mapLenght;
-            retEnv.Height = mapLenght;
+            retEnv.Width = mapLength;
+            retEnv.Height = mapLength;
             retEnv.CenterAt(p);
 
-            drawEnvelope(p, mapLenght);
+            drawEnvelope(p, mapLength);
             return retEnv;
         }
 
@@ -242,7 +242,7 @@ namespace EgMapTemplate
                             // The fields are cleared per hit, so every hit uses only the fields
                             // for its own layer type. m_eLayer then reflects the layer of the last
                             // hit handled.
-                            m_listIdentifyFileds.Clear();
+                            m_listIdentifyFields.Clear();
 
                             if (curBaseSet != null)
                             {
@@ -253,68 +253,68 @@ namespace EgMapTemplate
                                     // The order of the fields added below sets the order of the
                                     // '#'-joined parts. GenerateRpt and the well handling in
                                     // EgListReport split the parts by this position.
-                                    m_listIdentifyFileds.Add("LeaseNum");
+                                    m_listIdentifyFields.Add("LeaseNum");
                                 }
                                 else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eWELLS)
                                 {
-                                    m_listIdentifyFileds.Add("WellID");
-                                    m_listIdentifyFileds.Add("PostUset");
+                                    m_listIdentifyFields.Add("WellID");
+                                    m_listIdentifyFields.Add("PostUset");
                                 }
                                 else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.ePIPELINES)
                                 {
-                                    m_listIdentifyFileds.Add("SegNum");
+                                    m_listIdentifyFields.Add("SegNum");
                                 }
                                 else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eWELLDIRECT)
                                 {
-                                    m_listIdentifyFileds.Add("WellID");
+                                    m_listIdentifyFields.Add("WellID");
                                 }
                                 else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.ePLATFORMS)
                                 {
-                                    m_listIdentifyFileds.Add("ComplexNum");
-                                    m_listIdentifyFileds.Add("StrucNum");
+                                    m_listIdentifyFields.Add("ComplexNum");
+                                    m_listIdentifyFields.Add("StrucNum");
                                 }
                                 else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.ePLANS)
                                 {
-                                    m_listIdentifyFileds.Add("PlanCode");
-                                    m_listIdentifyFileds.Add("CtrlNum");
+                                    m_listIdentifyFields.Add("PlanCode");
+                                    m_listIdentifyFields.Add("CtrlNum");
                                 }
                                 else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.ePROSPECT)
                                 {
-                                    m_listIdentifyFileds.Add("ProsName");
-                                    m_listIdentifyFileds.Add("RefNum");
+                                    m_listIdentifyFields.Add("ProsName");
+                                    m_listIdentifyFields.Add("RefNum");
                                 }
                                 else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eFIELD)
                                 {
-                                    m_listIdentifyFileds.Add("FieldName");
+                                    m_listIdentifyFields.Add("FieldName");
                                 }
                                 else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eSHOTPOINTS2D) 
                                 {
-                                    m_listIdentifyFileds.Add("LineNum");
-                                    m_listIdentifyFileds.Add("Version");
+                                    m_listIdentifyFields.Add("LineNum");
+                                    m_listIdentifyFields.Add("Version");
                                 }
                                 else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eSHOTPOINTS3D)
                                 {
-                                    m_listIdentifyFileds.Add("Survey");
+                                    m_listIdentifyFields.Add("Survey");
                                 }
                                 else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eUNIT)
                                 {
-                                    m_listIdentifyFileds.Add("UnitName");
+                                    m_listIdentifyFields.Add("UnitName");
                                 }
                                 else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eSAND)
                                 {
-                                    m_listIdentifyFileds.Add("SandName");
+                                    m_listIdentifyFields.Add("SandName");
                                 }
                                 else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eRESERVOIR)
                                 {
-                                    m_listIdentifyFileds.Add("ResName");
+                                    m_listIdentifyFields.Add("ResName");
                                 }
                                 else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eLEASEBLOCKS)
                                 {
                                     // A block identifier comes out as area#block#extension.
                                     // GenerateRpt splits it back into these three parts.
-                                    m_listIdentifyFileds.Add("AreaCode");
-                                    m_listIdentifyFileds.Add("BlockNum");
-                                    m_listIdentifyFileds.Add("Extension");
+                                    m_listIdentifyFields.Add("AreaCode");
+                                    m_listIdentifyFields.Add("BlockNum");
+                                    m_listIdentifyFields.Add("Extension");
                                 }
                                 else
                                 {

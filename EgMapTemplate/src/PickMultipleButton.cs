@@ -49,7 +49,7 @@ namespace EgMapTemplate
         /// </summary>
         private EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL m_eTempLevel = EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eTemplate;
         #endregion
-        List<string> m_listIdentifyFileds = new List<string>();
+        List<string> m_listIdentifyFields = new List<string>();
 
         #region COM Registration Function(s)
         [ComVisible(false)]
@@ -186,7 +186,7 @@ namespace EgMapTemplate
             if (m_eTempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
             {
                 listFields.Add("AreaCode");
-                cIdentify.IdentifyFileds = listFields;
+                cIdentify.IdentifyFields = listFields;
                 cIdentify.identifyFeatures(X, Y);
                 if (cIdentify.PickedItems.Count > 0)
                 {
@@ -201,7 +201,7 @@ namespace EgMapTemplate
                 listFields.Add("AreaCode");
                 listFields.Add("BlockNum");
                 listFields.Add("Extension");
-                cIdentify.IdentifyFileds = listFields;
+                cIdentify.IdentifyFields = listFields;
                 cIdentify.identifyFeatures(X, Y);
                 if (cIdentify.PickedItems.Count > 0)
                 {

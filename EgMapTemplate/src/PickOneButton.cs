@@ -181,7 +181,7 @@ namespace EgMapTemplate
             // document and moves to GL_FULL_PLAN. Any other level does nothing.
             EgIdentifyPickItems identifyPick = new EgIdentifyPickItems(m_hookHelper);         
                    
-            List<string> lstIdentifyFileds = new List<string>();
+            List<string> lstIdentifyFields = new List<string>();
             EgExtensionCommon.EgAppExt extAppExt = new EgExtensionCommon.EgAppExt();
             EgExtensionCommon.EgAppExt pAppExt = m_app.FindExtensionByCLSID(extAppExt.ID) as EgAppExt;
             m_eTempLevel = pAppExt.TempLevel;
@@ -191,16 +191,16 @@ namespace EgMapTemplate
             {
 if (eTemplateType == EgAppExt.E_Template_Type.eGULFMEXICO)
 {
-    lstIdentifyFileds.Add("AreaCode");
-    lstIdentifyFileds.Add("BlockNum");
-    lstIdentifyFileds.Add("Extension");
+    lstIdentifyFields.Add("AreaCode");
+    lstIdentifyFields.Add("BlockNum");
+    lstIdentifyFields.Add("Extension");
 }
 else
 {
-    lstIdentifyFileds.Add("API_ST_CT_CODE");
+    lstIdentifyFields.Add("API_ST_CT_CODE");
 }   
 
-                identifyPick.IdentifyFileds = lstIdentifyFileds;
+                identifyPick.IdentifyFields = lstIdentifyFields;
                 identifyPick.identifyFeatures(X, Y);
                 // m_AppExt is assigned only in OnClick, so the tool must be selected through
                 // OnClick before a pick reaches this line.
@@ -253,8 +253,8 @@ else
     // as picked.
     if (strarr1=="48")
         strarr1="42";
-    string strjoinfianl=strjoin+"#"+strarr1+strarr2;
-    delimiters = strjoinfianl.ToCharArray(); 
+    string strJoinFinal=strjoin+"#"+strarr1+strarr2;
+    delimiters = strJoinFinal.ToCharArray(); 
 }
 
                
@@ -331,8 +331,8 @@ if (eTemplateType == EgAppExt.E_Template_Type.eGULFMEXICO)
                     strFolder = "\\Template\\USAonShore\\";
                 }
 
-                lstIdentifyFileds.Add(strAreaField);
-                identifyPick.IdentifyFileds = lstIdentifyFileds;
+                lstIdentifyFields.Add(strAreaField);
+                identifyPick.IdentifyFields = lstIdentifyFields;
                 identifyPick.identifyFeatures(X, Y);
                 string strData = SysaRix.EgUtRegistry.S_GetRegistry(SysaRix.EgUtRegistry.HomePath, SysaRix.EgUtRegistry.HomeKey, false);
 
