@@ -176,22 +176,22 @@ namespace EgMapTemplate
             EgAppExt AppExt = new EgAppExt();
             // The extension is looked up through a new instance's ID, and the result is not
             // checked for null. If the extension is not loaded, the next line throws.
-            EgAppExt m_AppExt = m_app.FindExtensionByCLSID(AppExt.ID) as EgAppExt;
+            EgAppExt pAppExt = m_app.FindExtensionByCLSID(AppExt.ID) as EgAppExt;
 
             EgWrapper.EgLib cEgLib = new EgLib();
             // Stored template settings are reloaded only when the extension is leaving the combo
             // state. The check must run before TempLevel is overwritten below.
-            if (m_AppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eExternal)
+            if (pAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eExternal)
                 cEgLib.LoadTemplateSettings();
 
-            m_AppExt.TempLevel = EgAppExt.E_TEMPLATE_LEVEL.eTemplate;
+            pAppExt.TempLevel = EgAppExt.E_TEMPLATE_LEVEL.eTemplate;
             // The extension and the library keep separate copies of the level and type. Each
             // assignment is pushed to the library straight after, so the two stay in step.
-            cEgLib.SetTemplateLevel((int)m_AppExt.TempLevel);
+            cEgLib.SetTemplateLevel((int)pAppExt.TempLevel);
 
             // Set the Template Type to Fixed
-            m_AppExt.TempType = EgAppExt.E_Template_Type.eGULFMEXICO;
-            cEgLib.SetTemplateType((int)m_AppExt.TempType);
+            pAppExt.TempType = EgAppExt.E_Template_Type.eGULFMEXICO;
+            cEgLib.SetTemplateType((int)pAppExt.TempType);
             
         }
 

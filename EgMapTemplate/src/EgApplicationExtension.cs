@@ -267,8 +267,8 @@ namespace EgMapTemplate
 
             // When the document is saved, the library's own state is saved instead of anything
             // written to the stream, so this extension's fields are never persisted.
-            EgWrapper.EgLib m_cEgLib = new EgWrapper.EgLib();
-            m_cEgLib.SaveMPI();
+            EgWrapper.EgLib cEgLib = new EgWrapper.EgLib();
+            cEgLib.SaveMPI();
             Marshal.ReleaseComObject(Stream);
         }
         #endregion

@@ -912,8 +912,8 @@ namespace EgMapTemplate
                 keyExists = true;  // Set to bypass error
 
                 //  NOW HANDLE GENERIC COMPARES ON OTHERS OTHER THAN WELLS!!!
-                int MARKERINDEX = sender.ToString().IndexOf(" (");
-                sIdentify = sender.ToString().Substring(0, MARKERINDEX);
+                int markerIndex = sender.ToString().IndexOf(" (");
+                sIdentify = sender.ToString().Substring(0, markerIndex);
             }
 
             

@@ -126,10 +126,10 @@ namespace EgMapTemplate
         private void LoadTemplate()
         {
             string homePath = EgUtRegistry.S_GetRegistry(EgUtRegistry.HomePath, EgUtRegistry.HomeKey, false);
-            string inputFileERSI = homePath + @"\Template\USAonShore\EG_USA.mxd";
+            string mxdPath = homePath + @"\Template\USAonShore\EG_USA.mxd";
 
-            IApplication m_pApp = m_hookHelper.Hook as IApplication;
-            m_pApp.OpenDocument(inputFileERSI);
+            IApplication pApp = m_hookHelper.Hook as IApplication;
+            pApp.OpenDocument(mxdPath);
 
             // When the opened map is named EG_USA, its layers are replaced with the single layer
             // from USA.lyr.
@@ -159,24 +159,24 @@ namespace EgMapTemplate
             eExt.TempType = EgAppExt.E_Template_Type.eUSAONSHORE;
             pEgLib.SetTemplateType((int)EgAppExt.E_Template_Type.eUSAONSHORE);
 
-            pEgLib.SetAppPointer(m_pApp);
+            pEgLib.SetAppPointer(pApp);
         }
 
         private void SetCurrentTool(object source, EventArgs myEventArgs)
         {
             // The timer is stopped first so the tool switch happens once for each start.
             m_Clock.Stop();
-            IApplication m_pApp = m_hookHelper.Hook as IApplication;
+            IApplication pApp = m_hookHelper.Hook as IApplication;
             // CurrentTool is cleared before the picking command is found and made current.
-            m_pApp.CurrentTool = null;
+            pApp.CurrentTool = null;
 
             ICommandItem pCmd;
             UID uid = new UIDClass();
             uid.Value = PickOneButton.GetUID();
             // Find returns null if the picking command is not on any command bar, so CurrentTool
             // then stays cleared.
-            pCmd = m_pApp.Document.CommandBars.Find(uid, false, false);
-            m_pApp.CurrentTool = pCmd;
+            pCmd = pApp.Document.CommandBars.Find(uid, false, false);
+            pApp.CurrentTool = pCmd;
         }
     }
 }

@@ -164,22 +164,22 @@ namespace EgMapTemplate
             EgAppExt AppExt = new EgAppExt();
             // The extension is found through a new instance's ID and used without a null check, so
             // it must be loaded for this command to work.
-            EgAppExt m_AppExt = m_app.FindExtensionByCLSID(AppExt.ID) as EgAppExt;
+            EgAppExt pAppExt = m_app.FindExtensionByCLSID(AppExt.ID) as EgAppExt;
 
             EgWrapper.EgLib cEgLib = new EgLib();
             // Saved template settings are reloaded only when leaving the combo state. This has to
             // be tested before TempLevel is set to the template state.
-            if (m_AppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eExternal)
+            if (pAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eExternal)
                 cEgLib.LoadTemplateSettings();
 
-            m_AppExt.TempLevel = EgAppExt.E_TEMPLATE_LEVEL.eTemplate;
+            pAppExt.TempLevel = EgAppExt.E_TEMPLATE_LEVEL.eTemplate;
             // Each change to TempLevel and TempType is mirrored into the library at once, so both
             // sides hold the same state.
-            cEgLib.SetTemplateLevel((int)m_AppExt.TempLevel);
+            cEgLib.SetTemplateLevel((int)pAppExt.TempLevel);
 
             // Set the Template Type to Fixed
-            m_AppExt.TempType = EgAppExt.E_Template_Type.eGULFMEXICO;
-            cEgLib.SetTemplateType((int)m_AppExt.TempType);
+            pAppExt.TempType = EgAppExt.E_Template_Type.eGULFMEXICO;
+            cEgLib.SetTemplateType((int)pAppExt.TempType);
         }
 
         private void SetCurrentTool(object source, System.EventArgs myEventArgs)

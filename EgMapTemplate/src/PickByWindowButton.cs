@@ -269,13 +269,13 @@ namespace EgMapTemplate
 
                 if (cEgLib.Inspect_ByWindow(m_pLL.X, m_pLL.Y, m_pUR.X, m_pUR.Y, iPrimeProj, bUSA, bPublishMap) == true)
                 {
-                    IApplication m_pApp = m_hookHelper.Hook as IApplication;
+                    IApplication pApp = m_hookHelper.Hook as IApplication;
                     CybeVex.EgMxdConverter pMxdCvt = new CybeVex.EgMxdConverter();
-                    pMxdCvt.APP = m_pApp;
-                    string inputFVPath = "";
-                    if (pMxdCvt.CreateMXDFile(ref inputFVPath) == true)
+                    pMxdCvt.APP = pApp;
+                    string strMxdFile = "";
+                    if (pMxdCvt.CreateMXDFile(ref strMxdFile) == true)
                     {
-                        m_pApp.OpenDocument(inputFVPath);
+                        pApp.OpenDocument(strMxdFile);
                         // The reference scale is set on this thread, which owns the map, before
                         // the scale and unit settings below.
                         SetReferenceScale();

@@ -169,7 +169,7 @@ namespace EgMapTemplate
             m_AppExt.PickMode = EgApplicationExtension.E_PICK_MODE.ePickCustom;
 
             m_checked = false;
-            bool bDatall = false;
+            bool bPublishMap = false;
             EgSettings.CEgSettings egSettings = null;
 
             egSettings = AppExt.SettingsManager.GetLayerSettings (CommonTypes.E_EG_LAYER.eTEMPLATE);
@@ -177,12 +177,12 @@ namespace EgMapTemplate
             {
                 // The PUBLISHMAP setting decides which data the custom inspection uses. It stays
                 // false when the publish map layer has no settings.
-                egSettings.GetBoolean("PUBLISHMAP", ref bDatall);
+                egSettings.GetBoolean("PUBLISHMAP", ref bPublishMap);
             }
 
             // The library needs the application pointer before Inspect_Custom runs.
             cEgLib.SetAppPointer(m_app);
-            bool bInspected = cEgLib.Inspect_Custom(bDatall);
+            bool bInspected = cEgLib.Inspect_Custom(bPublishMap);
             if (bInspected)
             {
                 // Get the hook object from the hookHelper
@@ -205,17 +205,17 @@ namespace EgMapTemplate
                     SetReferenceScale();
                     UID id1 = new UIDClass();
                     id1.Value = "{bdd92572-5641-470a-b7ce-89e9843642c2}";
-                    CybeVexAppExt m_CybeVexAppExt = m_app.FindExtensionByCLSID(id1) as CybeVexAppExt;
+                    CybeVexAppExt pCybeVexAppExt = m_app.FindExtensionByCLSID(id1) as CybeVexAppExt;
                     // The converter is passed to the builder extension so it stays available after
                     // this click handler returns.
-                    m_CybeVexAppExt.MxdConverter = cMxdConverter;
+                    pCybeVexAppExt.MxdConverter = cMxdConverter;
 
                     EgExtensionCommon.EgAppExt cEg = new EgExtensionCommon.EgAppExt();
-                    EgExtensionCommon.EgAppExt m_EgMapTemplateAppExt = m_app.FindExtensionByCLSID(cEg.ID) as EgExtensionCommon.EgAppExt;
-                    m_EgMapTemplateAppExt.TempLevel = EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eInspect;
+                    EgExtensionCommon.EgAppExt pEgAppExt = m_app.FindExtensionByCLSID(cEg.ID) as EgExtensionCommon.EgAppExt;
+                    pEgAppExt.TempLevel = EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eInspect;
 
                     ///// set units ////
-                    SysaRix.CEgMapBounds egMapBoundaries = m_EgMapTemplateAppExt.SettingsManager.MapBounds;
+                    SysaRix.CEgMapBounds egMapBoundaries = pEgAppExt.SettingsManager.MapBounds;
 
                     // Map units follow the boundaries settings: feet when FeetMap is set, meters
                     // otherwise.
@@ -248,11 +248,11 @@ namespace EgMapTemplate
             UID idMapTemplate = new UIDClass();
             // This CLSID identifies the extension whose map bounds give the scale.
             idMapTemplate.Value = "{9858f26b-d299-4035-a3bf-6ffdcfbb8998}";
-            EgExtensionCommon.EgAppExt m_EgMapTemplateAppExt = m_app.FindExtensionByCLSID(idMapTemplate) as EgExtensionCommon.EgAppExt;
+            EgExtensionCommon.EgAppExt pEgAppExt = m_app.FindExtensionByCLSID(idMapTemplate) as EgExtensionCommon.EgAppExt;
 
             // The reference scale is the stored scale multiplied by 12. For example, a stored 2000
             // gives a reference scale of 24000.
-            m_hookHelper.FocusMap.ReferenceScale = (m_EgMapTemplateAppExt.SettingsManager.MapBounds.Scale * 12);
+            m_hookHelper.FocusMap.ReferenceScale = (pEgAppExt.SettingsManager.MapBounds.Scale * 12);
 
             IActiveView pActiveView = m_hookHelper.FocusMap as IActiveView;
             pActiveView.Refresh();

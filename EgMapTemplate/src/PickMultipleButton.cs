@@ -180,8 +180,8 @@ namespace EgMapTemplate
             List<string> listFields = new List<string>();
             listFields.Clear();
             EgExtensionCommon.EgAppExt cEg = new EgExtensionCommon.EgAppExt();
-            EgExtensionCommon.EgAppExt cEg1 = m_app.FindExtensionByCLSID(cEg.ID) as EgExtensionCommon.EgAppExt;
-            m_eTempLevel = cEg1.TempLevel;
+            EgExtensionCommon.EgAppExt pAppExt = m_app.FindExtensionByCLSID(cEg.ID) as EgExtensionCommon.EgAppExt;
+            m_eTempLevel = pAppExt.TempLevel;
             // select areas
             if (m_eTempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
             {

@@ -247,13 +247,13 @@ else
     string strjoin=identifyPick.PickedItems[0];
     // The picked code must be at least five characters long, or Substring throws. The first two
     // and the next three characters form the short key.
-    string strarr1=strjoin.Substring(0,2);
-    string strarr2=strjoin.Substring(2,3);
+    string strStateCode=strjoin.Substring(0,2);
+    string strCountyCode=strjoin.Substring(2,3);
     // A leading "48" is replaced by "42" in the short key only. The full code before '#' is left
     // as picked.
-    if (strarr1=="48")
-        strarr1="42";
-    string strJoinFinal=strjoin+"#"+strarr1+strarr2;
+    if (strStateCode=="48")
+        strStateCode="42";
+    string strJoinFinal=strjoin+"#"+strStateCode+strCountyCode;
     delimiters = strJoinFinal.ToCharArray(); 
 }
 
@@ -281,12 +281,12 @@ else
                         {
                             pApp.OpenDocument(strMxdFile);
 
-                            ESRI.ArcGIS.esriSystem.UID uidTemplateTitle = new ESRI.ArcGIS.esriSystem.UIDClass();
-                            uidTemplateTitle.Value = "{bdd92572-5641-470a-b7ce-89e9843642c2}";
+                            ESRI.ArcGIS.esriSystem.UID uidBuilder = new ESRI.ArcGIS.esriSystem.UIDClass();
+                            uidBuilder.Value = "{bdd92572-5641-470a-b7ce-89e9843642c2}";
 
                             // The converter is handed to that extension after the document opens,
                             // so the extension can reach the converter used to build it.
-                            CybeVexAppExt CybeVexAppExt = m_app.FindExtensionByCLSID(uidTemplateTitle) as CybeVexAppExt;
+                            CybeVexAppExt CybeVexAppExt = m_app.FindExtensionByCLSID(uidBuilder) as CybeVexAppExt;
                             CybeVexAppExt.MxdConverter = pConverter;
 
                             ////set map scale to the scale defined in settings
@@ -352,8 +352,8 @@ if (eTemplateType == EgAppExt.E_Template_Type.eUSAONSHORE)
 
                     {
                         string strAreaName = "";
-                        string strAreaOf = "";
-                        string strTemp = identifyPick.PickedItems[0];
+                        string strProjDef = "";
+                        string strPickedName = identifyPick.PickedItems[0];
                         // template.txt sits beside the state layer files under the registry home path.
                         string strTemplateFile = strData + strFolder + "template.txt";
                         if (File.Exists(strTemplateFile))
@@ -378,16 +378,16 @@ if (eTemplateType == EgAppExt.E_Template_Type.eUSAONSHORE)
                                     }
                                     if (objInfo[0].ToString().Contains("projdef"))
                                     {
-                                        strAreaOf = objInfo[2];
+                                        strProjDef = objInfo[2];
                                     }
                                 }
                                 // The pick is upper-cased before comparing, so names in the file
                                 // must be in upper case to match.
-                                strTemp = strTemp.ToUpper();
-                                if (strTemp == strAreaName && strAreaOf != "")
+                                strPickedName = strPickedName.ToUpper();
+                                if (strPickedName == strAreaName && strProjDef != "")
                                 {
 
-                                    string templep = strAreaOf;
+                                    string templep = strProjDef;
                                     // Int16.Parse throws on a non-numeric or out-of-range projdef
                                     // value.
                                     pAppExt.SettingsManager.MapBounds.PrimeProj = Int16.Parse(templep);
@@ -396,7 +396,7 @@ if (eTemplateType == EgAppExt.E_Template_Type.eUSAONSHORE)
                                 // projdef is cleared after every line. A match therefore needs the
                                 // projdef on the same pass that follows the matching name line,
                                 // while the name carries over to later lines.
-                                strAreaOf = "";
+                                strProjDef = "";
                             }
                             objReader.Close();
                         }
@@ -415,17 +415,17 @@ if (eTemplateType == EgAppExt.E_Template_Type.eUSAONSHORE)
             m_hookHelper.FocusMap.AddLayer(pLayerFile.Layer);
             pLayerFile.Close();
 
-            int lastnum=m_strTemplate.LastIndexOf('\\');      
-            int name=m_strTemplate.LastIndexOf('.');
+            int lastSlash=m_strTemplate.LastIndexOf('\\');      
+            int lastDot=m_strTemplate.LastIndexOf('.');
 
             // This is the file name without folder or extension. For example, "...\\42700.lyr"
             // gives "42700".
-            string strOff = m_strTemplate.Substring(lastnum+1, name-lastnum-1);
+            string strFileName = m_strTemplate.Substring(lastSlash+1, lastDot-lastSlash-1);
             List<string> area = new List<string>();
-            string[] star = {"42700", "42701", "42702", "42703", "42704", "42706", "42708", "42715"};
-            area.AddRange(star);
+            string[] areaCodes = {"42700", "42701", "42702", "42703", "42704", "42706", "42708", "42715"};
+            area.AddRange(areaCodes);
 
-            if (area.Contains(strOff))
+            if (area.Contains(strFileName))
             {
                 // For the listed templates, symbols are fixed at the current scale. For all
                 // others, a reference scale of 0 lets symbols keep their size at any zoom.

@@ -182,17 +182,17 @@ namespace EgMapTemplate
 
                     for (int i = 0; i <= this.m_hookHelper.FocusMap.LayerCount - 1; i++)
                     {
-                        ILayer iEtAttLayer = this.m_hookHelper.FocusMap.get_Layer(i);
+                        ILayer pLayer = this.m_hookHelper.FocusMap.get_Layer(i);
 
-                        if (pEnvelope.XMax < iEtAttLayer.AreaOfInterest.Envelope.XMax)
-                            pEnvelope.XMax = iEtAttLayer.AreaOfInterest.Envelope.XMax;
-                        if (pEnvelope.YMax < iEtAttLayer.AreaOfInterest.Envelope.YMax)
-                            pEnvelope.YMax = iEtAttLayer.AreaOfInterest.Envelope.YMax;
+                        if (pEnvelope.XMax < pLayer.AreaOfInterest.Envelope.XMax)
+                            pEnvelope.XMax = pLayer.AreaOfInterest.Envelope.XMax;
+                        if (pEnvelope.YMax < pLayer.AreaOfInterest.Envelope.YMax)
+                            pEnvelope.YMax = pLayer.AreaOfInterest.Envelope.YMax;
 
-                        if (pEnvelope.XMin > iEtAttLayer.AreaOfInterest.Envelope.XMin)
-                            pEnvelope.XMin = iEtAttLayer.AreaOfInterest.Envelope.XMin;
-                        if (pEnvelope.YMin > iEtAttLayer.AreaOfInterest.Envelope.YMin)
-                            pEnvelope.YMin = iEtAttLayer.AreaOfInterest.Envelope.YMin;
+                        if (pEnvelope.XMin > pLayer.AreaOfInterest.Envelope.XMin)
+                            pEnvelope.XMin = pLayer.AreaOfInterest.Envelope.XMin;
+                        if (pEnvelope.YMin > pLayer.AreaOfInterest.Envelope.YMin)
+                            pEnvelope.YMin = pLayer.AreaOfInterest.Envelope.YMin;
                     }
                     // Setting the full extent to the union lets the whole set of picked areas be
                     // zoomed to.
@@ -222,25 +222,25 @@ namespace EgMapTemplate
                         // Change Splited #, => EG Lib Type
                         for (int i = 0; i < m_AppExt.PickedItems.Count; i++)
                         {
-                            string strItemType = m_AppExt.PickedItems[i];
+                            string strPickedItem = m_AppExt.PickedItems[i];
 
                             //split item of picked item with #
                             char[] delimiter = new char[] { '#' };
-                            // Entries are expected as ITEM#LOB#TYPE. Missing parts stay empty and
+                            // Entries are expected as AREA#BLOCK#EXT. Missing parts stay empty and
                             // tokens after the third are ignored.
-                            string[] strToken = strItemType.Split(delimiter);
+                            string[] strTokens = strPickedItem.Split(delimiter);
                             int j = 0;
-                            string strITEM_CODE = "";
-                            string strLOB_CODE = "";
-                            string strCODE_TYPE = "";
+                            string strAreaCode = "";
+                            string strBlockNum = "";
+                            string strExtension = "";
                             // Compose ItemList
-                            foreach (string strToke in strToken)
+                            foreach (string strToken in strTokens)
                             {
                                 j++;
 
-                                if (j == 1) { strITEM_CODE = strToke; }
-                                if (j == 2) { strLOB_CODE = strToke; }
-                                if (j == 3) { strCODE_TYPE = strToke; }
+                                if (j == 1) { strAreaCode = strToken; }
+                                if (j == 2) { strBlockNum = strToken; }
+                                if (j == 3) { strExtension = strToken; }
                             }
 
                             string oltString = strItemList;
@@ -249,10 +249,10 @@ namespace EgMapTemplate
                             // becomes "A#BC". Entries are separated by commas, with no trailing
                             // comma.
                             strItemList = oltString +
-                                    strITEM_CODE +
+                                    strAreaCode +
                                     "#" +
-                                    strLOB_CODE +
-                                    strCODE_TYPE;
+                                    strBlockNum +
+                                    strExtension;
 
                             if (i < m_AppExt.PickedItems.Count - 1)
                             {
@@ -263,20 +263,20 @@ namespace EgMapTemplate
                         char[] chrItemList = strItemList.ToCharArray();
                         cEgLib.SetAppPointer(m_app);
 
-                        bool bBrowser = false;
+                        bool bPublishMap = false;
                         EgSettings.CEgSettings settings = null;
                         settings = AppExt.SettingsManager.GetLayerSettings(CommonTypes.E_EG_LAYER.eTEMPLATE);
                         if (settings != null)
-                          settings.GetBoolean("PUBLISHMAP", ref bBrowser);
+                          settings.GetBoolean("PUBLISHMAP", ref bPublishMap);
                         // The library gets the list and the comma delimiter. The publish flag
                         // stays false when no search-layer settings exist.
-                        if (cEgLib.Inspect_Multiple(chrItemList, strSplit.ToCharArray()[0], bBrowser) == true)
+                        if (cEgLib.Inspect_Multiple(chrItemList, strSplit.ToCharArray()[0], bPublishMap) == true)
                         {
-                            IApplication OutApp = m_hookHelper.Hook as IApplication;
+                            IApplication pApp = m_hookHelper.Hook as IApplication;
 
                             // Create New MxdFile
                             EgMxdConverter pEgMxdConverter = new EgMxdConverter();
-                            pEgMxdConverter.APP = OutApp;
+                            pEgMxdConverter.APP = pApp;
                         
                             string strFileName = "";
                             // CreateMXDFile fills strFileName through the ref argument. The
@@ -287,7 +287,7 @@ namespace EgMapTemplate
                             if (bCreateMxd == true)
                             {
 
-                                OutApp.OpenDocument(strFileName);
+                                pApp.OpenDocument(strFileName);
 
                                 // The reference scale is set after the open, on this thread, which
                                 // owns the hook's focus map.
@@ -295,10 +295,10 @@ namespace EgMapTemplate
 
                                 UID BuilderUID = new UIDClass();
                                 BuilderUID.Value = "{bdd92572-5641-470a-b7ce-89e9843642c2}";
-                                CybeVexAppExt m_AppExt2 = m_app.FindExtensionByCLSID(BuilderUID) as CybeVexAppExt;
+                                CybeVexAppExt pBuilderExt = m_app.FindExtensionByCLSID(BuilderUID) as CybeVexAppExt;
                                 // The builder extension is given the converter and is used without
                                 // a null check.
-                                m_AppExt2.MxdConverter = pEgMxdConverter;
+                                pBuilderExt.MxdConverter = pEgMxdConverter;
 
                                 if (pAppExt.SettingsManager.MapBounds.FeetMap == true)
                                 {
@@ -339,8 +339,8 @@ namespace EgMapTemplate
             // the map scale is. For example, 100 gives 1200.
             m_hookHelper.FocusMap.ReferenceScale = 
                 eAppExt.SettingsManager.MapBounds.Scale * 12;
-            IActiveView m_AV2 = m_hookHelper.FocusMap as IActiveView;
-            m_AV2.Refresh();
+            IActiveView pActiveView = m_hookHelper.FocusMap as IActiveView;
+            pActiveView.Refresh();
         }
 
         #endregion

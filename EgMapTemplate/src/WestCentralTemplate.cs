@@ -163,20 +163,20 @@ namespace EgMapTemplate
             }
 
             EgExtensionCommon.EgAppExt cEg = new EgExtensionCommon.EgAppExt();
-            EgExtensionCommon.EgAppExt cEg1 = m_app.FindExtensionByCLSID(cEg.ID) as EgExtensionCommon.EgAppExt;
-            EgWrapper.EgLib m_cEgLib = new EgWrapper.EgLib();
+            EgExtensionCommon.EgAppExt pAppExt = m_app.FindExtensionByCLSID(cEg.ID) as EgExtensionCommon.EgAppExt;
+            EgWrapper.EgLib pEgLib = new EgWrapper.EgLib();
             // Template settings are reloaded only when switching down from the national level.
-            if (cEg1.TempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eExternal)
+            if (pAppExt.TempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eExternal)
             {
-                m_cEgLib.LoadTemplateSettings();
+                pEgLib.LoadTemplateSettings();
             }
             // The level and type are set both in the shared extension and in the library. Each
             // enum value is matched with a short code: 3 for this level and 1 for this type.
-            cEg1.TempLevel = EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eTemplate;
-            m_cEgLib.SetTemplateLevel((short)3);
+            pAppExt.TempLevel = EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eTemplate;
+            pEgLib.SetTemplateLevel((short)3);
 
-            cEg1.TempType = EgExtensionCommon.EgAppExt.E_Template_Type.eGULFMEXICO;
-            m_cEgLib.SetTemplateType((short)1);
+            pAppExt.TempType = EgExtensionCommon.EgAppExt.E_Template_Type.eGULFMEXICO;
+            pEgLib.SetTemplateType((short)1);
 
             EgWrapper.EgLib cEgLib = new EgWrapper.EgLib();
             cEgLib.SetAppPointer(pApp);
