@@ -170,13 +170,12 @@ namespace EgMapTemplate
             {
                 pEgLib.LoadTemplateSettings();
             }
-            // The level and type are set both in the shared extension and in the library. Each
-            // enum value is matched with a short code: 3 for this level and 1 for this type.
+            // The level and type are set both in the shared extension and in the library.
             pAppExt.TempLevel = EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eTemplate;
-            pEgLib.SetTemplateLevel((short)3);
+            pEgLib.SetTemplateLevel((int)EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eTemplate);
 
             pAppExt.TempType = EgExtensionCommon.EgAppExt.E_Template_Type.eGULFMEXICO;
-            pEgLib.SetTemplateType((short)1);
+            pEgLib.SetTemplateType((int)EgExtensionCommon.EgAppExt.E_Template_Type.eGULFMEXICO);
 
             EgWrapper.EgLib cEgLib = new EgWrapper.EgLib();
             cEgLib.SetAppPointer(pApp);
