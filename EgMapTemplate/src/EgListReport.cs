@@ -143,7 +143,7 @@ namespace EgMapTemplate
         /// </summary>
         public void drawEnvelope(ESRI.ArcGIS.Geometry.Point p, double length)
         {
-            IActiveView av = (IActiveView)m_hookHelper.ActiveView;
+            IActiveView av = m_hookHelper.ActiveView;
             IScreenDisplay pScreenDisplay = av.ScreenDisplay;
 
             // The envelope starts at zero size so that setting Width and Height and then CenterAt
@@ -163,7 +163,7 @@ namespace EgMapTemplate
             cl.Blue = 225;
 
             ISimpleLineSymbol sls = new SimpleLineSymbolClass();
-            sls.Color = (IColor)cl;
+            sls.Color = cl;
             sls.Width = 1;
 
             ISimpleFillSymbol symbol = new SimpleFillSymbolClass();
@@ -186,7 +186,7 @@ namespace EgMapTemplate
         private IEnvelope areaAroundPoint(ESRI.ArcGIS.Geometry.Point p, int dist)
         {
             //first calc the scale to get distance
-            IActiveView av = (IActiveView)m_hookHelper.ActiveView;
+            IActiveView av = m_hookHelper.ActiveView;
             tagRECT devFrame = av.ScreenDisplay.DisplayTransformation.DeviceFrame;
             int longPix = devFrame.right - devFrame.left;
             double xWidth = av.ScreenDisplay.DisplayTransformation.VisibleBounds.Width;
@@ -221,7 +221,7 @@ namespace EgMapTemplate
                 IArray id_array = new ESRI.ArcGIS.esriSystem.ArrayClass();
                 IFeatureLayer curLayer = pLayer as IFeatureLayer;
 
-                id_array = ((IIdentify)curLayer).Identify(env as IGeometry);
+                id_array = ((IIdentify)curLayer).Identify(env);
 
                 if (id_array != null)
                 {
@@ -352,7 +352,7 @@ namespace EgMapTemplate
         /// </summary>
         public void identifyFeatures(int x, int y)
         {
-            IActiveView av = (IActiveView)m_hookHelper.ActiveView;
+            IActiveView av = m_hookHelper.ActiveView;
             IEnvelope visibleExtent = av.Extent;
             try
             {
@@ -696,7 +696,7 @@ namespace EgMapTemplate
                             {
                                 // A well pick is WellID#PostUset. Any '@' in the PostUset part is
                                 // turned back into '#' for the library.
-                                string[] split_string = egIdentify.PickedItems[0].ToString().Split(new Char[] { '#' });
+                                string[] split_string = egIdentify.PickedItems[0].Split(new Char[] { '#' });
 
                                 // Initialize the Field(s)
                                 string wellID = "";
@@ -755,7 +755,7 @@ namespace EgMapTemplate
             {
                 if (eLayer == CommonTypes.E_EG_LAYER.eWELLS)
                 {
-                    string[] split_string = strListItems[i].ToString().Split(new Char[] { '#' });
+                    string[] split_string = strListItems[i].Split(new Char[] { '#' });
 
                     // Initialize the Field(s)
                     string wellID = "";
@@ -781,9 +781,9 @@ namespace EgMapTemplate
                     if (!dictWellIDDesc.ContainsKey(newitem))
                     {
                         //  Add the "Well ID" to the Dictionary which contains its own stored value
-                        dictWellIDDesc.Add(newitem, strListItems[i].ToString());
+                        dictWellIDDesc.Add(newitem, strListItems[i]);
 
-                        ToolStripMenuItem newCmd = new System.Windows.Forms.ToolStripMenuItem(newitem.ToString());
+                        ToolStripMenuItem newCmd = new System.Windows.Forms.ToolStripMenuItem(newitem);
                         newMenu.Items.Add(newCmd);
                         newCmd.Click += new System.EventHandler(LRToolStripMenuItem_Click);
                     }
@@ -792,9 +792,9 @@ namespace EgMapTemplate
                 {
                     /* ---- Generic Handler to Parse String & Assign ---- */
                     dictWellIDDesc.Clear();
-                    newitem = strListItems[i].ToString() + " (" + CEgSettings.GetLayerStringFromID(eLayer).ToString() + ")";
+                    newitem = strListItems[i] + " (" + CEgSettings.GetLayerStringFromID(eLayer) + ")";
 
-                    ToolStripMenuItem newCmd = new System.Windows.Forms.ToolStripMenuItem(newitem.ToString());
+                    ToolStripMenuItem newCmd = new System.Windows.Forms.ToolStripMenuItem(newitem);
                     newMenu.Items.Add(newCmd);
                     newCmd.Click += new System.EventHandler(LRToolStripMenuItem_Click);
                     /* -------------------------------------------------- */
@@ -838,7 +838,7 @@ namespace EgMapTemplate
                 bool keyExists = dictWellIDDesc.TryGetValue(newitem, out WellIDString);
                 if (keyExists)
                 {
-                    string[] split_string = WellIDString.ToString().Split(new Char[] { '#' });
+                    string[] split_string = WellIDString.Split(new Char[] { '#' });
 
                     // Initialize the Field(s)
                     string wellID = "";
@@ -888,7 +888,7 @@ namespace EgMapTemplate
             if (dictWellIDDesc.Count > 0)
             {
                 keyExists = dictWellIDDesc.TryGetValue(sender.ToString(), out WellIDString);
-                string[] split_string = WellIDString.ToString().Split(new Char[] { '#' });
+                string[] split_string = WellIDString.Split(new Char[] { '#' });
 
                 if (split_string.Length > 0)
                 {

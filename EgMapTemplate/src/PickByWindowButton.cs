@@ -205,7 +205,7 @@ namespace EgMapTemplate
             }
             else if (eExt.TempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eInspect)
             {
-                string mapTitle = m_app.Document.Title.ToString();
+                string mapTitle = m_app.Document.Title;
                 // A title without ".mxd", such as that of an unsaved document, is the map name as
                 // it stands.
                 string mapName = mapTitle.IndexOf(".mxd") < 0 ? mapTitle : mapTitle.Substring(0, mapTitle.IndexOf(".mxd"));

@@ -372,11 +372,11 @@ if (eTemplateType == EgAppExt.E_Template_Type.eUSAONSHORE)
                                     // A line must split into at least three tokens. The value is
                                     // taken from the third token, since the separator leaves an
                                     // empty second token, for example "name: X".
-                                    if (objInfo[0].ToString().Contains("name"))
+                                    if (objInfo[0].Contains("name"))
                                     {
                                         strAreaName = objInfo[2];
                                     }
-                                    if (objInfo[0].ToString().Contains("projdef"))
+                                    if (objInfo[0].Contains("projdef"))
                                     {
                                         strProjDef = objInfo[2];
                                     }
