@@ -641,8 +641,7 @@ namespace EgMapTemplate
                 EgAppExt pExt = new EgAppExt();
                 EgAppExt pEgExt = m_app.FindExtensionByCLSID(pExt.ID) as EgAppExt;
 
-                EgAppExt.E_TEMPLATE_LEVEL templateLevel = pEgExt.TempLevel;
-                if (templateLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
+                if (pEgExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
                 {
                     EgDispSettings egDispSettings = new EgDispSettings();
                     string workPath = EgUtRegistry.S_GetRegistry(EgUtRegistry.WorkPath, EgUtRegistry.WorkKey, true);
@@ -824,8 +823,7 @@ namespace EgMapTemplate
             {
                 // The menu is placed at the system cursor position from the library, not at the
                 // clicked point that was passed in.
-                System.Drawing.Point curSysPos = cEgLib.GetCurMousePosition();
-                newMenu.Show(curSysPos);
+                newMenu.Show(cEgLib.GetCurMousePosition());
                 newMenu.Focus();
                 newMenu.Enabled = true;
                 newMenu.BringToFront();
@@ -835,8 +833,7 @@ namespace EgMapTemplate
             else
             {
                 String WellIDString = "";
-                bool keyExists = dictWellIDDesc.TryGetValue(newitem, out WellIDString);
-                if (keyExists)
+                if (dictWellIDDesc.TryGetValue(newitem, out WellIDString))
                 {
                     string[] split_string = WellIDString.Split(new Char[] { '#' });
 

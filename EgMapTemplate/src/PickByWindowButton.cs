@@ -260,8 +260,7 @@ namespace EgMapTemplate
 
                 bool bPublishMap = false;
                 EgSettings.CEgSettings egSetting = null;
-                SysaRix.CommonTypes.E_EG_LAYER pSettingLayerType = SysaRix.CommonTypes.E_EG_LAYER.eTEMPLATE;
-                egSetting = AppExt.SettingsManager.GetLayerSettings(pSettingLayerType);
+                egSetting = AppExt.SettingsManager.GetLayerSettings(SysaRix.CommonTypes.E_EG_LAYER.eTEMPLATE);
                 if (egSetting != null)
                 {
                     egSetting.GetBoolean("PUBLISHMAP", ref bPublishMap);

@@ -182,8 +182,7 @@ namespace EgMapTemplate
 
             // The library needs the application pointer before Inspect_Custom runs.
             cEgLib.SetAppPointer(m_app);
-            bool bInspected = cEgLib.Inspect_Custom(bPublishMap);
-            if (bInspected)
+            if (cEgLib.Inspect_Custom(bPublishMap))
             {
                 // Get the hook object from the hookHelper
                 IApplication pApp = m_hookHelper.Hook as IApplication;
@@ -194,9 +193,7 @@ namespace EgMapTemplate
                 // Create the MD File
                 String sMxdFileName = "";
                 // On success the path of the created document is returned through sMxdFileName.
-                bool blCreateOk = cMxdConverter.CreateMXDFile(ref sMxdFileName);
-
-                if(blCreateOk)
+                if(cMxdConverter.CreateMXDFile(ref sMxdFileName))
                 {
                     // Opening the document replaces the focus map, so the units and scale below
                     // are applied to the new map and not the old one.

@@ -80,9 +80,7 @@ namespace EgMapTemplate
 
         public static string GetUID()
         {
-            string GUID = "{5870f26d-4611-4bbb-bfdb-d3c85afaaf1b}";
-
-            return GUID;
+            return "{5870f26d-4611-4bbb-bfdb-d3c85afaaf1b}";
         }
 
         private IHookHelper m_hookHelper = null;
@@ -387,10 +385,9 @@ if (eTemplateType == EgAppExt.E_Template_Type.eUSAONSHORE)
                                 if (strPickedName == strAreaName && strProjDef != "")
                                 {
 
-                                    string templep = strProjDef;
                                     // Int16.Parse throws on a non-numeric or out-of-range projdef
                                     // value.
-                                    pAppExt.SettingsManager.MapBounds.PrimeProj = Int16.Parse(templep);
+                                    pAppExt.SettingsManager.MapBounds.PrimeProj = Int16.Parse(strProjDef);
                                     break;
                                 }
                                 // projdef is cleared after every line. A match therefore needs the

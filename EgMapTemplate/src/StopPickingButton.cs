@@ -243,12 +243,10 @@ namespace EgMapTemplate
                                 if (j == 3) { strExtension = strToken; }
                             }
 
-                            string oltString = strItemList;
-
                             // The second and third tokens are joined with no separator, so "A#B#C"
                             // becomes "A#BC". Entries are separated by commas, with no trailing
                             // comma.
-                            strItemList = oltString +
+                            strItemList = strItemList +
                                     strAreaCode +
                                     "#" +
                                     strBlockNum +
@@ -281,10 +279,7 @@ namespace EgMapTemplate
                             string strFileName = "";
                             // CreateMXDFile fills strFileName through the ref argument. The
                             // document is opened only when the call reports success.
-                            bool bCreateMxd = pEgMxdConverter.CreateMXDFile(ref strFileName);
-
-
-                            if (bCreateMxd == true)
+                            if (pEgMxdConverter.CreateMXDFile(ref strFileName) == true)
                             {
 
                                 pApp.OpenDocument(strFileName);
