@@ -179,8 +179,8 @@ namespace EgMapTemplate
             EgAppExt pAppExt = m_app.FindExtensionByCLSID(AppExt.ID) as EgAppExt;
 
             EgWrapper.EgLib cEgLib = new EgLib();
-            // Stored template settings are reloaded only when the extension is leaving the combo
-            // state. The check must run before TempLevel is overwritten below.
+            // Stored template settings are reloaded only when the extension is leaving the external
+            // level. The check must run before TempLevel is overwritten below.
             if (pAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eExternal)
                 cEgLib.LoadTemplateSettings();
 
@@ -189,7 +189,7 @@ namespace EgMapTemplate
             // assignment is pushed to the library straight after, so the two stay in step.
             cEgLib.SetTemplateLevel((int)pAppExt.TempLevel);
 
-            // Set the Template Type to Fixed
+            // Set the Template Type to Gulf of Mexico
             pAppExt.TempType = EgAppExt.E_Template_Type.eGULFMEXICO;
             cEgLib.SetTemplateType((int)pAppExt.TempType);
             

@@ -117,7 +117,7 @@ namespace EgMapTemplate
                     m_enabled = true;
                     return;
                 }
-                // Every level other than eTEMPLATE_GO disables the command.
+                // Every level other than eInspect disables the command.
                 m_enabled = false;
             }
             else

@@ -167,7 +167,7 @@ namespace EgMapTemplate
             EgAppExt pAppExt = m_app.FindExtensionByCLSID(AppExt.ID) as EgAppExt;
 
             EgWrapper.EgLib cEgLib = new EgLib();
-            // Saved template settings are reloaded only when leaving the combo state. This has to
+            // Saved template settings are reloaded only when leaving the external level. This has to
             // be tested before TempLevel is set to the template state.
             if (pAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eExternal)
                 cEgLib.LoadTemplateSettings();
@@ -177,7 +177,7 @@ namespace EgMapTemplate
             // sides hold the same state.
             cEgLib.SetTemplateLevel((int)pAppExt.TempLevel);
 
-            // Set the Template Type to Fixed
+            // Set the Template Type to Gulf of Mexico
             pAppExt.TempType = EgAppExt.E_Template_Type.eGULFMEXICO;
             cEgLib.SetTemplateType((int)pAppExt.TempType);
         }

@@ -176,7 +176,7 @@ namespace EgMapTemplate
             if( egSettings != null)
             {
                 // The PUBLISHMAP setting decides which data the custom inspection uses. It stays
-                // false when the publish map layer has no settings.
+                // false when the template layer has no settings.
                 egSettings.GetBoolean("PUBLISHMAP", ref bPublishMap);
             }
 

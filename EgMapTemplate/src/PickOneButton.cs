@@ -132,7 +132,7 @@ namespace EgMapTemplate
 
                 EgExtensionCommon.EgAppExt extAppExt = new EgExtensionCommon.EgAppExt();
                 EgExtensionCommon.EgAppExt pAppExt = m_app.FindExtensionByCLSID(extAppExt.ID) as EgAppExt;
-                // This starts every session at the LD level. Only GR_FULL_PLAN and FULL_PLAN are
+                // This starts every session at the blank level. Only eTemplate and eConcession are
                 // acted on in OnMouseUp.
                 pAppExt.TempLevel = EgAppExt.E_TEMPLATE_LEVEL.eBlank;
             }
@@ -174,9 +174,9 @@ namespace EgMapTemplate
         }
         public override void OnMouseUp(int Button, int Shift, int X, int Y)
         {
-            // Each mouse-up advances a two-step flow driven by pAppExt.TempLevel. At GR_FULL_PLAN
-            // it loads the area template and moves to FULL_PLAN. At FULL_PLAN it builds the map
-            // document and moves to GL_FULL_PLAN. Any other level does nothing.
+            // Each mouse-up advances a two-step flow driven by pAppExt.TempLevel. At eTemplate
+            // it loads the area template and moves to eConcession. At eConcession it builds the map
+            // document and moves to eInspect. Any other level does nothing.
             EgIdentifyPickItems identifyPick = new EgIdentifyPickItems(m_hookHelper);         
                    
             List<string> lstIdentifyFields = new List<string>();
@@ -260,7 +260,7 @@ else
                     EgSettings.CEgSettings cSettings = null;
 
                     cSettings = pAppExt.SettingsManager.GetLayerSettings(SysaRix.CommonTypes.E_EG_LAYER.eTEMPLATE);
-                    // If the map-sheet layer has no settings, bSaveTempFiles stays false.
+                    // If the template layer has no settings, bSaveTempFiles stays false.
                     if (cSettings != null)
                         cSettings.GetBoolean("PUBLISHMAP", ref bSaveTempFiles);
 
@@ -273,7 +273,7 @@ else
                         pConverter.APP = pApp;
                         string strMxdFile = "";
                         // The document is opened and the scale applied only when CreateMXDFile
-                        // reports success. Otherwise the level stays at FULL_PLAN so the next
+                        // reports success. Otherwise the level stays at eConcession so the next
                         // click retries the block pick.
                         if (pConverter.CreateMXDFile(ref strMxdFile))
                         {
@@ -342,7 +342,7 @@ if (eTemplateType == EgAppExt.E_Template_Type.eGULFMEXICO)
 
                     AddLayerFile();
 
-                    // The level is advanced even though AddLayerFile may throw. If it throws, the
+                    // The level is advanced after AddLayerFile. If it throws, the
                     // level is not advanced.
                     pAppExt.TempLevel = EgAppExt.E_TEMPLATE_LEVEL.eConcession;
 

@@ -267,7 +267,7 @@ namespace EgMapTemplate
                         if (settings != null)
                           settings.GetBoolean("PUBLISHMAP", ref bPublishMap);
                         // The library gets the list and the comma delimiter. The publish flag
-                        // stays false when no search-layer settings exist.
+                        // stays false when no template-layer settings exist.
                         if (cEgLib.Inspect_Multiple(chrItemList, strSplit.ToCharArray()[0], bPublishMap) == true)
                         {
                             IApplication pApp = m_hookHelper.Hook as IApplication;

@@ -165,7 +165,7 @@ namespace EgMapTemplate
             EgExtensionCommon.EgAppExt cEg = new EgExtensionCommon.EgAppExt();
             EgExtensionCommon.EgAppExt pAppExt = m_app.FindExtensionByCLSID(cEg.ID) as EgExtensionCommon.EgAppExt;
             EgWrapper.EgLib pEgLib = new EgWrapper.EgLib();
-            // Template settings are reloaded only when switching down from the national level.
+            // Template settings are reloaded only when switching down from the external level.
             if (pAppExt.TempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eExternal)
             {
                 pEgLib.LoadTemplateSettings();
