@@ -256,17 +256,17 @@ else
 }
 
                
-                    bool bSaveTempFiles = false;
+                    bool bPublishMap = false;
                     EgSettings.CEgSettings cSettings = null;
 
                     cSettings = pAppExt.SettingsManager.GetLayerSettings(SysaRix.CommonTypes.E_EG_LAYER.eTEMPLATE);
-                    // If the template layer has no settings, bSaveTempFiles stays false.
+                    // If the template layer has no settings, bPublishMap stays false.
                     if (cSettings != null)
-                        cSettings.GetBoolean("PUBLISHMAP", ref bSaveTempFiles);
+                        cSettings.GetBoolean("PUBLISHMAP", ref bPublishMap);
 
                     cEgLib.SetAppPointer(m_app);
 
-                    if (cEgLib.Inspect(delimiters, bSaveTempFiles))
+                    if (cEgLib.Inspect(delimiters, bPublishMap))
                     {
                         IApplication pApp = m_hookHelper.Hook as IApplication;
                         CybeVex.EgMxdConverter pConverter = new CybeVex.EgMxdConverter();
