@@ -37,7 +37,7 @@ namespace EgMapTemplate
         /// when the same feature is reported more than once.
         /// </summary>
         private List<string> m_listPickedItems = new List<string>();
-        private List<string> m_listIdentifyFileds = new List<string>();
+        private List<string> m_listIdentifyFields = new List<string>();
         /// <summary>
         /// This stays true while layers keep returning no hits. The first layer that returns hits
         /// ends the walk over the map's top-level layers.
@@ -79,10 +79,10 @@ namespace EgMapTemplate
             set { m_listPickedItems = value; }
         }
 
-        public List<string> IdentifyFileds
+        public List<string> IdentifyFields
         {
-            get { return m_listIdentifyFileds; }
-            set { m_listIdentifyFileds = value; }
+            get { return m_listIdentifyFields; }
+            set { m_listIdentifyFields = value; }
         }
 
         /// <summary>
@@ -96,7 +96,7 @@ namespace EgMapTemplate
             IRow row = o.Row;
             string pickedItem = "";
             int nField = 0;
-            foreach (string idFiled in m_listIdentifyFileds)
+            foreach (string idField in m_listIdentifyFields)
             {
                 // The '#' goes in before each id field except the first, even when a field before
                 // it matches no column or is empty. A row with no value for the first field then
@@ -106,7 +106,7 @@ namespace EgMapTemplate
 
                 for (int i = 0; i < row.Fields.FieldCount; i++)
                 {
-                    if (row.Fields.get_Field(i).Name.IndexOf(idFiled) != -1)
+                    if (row.Fields.get_Field(i).Name.IndexOf(idField) != -1)
                     {
                         pickedItem += row.get_Value(i).ToString();
                     }
@@ -141,9 +141,9 @@ namespace EgMapTemplate
         /// straight onto the screen display without any screen cache, so the next graphics refresh
         /// erases it.
         /// </summary>
-        public void drawEnvelope(ESRI.ArcGIS.Geometry.Point p, double lenght)
+        public void drawEnvelope(ESRI.ArcGIS.Geometry.Point p, double length)
         {
-            IActiveView av = (IActiveView)m_hookHelper.ActiveView;
+            IActiveView av = m_hookHelper.ActiveView;
             IScreenDisplay pScreenDisplay = av.ScreenDisplay;
 
             // The envelope starts at zero size so that setting Width and Height and then CenterAt
@@ -153,8 +153,8 @@ namespace EgMapTemplate
             env.YMin = 0;
             env.XMax = 0;
             env.YMax = 0;
-            env.Width = lenght;
-            env.Height = lenght;
+            env.Width = length;
+            env.Height = length;
             env.CenterAt(p);
 
             IRgbColor cl = new RgbColorClass();
@@ -163,7 +163,7 @@ namespace EgMapTemplate
             cl.Blue = 225;
 
             ISimpleLineSymbol sls = new SimpleLineSymbolClass();
-            sls.Color = (IColor)cl;
+            sls.Color = cl;
             sls.Width = 1;
 
             ISimpleFillSymbol symbol = new SimpleFillSymbolClass();
@@ -186,24 +186,24 @@ namespace EgMapTemplate
         private IEnvelope areaAroundPoint(ESRI.ArcGIS.Geometry.Point p, int dist)
         {
             //first calc the scale to get distance
-            IActiveView av = (IActiveView)m_hookHelper.ActiveView;
+            IActiveView av = m_hookHelper.ActiveView;
             tagRECT devFrame = av.ScreenDisplay.DisplayTransformation.DeviceFrame;
             int longPix = devFrame.right - devFrame.left;
             double xWidth = av.ScreenDisplay.DisplayTransformation.VisibleBounds.Width;
 
             double unitLength = xWidth / longPix;
-            double mapLenght = unitLength * dist;
+            double mapLength = unitLength * dist;
 
             IEnvelope retEnv = new EnvelopeClass();
             retEnv.XMin = 0;
             retEnv.YMin = 0;
             retEnv.XMax = 0;
             retEnv.YMax = 0;
-            retEnv.Width = mapLenght;
-            retEnv.Height = mapLenght;
+            retEnv.Width = mapLength;
+            retEnv.Height = mapLength;
             retEnv.CenterAt(p);
 
-            drawEnvelope(p, mapLenght);
+            drawEnvelope(p, mapLength);
             return retEnv;
         }
 
@@ -221,7 +221,7 @@ namespace EgMapTemplate
                 IArray id_array = new ESRI.ArcGIS.esriSystem.ArrayClass();
                 IFeatureLayer curLayer = pLayer as IFeatureLayer;
 
-                id_array = ((IIdentify)curLayer).Identify(env as IGeometry);
+                id_array = ((IIdentify)curLayer).Identify(env);
 
                 if (id_array != null)
                 {
@@ -242,7 +242,7 @@ namespace EgMapTemplate
                             // The fields are cleared per hit, so every hit uses only the fields
                             // for its own layer type. m_eLayer then reflects the layer of the last
                             // hit handled.
-                            m_listIdentifyFileds.Clear();
+                            m_listIdentifyFields.Clear();
 
                             if (curBaseSet != null)
                             {
@@ -253,68 +253,68 @@ namespace EgMapTemplate
                                     // The order of the fields added below sets the order of the
                                     // '#'-joined parts. GenerateRpt and the well handling in
                                     // EgListReport split the parts by this position.
-                                    m_listIdentifyFileds.Add("LeaseNum");
+                                    m_listIdentifyFields.Add("LeaseNum");
                                 }
                                 else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eWELLS)
                                 {
-                                    m_listIdentifyFileds.Add("WellID");
-                                    m_listIdentifyFileds.Add("PostUset");
+                                    m_listIdentifyFields.Add("WellID");
+                                    m_listIdentifyFields.Add("PostUset");
                                 }
                                 else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.ePIPELINES)
                                 {
-                                    m_listIdentifyFileds.Add("SegNum");
+                                    m_listIdentifyFields.Add("SegNum");
                                 }
                                 else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eWELLDIRECT)
                                 {
-                                    m_listIdentifyFileds.Add("WellID");
+                                    m_listIdentifyFields.Add("WellID");
                                 }
                                 else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.ePLATFORMS)
                                 {
-                                    m_listIdentifyFileds.Add("ComplexNum");
-                                    m_listIdentifyFileds.Add("StrucNum");
+                                    m_listIdentifyFields.Add("ComplexNum");
+                                    m_listIdentifyFields.Add("StrucNum");
                                 }
                                 else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.ePLANS)
                                 {
-                                    m_listIdentifyFileds.Add("PlanCode");
-                                    m_listIdentifyFileds.Add("CtrlNum");
+                                    m_listIdentifyFields.Add("PlanCode");
+                                    m_listIdentifyFields.Add("CtrlNum");
                                 }
                                 else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.ePROSPECT)
                                 {
-                                    m_listIdentifyFileds.Add("ProsName");
-                                    m_listIdentifyFileds.Add("RefNum");
+                                    m_listIdentifyFields.Add("ProsName");
+                                    m_listIdentifyFields.Add("RefNum");
                                 }
                                 else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eFIELD)
                                 {
-                                    m_listIdentifyFileds.Add("FieldName");
+                                    m_listIdentifyFields.Add("FieldName");
                                 }
                                 else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eSHOTPOINTS2D) 
                                 {
-                                    m_listIdentifyFileds.Add("LineNum");
-                                    m_listIdentifyFileds.Add("Version");
+                                    m_listIdentifyFields.Add("LineNum");
+                                    m_listIdentifyFields.Add("Version");
                                 }
                                 else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eSHOTPOINTS3D)
                                 {
-                                    m_listIdentifyFileds.Add("Survey");
+                                    m_listIdentifyFields.Add("Survey");
                                 }
                                 else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eUNIT)
                                 {
-                                    m_listIdentifyFileds.Add("UnitName");
+                                    m_listIdentifyFields.Add("UnitName");
                                 }
                                 else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eSAND)
                                 {
-                                    m_listIdentifyFileds.Add("SandName");
+                                    m_listIdentifyFields.Add("SandName");
                                 }
                                 else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eRESERVOIR)
                                 {
-                                    m_listIdentifyFileds.Add("ResName");
+                                    m_listIdentifyFields.Add("ResName");
                                 }
                                 else if (curBaseSet.eLayer == CommonTypes.E_EG_LAYER.eLEASEBLOCKS)
                                 {
                                     // A block identifier comes out as area#block#extension.
                                     // GenerateRpt splits it back into these three parts.
-                                    m_listIdentifyFileds.Add("AreaCode");
-                                    m_listIdentifyFileds.Add("BlockNum");
-                                    m_listIdentifyFileds.Add("Extension");
+                                    m_listIdentifyFields.Add("AreaCode");
+                                    m_listIdentifyFields.Add("BlockNum");
+                                    m_listIdentifyFields.Add("Extension");
                                 }
                                 else
                                 {
@@ -352,7 +352,7 @@ namespace EgMapTemplate
         /// </summary>
         public void identifyFeatures(int x, int y)
         {
-            IActiveView av = (IActiveView)m_hookHelper.ActiveView;
+            IActiveView av = m_hookHelper.ActiveView;
             IEnvelope visibleExtent = av.Extent;
             try
             {
@@ -641,8 +641,7 @@ namespace EgMapTemplate
                 EgAppExt pExt = new EgAppExt();
                 EgAppExt pEgExt = m_app.FindExtensionByCLSID(pExt.ID) as EgAppExt;
 
-                EgAppExt.E_TEMPLATE_LEVEL templateLevel = pEgExt.TempLevel;
-                if (templateLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
+                if (pEgExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
                 {
                     EgDispSettings egDispSettings = new EgDispSettings();
                     string workPath = EgUtRegistry.S_GetRegistry(EgUtRegistry.WorkPath, EgUtRegistry.WorkKey, true);
@@ -696,7 +695,7 @@ namespace EgMapTemplate
                             {
                                 // A well pick is WellID#PostUset. Any '@' in the PostUset part is
                                 // turned back into '#' for the library.
-                                string[] split_string = egIdentify.PickedItems[0].ToString().Split(new Char[] { '#' });
+                                string[] split_string = egIdentify.PickedItems[0].Split(new Char[] { '#' });
 
                                 // Initialize the Field(s)
                                 string wellID = "";
@@ -755,7 +754,7 @@ namespace EgMapTemplate
             {
                 if (eLayer == CommonTypes.E_EG_LAYER.eWELLS)
                 {
-                    string[] split_string = strListItems[i].ToString().Split(new Char[] { '#' });
+                    string[] split_string = strListItems[i].Split(new Char[] { '#' });
 
                     // Initialize the Field(s)
                     string wellID = "";
@@ -781,9 +780,9 @@ namespace EgMapTemplate
                     if (!dictWellIDDesc.ContainsKey(newitem))
                     {
                         //  Add the "Well ID" to the Dictionary which contains its own stored value
-                        dictWellIDDesc.Add(newitem, strListItems[i].ToString());
+                        dictWellIDDesc.Add(newitem, strListItems[i]);
 
-                        ToolStripMenuItem newCmd = new System.Windows.Forms.ToolStripMenuItem(newitem.ToString());
+                        ToolStripMenuItem newCmd = new System.Windows.Forms.ToolStripMenuItem(newitem);
                         newMenu.Items.Add(newCmd);
                         newCmd.Click += new System.EventHandler(LRToolStripMenuItem_Click);
                     }
@@ -792,9 +791,9 @@ namespace EgMapTemplate
                 {
                     /* ---- Generic Handler to Parse String & Assign ---- */
                     dictWellIDDesc.Clear();
-                    newitem = strListItems[i].ToString() + " (" + CEgSettings.GetLayerStringFromID(eLayer).ToString() + ")";
+                    newitem = strListItems[i] + " (" + CEgSettings.GetLayerStringFromID(eLayer) + ")";
 
-                    ToolStripMenuItem newCmd = new System.Windows.Forms.ToolStripMenuItem(newitem.ToString());
+                    ToolStripMenuItem newCmd = new System.Windows.Forms.ToolStripMenuItem(newitem);
                     newMenu.Items.Add(newCmd);
                     newCmd.Click += new System.EventHandler(LRToolStripMenuItem_Click);
                     /* -------------------------------------------------- */
@@ -824,8 +823,7 @@ namespace EgMapTemplate
             {
                 // The menu is placed at the system cursor position from the library, not at the
                 // clicked point that was passed in.
-                System.Drawing.Point curSysPos = cEgLib.GetCurMousePosition();
-                newMenu.Show(curSysPos);
+                newMenu.Show(cEgLib.GetCurMousePosition());
                 newMenu.Focus();
                 newMenu.Enabled = true;
                 newMenu.BringToFront();
@@ -835,10 +833,9 @@ namespace EgMapTemplate
             else
             {
                 String WellIDString = "";
-                bool keyExists = dictWellIDDesc.TryGetValue(newitem, out WellIDString);
-                if (keyExists)
+                if (dictWellIDDesc.TryGetValue(newitem, out WellIDString))
                 {
-                    string[] split_string = WellIDString.ToString().Split(new Char[] { '#' });
+                    string[] split_string = WellIDString.Split(new Char[] { '#' });
 
                     // Initialize the Field(s)
                     string wellID = "";
@@ -888,7 +885,7 @@ namespace EgMapTemplate
             if (dictWellIDDesc.Count > 0)
             {
                 keyExists = dictWellIDDesc.TryGetValue(sender.ToString(), out WellIDString);
-                string[] split_string = WellIDString.ToString().Split(new Char[] { '#' });
+                string[] split_string = WellIDString.Split(new Char[] { '#' });
 
                 if (split_string.Length > 0)
                 {
@@ -912,8 +909,8 @@ namespace EgMapTemplate
                 keyExists = true;  // Set to bypass error
 
                 //  NOW HANDLE GENERIC COMPARES ON OTHERS OTHER THAN WELLS!!!
-                int MARKERINDEX = sender.ToString().IndexOf(" (");
-                sIdentify = sender.ToString().Substring(0, MARKERINDEX);
+                int markerIndex = sender.ToString().IndexOf(" (");
+                sIdentify = sender.ToString().Substring(0, markerIndex);
             }
 
             

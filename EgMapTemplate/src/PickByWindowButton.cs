@@ -205,7 +205,7 @@ namespace EgMapTemplate
             }
             else if (eExt.TempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eInspect)
             {
-                string mapTitle = m_app.Document.Title.ToString();
+                string mapTitle = m_app.Document.Title;
                 // A title without ".mxd", such as that of an unsaved document, is the map name as
                 // it stands.
                 string mapName = mapTitle.IndexOf(".mxd") < 0 ? mapTitle : mapTitle.Substring(0, mapTitle.IndexOf(".mxd"));
@@ -260,8 +260,7 @@ namespace EgMapTemplate
 
                 bool bPublishMap = false;
                 EgSettings.CEgSettings egSetting = null;
-                SysaRix.CommonTypes.E_EG_LAYER pSettingLayerType = SysaRix.CommonTypes.E_EG_LAYER.eTEMPLATE;
-                egSetting = AppExt.SettingsManager.GetLayerSettings(pSettingLayerType);
+                egSetting = AppExt.SettingsManager.GetLayerSettings(SysaRix.CommonTypes.E_EG_LAYER.eTEMPLATE);
                 if (egSetting != null)
                 {
                     egSetting.GetBoolean("PUBLISHMAP", ref bPublishMap);
@@ -269,13 +268,13 @@ namespace EgMapTemplate
 
                 if (cEgLib.Inspect_ByWindow(m_pLL.X, m_pLL.Y, m_pUR.X, m_pUR.Y, iPrimeProj, bUSA, bPublishMap) == true)
                 {
-                    IApplication m_pApp = m_hookHelper.Hook as IApplication;
+                    IApplication pApp = m_hookHelper.Hook as IApplication;
                     CybeVex.EgMxdConverter pMxdCvt = new CybeVex.EgMxdConverter();
-                    pMxdCvt.APP = m_pApp;
-                    string inputFVPath = "";
-                    if (pMxdCvt.CreateMXDFile(ref inputFVPath) == true)
+                    pMxdCvt.APP = pApp;
+                    string strMxdFile = "";
+                    if (pMxdCvt.CreateMXDFile(ref strMxdFile) == true)
                     {
-                        m_pApp.OpenDocument(inputFVPath);
+                        pApp.OpenDocument(strMxdFile);
                         // The reference scale is set on this thread, which owns the map, before
                         // the scale and unit settings below.
                         SetReferenceScale();

@@ -80,9 +80,7 @@ namespace EgMapTemplate
 
         public static string GetUID()
         {
-            string GUID = "{5870f26d-4611-4bbb-bfdb-d3c85afaaf1b}";
-
-            return GUID;
+            return "{5870f26d-4611-4bbb-bfdb-d3c85afaaf1b}";
         }
 
         private IHookHelper m_hookHelper = null;
@@ -134,7 +132,7 @@ namespace EgMapTemplate
 
                 EgExtensionCommon.EgAppExt extAppExt = new EgExtensionCommon.EgAppExt();
                 EgExtensionCommon.EgAppExt pAppExt = m_app.FindExtensionByCLSID(extAppExt.ID) as EgAppExt;
-                // This starts every session at the LD level. Only GR_FULL_PLAN and FULL_PLAN are
+                // This starts every session at the blank level. Only eTemplate and eConcession are
                 // acted on in OnMouseUp.
                 pAppExt.TempLevel = EgAppExt.E_TEMPLATE_LEVEL.eBlank;
             }
@@ -176,12 +174,12 @@ namespace EgMapTemplate
         }
         public override void OnMouseUp(int Button, int Shift, int X, int Y)
         {
-            // Each mouse-up advances a two-step flow driven by pAppExt.TempLevel. At GR_FULL_PLAN
-            // it loads the area template and moves to FULL_PLAN. At FULL_PLAN it builds the map
-            // document and moves to GL_FULL_PLAN. Any other level does nothing.
+            // Each mouse-up advances a two-step flow driven by pAppExt.TempLevel. At eTemplate
+            // it loads the area template and moves to eConcession. At eConcession it builds the map
+            // document and moves to eInspect. Any other level does nothing.
             EgIdentifyPickItems identifyPick = new EgIdentifyPickItems(m_hookHelper);         
                    
-            List<string> lstIdentifyFileds = new List<string>();
+            List<string> lstIdentifyFields = new List<string>();
             EgExtensionCommon.EgAppExt extAppExt = new EgExtensionCommon.EgAppExt();
             EgExtensionCommon.EgAppExt pAppExt = m_app.FindExtensionByCLSID(extAppExt.ID) as EgAppExt;
             m_eTempLevel = pAppExt.TempLevel;
@@ -191,16 +189,16 @@ namespace EgMapTemplate
             {
 if (eTemplateType == EgAppExt.E_Template_Type.eGULFMEXICO)
 {
-    lstIdentifyFileds.Add("AreaCode");
-    lstIdentifyFileds.Add("BlockNum");
-    lstIdentifyFileds.Add("Extension");
+    lstIdentifyFields.Add("AreaCode");
+    lstIdentifyFields.Add("BlockNum");
+    lstIdentifyFields.Add("Extension");
 }
 else
 {
-    lstIdentifyFileds.Add("API_ST_CT_CODE");
+    lstIdentifyFields.Add("API_ST_CT_CODE");
 }   
 
-                identifyPick.IdentifyFileds = lstIdentifyFileds;
+                identifyPick.IdentifyFields = lstIdentifyFields;
                 identifyPick.identifyFeatures(X, Y);
                 // m_AppExt is assigned only in OnClick, so the tool must be selected through
                 // OnClick before a pick reaches this line.
@@ -247,46 +245,46 @@ else
     string strjoin=identifyPick.PickedItems[0];
     // The picked code must be at least five characters long, or Substring throws. The first two
     // and the next three characters form the short key.
-    string strarr1=strjoin.Substring(0,2);
-    string strarr2=strjoin.Substring(2,3);
+    string strStateCode=strjoin.Substring(0,2);
+    string strCountyCode=strjoin.Substring(2,3);
     // A leading "48" is replaced by "42" in the short key only. The full code before '#' is left
     // as picked.
-    if (strarr1=="48")
-        strarr1="42";
-    string strjoinfianl=strjoin+"#"+strarr1+strarr2;
-    delimiters = strjoinfianl.ToCharArray(); 
+    if (strStateCode=="48")
+        strStateCode="42";
+    string strJoinFinal=strjoin+"#"+strStateCode+strCountyCode;
+    delimiters = strJoinFinal.ToCharArray(); 
 }
 
                
-                    bool bSaveTempFiles = false;
+                    bool bPublishMap = false;
                     EgSettings.CEgSettings cSettings = null;
 
                     cSettings = pAppExt.SettingsManager.GetLayerSettings(SysaRix.CommonTypes.E_EG_LAYER.eTEMPLATE);
-                    // If the map-sheet layer has no settings, bSaveTempFiles stays false.
+                    // If the template layer has no settings, bPublishMap stays false.
                     if (cSettings != null)
-                        cSettings.GetBoolean("PUBLISHMAP", ref bSaveTempFiles);
+                        cSettings.GetBoolean("PUBLISHMAP", ref bPublishMap);
 
                     cEgLib.SetAppPointer(m_app);
 
-                    if (cEgLib.Inspect(delimiters, bSaveTempFiles))
+                    if (cEgLib.Inspect(delimiters, bPublishMap))
                     {
                         IApplication pApp = m_hookHelper.Hook as IApplication;
                         CybeVex.EgMxdConverter pConverter = new CybeVex.EgMxdConverter();
                         pConverter.APP = pApp;
                         string strMxdFile = "";
                         // The document is opened and the scale applied only when CreateMXDFile
-                        // reports success. Otherwise the level stays at FULL_PLAN so the next
+                        // reports success. Otherwise the level stays at eConcession so the next
                         // click retries the block pick.
                         if (pConverter.CreateMXDFile(ref strMxdFile))
                         {
                             pApp.OpenDocument(strMxdFile);
 
-                            ESRI.ArcGIS.esriSystem.UID uidTemplateTitle = new ESRI.ArcGIS.esriSystem.UIDClass();
-                            uidTemplateTitle.Value = "{bdd92572-5641-470a-b7ce-89e9843642c2}";
+                            ESRI.ArcGIS.esriSystem.UID uidBuilder = new ESRI.ArcGIS.esriSystem.UIDClass();
+                            uidBuilder.Value = "{bdd92572-5641-470a-b7ce-89e9843642c2}";
 
                             // The converter is handed to that extension after the document opens,
                             // so the extension can reach the converter used to build it.
-                            CybeVexAppExt CybeVexAppExt = m_app.FindExtensionByCLSID(uidTemplateTitle) as CybeVexAppExt;
+                            CybeVexAppExt CybeVexAppExt = m_app.FindExtensionByCLSID(uidBuilder) as CybeVexAppExt;
                             CybeVexAppExt.MxdConverter = pConverter;
 
                             ////set map scale to the scale defined in settings
@@ -331,8 +329,8 @@ if (eTemplateType == EgAppExt.E_Template_Type.eGULFMEXICO)
                     strFolder = "\\Template\\USAonShore\\";
                 }
 
-                lstIdentifyFileds.Add(strAreaField);
-                identifyPick.IdentifyFileds = lstIdentifyFileds;
+                lstIdentifyFields.Add(strAreaField);
+                identifyPick.IdentifyFields = lstIdentifyFields;
                 identifyPick.identifyFeatures(X, Y);
                 string strData = SysaRix.EgUtRegistry.S_GetRegistry(SysaRix.EgUtRegistry.HomePath, SysaRix.EgUtRegistry.HomeKey, false);
 
@@ -344,7 +342,7 @@ if (eTemplateType == EgAppExt.E_Template_Type.eGULFMEXICO)
 
                     AddLayerFile();
 
-                    // The level is advanced even though AddLayerFile may throw. If it throws, the
+                    // The level is advanced after AddLayerFile. If it throws, the
                     // level is not advanced.
                     pAppExt.TempLevel = EgAppExt.E_TEMPLATE_LEVEL.eConcession;
 
@@ -352,8 +350,8 @@ if (eTemplateType == EgAppExt.E_Template_Type.eUSAONSHORE)
 
                     {
                         string strAreaName = "";
-                        string strAreaOf = "";
-                        string strTemp = identifyPick.PickedItems[0];
+                        string strProjDef = "";
+                        string strPickedName = identifyPick.PickedItems[0];
                         // template.txt sits beside the state layer files under the registry home path.
                         string strTemplateFile = strData + strFolder + "template.txt";
                         if (File.Exists(strTemplateFile))
@@ -372,31 +370,30 @@ if (eTemplateType == EgAppExt.E_Template_Type.eUSAONSHORE)
                                     // A line must split into at least three tokens. The value is
                                     // taken from the third token, since the separator leaves an
                                     // empty second token, for example "name: X".
-                                    if (objInfo[0].ToString().Contains("name"))
+                                    if (objInfo[0].Contains("name"))
                                     {
                                         strAreaName = objInfo[2];
                                     }
-                                    if (objInfo[0].ToString().Contains("projdef"))
+                                    if (objInfo[0].Contains("projdef"))
                                     {
-                                        strAreaOf = objInfo[2];
+                                        strProjDef = objInfo[2];
                                     }
                                 }
                                 // The pick is upper-cased before comparing, so names in the file
                                 // must be in upper case to match.
-                                strTemp = strTemp.ToUpper();
-                                if (strTemp == strAreaName && strAreaOf != "")
+                                strPickedName = strPickedName.ToUpper();
+                                if (strPickedName == strAreaName && strProjDef != "")
                                 {
 
-                                    string templep = strAreaOf;
                                     // Int16.Parse throws on a non-numeric or out-of-range projdef
                                     // value.
-                                    pAppExt.SettingsManager.MapBounds.PrimeProj = Int16.Parse(templep);
+                                    pAppExt.SettingsManager.MapBounds.PrimeProj = Int16.Parse(strProjDef);
                                     break;
                                 }
                                 // projdef is cleared after every line. A match therefore needs the
                                 // projdef on the same pass that follows the matching name line,
                                 // while the name carries over to later lines.
-                                strAreaOf = "";
+                                strProjDef = "";
                             }
                             objReader.Close();
                         }
@@ -415,17 +412,17 @@ if (eTemplateType == EgAppExt.E_Template_Type.eUSAONSHORE)
             m_hookHelper.FocusMap.AddLayer(pLayerFile.Layer);
             pLayerFile.Close();
 
-            int lastnum=m_strTemplate.LastIndexOf('\\');      
-            int name=m_strTemplate.LastIndexOf('.');
+            int lastSlash=m_strTemplate.LastIndexOf('\\');      
+            int lastDot=m_strTemplate.LastIndexOf('.');
 
             // This is the file name without folder or extension. For example, "...\\42700.lyr"
             // gives "42700".
-            string strOff = m_strTemplate.Substring(lastnum+1, name-lastnum-1);
+            string strFileName = m_strTemplate.Substring(lastSlash+1, lastDot-lastSlash-1);
             List<string> area = new List<string>();
-            string[] star = {"42700", "42701", "42702", "42703", "42704", "42706", "42708", "42715"};
-            area.AddRange(star);
+            string[] areaCodes = {"42700", "42701", "42702", "42703", "42704", "42706", "42708", "42715"};
+            area.AddRange(areaCodes);
 
-            if (area.Contains(strOff))
+            if (area.Contains(strFileName))
             {
                 // For the listed templates, symbols are fixed at the current scale. For all
                 // others, a reference scale of 0 lets symbols keep their size at any zoom.
