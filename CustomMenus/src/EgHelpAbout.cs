@@ -64,8 +64,8 @@ namespace CustomMenus
         public override void OnClick()
         {
             // ShowDialog is modal and blocks the click until the about box is closed.
-            EgAboutBox aab = new EgAboutBox();
-            aab.ShowDialog();
+            EgAboutBox aboutBox = new EgAboutBox();
+            aboutBox.ShowDialog();
         }
     }
 }

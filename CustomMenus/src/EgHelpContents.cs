@@ -105,11 +105,11 @@ namespace CustomMenus
             }
             if (key != null)
                 key.Close();
-            string mystring = homePath + @"\Help\IntGIS.chm";
+            string helpFile = homePath + @"\Help\IntGIS.chm";
 
             // Opens the compiled help file at the named topic; a null parent means no owner
             // window.
-            Help.ShowHelp(null, mystring, @"hlp18pc.htm");
+            Help.ShowHelp(null, helpFile, @"hlp18pc.htm");
         }
     }
 }

@@ -114,32 +114,32 @@ namespace CustomMenus
                 string mpiFile = System.IO.Path.GetFileNameWithoutExtension(currmap) + ".mpi";
                 // The source path is built before the replacements, so it keeps the original
                 // characters.
-                string mpiFile1 = directory + "\\" + mpiFile;
+                string sourceMpiPath = directory + "\\" + mpiFile;
                 mpiFile = mpiFile.Replace('#', '_');
                     mpiFile = mpiFile.Replace(' ', '_');
                    mpiFile = mpiFile.Replace('-', '_'); 
 
-                string egRootRegKey = EgUtRegistry.S_GetRegistry(EgUtRegistry.WorkPath, EgUtRegistry.WorkKey, true);
+                string workDir = EgUtRegistry.S_GetRegistry(EgUtRegistry.WorkPath, EgUtRegistry.WorkKey, true);
                 // The copy goes into Savefiles, where the open handler looks for "<display
                 // name>.mpi".
-                string mpiFile2 = egRootRegKey + "\\Savefiles\\" + mpiFile;
+                string targetMpiPath = workDir + "\\Savefiles\\" + mpiFile;
 
                 // This is an exact string comparison. The copy overwrites any existing target and
                 // throws if the source .mpi is missing.
-                if (!mpiFile1.Equals(mpiFile2))
-                    System.IO.File.Copy(mpiFile1, mpiFile2, true);
+                if (!sourceMpiPath.Equals(targetMpiPath))
+                    System.IO.File.Copy(sourceMpiPath, targetMpiPath, true);
                 
 
                 IApplication application = m_application;
                 EgMxdConverter newmxdConverter = new EgMxdConverter();
                 newmxdConverter.APP = application;
 
-                string mpi = string.Empty;
-                // CreateMXDFile fills mpi with the path of the document to open.
-                bool bl = newmxdConverter.CreateMXDFile(ref mpi);
+                string mxdPath = string.Empty;
+                // CreateMXDFile fills mxdPath with the path of the document to open.
+                bool bl = newmxdConverter.CreateMXDFile(ref mxdPath);
                 if (bl)
                 {
-                    application.OpenDocument(mpi);
+                    application.OpenDocument(mxdPath);
 
                     UID argUID = new UIDClass();
                     argUID.Value = "{bdd92572-5641-470a-b7ce-89e9843642c2}";

@@ -111,14 +111,14 @@ namespace CustomMenus
                     EgMxdConverter newmxdConverter = new EgMxdConverter();
                     newmxdConverter.APP = application;
 
-                    string mpi = string.Empty;
-                    // CreateMXDFile fills mpi with the path that is then opened as the document.
-                    bool bl = newmxdConverter.CreateMXDFile(ref mpi);
+                    string mxdPath = string.Empty;
+                    // CreateMXDFile fills mxdPath with the path that is then opened as the document.
+                    bool bl = newmxdConverter.CreateMXDFile(ref mxdPath);
                     if (bl)
                     {
                         // The converter is handed to the builder extension after opening, so it
                         // keeps the converter that produced this document.
-                        application.OpenDocument(mpi);
+                        application.OpenDocument(mxdPath);
 
                         UID argUID = new UIDClass();
                         // Same CLSID used elsewhere to find the CybeVexAppExt extension.

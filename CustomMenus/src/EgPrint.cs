@@ -168,10 +168,10 @@ namespace CustomMenus
             }
             if (bDiagnostic) MessageBox.Show(@"Map Name => " + sMapName.ToString());
 
-            String s1 = "";
-            s1 = SysaRix.EgUtRegistry.S_GetRegistry(SysaRix.EgUtRegistry.WorkPath, SysaRix.EgUtRegistry.WorkKey, true);
+            String sWorkDir = "";
+            sWorkDir = SysaRix.EgUtRegistry.S_GetRegistry(SysaRix.EgUtRegistry.WorkPath, SysaRix.EgUtRegistry.WorkKey, true);
             // The saved settings are looked up by map name under the work path's savefiles folder.
-            String sSettingsFile = s1 + @"\savefiles\" + sMapName + ".mpi";
+            String sSettingsFile = sWorkDir + @"\savefiles\" + sMapName + ".mpi";
             if (bDiagnostic) MessageBox.Show(@"Settings File => " + sSettingsFile.ToString());
 
 
@@ -298,13 +298,13 @@ namespace CustomMenus
 
             // Output files go to the Output folder under the work path, named after the map
             // without its extension.
-            s1 = @s1 + @"\Output";
+            sWorkDir = @sWorkDir + @"\Output";
 
-            gardetraPrint.WorkDirectory = @s1;
+            gardetraPrint.WorkDirectory = @sWorkDir;
 
-            s1 = @s1 + @"\";
+            sWorkDir = @sWorkDir + @"\";
 
-            gardetraPrint.PrintFileName = @s1 + @sMapName;
+            gardetraPrint.PrintFileName = @sWorkDir + @sMapName;
 
             // Rotation 2 is used when the page is wider than tall, and 1 otherwise, including for
             // a square page.

@@ -98,12 +98,12 @@ namespace CustomMenus
                 EgMxdConverter newmxdConverter = new EgMxdConverter();
                 newmxdConverter.APP = application;
 
-                string mpi = string.Empty;
-                // CreateMXDFile fills mpi with the path of the document to open.
-                bool bl = newmxdConverter.CreateMXDFile(ref mpi);
+                string mxdPath = string.Empty;
+                // CreateMXDFile fills mxdPath with the path of the document to open.
+                bool bl = newmxdConverter.CreateMXDFile(ref mxdPath);
                 if (bl)
                 {
-                        application.OpenDocument(mpi);
+                        application.OpenDocument(mxdPath);
 
                         UID argUID = new UIDClass();
                         argUID.Value = "{bdd92572-5641-470a-b7ce-89e9843642c2}";

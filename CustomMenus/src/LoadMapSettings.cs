@@ -165,16 +165,16 @@ namespace CustomMenus
             EgMxdConverter newmxdConverter = new EgMxdConverter();
             newmxdConverter.APP = application;
 
-            string mpi = string.Empty;
+            string mxdPath = string.Empty;
 
-            string egRootRegKey = EgUtRegistry.S_GetRegistry(EgUtRegistry.WorkPath, EgUtRegistry.WorkKey, true);
-            string mxdDir = egRootRegKey + "\\Savefiles\\";
+            string workDir = EgUtRegistry.S_GetRegistry(EgUtRegistry.WorkPath, EgUtRegistry.WorkKey, true);
+            string saveFilesDir = workDir + "\\Savefiles\\";
  
             string openMpiName = "";
-            if (string.IsNullOrEmpty(mpi))
+            if (string.IsNullOrEmpty(mxdPath))
             {
                 // Looks for "<work root>\Savefiles\<display name>.mpi", for example "eastgom.mpi".
-                openMpiName = mxdDir + displayName + ".mpi";
+                openMpiName = saveFilesDir + displayName + ".mpi";
             }
             else
             {
@@ -216,9 +216,9 @@ namespace CustomMenus
                     paramFile += "\\map_param.txt";
                     try
                     {
-                        StreamWriter sw2 = new StreamWriter(paramFile);
-                        sw2.WriteLine(displayName);
-                        sw2.Close();
+                        StreamWriter sw = new StreamWriter(paramFile);
+                        sw.WriteLine(displayName);
+                        sw.Close();
 
                     }
                     catch (Exception ep)

@@ -149,8 +149,8 @@ namespace CustomMenus
                 if (_currMap != oMapName)
                 {
                     MessageBox.Show("Map name has been changed! The corresponding mpi settings will also be changed.");
-                    string strSettlementPath = EgUtRegistry.S_GetRegistry(EgUtRegistry.WorkPath, EgUtRegistry.WorkKey, true) + @"\Savefiles\";
-                    string strNewMPIPath = strSettlementPath + _currMap + ".mpi";
+                    string strSettingsPath = EgUtRegistry.S_GetRegistry(EgUtRegistry.WorkPath, EgUtRegistry.WorkKey, true) + @"\Savefiles\";
+                    string strNewMPIPath = strSettingsPath + _currMap + ".mpi";
                     // Moves Parcels.mpi to Roads.mpi in the same folder, over a Roads.mpi saved
                     // before. File.Move throws if the source is gone.
                     File.Delete(strNewMPIPath);
