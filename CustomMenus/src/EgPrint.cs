@@ -370,11 +370,11 @@ namespace CustomMenus
             // visible extent is drawn.
             if (bFullMap)
             {
-                m_hookHelper.ActiveView.Output(DeviceContexts.Register(g.GetHdc()), (int)(iDpi), ref DeviceRECT, pAV.FullExtent, null);
+                m_hookHelper.ActiveView.Output(DeviceContexts.Register(g.GetHdc()), iDpi, ref DeviceRECT, pAV.FullExtent, null);
             }
             else
             {
-                m_hookHelper.ActiveView.Output(DeviceContexts.Register(g.GetHdc()), (int)(iDpi), ref DeviceRECT, pAV.Extent, null);
+                m_hookHelper.ActiveView.Output(DeviceContexts.Register(g.GetHdc()), iDpi, ref DeviceRECT, pAV.Extent, null);
             }
             g.ReleaseHdc();
 
@@ -398,7 +398,7 @@ namespace CustomMenus
 
             IActiveView pAV = m_hookHelper.ActiveView;
 
-            int xRes = (int)(iDpi / iRes);
+            int xRes = iDpi / iRes;
 
 
             ESRI.ArcGIS.esriSystem.tagRECT DeviceRECT;
@@ -420,11 +420,11 @@ namespace CustomMenus
 
             if (bFullMap)
             {
-                m_hookHelper.ActiveView.Output(DeviceContexts.Register(g.GetHdc()), (int)(iDpi), ref DeviceRECT, pAV.FullExtent, null);
+                m_hookHelper.ActiveView.Output(DeviceContexts.Register(g.GetHdc()), iDpi, ref DeviceRECT, pAV.FullExtent, null);
             }
             else
             {
-                m_hookHelper.ActiveView.Output(DeviceContexts.Register(g.GetHdc()), (int)(iDpi), ref DeviceRECT, pAV.Extent, null);
+                m_hookHelper.ActiveView.Output(DeviceContexts.Register(g.GetHdc()), iDpi, ref DeviceRECT, pAV.Extent, null);
             }
             g.ReleaseHdc();
             blue.Dispose();
@@ -532,7 +532,7 @@ namespace CustomMenus
 
             PaperWidth = (float)(pEnvelope1.Width / fRetScale);
             PaperHeight = (float)(pEnvelope1.Height / fRetScale);
-            Scale = (float)fRetScale;
+            Scale = fRetScale;
 
             return true;
         }
@@ -567,7 +567,7 @@ namespace CustomMenus
             ESRI.ArcGIS.Carto.IMapSurroundFrame mapSurroundFrame = mapFrame.CreateSurroundFrame(defaultOleProgID as ESRI.ArcGIS.esriSystem.UID, null);
 
             ESRI.ArcGIS.Carto.IElement scaleBarElement = mapSurroundFrame as ESRI.ArcGIS.Carto.IElement;
-            scaleBarElement.Geometry = envelope as ESRI.ArcGIS.Geometry.IGeometry;
+            scaleBarElement.Geometry = envelope;
             // The element is activated on the layout display before it is added, so it can size
             // itself.
             scaleBarElement.Activate(activeView.ScreenDisplay);

@@ -215,7 +215,7 @@ namespace CustomMenus
                     pOper.in_features = pSelectedLayer;
                     pOper.clip_features = MapBound;
 
-                    IFeatureLayer inTable = new FeatureLayerClass() as IFeatureLayer;
+                    IFeatureLayer inTable = new FeatureLayerClass();
                          
                     //separate clip feature layers and original layers
                     ESRI.ArcGIS.Geodatabase.IDataset pSelectedDataSet = pSelectedLayer as ESRI.ArcGIS.Geodatabase.IDataset;
@@ -232,7 +232,7 @@ namespace CustomMenus
                                                        
                     pOper.out_feature_class = pOutputFullName;
 
-                    ESRI.ArcGIS.esriSystem.ITrackCancel pTrackCancel = new CancelTrackerClass() as ESRI.ArcGIS.esriSystem.ITrackCancel;
+                    ESRI.ArcGIS.esriSystem.ITrackCancel pTrackCancel = new CancelTrackerClass();
                     IProgressDialogFactory pPDiagFact = new ProgressDialogFactoryClass();
                     //Create the ProgressDialog. This automatically displays the dialog
                     IStepProgressor pstepp = pPDiagFact.Create(pTrackCancel, m_app.hWnd) as IStepProgressor;
@@ -364,7 +364,7 @@ namespace CustomMenus
 
                     pOper.out_feature_class = pOutputFullName;
 
-                    ESRI.ArcGIS.esriSystem.ITrackCancel pTrackCancel = new CancelTrackerClass() as ESRI.ArcGIS.esriSystem.ITrackCancel;
+                    ESRI.ArcGIS.esriSystem.ITrackCancel pTrackCancel = new CancelTrackerClass();
                     IProgressDialogFactory pPDiagFact = new ProgressDialogFactoryClass();
                     //Create the ProgressDialog. This automatically displays the dialog
                     IStepProgressor pstepp = pPDiagFact.Create(pTrackCancel, m_app.hWnd) as IStepProgressor;
