@@ -230,7 +230,7 @@ namespace CustomMenus
             else if (pAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
             {
 
-                if (bDiagnostic) MessageBox.Show(@"ReadNewSettings " + @sSettingsFile.ToString());
+                if (bDiagnostic) MessageBox.Show(@"ReadNewSettings " + sSettingsFile.ToString());
 
                 EgWrapper.EgLib lib = new EgLib();
                 // Only the ad hoc level takes paper size and scale from the wrapper library; the
@@ -238,7 +238,7 @@ namespace CustomMenus
                 // page.
                 bRet = lib.GetMapOutputParams(ref fPaperWidth, ref fPaperHeight, ref fScale);
 
-                mpi.ReadNewSettings(@sSettingsFile);
+                mpi.ReadNewSettings(sSettingsFile);
                 Boolean bBounded = mpi.MapBounds.XYBounded;
                 Boolean bFeet = mpi.MapBounds.FeetMap;
 
@@ -298,13 +298,13 @@ namespace CustomMenus
 
             // Output files go to the Output folder under the work path, named after the map
             // without its extension.
-            sWorkDir = @sWorkDir + @"\Output";
+            sWorkDir = sWorkDir + @"\Output";
 
-            gardetraPrint.WorkDirectory = @sWorkDir;
+            gardetraPrint.WorkDirectory = sWorkDir;
 
-            sWorkDir = @sWorkDir + @"\";
+            sWorkDir = sWorkDir + @"\";
 
-            gardetraPrint.PrintFileName = @sWorkDir + @sMapName;
+            gardetraPrint.PrintFileName = sWorkDir + sMapName;
 
             // Rotation 2 is used when the page is wider than tall, and 1 otherwise, including for
             // a square page.
