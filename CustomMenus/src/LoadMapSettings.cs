@@ -100,7 +100,7 @@ namespace CustomMenus
             cEgLib.SetAppPointer(m_application);
 
             egappExt.TempLevel = EgAppExt.E_TEMPLATE_LEVEL.eBlank;
-            cEgLib.SetTemplateLevel(0);
+            cEgLib.SetTemplateLevel((int)EgAppExt.E_TEMPLATE_LEVEL.eBlank);
              
             m_strTemplateLevel = "eBlank";
 
@@ -199,7 +199,7 @@ namespace CustomMenus
                     settingsManager.ReadNewSettings(openMpiName);
                     // Only a successful load reads the settings manager and sets library level 5.
                     egappExt.TempLevel = EgAppExt.E_TEMPLATE_LEVEL.eInspect;
-                    cEgLib.SetTemplateLevel(5);
+                    cEgLib.SetTemplateLevel((int)EgAppExt.E_TEMPLATE_LEVEL.eInspect);
                     
                 }
 
