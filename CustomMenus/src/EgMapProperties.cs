@@ -119,9 +119,8 @@ namespace CustomMenus
 
                     EgAppExt pExtSrc = new EgAppExt();
                     EgAppExt pEgAppExt = pApplication.FindExtensionByCLSID(pExtSrc.ID) as EgAppExt;
-                    // Raising the level enables the commands whose Enabled getters check
-                    // TEMP_LEVEL_IEG_AFTER_AUTHORIZATION, such as SaveMapAs and
-                    // EgReferenceScaleClear.
+                    // Raising the level enables the commands whose Enabled getters check eInspect,
+                    // such as SaveMapAs and EgReferenceScaleClear.
                     pEgAppExt.TempLevel = EgAppExt.E_TEMPLATE_LEVEL.eInspect;
                 }
             }

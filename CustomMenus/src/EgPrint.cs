@@ -218,7 +218,7 @@ namespace CustomMenus
             {
 
 
-                // Audience, export and any unlisted template level all size the page from the
+                // Template, external and any unlisted template level all size the page from the
                 // map's own extent and units through CalculateClosed.
                 bRet = CalculateClosed(out fPaperWidth, out fPaperHeight, out fScale);
             }
@@ -233,7 +233,7 @@ namespace CustomMenus
                 if (bDiagnostic) MessageBox.Show(@"ReadNewSettings " + sSettingsFile.ToString());
 
                 EgWrapper.EgLib lib = new EgLib();
-                // Only the ad hoc level takes paper size and scale from the wrapper library; the
+                // Only the inspect level takes paper size and scale from the wrapper library; the
                 // settings file is read afterwards, and its bounds flags are not used to size the
                 // page.
                 bRet = lib.GetMapOutputParams(ref fPaperWidth, ref fPaperHeight, ref fScale);

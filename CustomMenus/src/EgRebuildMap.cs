@@ -18,7 +18,7 @@ using CybeVex;
 namespace CustomMenus
 {
     /// <summary>
-    /// Menu command that rebuilds the data layer and opens the resulting document. It is available
+    /// Menu command that rebuilds all layers and opens the resulting document. It is available
     /// only in inspect mode.
     /// </summary>
     [ClassInterface(ClassInterfaceType.None)]

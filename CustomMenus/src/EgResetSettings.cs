@@ -118,7 +118,7 @@ namespace CustomMenus
                 extApp = m_application.FindExtensionByCLSID(extApp.ID) as EgAppExt;
                 if (extApp == null)
                     return false;
-                // Disabled for the SDE_PUB and NOTCONNECT template levels; every other level
+                // Disabled for the eInspect and eParent template levels; every other level
                 // enables the command.
                 if (extApp.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect ||
                     extApp.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eParent)

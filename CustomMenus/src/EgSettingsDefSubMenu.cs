@@ -64,8 +64,6 @@ namespace CustomMenus
         /// </summary>
         public EgSettingsDefSubMenu()
         {
-            // EgResetSettings is shown here; the other two ProgIDs refer to classes outside this
-            // assembly's shown files.
             AddItem("CustomMenus.EgResetSettings");
             AddItem("CustomMenus.EgSaveSettingsAsDef");
             AddItem("CustomMenus.EgLoadUserDefSettings");

@@ -111,7 +111,7 @@ namespace CustomMenus
         }
 
         /// <summary>
-        /// Enabled only at the SDE_PUB template level, the opposite of the reset and connection
+        /// Enabled only at the eInspect template level, the opposite of the reset and connection
         /// commands.
         /// </summary>
         public override bool Enabled

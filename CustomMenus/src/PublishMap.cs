@@ -102,7 +102,7 @@ namespace CustomMenus
             IApplication pApp = m_hookHelper.Hook as IApplication;
             EgExtensionCommon.EgAppExt pExtSrc = new EgExtensionCommon.EgAppExt();
             EgExtensionCommon.EgAppExt pEgAppExt = pApp.FindExtensionByCLSID(pExtSrc.ID) as EgExtensionCommon.EgAppExt;
-            // Saves the new state as the PUBLISHMAP boolean in the MPI layer settings.
+            // Saves the new state as the PUBLISHMAP boolean in the template layer's settings.
             pEgAppExt.SettingsManager.GetLayerSettings(SysaRix.CommonTypes.E_EG_LAYER.eTEMPLATE).SetBoolean("PUBLISHMAP", m_checked);
         }
 
