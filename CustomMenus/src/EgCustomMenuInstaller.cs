@@ -8,7 +8,7 @@ using System.Windows.Forms;
 
 namespace CustomMenus
 {
-    // Set \"RunInstaller\" attribute to true.
+    // Set "RunInstaller" attribute to true.
     // This is necessary because by default it is set to false. 
     // Installutil.exe looks for types that have this attribute set.
     [RunInstaller(true)]
