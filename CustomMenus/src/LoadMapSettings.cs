@@ -123,9 +123,9 @@ namespace CustomMenus
             if ((documentName.Contains("westcentgom_2") || documentName.Contains("eastgom") || documentName.Contains("index_gom") || documentName.Contains("EG_USA") || documentName.Contains("westcentgom_")) || documentName.Contains("Untitle"))
             {
 
-                IDocumentDirty2 arc = m_application.Document as IDocumentDirty2;
+                IDocumentDirty2 documentDirty = m_application.Document as IDocumentDirty2;
                 
-                arc.SetClean();
+                documentDirty.SetClean();
             }
             return false;
         }
