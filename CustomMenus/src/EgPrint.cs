@@ -168,10 +168,10 @@ namespace CustomMenus
             }
             if (bDiagnostic) MessageBox.Show(@"Map Name => " + sMapName.ToString());
 
-            String s1 = "";
-            s1 = SysaRix.EgUtRegistry.S_GetRegistry(SysaRix.EgUtRegistry.WorkPath, SysaRix.EgUtRegistry.WorkKey, true);
+            String sWorkDir = "";
+            sWorkDir = SysaRix.EgUtRegistry.S_GetRegistry(SysaRix.EgUtRegistry.WorkPath, SysaRix.EgUtRegistry.WorkKey, true);
             // The saved settings are looked up by map name under the work path's savefiles folder.
-            String sSettingsFile = s1 + @"\savefiles\" + sMapName + ".mpi";
+            String sSettingsFile = sWorkDir + @"\savefiles\" + sMapName + ".mpi";
             if (bDiagnostic) MessageBox.Show(@"Settings File => " + sSettingsFile.ToString());
 
 
@@ -218,7 +218,7 @@ namespace CustomMenus
             {
 
 
-                // Audience, export and any unlisted template level all size the page from the
+                // Template, external and any unlisted template level all size the page from the
                 // map's own extent and units through CalculateClosed.
                 bRet = CalculateClosed(out fPaperWidth, out fPaperHeight, out fScale);
             }
@@ -230,15 +230,15 @@ namespace CustomMenus
             else if (pAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
             {
 
-                if (bDiagnostic) MessageBox.Show(@"ReadNewSettings " + @sSettingsFile.ToString());
+                if (bDiagnostic) MessageBox.Show(@"ReadNewSettings " + sSettingsFile.ToString());
 
                 EgWrapper.EgLib lib = new EgLib();
-                // Only the ad hoc level takes paper size and scale from the wrapper library; the
+                // Only the inspect level takes paper size and scale from the wrapper library; the
                 // settings file is read afterwards, and its bounds flags are not used to size the
                 // page.
                 bRet = lib.GetMapOutputParams(ref fPaperWidth, ref fPaperHeight, ref fScale);
 
-                mpi.ReadNewSettings(@sSettingsFile);
+                mpi.ReadNewSettings(sSettingsFile);
                 Boolean bBounded = mpi.MapBounds.XYBounded;
                 Boolean bFeet = mpi.MapBounds.FeetMap;
 
@@ -298,13 +298,13 @@ namespace CustomMenus
 
             // Output files go to the Output folder under the work path, named after the map
             // without its extension.
-            s1 = @s1 + @"\Output";
+            sWorkDir = sWorkDir + @"\Output";
 
-            gardetraPrint.WorkDirectory = @s1;
+            gardetraPrint.WorkDirectory = sWorkDir;
 
-            s1 = @s1 + @"\";
+            sWorkDir = sWorkDir + @"\";
 
-            gardetraPrint.PrintFileName = @s1 + @sMapName;
+            gardetraPrint.PrintFileName = sWorkDir + sMapName;
 
             // Rotation 2 is used when the page is wider than tall, and 1 otherwise, including for
             // a square page.
@@ -370,11 +370,11 @@ namespace CustomMenus
             // visible extent is drawn.
             if (bFullMap)
             {
-                m_hookHelper.ActiveView.Output(DeviceContexts.Register(g.GetHdc()), (int)(iDpi), ref DeviceRECT, pAV.FullExtent, null);
+                m_hookHelper.ActiveView.Output(DeviceContexts.Register(g.GetHdc()), iDpi, ref DeviceRECT, pAV.FullExtent, null);
             }
             else
             {
-                m_hookHelper.ActiveView.Output(DeviceContexts.Register(g.GetHdc()), (int)(iDpi), ref DeviceRECT, pAV.Extent, null);
+                m_hookHelper.ActiveView.Output(DeviceContexts.Register(g.GetHdc()), iDpi, ref DeviceRECT, pAV.Extent, null);
             }
             g.ReleaseHdc();
 
@@ -398,7 +398,7 @@ namespace CustomMenus
 
             IActiveView pAV = m_hookHelper.ActiveView;
 
-            int xRes = (int)(iDpi / iRes);
+            int xRes = iDpi / iRes;
 
 
             ESRI.ArcGIS.esriSystem.tagRECT DeviceRECT;
@@ -420,11 +420,11 @@ namespace CustomMenus
 
             if (bFullMap)
             {
-                m_hookHelper.ActiveView.Output(DeviceContexts.Register(g.GetHdc()), (int)(iDpi), ref DeviceRECT, pAV.FullExtent, null);
+                m_hookHelper.ActiveView.Output(DeviceContexts.Register(g.GetHdc()), iDpi, ref DeviceRECT, pAV.FullExtent, null);
             }
             else
             {
-                m_hookHelper.ActiveView.Output(DeviceContexts.Register(g.GetHdc()), (int)(iDpi), ref DeviceRECT, pAV.Extent, null);
+                m_hookHelper.ActiveView.Output(DeviceContexts.Register(g.GetHdc()), iDpi, ref DeviceRECT, pAV.Extent, null);
             }
             g.ReleaseHdc();
             blue.Dispose();
@@ -532,7 +532,7 @@ namespace CustomMenus
 
             PaperWidth = (float)(pEnvelope1.Width / fRetScale);
             PaperHeight = (float)(pEnvelope1.Height / fRetScale);
-            Scale = (float)fRetScale;
+            Scale = fRetScale;
 
             return true;
         }
@@ -567,7 +567,7 @@ namespace CustomMenus
             ESRI.ArcGIS.Carto.IMapSurroundFrame mapSurroundFrame = mapFrame.CreateSurroundFrame(defaultOleProgID as ESRI.ArcGIS.esriSystem.UID, null);
 
             ESRI.ArcGIS.Carto.IElement scaleBarElement = mapSurroundFrame as ESRI.ArcGIS.Carto.IElement;
-            scaleBarElement.Geometry = envelope as ESRI.ArcGIS.Geometry.IGeometry;
+            scaleBarElement.Geometry = envelope;
             // The element is activated on the layout display before it is added, so it can size
             // itself.
             scaleBarElement.Activate(activeView.ScreenDisplay);

@@ -18,7 +18,7 @@ using CybeVex;
 namespace CustomMenus
 {
     /// <summary>
-    /// Menu command that rebuilds the data layer and opens the resulting document. It is available
+    /// Menu command that rebuilds all layers and opens the resulting document. It is available
     /// only in inspect mode.
     /// </summary>
     [ClassInterface(ClassInterfaceType.None)]
@@ -98,12 +98,12 @@ namespace CustomMenus
                 EgMxdConverter newmxdConverter = new EgMxdConverter();
                 newmxdConverter.APP = application;
 
-                string mpi = string.Empty;
-                // CreateMXDFile fills mpi with the path of the document to open.
-                bool bl = newmxdConverter.CreateMXDFile(ref mpi);
+                string mxdPath = string.Empty;
+                // CreateMXDFile fills mxdPath with the path of the document to open.
+                bool bl = newmxdConverter.CreateMXDFile(ref mxdPath);
                 if (bl)
                 {
-                        application.OpenDocument(mpi);
+                        application.OpenDocument(mxdPath);
 
                         UID argUID = new UIDClass();
                         argUID.Value = "{bdd92572-5641-470a-b7ce-89e9843642c2}";

@@ -100,7 +100,7 @@ namespace CustomMenus
             cEgLib.SetAppPointer(m_application);
 
             egappExt.TempLevel = EgAppExt.E_TEMPLATE_LEVEL.eBlank;
-            cEgLib.SetTemplateLevel(0);
+            cEgLib.SetTemplateLevel((int)EgAppExt.E_TEMPLATE_LEVEL.eBlank);
              
             m_strTemplateLevel = "eBlank";
 
@@ -123,9 +123,9 @@ namespace CustomMenus
             if ((documentName.Contains("westcentgom_2") || documentName.Contains("eastgom") || documentName.Contains("index_gom") || documentName.Contains("EG_USA") || documentName.Contains("westcentgom_")) || documentName.Contains("Untitle"))
             {
 
-                IDocumentDirty2 arc = m_application.Document as IDocumentDirty2;
+                IDocumentDirty2 documentDirty = m_application.Document as IDocumentDirty2;
                 
-                arc.SetClean();
+                documentDirty.SetClean();
             }
             return false;
         }
@@ -165,16 +165,16 @@ namespace CustomMenus
             EgMxdConverter newmxdConverter = new EgMxdConverter();
             newmxdConverter.APP = application;
 
-            string mpi = string.Empty;
+            string mxdPath = string.Empty;
 
-            string egRootRegKey = EgUtRegistry.S_GetRegistry(EgUtRegistry.WorkPath, EgUtRegistry.WorkKey, true);
-            string mxdDir = egRootRegKey + "\\Savefiles\\";
+            string workDir = EgUtRegistry.S_GetRegistry(EgUtRegistry.WorkPath, EgUtRegistry.WorkKey, true);
+            string saveFilesDir = workDir + "\\Savefiles\\";
  
             string openMpiName = "";
-            if (string.IsNullOrEmpty(mpi))
+            if (string.IsNullOrEmpty(mxdPath))
             {
                 // Looks for "<work root>\Savefiles\<display name>.mpi", for example "eastgom.mpi".
-                openMpiName = mxdDir + displayName + ".mpi";
+                openMpiName = saveFilesDir + displayName + ".mpi";
             }
             else
             {
@@ -199,7 +199,7 @@ namespace CustomMenus
                     settingsManager.ReadNewSettings(openMpiName);
                     // Only a successful load reads the settings manager and sets library level 5.
                     egappExt.TempLevel = EgAppExt.E_TEMPLATE_LEVEL.eInspect;
-                    cEgLib.SetTemplateLevel(5);
+                    cEgLib.SetTemplateLevel((int)EgAppExt.E_TEMPLATE_LEVEL.eInspect);
                     
                 }
 
@@ -216,9 +216,9 @@ namespace CustomMenus
                     paramFile += "\\map_param.txt";
                     try
                     {
-                        StreamWriter sw2 = new StreamWriter(paramFile);
-                        sw2.WriteLine(displayName);
-                        sw2.Close();
+                        StreamWriter sw = new StreamWriter(paramFile);
+                        sw.WriteLine(displayName);
+                        sw.Close();
 
                     }
                     catch (Exception ep)
