@@ -752,10 +752,10 @@ namespace EgDockTreeView
             tickmarks.Checked = state;
             LayerOnStateMap.Add(tickmarks.Name, state);
 
-            TreeNode finalBoarder = offshore.Nodes.Add("Final Border", "Final Border");
+            TreeNode finalBorder = offshore.Nodes.Add("Final Border", "Final Border");
             state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eFINALBORDER);
-            finalBoarder.Checked = state;
-            LayerOnStateMap.Add(finalBoarder.Name, state);
+            finalBorder.Checked = state;
+            LayerOnStateMap.Add(finalBorder.Name, state);
 
             // Folder nodes get text only and no key. Find never returns them, and they have no
             // entry in either map.
@@ -783,10 +783,10 @@ namespace EgDockTreeView
             wellPlans.Checked = state;
             LayerOnStateMap.Add(wellPlans.Name, state);
 
-            TreeNode wellPlatfroms = miscWellFolder.Nodes.Add("Platforms", "Platforms");
+            TreeNode wellPlatforms = miscWellFolder.Nodes.Add("Platforms", "Platforms");
             state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.ePLATFORMS);
-            wellPlatfroms.Checked = state;
-            LayerOnStateMap.Add(wellPlatfroms.Name, state);
+            wellPlatforms.Checked = state;
+            LayerOnStateMap.Add(wellPlatforms.Name, state);
 
             TreeNode miscLeaseFolder = offshore.Nodes.Add("Misc Lease Layers");
             TreeNode leaseTermData = miscLeaseFolder.Nodes.Add("Lease Term Data", "Lease Term Data");
@@ -1103,7 +1103,7 @@ namespace EgDockTreeView
                     ExternalMapBoundChooser extMap = new ExternalMapBoundChooser();
                     DialogResult ret = extMap.ShowDialog(this);
 
-                    bool bExitLoop = false;
+                    bool bCancelled = false;
                     if (ret == DialogResult.OK)
                     {
                         if (PrepareForExternalMap(extMap) == false)
@@ -1112,16 +1112,16 @@ namespace EgDockTreeView
                             // Do not check If not sure it will operate properly
                             // This is only for GTG
 
-                            bExitLoop = true;
+                            bCancelled = true;
                         }
                     }
                     else
                     {
                         // User Pressed Cancel on External Map Bound Chooser
-                        bExitLoop = true;
+                        bCancelled = true;
                     }
 
-                    if (bExitLoop)
+                    if (bCancelled)
                     {
                         m_bCurrentLayerOn = false;
                         return;
@@ -1193,11 +1193,11 @@ namespace EgDockTreeView
                             double dMiny = 0;
                             double dMaxx = 0;
                             double dMaxy = 0;
-                            string sMxdPath = SysaRix.EgUtRegistry.S_GetRegistry(SysaRix.EgUtRegistry.WorkPath, SysaRix.EgUtRegistry.WorkKey, true);
+                            string sWorkPath = SysaRix.EgUtRegistry.S_GetRegistry(SysaRix.EgUtRegistry.WorkPath, SysaRix.EgUtRegistry.WorkKey, true);
                             string sDocName = pIMxDoc.FocusMap.Name;
                             // The path depends on the focus map name, for example "<work>\MXD
                             // Files\Shapefiles_Layers\FileFbdrBounds.txt" for a map named Layers.
-                            string sTxtPath = sMxdPath + "\\MXD Files\\Shapefiles_" + sDocName + "\\FileFbdrBounds.txt";
+                            string sTxtPath = sWorkPath + "\\MXD Files\\Shapefiles_" + sDocName + "\\FileFbdrBounds.txt";
                             if (System.IO.File.Exists(sTxtPath))
                             {
                                 using (System.IO.StreamReader streamReader = System.IO.File.OpenText(sTxtPath))
@@ -1290,9 +1290,9 @@ namespace EgDockTreeView
             UID pUID = new UIDClass();
             pUID.Value = "{bdd92572-5641-470a-b7ce-89e9843642c2}";
             CybeVexAppExt pMxdBldrExt = m_app.FindExtensionByCLSID(pUID) as CybeVexAppExt;
-            EgMxdConverter cMXDBldrCC = pMxdBldrExt.MxdConverter;
-            cMXDBldrCC.APP = m_app; 
-            cMXDBldrCC.ConvertSingleLayer(eLayer);
+            EgMxdConverter cMxdConverter = pMxdBldrExt.MxdConverter;
+            cMxdConverter.APP = m_app; 
+            cMxdConverter.ConvertSingleLayer(eLayer);
         }
 
         /// <summary>
@@ -1550,7 +1550,7 @@ namespace EgDockTreeView
                     ExternalMapBoundChooser extMap = new ExternalMapBoundChooser();
                     DialogResult ret = extMap.ShowDialog(this);
 
-                    bool bExitLoop = false;
+                    bool bCancelled = false;
                     if (ret == DialogResult.OK)
                     {
                         if (PrepareForExternalMap(extMap) == false)
@@ -1559,16 +1559,16 @@ namespace EgDockTreeView
                             // Do not check If not sure it will operate properly
                             // This is only for GTG
 
-                            bExitLoop = true;
+                            bCancelled = true;
                         }
                     }
                     else
                     {
                         // User Pressed Cancel on External Map Bound Chooser
-                        bExitLoop = true;
+                        bCancelled = true;
                     }
 
-                    if (bExitLoop)
+                    if (bCancelled)
                     {
                         m_bCurrentLayerOn = false;
                         return;
