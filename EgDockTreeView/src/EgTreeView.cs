@@ -871,8 +871,7 @@ namespace EgDockTreeView
                 return;
             }
 
-            EgAppExt EgExtGlobal = new EgAppExt();
-            EgAppExt egAppExt = m_app.FindExtensionByCLSID(EgExtGlobal.ID) as EgAppExt;
+            EgAppExt egAppExt = m_app.FindExtensionByCLSID(new EgAppExt().ID) as EgAppExt;
             // Rebuild is offered only at the onshore template level.
             if (egAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
             {
@@ -930,8 +929,7 @@ namespace EgDockTreeView
 
             currSelTreeNode = e.Node;
 
-            EgAppExt EgExtGlobal = new EgAppExt();
-            EgAppExt egAppExt = m_app.FindExtensionByCLSID(EgExtGlobal.ID) as EgAppExt;
+            EgAppExt egAppExt = m_app.FindExtensionByCLSID(new EgAppExt().ID) as EgAppExt;
 
             if (eLayer != E_EG_LAYER.eBEGIN)
             {
@@ -1020,8 +1018,7 @@ namespace EgDockTreeView
                 bOK = m_cEgLib.Config_Dialog(m_currSelLayer);
                 if (bOK == true)
                 {
-                    EgAppExt EgExtGlobal = new EgAppExt();
-                    EgAppExt egAppExt = m_app.FindExtensionByCLSID(EgExtGlobal.ID) as EgAppExt;
+                    EgAppExt egAppExt = m_app.FindExtensionByCLSID(new EgAppExt().ID) as EgAppExt;
                     if (egAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
                     {
                         CreateMXDLayer(m_currSelLayer);
@@ -1046,8 +1043,7 @@ namespace EgDockTreeView
                 m_cEgLib.SetEGLayerOn(m_currSelLayer, false);
                 currSelTreeNode.Checked = false;
 
-                EgAppExt EgExtGlobal = new EgAppExt();
-                EgAppExt egAppExt = m_app.FindExtensionByCLSID(EgExtGlobal.ID) as EgAppExt;
+                EgAppExt egAppExt = m_app.FindExtensionByCLSID(new EgAppExt().ID) as EgAppExt;
                 if (egAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
                 {
                     IMxDocument pIMxDoc = m_app.Document as IMxDocument;
@@ -1087,8 +1083,7 @@ namespace EgDockTreeView
             bool bFoundLayerInDoc = false;
             if (m_currSelLayer != E_EG_LAYER.eBEGIN)
             {
-                EgAppExt EgExtGlobal = new EgAppExt();
-                EgAppExt egAppExt = m_app.FindExtensionByCLSID(EgExtGlobal.ID) as EgAppExt;
+                EgAppExt egAppExt = m_app.FindExtensionByCLSID(new EgAppExt().ID) as EgAppExt;
 
                 // The map is set to on before any dialog. The cancel paths return without changing
                 // it, and the click handler restores it on failure.
@@ -1539,8 +1534,7 @@ namespace EgDockTreeView
         {
             if (m_currSelLayer != E_EG_LAYER.eBEGIN)
             {
-                EgAppExt EgExtGlobal = new EgAppExt();
-                EgAppExt egAppExt = m_app.FindExtensionByCLSID(EgExtGlobal.ID) as EgAppExt;
+                EgAppExt egAppExt = m_app.FindExtensionByCLSID(new EgAppExt().ID) as EgAppExt;
 
                 LayerOnStateMap.Remove(currSelTreeNode.Name);
                 LayerOnStateMap.Add(currSelTreeNode.Name, true);
