@@ -864,7 +864,7 @@ namespace EgDockTreeView
         private void treeView1_NodeMouseDoubleClick(object sender, TreeNodeMouseClickEventArgs e)
         {
             // check if top tree nodes
-            string strNodeCaption = e.Node.Text.ToString();
+            string strNodeCaption = e.Node.Text;
             // The two root folders map to no layer and have no menu actions.
             if (strNodeCaption == "Offshore" || strNodeCaption == "Onshore")
             {
@@ -910,7 +910,7 @@ namespace EgDockTreeView
         public void treeView1_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
         {
             // check if top tree nodes
-            string strNodeCaption = e.Node.Text.ToString();
+            string strNodeCaption = e.Node.Text;
             if (strNodeCaption == "Offshore" || strNodeCaption == "Onshore")
             {
                 return;
