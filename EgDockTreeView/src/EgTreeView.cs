@@ -872,7 +872,7 @@ namespace EgDockTreeView
             }
 
             EgAppExt egAppExt = m_app.FindExtensionByCLSID(new EgAppExt().ID) as EgAppExt;
-            // Rebuild is offered only at the onshore template level.
+            // Rebuild is offered only at the inspect template level.
             if (egAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
             {
                 rebuildToolStripMenuItem.Enabled = true;
@@ -923,7 +923,7 @@ namespace EgDockTreeView
 
             EgSettings.CEgSettings cCommon = new EgSettings.CEgSettings();
 
-            // Node text is used as the layer name, so folder captions fall through to eLag.
+            // Node text is used as the layer name, so folder captions fall through to eBEGIN.
             eLayer = cCommon.GetLayerIDFromString(strNodeCaption);
             m_currSelLayer = eLayer;
 
@@ -1006,7 +1006,7 @@ namespace EgDockTreeView
         }
 
         /// <summary>
-        /// Opens the library's configuration dialog for the selected layer. At onshore level a
+        /// Opens the library's configuration dialog for the selected layer. At inspect level a
         /// confirmed dialog also regenerates the map layer, so the change shows at once.
         /// </summary>
         private void configureToolStripMenuItem_MouseUp(object sender, MouseEventArgs e)
@@ -1028,7 +1028,7 @@ namespace EgDockTreeView
         }
 
         /// <summary>
-        /// Marks the layer off in the map, the library and the checkbox. At onshore level it also
+        /// Marks the layer off in the map, the library and the checkbox. At inspect level it also
         /// hides the first map layer whose name contains the layer's string, then refreshes the
         /// view and table of contents.
         /// </summary>
@@ -1076,7 +1076,7 @@ namespace EgDockTreeView
         /// <summary>
         /// Turns the selected layer on. At GTG level the user first picks map bounds, and
         /// cancelling sets m_bCurrentLayerOn to false so the click handler reverts the checkbox. On
-        /// success at onshore level, the existing map layer is shown or a new one is created.
+        /// success at inspect level, the existing map layer is shown or a new one is created.
         /// </summary>
         private void onToolStripMenuItem_MouseUp(object sender, MouseEventArgs e)
         {
