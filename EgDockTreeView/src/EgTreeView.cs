@@ -752,10 +752,10 @@ namespace EgDockTreeView
             tickmarks.Checked = state;
             LayerOnStateMap.Add(tickmarks.Name, state);
 
-            TreeNode finalBoarder = offshore.Nodes.Add("Final Border", "Final Border");
+            TreeNode finalBorder = offshore.Nodes.Add("Final Border", "Final Border");
             state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.eFINALBORDER);
-            finalBoarder.Checked = state;
-            LayerOnStateMap.Add(finalBoarder.Name, state);
+            finalBorder.Checked = state;
+            LayerOnStateMap.Add(finalBorder.Name, state);
 
             // Folder nodes get text only and no key. Find never returns them, and they have no
             // entry in either map.
@@ -783,10 +783,10 @@ namespace EgDockTreeView
             wellPlans.Checked = state;
             LayerOnStateMap.Add(wellPlans.Name, state);
 
-            TreeNode wellPlatfroms = miscWellFolder.Nodes.Add("Platforms", "Platforms");
+            TreeNode wellPlatforms = miscWellFolder.Nodes.Add("Platforms", "Platforms");
             state = m_cEgLib.GetEGLayerOn(E_EG_LAYER.ePLATFORMS);
-            wellPlatfroms.Checked = state;
-            LayerOnStateMap.Add(wellPlatfroms.Name, state);
+            wellPlatforms.Checked = state;
+            LayerOnStateMap.Add(wellPlatforms.Name, state);
 
             TreeNode miscLeaseFolder = offshore.Nodes.Add("Misc Lease Layers");
             TreeNode leaseTermData = miscLeaseFolder.Nodes.Add("Lease Term Data", "Lease Term Data");
@@ -864,16 +864,15 @@ namespace EgDockTreeView
         private void treeView1_NodeMouseDoubleClick(object sender, TreeNodeMouseClickEventArgs e)
         {
             // check if top tree nodes
-            string strNodeCaption = e.Node.Text.ToString();
+            string strNodeCaption = e.Node.Text;
             // The two root folders map to no layer and have no menu actions.
             if (strNodeCaption == "Offshore" || strNodeCaption == "Onshore")
             {
                 return;
             }
 
-            EgAppExt EgExtGlobal = new EgAppExt();
-            EgAppExt egAppExt = m_app.FindExtensionByCLSID(EgExtGlobal.ID) as EgAppExt;
-            // Rebuild is offered only at the onshore template level.
+            EgAppExt egAppExt = m_app.FindExtensionByCLSID(new EgAppExt().ID) as EgAppExt;
+            // Rebuild is offered only at the inspect template level.
             if (egAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
             {
                 rebuildToolStripMenuItem.Enabled = true;
@@ -911,7 +910,7 @@ namespace EgDockTreeView
         public void treeView1_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
         {
             // check if top tree nodes
-            string strNodeCaption = e.Node.Text.ToString();
+            string strNodeCaption = e.Node.Text;
             if (strNodeCaption == "Offshore" || strNodeCaption == "Onshore")
             {
                 return;
@@ -924,14 +923,13 @@ namespace EgDockTreeView
 
             EgSettings.CEgSettings cCommon = new EgSettings.CEgSettings();
 
-            // Node text is used as the layer name, so folder captions fall through to eLag.
+            // Node text is used as the layer name, so folder captions fall through to eBEGIN.
             eLayer = cCommon.GetLayerIDFromString(strNodeCaption);
             m_currSelLayer = eLayer;
 
             currSelTreeNode = e.Node;
 
-            EgAppExt EgExtGlobal = new EgAppExt();
-            EgAppExt egAppExt = m_app.FindExtensionByCLSID(EgExtGlobal.ID) as EgAppExt;
+            EgAppExt egAppExt = m_app.FindExtensionByCLSID(new EgAppExt().ID) as EgAppExt;
 
             if (eLayer != E_EG_LAYER.eBEGIN)
             {
@@ -1008,7 +1006,7 @@ namespace EgDockTreeView
         }
 
         /// <summary>
-        /// Opens the library's configuration dialog for the selected layer. At onshore level a
+        /// Opens the library's configuration dialog for the selected layer. At inspect level a
         /// confirmed dialog also regenerates the map layer, so the change shows at once.
         /// </summary>
         private void configureToolStripMenuItem_MouseUp(object sender, MouseEventArgs e)
@@ -1020,8 +1018,7 @@ namespace EgDockTreeView
                 bOK = m_cEgLib.Config_Dialog(m_currSelLayer);
                 if (bOK == true)
                 {
-                    EgAppExt EgExtGlobal = new EgAppExt();
-                    EgAppExt egAppExt = m_app.FindExtensionByCLSID(EgExtGlobal.ID) as EgAppExt;
+                    EgAppExt egAppExt = m_app.FindExtensionByCLSID(new EgAppExt().ID) as EgAppExt;
                     if (egAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
                     {
                         CreateMXDLayer(m_currSelLayer);
@@ -1031,7 +1028,7 @@ namespace EgDockTreeView
         }
 
         /// <summary>
-        /// Marks the layer off in the map, the library and the checkbox. At onshore level it also
+        /// Marks the layer off in the map, the library and the checkbox. At inspect level it also
         /// hides the first map layer whose name contains the layer's string, then refreshes the
         /// view and table of contents.
         /// </summary>
@@ -1046,8 +1043,7 @@ namespace EgDockTreeView
                 m_cEgLib.SetEGLayerOn(m_currSelLayer, false);
                 currSelTreeNode.Checked = false;
 
-                EgAppExt EgExtGlobal = new EgAppExt();
-                EgAppExt egAppExt = m_app.FindExtensionByCLSID(EgExtGlobal.ID) as EgAppExt;
+                EgAppExt egAppExt = m_app.FindExtensionByCLSID(new EgAppExt().ID) as EgAppExt;
                 if (egAppExt.TempLevel == EgAppExt.E_TEMPLATE_LEVEL.eInspect)
                 {
                     IMxDocument pIMxDoc = m_app.Document as IMxDocument;
@@ -1080,15 +1076,14 @@ namespace EgDockTreeView
         /// <summary>
         /// Turns the selected layer on. At GTG level the user first picks map bounds, and
         /// cancelling sets m_bCurrentLayerOn to false so the click handler reverts the checkbox. On
-        /// success at onshore level, the existing map layer is shown or a new one is created.
+        /// success at inspect level, the existing map layer is shown or a new one is created.
         /// </summary>
         private void onToolStripMenuItem_MouseUp(object sender, MouseEventArgs e)
         {
             bool bFoundLayerInDoc = false;
             if (m_currSelLayer != E_EG_LAYER.eBEGIN)
             {
-                EgAppExt EgExtGlobal = new EgAppExt();
-                EgAppExt egAppExt = m_app.FindExtensionByCLSID(EgExtGlobal.ID) as EgAppExt;
+                EgAppExt egAppExt = m_app.FindExtensionByCLSID(new EgAppExt().ID) as EgAppExt;
 
                 // The map is set to on before any dialog. The cancel paths return without changing
                 // it, and the click handler restores it on failure.
@@ -1103,7 +1098,7 @@ namespace EgDockTreeView
                     ExternalMapBoundChooser extMap = new ExternalMapBoundChooser();
                     DialogResult ret = extMap.ShowDialog(this);
 
-                    bool bExitLoop = false;
+                    bool bCancelled = false;
                     if (ret == DialogResult.OK)
                     {
                         if (PrepareForExternalMap(extMap) == false)
@@ -1112,16 +1107,16 @@ namespace EgDockTreeView
                             // Do not check If not sure it will operate properly
                             // This is only for GTG
 
-                            bExitLoop = true;
+                            bCancelled = true;
                         }
                     }
                     else
                     {
                         // User Pressed Cancel on External Map Bound Chooser
-                        bExitLoop = true;
+                        bCancelled = true;
                     }
 
-                    if (bExitLoop)
+                    if (bCancelled)
                     {
                         m_bCurrentLayerOn = false;
                         return;
@@ -1193,11 +1188,11 @@ namespace EgDockTreeView
                             double dMiny = 0;
                             double dMaxx = 0;
                             double dMaxy = 0;
-                            string sMxdPath = SysaRix.EgUtRegistry.S_GetRegistry(SysaRix.EgUtRegistry.WorkPath, SysaRix.EgUtRegistry.WorkKey, true);
+                            string sWorkPath = SysaRix.EgUtRegistry.S_GetRegistry(SysaRix.EgUtRegistry.WorkPath, SysaRix.EgUtRegistry.WorkKey, true);
                             string sDocName = pIMxDoc.FocusMap.Name;
                             // The path depends on the focus map name, for example "<work>\MXD
                             // Files\Shapefiles_Layers\FileFbdrBounds.txt" for a map named Layers.
-                            string sTxtPath = sMxdPath + "\\MXD Files\\Shapefiles_" + sDocName + "\\FileFbdrBounds.txt";
+                            string sTxtPath = sWorkPath + "\\MXD Files\\Shapefiles_" + sDocName + "\\FileFbdrBounds.txt";
                             if (System.IO.File.Exists(sTxtPath))
                             {
                                 using (System.IO.StreamReader streamReader = System.IO.File.OpenText(sTxtPath))
@@ -1290,9 +1285,9 @@ namespace EgDockTreeView
             UID pUID = new UIDClass();
             pUID.Value = "{bdd92572-5641-470a-b7ce-89e9843642c2}";
             CybeVexAppExt pMxdBldrExt = m_app.FindExtensionByCLSID(pUID) as CybeVexAppExt;
-            EgMxdConverter cMXDBldrCC = pMxdBldrExt.MxdConverter;
-            cMXDBldrCC.APP = m_app; 
-            cMXDBldrCC.ConvertSingleLayer(eLayer);
+            EgMxdConverter cMxdConverter = pMxdBldrExt.MxdConverter;
+            cMxdConverter.APP = m_app; 
+            cMxdConverter.ConvertSingleLayer(eLayer);
         }
 
         /// <summary>
@@ -1539,8 +1534,7 @@ namespace EgDockTreeView
         {
             if (m_currSelLayer != E_EG_LAYER.eBEGIN)
             {
-                EgAppExt EgExtGlobal = new EgAppExt();
-                EgAppExt egAppExt = m_app.FindExtensionByCLSID(EgExtGlobal.ID) as EgAppExt;
+                EgAppExt egAppExt = m_app.FindExtensionByCLSID(new EgAppExt().ID) as EgAppExt;
 
                 LayerOnStateMap.Remove(currSelTreeNode.Name);
                 LayerOnStateMap.Add(currSelTreeNode.Name, true);
@@ -1550,7 +1544,7 @@ namespace EgDockTreeView
                     ExternalMapBoundChooser extMap = new ExternalMapBoundChooser();
                     DialogResult ret = extMap.ShowDialog(this);
 
-                    bool bExitLoop = false;
+                    bool bCancelled = false;
                     if (ret == DialogResult.OK)
                     {
                         if (PrepareForExternalMap(extMap) == false)
@@ -1559,16 +1553,16 @@ namespace EgDockTreeView
                             // Do not check If not sure it will operate properly
                             // This is only for GTG
 
-                            bExitLoop = true;
+                            bCancelled = true;
                         }
                     }
                     else
                     {
                         // User Pressed Cancel on External Map Bound Chooser
-                        bExitLoop = true;
+                        bCancelled = true;
                     }
 
-                    if (bExitLoop)
+                    if (bCancelled)
                     {
                         m_bCurrentLayerOn = false;
                         return;
