@@ -708,17 +708,17 @@ namespace CybeVex
                     pLayerConverter = new EgLayerProspectConverter();
                     break;
                 case E_EG_LAYER.eFIELD:
-                    pLayerConverter = new EgLayerFiledBaseConverter();
+                    pLayerConverter = new EgLayerFieldBaseConverter();
                     break;
 
                 case E_EG_LAYER.eFIELDBLK:
-                    pLayerConverter = new EgLayerFiledBaseConverter();
+                    pLayerConverter = new EgLayerFieldBaseConverter();
                     break;
                 case E_EG_LAYER.eRESERVOIR:
-                    pLayerConverter = new EgLayerFiledBaseConverter();
+                    pLayerConverter = new EgLayerFieldBaseConverter();
                     break;
                 case E_EG_LAYER.eSAND:
-                    pLayerConverter = new EgLayerFiledBaseConverter();
+                    pLayerConverter = new EgLayerFieldBaseConverter();
                     break;
                 case E_EG_LAYER.eSHOTPOINTS2D:
                     pLayerConverter = new EgLayer2DshotpointConverter();
@@ -757,7 +757,7 @@ namespace CybeVex
                     pLayerConverter = new EgLayerStatelineConverter();
                     break;
                 case E_EG_LAYER.eCOUNTYLINE:
-                    pLayerConverter = new EgLayerCountylineCOnverter();
+                    pLayerConverter = new EgLayerCountylineConverter();
                     break;
                 case E_EG_LAYER.eTWNSEC:
                     pLayerConverter = new EgLayerTwnSecConverter();

@@ -12,7 +12,7 @@ namespace CybeVex
     /// Styles county lines as polylines and county name points as labels only; any other shapefile
     /// kind is ignored.
     /// </summary>
-    class EgLayerCountylineCOnverter : EgLayerConverter
+    class EgLayerCountylineConverter : EgLayerConverter
     {
         public override void Convert()
         {

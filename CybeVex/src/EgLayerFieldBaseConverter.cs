@@ -14,7 +14,7 @@ namespace CybeVex
     /// Handles lease and unit layers: polygon variants are filled and outlined, and point variants
     /// get near-invisible markers with optional text labels.
     /// </summary>
-    class EgLayerFiledBaseConverter : EgLayerConverter
+    class EgLayerFieldBaseConverter : EgLayerConverter
     {
         public override void Convert()
         {
