@@ -121,7 +121,7 @@ namespace CybeVex
             m_dicProjection.Add(75, 3102);
 
             // Keys 103 to 122 also get their linear unit replaced by the survey foot in
-            // CreatePrjSpatialRefrence.
+            // CreatePrjSpatialReference.
             m_dicProjection.Add(103, 26703);
             m_dicProjection.Add(104, 26704);
             m_dicProjection.Add(105, 26705);
@@ -219,7 +219,7 @@ namespace CybeVex
         /// Returns NAD 1927 geographic coordinates with default resolution and tolerance; no
         /// instance state is used.
         /// </summary>
-        public ESRI.ArcGIS.Geometry.ISpatialReference CreateGeoSpatialRefrence()
+        public ESRI.ArcGIS.Geometry.ISpatialReference CreateGeoSpatialReference()
         {
             ESRI.ArcGIS.Geometry.ISpatialReferenceFactory srFactory = new ESRI.ArcGIS.Geometry.SpatialReferenceEnvironmentClass();
             // NAD 27
@@ -238,7 +238,7 @@ namespace CybeVex
             return clsSpatialReference as ISpatialReference;
         }
 
-        public ESRI.ArcGIS.Geometry.ISpatialReference CreatePrjSpatialRefrence()
+        public ESRI.ArcGIS.Geometry.ISpatialReference CreatePrjSpatialReference()
         {
             int nCode = 0;
             ESRI.ArcGIS.Geometry.ISpatialReferenceFactory srFactory = new ESRI.ArcGIS.Geometry.SpatialReferenceEnvironmentClass();

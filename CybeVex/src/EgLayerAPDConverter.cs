@@ -472,11 +472,11 @@ namespace CybeVex
             for (int i = 0; i < nTotalWell; i++)
             {
                 IFeature aFeature = featureClass.GetFeature(i);
-                string wlTp = aFeature.get_Value(nIndex).ToString();
+                string wellType = aFeature.get_Value(nIndex).ToString();
 
-                if (!strList.Contains(wlTp))
+                if (!strList.Contains(wellType))
                 {
-                    strList.Add(wlTp);
+                    strList.Add(wellType);
                 }
 
                 System.Runtime.InteropServices.Marshal.ReleaseComObject(aFeature);

@@ -131,11 +131,11 @@ namespace CybeVex
 
         /// <summary>
         /// Joins the label expressions for the item IDs stored under sPost\strMoniker, in stored
-        /// order, with strSeperator between them and strSpace only once at the very start. For
+        /// order, with strSeparator between them and strSpace only once at the very start. For
         /// example, IDs OPERATOR and STATUS with the lease arguments give
         /// "vbnewline&amp;[OpName]&amp;vbnewline&amp;[Status]".
         /// </summary>
-        protected string BuildTextExpression(string strMoniker, string strSeperator, string strSpace)
+        protected string BuildTextExpression(string strMoniker, string strSeparator, string strSpace)
         {
             string strExpression = "";
             // set the space (only at beginning)
@@ -156,7 +156,7 @@ namespace CybeVex
                     // The separator goes only between accepted items, never before the first one
                     // or after the last.
                     if (!bFirstItem)
-                        strExpression += strSeperator;
+                        strExpression += strSeparator;
                     bFirstItem = false;
                     strExpression += sProp;
                 }
@@ -178,12 +178,12 @@ namespace CybeVex
         /// </summary>
         public bool IsShapeFileExisted(string strShapeFilename)
         {
-            bool bExsit = false;
+            bool bExists = false;
             string shpFolder = EgColor.GetShpAttributeFileName();
             string shpFilename = @shpFolder + "\\" + strShapeFilename + ".shp";
             if (System.IO.File.Exists(shpFilename))
-                bExsit = true;
-            return bExsit;
+                bExists = true;
+            return bExists;
         }
         #endregion // public member functions
 

@@ -101,15 +101,15 @@ namespace CybeVex
                 pDispLabel.PointPlacement = GetPointPlace(strTextPos);
 
                 // 0 is passed for every template except the small one, which gets 500000.
-                int nScaleDenomitor = 0;
+                int nScaleDenominator = 0;
                 if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)//Small template.
                 {
-                    nScaleDenomitor = 500000;
+                    nScaleDenominator = 500000;
                 }
                 // The last argument is passed as true in every labelling branch of this class.
                 pDispLabel.AddLabelToLayer(m_geoFeatureLayer,
                     EgDispLabel.E_EG_SHAPE_TYPE.ePoint,
-                    strLabelExpression, strLabelName, nScaleDenomitor, true);
+                    strLabelExpression, strLabelName, nScaleDenominator, true);
             }
             #endregion
 
@@ -136,14 +136,14 @@ namespace CybeVex
                 pDispLabel.TextSize = (int)(dLabelSize * 72 + 0.5);
                 pDispLabel.PointPlacement = GetPointPlace(strTextPos);
 
-                int nScaleDenomitor = 0;
+                int nScaleDenominator = 0;
                 if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)//Small template.
                 {
-                    nScaleDenomitor = 500000;
+                    nScaleDenominator = 500000;
                 }
                 pDispLabel.AddLabelToLayer(m_geoFeatureLayer,
                     EgDispLabel.E_EG_SHAPE_TYPE.ePoint,
-                    strLabelExpression, strLabelName, nScaleDenomitor, true);
+                    strLabelExpression, strLabelName, nScaleDenominator, true);
             }
             #endregion
 
@@ -218,14 +218,14 @@ namespace CybeVex
                 pDispLabel.TextSize = (int)dLabelSize;
                 pDispLabel.PointPlacement = GetPointPlace(strTextPos);
 
-                int nScaleDenomitor = 0;
+                int nScaleDenominator = 0;
                 if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)//Small template.
                 {
-                    nScaleDenomitor = 500000;
+                    nScaleDenominator = 500000;
                 }
                 pDispLabel.AddLabelToLayer(m_geoFeatureLayer,
                     EgDispLabel.E_EG_SHAPE_TYPE.ePoint,
-                    strLabelExpression, strLabelName, nScaleDenomitor, true);
+                    strLabelExpression, strLabelName, nScaleDenominator, true);
             }
             #endregion
 
@@ -306,14 +306,14 @@ namespace CybeVex
                 pDispLabel.TextSize = (int)(dLabelSize * 72 + 0.5);
                 pDispLabel.PointPlacement = GetPointPlace(strTextPos);
 
-                int nScaleDenomitor = 0;
+                int nScaleDenominator = 0;
                 if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)//Small template.
                 {
-                    nScaleDenomitor = 500000;
+                    nScaleDenominator = 500000;
                 }
                 pDispLabel.AddLabelToLayer(m_geoFeatureLayer,
                     EgDispLabel.E_EG_SHAPE_TYPE.ePoint,
-                    strLabelExpression, strLabelName, nScaleDenomitor, true);
+                    strLabelExpression, strLabelName, nScaleDenominator, true);
             }
             #endregion
             #region ROA_POST
@@ -372,14 +372,14 @@ namespace CybeVex
                 pDispLabel.TextSize = (int)(dLabelSize);
                 pDispLabel.PointPlacement = GetPointPlace(strTextPos);
 
-                int nScaleDenomitor = 0;
+                int nScaleDenominator = 0;
                 if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)//Small template.
                 {
-                    nScaleDenomitor = 500000;
+                    nScaleDenominator = 500000;
                 }
                 pDispLabel.AddLabelToLayer(m_geoFeatureLayer,
                     EgDispLabel.E_EG_SHAPE_TYPE.ePoint,
-                    strLabelExpression, strLabelName, nScaleDenomitor, true);
+                    strLabelExpression, strLabelName, nScaleDenominator, true);
             }
             #endregion
             #region SUB_POST

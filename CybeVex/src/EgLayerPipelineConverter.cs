@@ -84,22 +84,22 @@ namespace CybeVex
         /// </summary>
         protected override string FindSingleTextExpressString(string strID)
         {
-            string strTex = "";
+            string strText = "";
             if (strID == "SEGMENT_NUMBER")
-                strTex = "[SegNum]";
+                strText = "[SegNum]";
             else if (strID == "OPERATOR")
-                strTex = "[Operator]";
+                strText = "[Operator]";
             else if (strID == "PROD_CODE")
-                strTex = "[ProdCode]";
+                strText = "[ProdCode]";
             else if (strID == "LENGTH")
-                strTex = "[PipeLength]";
+                strText = "[PipeLength]";
             else if (strID == "SIZE")
-                strTex = "[PipeSize]";
+                strText = "[PipeSize]";
             else if (strID == "STATUS")
-                strTex = "[PipeStatus]";
+                strText = "[PipeStatus]";
             else
-                strTex = "";
-            return strTex;
+                strText = "";
+            return strText;
         }
 
     }

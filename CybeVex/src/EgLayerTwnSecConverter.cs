@@ -20,10 +20,10 @@ namespace CybeVex
         public override void Convert()
         {
             // 0 is passed for every template except the small one, which gets 500000.
-            int nScaleDenomitor = 0;
+            int nScaleDenominator = 0;
             if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)//Small template.
             {
-                nScaleDenomitor = 500000;
+                nScaleDenominator = 500000;
             }
             #region TOWNLSHIP_LINE
             if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpTownship)
@@ -80,7 +80,7 @@ namespace CybeVex
 
                 pDispLabel.AddLabelToLayer(m_geoFeatureLayer,
                     EgDispLabel.E_EG_SHAPE_TYPE.ePoint,
-                    strLabelExpression, strLabelName, nScaleDenomitor, true);
+                    strLabelExpression, strLabelName, nScaleDenominator, true);
             }
             #endregion
             #region SECTION_LINE
@@ -136,7 +136,7 @@ namespace CybeVex
 
                 pDispLabel.AddLabelToLayer(m_geoFeatureLayer,
                     EgDispLabel.E_EG_SHAPE_TYPE.ePoint,
-                    strLabelExpression, strLabelName, nScaleDenomitor, true);
+                    strLabelExpression, strLabelName, nScaleDenominator, true);
             }
             #endregion
 

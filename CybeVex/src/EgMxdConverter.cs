@@ -233,8 +233,8 @@ namespace CybeVex
             projection.RectLon = m_settingManager.MapBounds.RectLon;
             // m_spatialReference is set before AddShapeFileToMap because every .prj written during
             // conversion uses it.
-            m_spatialReference = projection.CreateGeoSpatialRefrence();
-            ISpatialReference iSptRef = projection.CreatePrjSpatialRefrence();
+            m_spatialReference = projection.CreateGeoSpatialReference();
+            ISpatialReference iSptRef = projection.CreatePrjSpatialReference();
 
             if (AddShapeFileToMap(existMap))
             {
@@ -658,7 +658,7 @@ namespace CybeVex
                     if (this.m_spatialReference == null)
                     {
                         EgDispProjection projection = new EgDispProjection();
-                        this.m_spatialReference = projection.CreateGeoSpatialRefrence();
+                        this.m_spatialReference = projection.CreateGeoSpatialReference();
                     }
                     // A .prj built from m_spatialReference is written next to the shapefile before
                     // it is opened. This replaces any projection file already there, so every
