@@ -36,8 +36,8 @@ namespace CybeVex
 
             if (bValue)
             {
-                string sUnitType = "[LineNum]";
-                string sNameSpace = "2dShotpoint_label";
+                string sLabelExpression = "[LineNum]";
+                string sLabelName = "2dShotpoint_label";
                 EgDispLabel labels = new EgDispLabel();
 
                 // bPlotText is false when neither the begin nor the end placement is set: then
@@ -53,8 +53,8 @@ namespace CybeVex
                     iScale = 500000;
                 }
                 if (!bPlotText) return;
-                labels.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePolyline, sUnitType,
-                    sNameSpace, iScale, true);
+                labels.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePolyline, sLabelExpression,
+                    sLabelName, iScale, true);
             }
         }
 

@@ -58,13 +58,13 @@ namespace CybeVex
 
             dispLabel.PointPlacement = EgDispLabel.E_POINT_PLACE.eBelowCenter;
 
-            // Zero leaves the label with no maximum scale; only the eTemplate level limits it to
+            // Zero leaves the label with no minimum scale; only the eTemplate level limits it to
             // 500000.
-            int maxScale = 0;
+            int minScale = 0;
             if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
-                maxScale = 500000;
+                minScale = 500000;
 
-            dispLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, szProEx, szLabel, maxScale);
+            dispLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, szProEx, szLabel, minScale);
 
         }
 

@@ -52,12 +52,12 @@ namespace CybeVex
                 // label을 붙일것인가?
                 string sPath = (m_baseSetting.sPost + @"\");
                
-                bool bPlotBasin = true;
-                // If PLOT_TEXT is absent, bPlotBasin keeps its default of true, so labels are
+                bool bPlotText = true;
+                // If PLOT_TEXT is absent, bPlotText keeps its default of true, so labels are
                 // drawn unless the setting turns them off.
-                bool bLabelStyle = settings.GetBoolean(sPath + "PLOT_TEXT", ref bPlotBasin);
+                bool bLabelStyle = settings.GetBoolean(sPath + "PLOT_TEXT", ref bPlotText);
                 
-                if (bPlotBasin == true)
+                if (bPlotText == true)
                 {
                     string LabelExpression = "[AreaName]";
                     string strTextStyle = "ConcessionName";

@@ -48,11 +48,11 @@ namespace CybeVex
                 // label을 붙일것인가?
                 string sPath =  (m_baseSetting.sPost + @"\");
                
-                bool bPlotBasin = true;
-                // When CL_POST_NAME is missing, labels stay on, because bPlotBasin starts as true.
-                bool bLabelStyle = settings.GetBoolean(sPath + "CL_POST_NAME", ref bPlotBasin);
+                bool bPostName = true;
+                // When CL_POST_NAME is missing, labels stay on, because bPostName starts as true.
+                bool bLabelStyle = settings.GetBoolean(sPath + "CL_POST_NAME", ref bPostName);
                 
-                if (bPlotBasin == true)
+                if (bPostName == true)
                 {
                     string LabelExpression = "[CountyName]";
                     string strTextStyle = "county_text";

@@ -56,8 +56,8 @@ namespace CybeVex
                 // Overwrites pRGB and textHeight only when the post has at least one chosen list
                 // item; otherwise the defaults above stay.
                 GetTextColorHeight(ref pRGB, ref textHeight);
-                string sUnitType = "[CultName]";
-                string sTableName = "lc_political_label";
+                string sLabelExpression = "[CultName]";
+                string sLabelName = "lc_political_label";
                 EgDispLabel labels = new EgDispLabel();
                 labels.LinePlacement = ePlace;
                 labels.TextColor = pRGB;
@@ -65,7 +65,7 @@ namespace CybeVex
                 // 0.8 * 72 + 0.5 = 58.1, truncated to 58.
                 labels.TextSize = (int)(textHeight * 72.0 + 0.5);
                 labels.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePolyline,
-                    sUnitType, sTableName, iScale, true);
+                    sLabelExpression, sLabelName, iScale, true);
             }//if (shpFileLayer == eLandCulturePoliticalLayer)
 
             if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpCultureRailRoadLine)
@@ -88,16 +88,16 @@ namespace CybeVex
                 double textHeight = 0.8;    // [0.8]
                 EgDispLabel.E_LINE_PLACE ePlace = EgDispLabel.E_LINE_PLACE.eInline;
                 GetTextColorHeight(ref pRGB, ref textHeight);
-                string sUnitType = "[CultName]";
+                string sLabelExpression = "[CultName]";
                 // This table name is spelled "railroadd", unlike the other branches; it has to
                 // match whatever label table that name refers to.
-                string sTableName = "lc_railroadd_label";
+                string sLabelName = "lc_railroadd_label";
                 EgDispLabel labels = new EgDispLabel();
                 labels.LinePlacement = ePlace;
                 labels.TextColor = pRGB;
                 labels.TextSize = (int)(textHeight * 72.0 + 0.5);
                 labels.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePolyline,
-                    sUnitType, sTableName, iScale, true);
+                    sLabelExpression, sLabelName, iScale, true);
             }// if (shpFileLayer == eLandCultureRailroadLayer)
 
             if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpCultureTransportationLine)
@@ -120,14 +120,14 @@ namespace CybeVex
                 double textHeight = 0.8;    // [0.8]
                 EgDispLabel.E_LINE_PLACE ePlace = EgDispLabel.E_LINE_PLACE.eInline;
                 GetTextColorHeight(ref pRGB, ref textHeight);
-                string sUnitType = "[CultName]";
-                string sTableName = "lc_transport_label";
+                string sLabelExpression = "[CultName]";
+                string sLabelName = "lc_transport_label";
                 EgDispLabel labels = new EgDispLabel();
                 labels.LinePlacement = ePlace;
                 labels.TextColor = pRGB;
                 labels.TextSize = (int)(textHeight * 72.0 + 0.5);
                 labels.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePolyline,
-                    sUnitType, sTableName, iScale, true);
+                    sLabelExpression, sLabelName, iScale, true);
             }// if (shpFileLayer == eLandCultureTransportLayer)
 
             if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpCultureWaterFeatureLine)
@@ -150,14 +150,14 @@ namespace CybeVex
                 double textHeight = 0.8;    // [0.8]
                 EgDispLabel.E_LINE_PLACE ePlace = EgDispLabel.E_LINE_PLACE.eInline;
                 GetTextColorHeight(ref pRGB, ref textHeight);
-                string sUnitType = "[CultName]";
-                string sTableName = "lc_water_label";
+                string sLabelExpression = "[CultName]";
+                string sLabelName = "lc_water_label";
                 EgDispLabel labels = new EgDispLabel();
                 labels.LinePlacement = ePlace;
                 labels.TextColor = pRGB;
                 labels.TextSize = (int)(textHeight * 72.0 + 0.5);
                 labels.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePolyline,
-                    sUnitType, sTableName, iScale, true);
+                    sLabelExpression, sLabelName, iScale, true);
             }// if (shpFileLayer == eLandCultureWaterLayer)
 
             if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpCultureUtilityLine)
@@ -180,14 +180,14 @@ namespace CybeVex
                 double textHeight = 0.8;    // [0.8]
                 EgDispLabel.E_LINE_PLACE ePlace = EgDispLabel.E_LINE_PLACE.eInline;
                 GetTextColorHeight(ref pRGB, ref textHeight);
-                string sUnitType = "[CultName]";
-                string sTableName = "lc_utility_label";
+                string sLabelExpression = "[CultName]";
+                string sLabelName = "lc_utility_label";
                 EgDispLabel labels = new EgDispLabel();
                 labels.LinePlacement = ePlace;
                 labels.TextColor = pRGB;
                 labels.TextSize = (int)(textHeight * 72.0 + 0.5);
                 labels.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePolyline,
-                    sUnitType, sTableName, iScale, true);
+                    sLabelExpression, sLabelName, iScale, true);
             }// if (shpFileLayer == eLandCultureUtilityLayer)
 
             if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpCultureMiscLine)
@@ -214,14 +214,14 @@ namespace CybeVex
                 double textHeight = 0.8;    // [0.8]
                 EgDispLabel.E_LINE_PLACE ePlace = EgDispLabel.E_LINE_PLACE.eInline;
                 GetTextColorHeight(ref pRGB, ref textHeight);
-                string sUnitType = "[CultName]";
-                string sTableName = "lc_misc_label";
+                string sLabelExpression = "[CultName]";
+                string sLabelName = "lc_misc_label";
                 EgDispLabel labels = new EgDispLabel();
                 labels.LinePlacement = ePlace;
                 labels.TextColor = pRGB;
                 labels.TextSize = (int)(textHeight * 72.0 + 0.5);
                 labels.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePolyline,
-                    sUnitType, sTableName, iScale, true);
+                    sLabelExpression, sLabelName, iScale, true);
             }//if (shpFileLayer == eLandCultureMiscellaneousLayer)
         }
 

@@ -30,10 +30,10 @@ namespace CybeVex
 
         public override void Convert()
         {
-            int nScaleExpression = 0;
+            int nMinScale = 0;
             if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
             {
-                nScaleExpression = 500000;
+                nMinScale = 500000;
             }
 
             EgSettings.CEgSettings layerSetting = m_settingManager.GetLayerSettings(m_baseSetting.eLayer);
@@ -84,7 +84,7 @@ namespace CybeVex
                 string sLabelPlacement = CalculatePlanTextPosition();
 
                 pLabel.PointPlacement = GetPointPlace(sLabelPlacement);
-                pLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, strExpression, strLabelID, nScaleExpression, true);
+                pLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, strExpression, strLabelID, nMinScale, true);
             }
             else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpPlanSite)
             { //PlanSiteLayer
@@ -108,7 +108,7 @@ namespace CybeVex
                     pLabel.TextColor = pTextColor;
                     pLabel.TextSize = (int)(dHeight * 72 + 0.5);
                     pLabel.PointPlacement = EgDispLabel.E_POINT_PLACE.eBelowCenter;
-                    pLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, strExpression, strLabelID, nScaleExpression, true);
+                    pLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, strExpression, strLabelID, nMinScale, true);
 
                 }
                 else

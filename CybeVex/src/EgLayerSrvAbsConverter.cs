@@ -21,10 +21,10 @@ namespace CybeVex
     {
         public override void Convert()
         {
-            // Zero means no maximum scale; the eTemplate level caps labels at 500000.
-            int maxScale = 0;
+            // Zero means no minimum scale; the eTemplate level caps labels at 500000.
+            int minScale = 0;
             if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
-                maxScale = 500000;
+                minScale = 500000;
 
             string szLabel = "";
 
@@ -78,7 +78,7 @@ namespace CybeVex
                     dispLabel.PointPlacementMethod = esriOverposterPointPlacementMethod.esriAroundPoint;
                     dispLabel.PointPlacement = EgDispLabel.E_POINT_PLACE.eAboveCenter;
 
-                    dispLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, szProEx, szLabel, maxScale);
+                    dispLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, szProEx, szLabel, minScale);
                 }
             }
 
@@ -121,7 +121,7 @@ namespace CybeVex
                     dispLabel.PointPlacementMethod = esriOverposterPointPlacementMethod.esriAroundPoint;
                     dispLabel.PointPlacement = EgDispLabel.E_POINT_PLACE.eAboveCenter;
 
-                    dispLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, szProEx, szLabel, maxScale);
+                    dispLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, szProEx, szLabel, minScale);
                 }
             }
 
@@ -164,7 +164,7 @@ namespace CybeVex
                     dispLabel.PointPlacementMethod = esriOverposterPointPlacementMethod.esriAroundPoint;
                     dispLabel.PointPlacement = EgDispLabel.E_POINT_PLACE.eAboveCenter;
 
-                    dispLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, szProEx, szLabel, maxScale);
+                    dispLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, szProEx, szLabel, minScale);
                 }
             }
 
@@ -210,7 +210,7 @@ namespace CybeVex
                     dispLabel.PointPlacementMethod = esriOverposterPointPlacementMethod.esriAroundPoint;
                     dispLabel.PointPlacement = EgDispLabel.E_POINT_PLACE.eAboveCenter;
 
-                    dispLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, szProEx, szLabel, maxScale);
+                    dispLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, szProEx, szLabel, minScale);
                 }
             }
         }

@@ -42,23 +42,23 @@ namespace CybeVex
         {
             // Zero means no scale limit; high-resolution templates pass 500000 to AddLabelToLayer
             // with each label.
-            int nScaleExpression = 0;
+            int nMinScale = 0;
 
             if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
             {
-                nScaleExpression = 500000;
+                nMinScale = 500000;
             }
 
             EgSettings.CEgSettings layerSetting = m_settingManager.GetLayerSettings(m_baseSetting.eLayer);
-            string strPubmapPath = EgUtRegistry.S_GetRegistry(EgUtRegistry.WorkPath, "PUBMAP", false);
+            string strPubmapValue = EgUtRegistry.S_GetRegistry(EgUtRegistry.WorkPath, "PUBMAP", false);
             // Upper-cased so that "no" or "No" in the registry also counts as "NO"; any other
             // value leaves the well and well-point layers unstyled.
-            string strPubmap = strPubmapPath.ToUpper();
+            string strPubmap = strPubmapValue.ToUpper();
             List<string> textElementList = new List<string>();
             // Each chosen item adds one line to the label, in the order the items are listed in
             // the settings.
             layerSetting.GetListString(m_baseSetting.sPost + "\\CHOSEN_LIST_ITEMS", textElementList);
-            bool bNoLabel;
+            bool bSimpleExpression;
             string strVBExpression;
             string strTemp;
             bool bMD = false;
@@ -71,7 +71,7 @@ namespace CybeVex
             // the symbol; strTemp collects the FindLabel body.
             if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpWellBottom)
             {
-                bNoLabel = true;
+                bSimpleExpression = true;
                 strVBExpression = "vbnewline";
                 strTemp = "";
                 bMD = false;
@@ -241,13 +241,13 @@ namespace CybeVex
                         }
 
                         strNewExpression += "FindLabel = " + strTemp + Environment.NewLine + "End Function" + Environment.NewLine;
-                        bNoLabel = false;
+                        bSimpleExpression = false;
                     }
                     else
                     {
-                        // bNoLabel true tells AddLabelToLayer that the expression is a plain
+                        // bSimpleExpression true tells AddLabelToLayer that the expression is a plain
                         // string and not a FindLabel function.
-                        bNoLabel = true;
+                        bSimpleExpression = true;
                         strNewExpression = strLabelText;
                     }
 
@@ -280,7 +280,7 @@ namespace CybeVex
                     pLabel.TextSize = (int)(dHeight * 72);
 
                     pLabel.PointPlacement = EgDispLabel.E_POINT_PLACE.eBelowCenter;
-                    pLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, strNewExpression, strLabelID, nScaleExpression, bNoLabel);
+                    pLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, strNewExpression, strLabelID, nMinScale, bSimpleExpression);
                 }
 
             }
@@ -309,7 +309,7 @@ namespace CybeVex
 
 
                 pLabel.PointPlacement = EgDispLabel.E_POINT_PLACE.eAboveCenter;
-                pLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, strExpressionTemp, strLabelID, nScaleExpression, true);
+                pLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, strExpressionTemp, strLabelID, nMinScale, true);
 
             }
             else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpWellTop)
@@ -338,7 +338,7 @@ namespace CybeVex
                     pLabel.TextColor = pTextColor;
                     pLabel.TextSize = (int)(dHeight * 72 + 0.5);
                     pLabel.PointPlacement = EgDispLabel.E_POINT_PLACE.eAboveCenter;
-                    pLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, strExpressionTemp, strLabelID, nScaleExpression, true);
+                    pLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, strExpressionTemp, strLabelID, nMinScale, true);
 
                 }
 
@@ -360,16 +360,16 @@ namespace CybeVex
                 EgDispLabel pLabel = new EgDispLabel();
                 IRgbColor pTextColor = new RgbColorClass();
 
-                int nSource, nSec;
+                int nLineWidth, nLineType;
                 string sfeat, slabelPlacement;
                 double dHeight;
                 sfeat = m_geoFeatureLayer.Name;
                 slabelPlacement = "";
                 dHeight = 0.1;
-                nSec = 0;
-                nSource = 0;
+                nLineType = 0;
+                nLineWidth = 0;
 
-                SysaRix.EgColor.GetAttributeFromConfigFile(sfeat, ref slabelPlacement, ref pTextColor, ref dHeight, ref nSec, ref nSource);
+                SysaRix.EgColor.GetAttributeFromConfigFile(sfeat, ref slabelPlacement, ref pTextColor, ref dHeight, ref nLineType, ref nLineWidth);
 
 
                 pLabel.TextColor = pTextColor;
@@ -379,14 +379,14 @@ namespace CybeVex
                 if (pLabel.TextSize < 1) pLabel.TextSize = 1;
 
                 pLabel.PointPlacement = GetPointPlace(slabelPlacement);
-                pLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, strExpressionTemp, strLabelID, nScaleExpression, true);
+                pLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, strExpressionTemp, strLabelID, nMinScale, true);
 
             }
             else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpWellDirLinePolygon)
             {
-                int nSym, nFill;
-                nSym = 0;
-                nFill = 0;
+                int nLineWidth, nLineType;
+                nLineWidth = 0;
+                nLineType = 0;
 
 
                 string sfeat = m_geoFeatureLayer.Name;
@@ -396,27 +396,27 @@ namespace CybeVex
 
                 // Only the layer name is used afterwards; the values read from the config file are
                 // not applied in this branch.
-                SysaRix.EgColor.GetAttributeFromConfigFile(sfeat, ref slabelPlacement, ref pColor, ref dHeight, ref nFill, ref nSym);
+                SysaRix.EgColor.GetAttributeFromConfigFile(sfeat, ref slabelPlacement, ref pColor, ref dHeight, ref nLineType, ref nLineWidth);
 
 
                 this.m_dispSettings.AssignLayerColorAndWidthForPolygon(m_geoFeatureLayer, m_fInfo.Name, 1, false, false);
             }
             else if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpWellDirLinePolyline)
             {
-                int nSym, nFill;
-                nSym = 0;
-                nFill = 0;
+                int nLineWidth, nLineType;
+                nLineWidth = 0;
+                nLineType = 0;
 
                 string sfeat = m_geoFeatureLayer.Name;
                 string slabelPlacement = "";
                 double dHeight = 0.1;
                 IRgbColor pColor = new RgbColorClass();
 
-                SysaRix.EgColor.GetAttributeFromConfigFile(sfeat, ref slabelPlacement, ref pColor, ref dHeight, ref nFill, ref nSym);
+                SysaRix.EgColor.GetAttributeFromConfigFile(sfeat, ref slabelPlacement, ref pColor, ref dHeight, ref nLineType, ref nLineWidth);
 
 
 
-                this.m_dispSettings.AssignLayerPropertyForPolyline(m_geoFeatureLayer, sfeat, pColor, nFill, nSym);
+                this.m_dispSettings.AssignLayerPropertyForPolyline(m_geoFeatureLayer, sfeat, pColor, nLineType, nLineWidth);
 
 
             }
