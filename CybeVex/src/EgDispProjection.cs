@@ -235,7 +235,7 @@ namespace CybeVex
             ISpatialReferenceTolerance pSpatialReferenceTolerance = (ISpatialReferenceTolerance)clsSpatialReference;
             pSpatialReferenceTolerance.SetDefaultXYTolerance();
             // Return the value
-            return clsSpatialReference as ISpatialReference;
+            return clsSpatialReference;
         }
 
         public ESRI.ArcGIS.Geometry.ISpatialReference CreatePrjSpatialReference()
@@ -248,7 +248,7 @@ namespace CybeVex
             {
                 return null;
             }
-            ISpatialReference clsSpatialReference = srFactory.CreateProjectedCoordinateSystem((int)nCode);
+            ISpatialReference clsSpatialReference = srFactory.CreateProjectedCoordinateSystem(nCode);
 
             // Set Default xy resolution. We must set before setting before tolerance.
             ISpatialReferenceResolution pSpatialReferenceResolution = (ISpatialReferenceResolution)clsSpatialReference;
@@ -283,7 +283,7 @@ namespace CybeVex
             }
             
             // Return the value
-            return clsSpatialReference as ISpatialReference;
+            return clsSpatialReference;
         }
 
         /// <summary>

@@ -42,7 +42,7 @@ namespace CybeVex
 
                 // Sets the whole layer to 50 percent transparency, so a filled block does not hide
                 // the features beneath it.
-                clsLayerEffects.Transparency = (System.Int16)50;
+                clsLayerEffects.Transparency = 50;
 
                 // polylgon의 width 설정
                 m_dispSettings.AssignLayerColorAndWidthForPolygon(m_geoFeatureLayer,

@@ -188,7 +188,7 @@ namespace CybeVex
                 if (listWellType.Contains(pair.Key))
                 {
 
-                    tmpSym = (IMarkerSymbol)pair.Value;
+                    tmpSym = pair.Value;
                     // The colour is set on the shared symbol object held in the dictionary, so
                     // every later user of that symbol sees this colour too.
                     tmpSym.Color = (IColor)rgbColor;
@@ -214,14 +214,14 @@ namespace CybeVex
             {
                 // The PA_ABANDON keys are only filled by LoadESRISymbol, so without that call
                 // neither class is added.
-                IMarkerSymbol pSymYtmp = (IMarkerSymbol)m_dicPetroSymbol["PA_ABANDON_Y"];
+                IMarkerSymbol pSymYtmp = m_dicPetroSymbol["PA_ABANDON_Y"];
                 pSymYtmp.Color = (IColor)rgbColor;
                 uniqueRenderer.AddValue(strY, "AbandonFlag", (ISymbol)pSymYtmp);
             }
 
             if (m_dicPetroSymbol.ContainsKey("PA_ABANDON_N"))
             {
-                IMarkerSymbol pSymNtmp = (IMarkerSymbol)m_dicPetroSymbol["PA_ABANDON_N"];
+                IMarkerSymbol pSymNtmp = m_dicPetroSymbol["PA_ABANDON_N"];
                 pSymNtmp.Color = (IColor)rgbColor;
                 uniqueRenderer.AddValue(strN, "AbandonFlag", (ISymbol)pSymNtmp);
             }

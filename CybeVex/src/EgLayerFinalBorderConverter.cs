@@ -664,7 +664,7 @@ namespace CybeVex
                                     {
                                         nFont = 8;
                                     }
-                                    dTextSize = (double)nFont;
+                                    dTextSize = nFont;
 
                                     bvalid = Int32.TryParse(strTmp[9], out nAlign);
                                     if (bvalid == false)

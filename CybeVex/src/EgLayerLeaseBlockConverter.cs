@@ -42,7 +42,7 @@ namespace CybeVex
             {
                 // by default, do not show the point
                 ISimpleMarkerSymbol simpPoint = new SimpleMarkerSymbolClass();
-                simpPoint.Size = (double)0.10;
+                simpPoint.Size = 0.10;
                 ISimpleRenderer simpRenderer = this.m_geoFeatureLayer.Renderer as ISimpleRenderer;
                 simpRenderer.Symbol = simpPoint as ISymbol;
 

@@ -62,7 +62,7 @@ namespace CybeVex
                 // A tiny marker keeps the point layer present for labelling while it draws almost
                 // nothing. This assumes the renderer is an ISimpleRenderer; with any other
                 // renderer the 'as' gives null and the next line throws.
-                simpPoint.Size = (double)0.10;
+                simpPoint.Size = 0.10;
                 ISimpleRenderer simpRenderer = this.m_geoFeatureLayer.Renderer as ISimpleRenderer;
                 simpRenderer.Symbol = simpPoint as ISymbol;
 
@@ -98,7 +98,7 @@ namespace CybeVex
                 ISimpleMarkerSymbol simpPoint = new SimpleMarkerSymbolClass();
                 // The bid points get an even smaller marker than the lease points, so only the
                 // text shows.
-                simpPoint.Size = (double)0.001;
+                simpPoint.Size = 0.001;
                 ISimpleRenderer simpRenderer = this.m_geoFeatureLayer.Renderer as ISimpleRenderer;
                 simpRenderer.Symbol = simpPoint as ISymbol;
 

@@ -297,7 +297,7 @@ namespace CybeVex
                     #region Zoom To Boundary extents
                 if (this.m_pMapBound != null)
                 {
-                    IFeatureLayer fLayer = this.m_pMapBound as IFeatureLayer;
+                    IFeatureLayer fLayer = this.m_pMapBound;
                     IGeoDataset geodataset = fLayer.FeatureClass as IGeoDataset;
                     IEnvelope env = geodataset.Extent;
                 }
