@@ -180,7 +180,7 @@ namespace CybeVex
         {
             bool bExists = false;
             string shpFolder = EgColor.GetShpAttributeFileName();
-            string shpFilename = @shpFolder + "\\" + strShapeFilename + ".shp";
+            string shpFilename = shpFolder + "\\" + strShapeFilename + ".shp";
             if (System.IO.File.Exists(shpFilename))
                 bExists = true;
             return bExists;

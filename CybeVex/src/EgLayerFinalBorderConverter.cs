@@ -637,7 +637,7 @@ namespace CybeVex
 
                             // Tokens 1-3 are decimal R, G and B. A non-numeric value throws, and
                             // the catch below then ends the whole scan.
-                            rgbCur.nR = System.Convert.ToInt32(@strTmp[1], 10);
+                            rgbCur.nR = System.Convert.ToInt32(strTmp[1], 10);
                             rgbCur.nG = System.Convert.ToInt32(strTmp[2], 10);
                             rgbCur.nB = System.Convert.ToInt32(strTmp[3], 10);
 

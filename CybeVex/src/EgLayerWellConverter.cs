@@ -230,13 +230,11 @@ namespace CybeVex
                         // "tempMD&vbnewline&[WellName]&vbnewline".
                         strExpression = strExpression.Replace(",", ",&");
                         string[] strArray = strExpression.Split(',');
-                        string strTempExp;
                         foreach (string strArg in strArray)
                         {
                             if (strArg.Trim() != "")
                             {
-                                strTempExp = strArg + "&vbnewline";
-                                strTemp += strTempExp;
+                                strTemp += strArg + "&vbnewline";
                             }
                         }
 

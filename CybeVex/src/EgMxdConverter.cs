@@ -805,8 +805,7 @@ namespace CybeVex
         {
             this.trackCancel = new CancelTrackerClass();
             this.progressDialogFactory = new ESRI.ArcGIS.Framework.ProgressDialogFactoryClass();
-            int intProp = this.m_app.hWnd;
-            this.stepProgressor = this.progressDialogFactory.Create(this.trackCancel, intProp);
+            this.stepProgressor = this.progressDialogFactory.Create(this.trackCancel, this.m_app.hWnd);
             this.progressDialog2 = (ESRI.ArcGIS.Framework.IProgressDialog2)this.stepProgressor;
             this.progressDialog2.CancelEnabled = true;
             this.progressDialog2.Description = "Converting to MXD.";
