@@ -11,7 +11,7 @@ using ESRI.ArcGIS.Carto;
 namespace CybeVex
 {
     /// <summary>
-    /// Handles lease and unit layers: polygon variants are filled and outlined, and point variants
+    /// Handles field, field block, sand and reservoir layers: polygon variants are filled and outlined, and point variants
     /// get near-invisible markers with optional text labels.
     /// </summary>
     class EgLayerFieldBaseConverter : EgLayerConverter

@@ -25,7 +25,7 @@ namespace CybeVex
         IFeatureClass m_pFC;
         /// <summary>
         /// Only the legend branch reads this, through GetLegendType. It must be set before Convert
-        /// runs for an SVMB_TXT layer.
+        /// runs for an eShpFbdrLegendtext layer.
         /// </summary>
         public IFeatureClass FeatureClass
         {
@@ -100,9 +100,9 @@ namespace CybeVex
                 pDispLabel.TextSize = (int)(dLabelSize * 72 + 0.5);
                 pDispLabel.PointPlacement = GetPointPlace(strTextPos);
 
-                // 0 is passed for every template except the small one, which gets 500000.
+                // 0 is passed for every template level except eTemplate, which gets 500000.
                 int nScaleDenominator = 0;
-                if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)//Small template.
+                if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
                 {
                     nScaleDenominator = 500000;
                 }
@@ -137,7 +137,7 @@ namespace CybeVex
                 pDispLabel.PointPlacement = GetPointPlace(strTextPos);
 
                 int nScaleDenominator = 0;
-                if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)//Small template.
+                if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
                 {
                     nScaleDenominator = 500000;
                 }
@@ -219,7 +219,7 @@ namespace CybeVex
                 pDispLabel.PointPlacement = GetPointPlace(strTextPos);
 
                 int nScaleDenominator = 0;
-                if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)//Small template.
+                if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
                 {
                     nScaleDenominator = 500000;
                 }
@@ -307,7 +307,7 @@ namespace CybeVex
                 pDispLabel.PointPlacement = GetPointPlace(strTextPos);
 
                 int nScaleDenominator = 0;
-                if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)//Small template.
+                if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
                 {
                     nScaleDenominator = 500000;
                 }
@@ -373,7 +373,7 @@ namespace CybeVex
                 pDispLabel.PointPlacement = GetPointPlace(strTextPos);
 
                 int nScaleDenominator = 0;
-                if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)//Small template.
+                if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
                 {
                     nScaleDenominator = 500000;
                 }

@@ -17,8 +17,8 @@ namespace CybeVex
             bool bPostLine = false;
             string strSectionName = m_baseSetting.sPost + "\\" + m_baseSetting.sUSet + "\\";
             int iScale = 0;
-            // A scale of 0 is passed unchanged for other template levels; only lower-level
-            // usage-set templates get the 500000 label scale.
+            // A scale of 0 is passed unchanged for other template levels; only the eTemplate
+            // level gets the 500000 label scale.
             if (m_eTempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
             {
                 iScale = 500000;
@@ -66,7 +66,7 @@ namespace CybeVex
                 labels.TextSize = (int)(textHeight * 72.0 + 0.5);
                 labels.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePolyline,
                     sLabelExpression, sLabelName, iScale, true);
-            }//if (shpFileLayer == eLandCulturePoliticalLayer)
+            }//if (m_baseSetting.eShpFileLayer == eShpCulturePolicalLine)
 
             if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpCultureRailRoadLine)
             {
@@ -98,7 +98,7 @@ namespace CybeVex
                 labels.TextSize = (int)(textHeight * 72.0 + 0.5);
                 labels.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePolyline,
                     sLabelExpression, sLabelName, iScale, true);
-            }// if (shpFileLayer == eLandCultureRailroadLayer)
+            }// if (m_baseSetting.eShpFileLayer == eShpCultureRailRoadLine)
 
             if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpCultureTransportationLine)
             {
@@ -128,7 +128,7 @@ namespace CybeVex
                 labels.TextSize = (int)(textHeight * 72.0 + 0.5);
                 labels.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePolyline,
                     sLabelExpression, sLabelName, iScale, true);
-            }// if (shpFileLayer == eLandCultureTransportLayer)
+            }// if (m_baseSetting.eShpFileLayer == eShpCultureTransportationLine)
 
             if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpCultureWaterFeatureLine)
             {
@@ -158,7 +158,7 @@ namespace CybeVex
                 labels.TextSize = (int)(textHeight * 72.0 + 0.5);
                 labels.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePolyline,
                     sLabelExpression, sLabelName, iScale, true);
-            }// if (shpFileLayer == eLandCultureWaterLayer)
+            }// if (m_baseSetting.eShpFileLayer == eShpCultureWaterFeatureLine)
 
             if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpCultureUtilityLine)
             {
@@ -188,7 +188,7 @@ namespace CybeVex
                 labels.TextSize = (int)(textHeight * 72.0 + 0.5);
                 labels.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePolyline,
                     sLabelExpression, sLabelName, iScale, true);
-            }// if (shpFileLayer == eLandCultureUtilityLayer)
+            }// if (m_baseSetting.eShpFileLayer == eShpCultureUtilityLine)
 
             if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpCultureMiscLine)
             {
@@ -222,7 +222,7 @@ namespace CybeVex
                 labels.TextSize = (int)(textHeight * 72.0 + 0.5);
                 labels.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePolyline,
                     sLabelExpression, sLabelName, iScale, true);
-            }//if (shpFileLayer == eLandCultureMiscellaneousLayer)
+            }//if (m_baseSetting.eShpFileLayer == eShpCultureMiscLine)
         }
 
         /// <summary> Get the color and heights for the label. </summary>

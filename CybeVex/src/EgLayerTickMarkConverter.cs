@@ -7,7 +7,7 @@ using SysaRix;
 namespace CybeVex
 {
     /// <summary>
-    /// Styles tick-mark layers: TICKMARK gets a polyline color, and every other kind gets cross
+    /// Styles tick-mark layers: eShpTickmarkBoundary gets a polyline color, and every other kind gets cross
     /// markers with an optional label.
     /// </summary>
     class EgLayerTickMarkConverter : EgLayerConverter

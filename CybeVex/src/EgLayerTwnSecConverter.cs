@@ -19,9 +19,9 @@ namespace CybeVex
     {
         public override void Convert()
         {
-            // 0 is passed for every template except the small one, which gets 500000.
+            // 0 is passed for every template level except eTemplate, which gets 500000.
             int nScaleDenominator = 0;
-            if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)//Small template.
+            if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
             {
                 nScaleDenominator = 500000;
             }

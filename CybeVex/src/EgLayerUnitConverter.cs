@@ -59,7 +59,7 @@ namespace CybeVex
                 // to 14 pt.
                 label.TextSize = (int)(textHeight * 72.0 + 0.5);
                 int min_scale = 0;
-                // Only the large template passes 500000 as the label scale limit; every other
+                // Only the eTemplate level passes 500000 as the label scale limit; every other
                 // template level passes 0.
                 if (m_eTempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
                     min_scale = 500000;

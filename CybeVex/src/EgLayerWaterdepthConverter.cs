@@ -40,7 +40,7 @@ namespace CybeVex
             pDispLabel.TextSize = (int)(dTextHeight * 72.0 + 0.5);
 
             int nMinScale = 0;
-            // Summary templates hide labels beyond 1:500000; other templates keep 0, meaning no
+            // The eTemplate level hides labels beyond 1:500000; other levels keep 0, meaning no
             // scale limit.
             if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate) nMinScale = 500000;
             pDispLabel.AddLabelToLayer(

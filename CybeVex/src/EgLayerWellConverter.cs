@@ -40,7 +40,7 @@ namespace CybeVex
         /// </summary>
         public override void Convert()
         {
-            // Zero means no scale limit; high-resolution templates pass 500000 to AddLabelToLayer
+            // Zero means no scale limit; the eTemplate level passes 500000 to AddLabelToLayer
             // with each label.
             int nMinScale = 0;
 
