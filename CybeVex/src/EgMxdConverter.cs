@@ -846,7 +846,7 @@ namespace CybeVex
                 Array.Sort(fileInfos, delegate(FileInfo a, FileInfo b) { return StringComparer.OrdinalIgnoreCase.Compare(a.Name, b.Name); });
                 // Marks that no group has been resolved yet for this single-layer run.
                 bool bFirst = true;
-                //Step1: fileter file info to get relevant count of shp 
+                //filter file info to get relevant count of shp 
                 int numShps = 0;
                 int counter = 0;
                 int nCount = 0;
