@@ -69,7 +69,7 @@ namespace CybeVex
         /// new border group.
         /// </summary>
         private IGroupLayer pFbLeaseLegend;
-        private IGroupLayer pFBWellLegend;
+        private IGroupLayer pFbWellLegend;
         private IGroupLayer pFbPlatformLegend;
         private IGroupLayer pFbPipeLegend;
         private IGroupLayer pFbProspectLegend;
@@ -1588,19 +1588,19 @@ namespace CybeVex
                 }
                 else if (strFirst.Contains("WELL"))
                 {
-                    if (this.pFBWellLegend == null)
+                    if (this.pFbWellLegend == null)
                     {
-                        this.pFBWellLegend = new GroupLayerClass();
-                        pFBWellLegend.Name = "Fb_Well_Legend";
-                        pCurrentGroupLayer.Add(pFBWellLegend);
+                        this.pFbWellLegend = new GroupLayerClass();
+                        pFbWellLegend.Name = "Fb_Well_Legend";
+                        pCurrentGroupLayer.Add(pFbWellLegend);
                     }
-                    if (pFBWellLegend != null)
+                    if (pFbWellLegend != null)
                     {
-                        if (sublayers.IndexOf(pFBWellLegend.Name) < 0)
+                        if (sublayers.IndexOf(pFbWellLegend.Name) < 0)
                         {
-                            pCurrentGroupLayer.Add(pFBWellLegend);
+                            pCurrentGroupLayer.Add(pFbWellLegend);
                         }
-                        pFBWellLegend.Add(pLayer);
+                        pFbWellLegend.Add(pLayer);
                     }
                 }
                 else if (strFirst.Contains("PLATFORM"))
