@@ -25,7 +25,7 @@ namespace CybeVex
         IFeatureClass m_pFC;
         /// <summary>
         /// Only the legend branch reads this, through GetLegendType. It must be set before Convert
-        /// runs for an SVMB_TXT layer.
+        /// runs for an eShpFbdrLegendtext layer.
         /// </summary>
         public IFeatureClass FeatureClass
         {
@@ -100,16 +100,16 @@ namespace CybeVex
                 pDispLabel.TextSize = (int)(dLabelSize * 72 + 0.5);
                 pDispLabel.PointPlacement = GetPointPlace(strTextPos);
 
-                // 0 is passed for every template except the small one, which gets 500000.
-                int nScaleDenomitor = 0;
-                if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)//Small template.
+                // 0 is passed for every template level except eTemplate, which gets 500000.
+                int nScaleDenominator = 0;
+                if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
                 {
-                    nScaleDenomitor = 500000;
+                    nScaleDenominator = 500000;
                 }
                 // The last argument is passed as true in every labelling branch of this class.
                 pDispLabel.AddLabelToLayer(m_geoFeatureLayer,
                     EgDispLabel.E_EG_SHAPE_TYPE.ePoint,
-                    strLabelExpression, strLabelName, nScaleDenomitor, true);
+                    strLabelExpression, strLabelName, nScaleDenominator, true);
             }
             #endregion
 
@@ -136,14 +136,14 @@ namespace CybeVex
                 pDispLabel.TextSize = (int)(dLabelSize * 72 + 0.5);
                 pDispLabel.PointPlacement = GetPointPlace(strTextPos);
 
-                int nScaleDenomitor = 0;
-                if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)//Small template.
+                int nScaleDenominator = 0;
+                if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
                 {
-                    nScaleDenomitor = 500000;
+                    nScaleDenominator = 500000;
                 }
                 pDispLabel.AddLabelToLayer(m_geoFeatureLayer,
                     EgDispLabel.E_EG_SHAPE_TYPE.ePoint,
-                    strLabelExpression, strLabelName, nScaleDenomitor, true);
+                    strLabelExpression, strLabelName, nScaleDenominator, true);
             }
             #endregion
 
@@ -218,14 +218,14 @@ namespace CybeVex
                 pDispLabel.TextSize = (int)dLabelSize;
                 pDispLabel.PointPlacement = GetPointPlace(strTextPos);
 
-                int nScaleDenomitor = 0;
-                if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)//Small template.
+                int nScaleDenominator = 0;
+                if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
                 {
-                    nScaleDenomitor = 500000;
+                    nScaleDenominator = 500000;
                 }
                 pDispLabel.AddLabelToLayer(m_geoFeatureLayer,
                     EgDispLabel.E_EG_SHAPE_TYPE.ePoint,
-                    strLabelExpression, strLabelName, nScaleDenomitor, true);
+                    strLabelExpression, strLabelName, nScaleDenominator, true);
             }
             #endregion
 
@@ -306,14 +306,14 @@ namespace CybeVex
                 pDispLabel.TextSize = (int)(dLabelSize * 72 + 0.5);
                 pDispLabel.PointPlacement = GetPointPlace(strTextPos);
 
-                int nScaleDenomitor = 0;
-                if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)//Small template.
+                int nScaleDenominator = 0;
+                if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
                 {
-                    nScaleDenomitor = 500000;
+                    nScaleDenominator = 500000;
                 }
                 pDispLabel.AddLabelToLayer(m_geoFeatureLayer,
                     EgDispLabel.E_EG_SHAPE_TYPE.ePoint,
-                    strLabelExpression, strLabelName, nScaleDenomitor, true);
+                    strLabelExpression, strLabelName, nScaleDenominator, true);
             }
             #endregion
             #region ROA_POST
@@ -372,14 +372,14 @@ namespace CybeVex
                 pDispLabel.TextSize = (int)(dLabelSize);
                 pDispLabel.PointPlacement = GetPointPlace(strTextPos);
 
-                int nScaleDenomitor = 0;
-                if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)//Small template.
+                int nScaleDenominator = 0;
+                if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
                 {
-                    nScaleDenomitor = 500000;
+                    nScaleDenominator = 500000;
                 }
                 pDispLabel.AddLabelToLayer(m_geoFeatureLayer,
                     EgDispLabel.E_EG_SHAPE_TYPE.ePoint,
-                    strLabelExpression, strLabelName, nScaleDenomitor, true);
+                    strLabelExpression, strLabelName, nScaleDenominator, true);
             }
             #endregion
             #region SUB_POST
@@ -637,7 +637,7 @@ namespace CybeVex
 
                             // Tokens 1-3 are decimal R, G and B. A non-numeric value throws, and
                             // the catch below then ends the whole scan.
-                            rgbCur.nR = System.Convert.ToInt32(@strTmp[1], 10);
+                            rgbCur.nR = System.Convert.ToInt32(strTmp[1], 10);
                             rgbCur.nG = System.Convert.ToInt32(strTmp[2], 10);
                             rgbCur.nB = System.Convert.ToInt32(strTmp[3], 10);
 
@@ -664,7 +664,7 @@ namespace CybeVex
                                     {
                                         nFont = 8;
                                     }
-                                    dTextSize = (double)nFont;
+                                    dTextSize = nFont;
 
                                     bvalid = Int32.TryParse(strTmp[9], out nAlign);
                                     if (bvalid == false)

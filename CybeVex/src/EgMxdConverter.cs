@@ -69,7 +69,7 @@ namespace CybeVex
         /// new border group.
         /// </summary>
         private IGroupLayer pFbLeaseLegend;
-        private IGroupLayer pFBWellLegend;
+        private IGroupLayer pFbWellLegend;
         private IGroupLayer pFbPlatformLegend;
         private IGroupLayer pFbPipeLegend;
         private IGroupLayer pFbProspectLegend;
@@ -233,8 +233,8 @@ namespace CybeVex
             projection.RectLon = m_settingManager.MapBounds.RectLon;
             // m_spatialReference is set before AddShapeFileToMap because every .prj written during
             // conversion uses it.
-            m_spatialReference = projection.CreateGeoSpatialRefrence();
-            ISpatialReference iSptRef = projection.CreatePrjSpatialRefrence();
+            m_spatialReference = projection.CreateGeoSpatialReference();
+            ISpatialReference iSptRef = projection.CreatePrjSpatialReference();
 
             if (AddShapeFileToMap(existMap))
             {
@@ -297,7 +297,7 @@ namespace CybeVex
                     #region Zoom To Boundary extents
                 if (this.m_pMapBound != null)
                 {
-                    IFeatureLayer fLayer = this.m_pMapBound as IFeatureLayer;
+                    IFeatureLayer fLayer = this.m_pMapBound;
                     IGeoDataset geodataset = fLayer.FeatureClass as IGeoDataset;
                     IEnvelope env = geodataset.Extent;
                 }
@@ -658,7 +658,7 @@ namespace CybeVex
                     if (this.m_spatialReference == null)
                     {
                         EgDispProjection projection = new EgDispProjection();
-                        this.m_spatialReference = projection.CreateGeoSpatialRefrence();
+                        this.m_spatialReference = projection.CreateGeoSpatialReference();
                     }
                     // A .prj built from m_spatialReference is written next to the shapefile before
                     // it is opened. This replaces any projection file already there, so every
@@ -708,17 +708,17 @@ namespace CybeVex
                     pLayerConverter = new EgLayerProspectConverter();
                     break;
                 case E_EG_LAYER.eFIELD:
-                    pLayerConverter = new EgLayerFiledBaseConverter();
+                    pLayerConverter = new EgLayerFieldBaseConverter();
                     break;
 
                 case E_EG_LAYER.eFIELDBLK:
-                    pLayerConverter = new EgLayerFiledBaseConverter();
+                    pLayerConverter = new EgLayerFieldBaseConverter();
                     break;
                 case E_EG_LAYER.eRESERVOIR:
-                    pLayerConverter = new EgLayerFiledBaseConverter();
+                    pLayerConverter = new EgLayerFieldBaseConverter();
                     break;
                 case E_EG_LAYER.eSAND:
-                    pLayerConverter = new EgLayerFiledBaseConverter();
+                    pLayerConverter = new EgLayerFieldBaseConverter();
                     break;
                 case E_EG_LAYER.eSHOTPOINTS2D:
                     pLayerConverter = new EgLayer2DshotpointConverter();
@@ -757,7 +757,7 @@ namespace CybeVex
                     pLayerConverter = new EgLayerStatelineConverter();
                     break;
                 case E_EG_LAYER.eCOUNTYLINE:
-                    pLayerConverter = new EgLayerCountylineCOnverter();
+                    pLayerConverter = new EgLayerCountylineConverter();
                     break;
                 case E_EG_LAYER.eTWNSEC:
                     pLayerConverter = new EgLayerTwnSecConverter();
@@ -805,8 +805,7 @@ namespace CybeVex
         {
             this.trackCancel = new CancelTrackerClass();
             this.progressDialogFactory = new ESRI.ArcGIS.Framework.ProgressDialogFactoryClass();
-            int intProp = this.m_app.hWnd;
-            this.stepProgressor = this.progressDialogFactory.Create(this.trackCancel, intProp);
+            this.stepProgressor = this.progressDialogFactory.Create(this.trackCancel, this.m_app.hWnd);
             this.progressDialog2 = (ESRI.ArcGIS.Framework.IProgressDialog2)this.stepProgressor;
             this.progressDialog2.CancelEnabled = true;
             this.progressDialog2.Description = "Converting to MXD.";
@@ -847,7 +846,7 @@ namespace CybeVex
                 Array.Sort(fileInfos, delegate(FileInfo a, FileInfo b) { return StringComparer.OrdinalIgnoreCase.Compare(a.Name, b.Name); });
                 // Marks that no group has been resolved yet for this single-layer run.
                 bool bFirst = true;
-                //Step1: fileter file info to get relevant count of shp 
+                //filter file info to get relevant count of shp 
                 int numShps = 0;
                 int counter = 0;
                 int nCount = 0;
@@ -1589,19 +1588,19 @@ namespace CybeVex
                 }
                 else if (strFirst.Contains("WELL"))
                 {
-                    if (this.pFBWellLegend == null)
+                    if (this.pFbWellLegend == null)
                     {
-                        this.pFBWellLegend = new GroupLayerClass();
-                        pFBWellLegend.Name = "Fb_Well_Legend";
-                        pCurrentGroupLayer.Add(pFBWellLegend);
+                        this.pFbWellLegend = new GroupLayerClass();
+                        pFbWellLegend.Name = "Fb_Well_Legend";
+                        pCurrentGroupLayer.Add(pFbWellLegend);
                     }
-                    if (pFBWellLegend != null)
+                    if (pFbWellLegend != null)
                     {
-                        if (sublayers.IndexOf(pFBWellLegend.Name) < 0)
+                        if (sublayers.IndexOf(pFbWellLegend.Name) < 0)
                         {
-                            pCurrentGroupLayer.Add(pFBWellLegend);
+                            pCurrentGroupLayer.Add(pFbWellLegend);
                         }
-                        pFBWellLegend.Add(pLayer);
+                        pFbWellLegend.Add(pLayer);
                     }
                 }
                 else if (strFirst.Contains("PLATFORM"))

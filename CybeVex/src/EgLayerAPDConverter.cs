@@ -58,13 +58,13 @@ namespace CybeVex
 
             dispLabel.PointPlacement = EgDispLabel.E_POINT_PLACE.eBelowCenter;
 
-            // Zero leaves the label with no maximum scale; only the eTemplate level limits it to
+            // Zero leaves the label with no minimum scale; only the eTemplate level limits it to
             // 500000.
-            int maxScale = 0;
+            int minScale = 0;
             if (m_eTempLevel == EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
-                maxScale = 500000;
+                minScale = 500000;
 
-            dispLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, szProEx, szLabel, maxScale);
+            dispLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, szProEx, szLabel, minScale);
 
         }
 
@@ -188,7 +188,7 @@ namespace CybeVex
                 if (listWellType.Contains(pair.Key))
                 {
 
-                    tmpSym = (IMarkerSymbol)pair.Value;
+                    tmpSym = pair.Value;
                     // The colour is set on the shared symbol object held in the dictionary, so
                     // every later user of that symbol sees this colour too.
                     tmpSym.Color = (IColor)rgbColor;
@@ -214,14 +214,14 @@ namespace CybeVex
             {
                 // The PA_ABANDON keys are only filled by LoadESRISymbol, so without that call
                 // neither class is added.
-                IMarkerSymbol pSymYtmp = (IMarkerSymbol)m_dicPetroSymbol["PA_ABANDON_Y"];
+                IMarkerSymbol pSymYtmp = m_dicPetroSymbol["PA_ABANDON_Y"];
                 pSymYtmp.Color = (IColor)rgbColor;
                 uniqueRenderer.AddValue(strY, "AbandonFlag", (ISymbol)pSymYtmp);
             }
 
             if (m_dicPetroSymbol.ContainsKey("PA_ABANDON_N"))
             {
-                IMarkerSymbol pSymNtmp = (IMarkerSymbol)m_dicPetroSymbol["PA_ABANDON_N"];
+                IMarkerSymbol pSymNtmp = m_dicPetroSymbol["PA_ABANDON_N"];
                 pSymNtmp.Color = (IColor)rgbColor;
                 uniqueRenderer.AddValue(strN, "AbandonFlag", (ISymbol)pSymNtmp);
             }
@@ -472,11 +472,11 @@ namespace CybeVex
             for (int i = 0; i < nTotalWell; i++)
             {
                 IFeature aFeature = featureClass.GetFeature(i);
-                string wlTp = aFeature.get_Value(nIndex).ToString();
+                string wellType = aFeature.get_Value(nIndex).ToString();
 
-                if (!strList.Contains(wlTp))
+                if (!strList.Contains(wellType))
                 {
-                    strList.Add(wlTp);
+                    strList.Add(wellType);
                 }
 
                 System.Runtime.InteropServices.Marshal.ReleaseComObject(aFeature);

@@ -11,10 +11,10 @@ using ESRI.ArcGIS.Carto;
 namespace CybeVex
 {
     /// <summary>
-    /// Handles lease and unit layers: polygon variants are filled and outlined, and point variants
+    /// Handles field, field block, sand and reservoir layers: polygon variants are filled and outlined, and point variants
     /// get near-invisible markers with optional text labels.
     /// </summary>
-    class EgLayerFiledBaseConverter : EgLayerConverter
+    class EgLayerFieldBaseConverter : EgLayerConverter
     {
         public override void Convert()
         {

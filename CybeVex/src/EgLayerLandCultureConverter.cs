@@ -17,8 +17,8 @@ namespace CybeVex
             bool bPostLine = false;
             string strSectionName = m_baseSetting.sPost + "\\" + m_baseSetting.sUSet + "\\";
             int iScale = 0;
-            // A scale of 0 is passed unchanged for other template levels; only lower-level
-            // usage-set templates get the 500000 label scale.
+            // A scale of 0 is passed unchanged for other template levels; only the eTemplate
+            // level gets the 500000 label scale.
             if (m_eTempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
             {
                 iScale = 500000;
@@ -56,8 +56,8 @@ namespace CybeVex
                 // Overwrites pRGB and textHeight only when the post has at least one chosen list
                 // item; otherwise the defaults above stay.
                 GetTextColorHeight(ref pRGB, ref textHeight);
-                string sUnitType = "[CultName]";
-                string sTableName = "lc_political_label";
+                string sLabelExpression = "[CultName]";
+                string sLabelName = "lc_political_label";
                 EgDispLabel labels = new EgDispLabel();
                 labels.LinePlacement = ePlace;
                 labels.TextColor = pRGB;
@@ -65,8 +65,8 @@ namespace CybeVex
                 // 0.8 * 72 + 0.5 = 58.1, truncated to 58.
                 labels.TextSize = (int)(textHeight * 72.0 + 0.5);
                 labels.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePolyline,
-                    sUnitType, sTableName, iScale, true);
-            }//if (shpFileLayer == eLandCulturePoliticalLayer)
+                    sLabelExpression, sLabelName, iScale, true);
+            }//if (m_baseSetting.eShpFileLayer == eShpCulturePolicalLine)
 
             if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpCultureRailRoadLine)
             {
@@ -88,17 +88,17 @@ namespace CybeVex
                 double textHeight = 0.8;    // [0.8]
                 EgDispLabel.E_LINE_PLACE ePlace = EgDispLabel.E_LINE_PLACE.eInline;
                 GetTextColorHeight(ref pRGB, ref textHeight);
-                string sUnitType = "[CultName]";
+                string sLabelExpression = "[CultName]";
                 // This table name is spelled "railroadd", unlike the other branches; it has to
                 // match whatever label table that name refers to.
-                string sTableName = "lc_railroadd_label";
+                string sLabelName = "lc_railroadd_label";
                 EgDispLabel labels = new EgDispLabel();
                 labels.LinePlacement = ePlace;
                 labels.TextColor = pRGB;
                 labels.TextSize = (int)(textHeight * 72.0 + 0.5);
                 labels.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePolyline,
-                    sUnitType, sTableName, iScale, true);
-            }// if (shpFileLayer == eLandCultureRailroadLayer)
+                    sLabelExpression, sLabelName, iScale, true);
+            }// if (m_baseSetting.eShpFileLayer == eShpCultureRailRoadLine)
 
             if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpCultureTransportationLine)
             {
@@ -120,15 +120,15 @@ namespace CybeVex
                 double textHeight = 0.8;    // [0.8]
                 EgDispLabel.E_LINE_PLACE ePlace = EgDispLabel.E_LINE_PLACE.eInline;
                 GetTextColorHeight(ref pRGB, ref textHeight);
-                string sUnitType = "[CultName]";
-                string sTableName = "lc_transport_label";
+                string sLabelExpression = "[CultName]";
+                string sLabelName = "lc_transport_label";
                 EgDispLabel labels = new EgDispLabel();
                 labels.LinePlacement = ePlace;
                 labels.TextColor = pRGB;
                 labels.TextSize = (int)(textHeight * 72.0 + 0.5);
                 labels.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePolyline,
-                    sUnitType, sTableName, iScale, true);
-            }// if (shpFileLayer == eLandCultureTransportLayer)
+                    sLabelExpression, sLabelName, iScale, true);
+            }// if (m_baseSetting.eShpFileLayer == eShpCultureTransportationLine)
 
             if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpCultureWaterFeatureLine)
             {
@@ -150,15 +150,15 @@ namespace CybeVex
                 double textHeight = 0.8;    // [0.8]
                 EgDispLabel.E_LINE_PLACE ePlace = EgDispLabel.E_LINE_PLACE.eInline;
                 GetTextColorHeight(ref pRGB, ref textHeight);
-                string sUnitType = "[CultName]";
-                string sTableName = "lc_water_label";
+                string sLabelExpression = "[CultName]";
+                string sLabelName = "lc_water_label";
                 EgDispLabel labels = new EgDispLabel();
                 labels.LinePlacement = ePlace;
                 labels.TextColor = pRGB;
                 labels.TextSize = (int)(textHeight * 72.0 + 0.5);
                 labels.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePolyline,
-                    sUnitType, sTableName, iScale, true);
-            }// if (shpFileLayer == eLandCultureWaterLayer)
+                    sLabelExpression, sLabelName, iScale, true);
+            }// if (m_baseSetting.eShpFileLayer == eShpCultureWaterFeatureLine)
 
             if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpCultureUtilityLine)
             {
@@ -180,15 +180,15 @@ namespace CybeVex
                 double textHeight = 0.8;    // [0.8]
                 EgDispLabel.E_LINE_PLACE ePlace = EgDispLabel.E_LINE_PLACE.eInline;
                 GetTextColorHeight(ref pRGB, ref textHeight);
-                string sUnitType = "[CultName]";
-                string sTableName = "lc_utility_label";
+                string sLabelExpression = "[CultName]";
+                string sLabelName = "lc_utility_label";
                 EgDispLabel labels = new EgDispLabel();
                 labels.LinePlacement = ePlace;
                 labels.TextColor = pRGB;
                 labels.TextSize = (int)(textHeight * 72.0 + 0.5);
                 labels.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePolyline,
-                    sUnitType, sTableName, iScale, true);
-            }// if (shpFileLayer == eLandCultureUtilityLayer)
+                    sLabelExpression, sLabelName, iScale, true);
+            }// if (m_baseSetting.eShpFileLayer == eShpCultureUtilityLine)
 
             if (m_baseSetting.eShpFileLayer == CommonTypes.E_SHP_FILE_Layer.eShpCultureMiscLine)
             {
@@ -214,15 +214,15 @@ namespace CybeVex
                 double textHeight = 0.8;    // [0.8]
                 EgDispLabel.E_LINE_PLACE ePlace = EgDispLabel.E_LINE_PLACE.eInline;
                 GetTextColorHeight(ref pRGB, ref textHeight);
-                string sUnitType = "[CultName]";
-                string sTableName = "lc_misc_label";
+                string sLabelExpression = "[CultName]";
+                string sLabelName = "lc_misc_label";
                 EgDispLabel labels = new EgDispLabel();
                 labels.LinePlacement = ePlace;
                 labels.TextColor = pRGB;
                 labels.TextSize = (int)(textHeight * 72.0 + 0.5);
                 labels.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePolyline,
-                    sUnitType, sTableName, iScale, true);
-            }//if (shpFileLayer == eLandCultureMiscellaneousLayer)
+                    sLabelExpression, sLabelName, iScale, true);
+            }//if (m_baseSetting.eShpFileLayer == eShpCultureMiscLine)
         }
 
         /// <summary> Get the color and heights for the label. </summary>
