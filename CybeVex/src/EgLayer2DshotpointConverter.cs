@@ -45,7 +45,7 @@ namespace CybeVex
                 Get2DTextPositionColorHeight(ref ePlace, ref pRGB, ref textHeight, ref bPlotText);
                 labels.LinePlacement = ePlace;
                 labels.TextColor = pRGB;
-                labels.TextSize = (int)(textHeight * 72.0 + 0.5);
+                labels.TextSize = (int)(textHeight * CEgConstant.C_POINTS_PER_INCH + 0.5);
 
                 int iScale = 0;
                 if (m_eTempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eTemplate)

@@ -86,7 +86,7 @@ namespace CybeVex
                     GetTextColorHeight(ref labelRgb, ref dblHeight);
                     clsEgDispLabel.TextColor = labelRgb;
                     // The default 0.25 in gives 18.5, which becomes 18 pt after the cast.
-                    clsEgDispLabel.TextSize = (int)(dblHeight * (72) + 0.5); // 72 points per inch
+                    clsEgDispLabel.TextSize = (int)(dblHeight * CEgConstant.C_POINTS_PER_INCH + 0.5);
                     clsEgDispLabel.PointPlacementMethod = ESRI.ArcGIS.Carto.esriOverposterPointPlacementMethod.esriAroundPoint;
                     clsEgDispLabel.PointPlacement = EgDispLabel.E_POINT_PLACE.eAboveCenter;
                     int nMinZoom = 0;

@@ -54,7 +54,7 @@ namespace CybeVex
             dispLabel.TextColor = rgbColor;
             // Height is in inches and TextSize is in points, rounded to the nearest point: 0.025 *
             // 72 = 1.8, plus 0.5 gives 2.3, cast to int 2.
-            dispLabel.TextSize = (int)(textHeight * 72 + 0.5);
+            dispLabel.TextSize = (int)(textHeight * CEgConstant.C_POINTS_PER_INCH + 0.5);
 
             dispLabel.PointPlacement = EgDispLabel.E_POINT_PLACE.eBelowCenter;
 

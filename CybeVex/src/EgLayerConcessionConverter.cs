@@ -71,7 +71,7 @@ namespace CybeVex
                     clsEgDispLabel.TextColor = labelRgb;
                     // Height is in inches; adding 0.5 before the int cast rounds to the nearest
                     // point, e.g. 0.2 in gives 14.9, which becomes 14 pt.
-                    clsEgDispLabel.TextSize = (int)(dblHeight * (72) + 0.5); // 72 points per inch
+                    clsEgDispLabel.TextSize = (int)(dblHeight * CEgConstant.C_POINTS_PER_INCH + 0.5);
                     clsEgDispLabel.PointPlacementMethod = ESRI.ArcGIS.Carto.esriOverposterPointPlacementMethod.esriAroundPoint;
                     clsEgDispLabel.PointPlacement = EgDispLabel.E_POINT_PLACE.eAboveCenter;
 

@@ -64,7 +64,7 @@ namespace CybeVex
                     clsEgDispLabel.TextColor = labelRgb;
                     // The fallback height of 0.1 in gives 7.7, so the label is 7 pt after the
                     // cast.
-                    clsEgDispLabel.TextSize = (int)(dblHeight * (72) + 0.5); // 72 points per inch
+                    clsEgDispLabel.TextSize = (int)(dblHeight * CEgConstant.C_POINTS_PER_INCH + 0.5);
                     clsEgDispLabel.PointPlacementMethod = ESRI.ArcGIS.Carto.esriOverposterPointPlacementMethod.esriAroundPoint;
                     clsEgDispLabel.PointPlacement = EgDispLabel.E_POINT_PLACE.eAboveCenter;
 

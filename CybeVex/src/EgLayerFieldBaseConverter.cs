@@ -83,7 +83,7 @@ namespace CybeVex
                     pDispLabel.TextColor = pLabelColor;
                     // Converts inches to points: the default 0.2 inch gives (int)(14.9), which is
                     // 14 pt.
-                    pDispLabel.TextSize = (int)(dTextHeight * 72.0 + 0.5);
+                    pDispLabel.TextSize = (int)(dTextHeight * CEgConstant.C_POINTS_PER_INCH + 0.5);
 
                     // This method is stored on the label object, but the point builder reads it
                     // only to test for the on-top method; placement still follows the priorities

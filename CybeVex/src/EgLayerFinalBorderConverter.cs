@@ -97,7 +97,7 @@ namespace CybeVex
                 pDispLabel.TextColor = rgbColor;
                 // Height in inches is turned into whole points, rounded. For example, 0.2 in * 72
                 // + 0.5 = 14.9, which gives 14 pt.
-                pDispLabel.TextSize = (int)(dLabelSize * 72 + 0.5);
+                pDispLabel.TextSize = (int)(dLabelSize * CEgConstant.C_POINTS_PER_INCH + 0.5);
                 pDispLabel.PointPlacement = GetPointPlace(strTextPos);
 
                 // 0 is passed for every template level except eTemplate, which gets 500000.
@@ -133,7 +133,7 @@ namespace CybeVex
                     ref strTextPos, ref rgbColor, ref dLabelSize);
 
                 pDispLabel.TextColor = rgbColor;
-                pDispLabel.TextSize = (int)(dLabelSize * 72 + 0.5);
+                pDispLabel.TextSize = (int)(dLabelSize * CEgConstant.C_POINTS_PER_INCH + 0.5);
                 pDispLabel.PointPlacement = GetPointPlace(strTextPos);
 
                 int nScaleDenominator = 0;
@@ -198,9 +198,9 @@ namespace CybeVex
                     ref strTextPos, ref rgbColor, ref dLabelSize);
 
                 pDispLabel.TextColor = rgbColor;
-                pDispLabel.TextSize = (int)(dLabelSize * 72 + 0.5);
+                pDispLabel.TextSize = (int)(dLabelSize * CEgConstant.C_POINTS_PER_INCH + 0.5);
                 pDispLabel.PointPlacement = GetPointPlace(strTextPos);
-                dLabelSize = dLabelSize * 72 + 0.5; // inches to points, as color.txt sizes are points
+                dLabelSize = dLabelSize * CEgConstant.C_POINTS_PER_INCH + 0.5; // inches to points, as color.txt sizes are points
 
                 #region  //Do not delete this section.
                 // This overwrites the colour, position and size just taken from the settings,
@@ -303,7 +303,7 @@ namespace CybeVex
                     ref strTextPos, ref rgbColor, ref dLabelSize);
 
                 pDispLabel.TextColor = rgbColor;
-                pDispLabel.TextSize = (int)(dLabelSize * 72 + 0.5);
+                pDispLabel.TextSize = (int)(dLabelSize * CEgConstant.C_POINTS_PER_INCH + 0.5);
                 pDispLabel.PointPlacement = GetPointPlace(strTextPos);
 
                 int nScaleDenominator = 0;
@@ -361,7 +361,7 @@ namespace CybeVex
                 // This 0.1 in fallback, used when color.txt has no match, is turned into points
                 // like the color.txt sizes.
                 double dLabelSize = 0.1;
-                dLabelSize = dLabelSize * 72 + 0.5;
+                dLabelSize = dLabelSize * CEgConstant.C_POINTS_PER_INCH + 0.5;
                 int nFontType = 0,
                     nTextStyle = 0;
                 string strFeature = m_geoFeatureLayer.Name;

@@ -63,7 +63,7 @@ namespace CybeVex
                 labels.TextColor = pRGB;
                 // Text height is taken as inches and converted to whole points, rounded half up:
                 // 0.8 * 72 + 0.5 = 58.1, truncated to 58.
-                labels.TextSize = (int)(textHeight * 72.0 + 0.5);
+                labels.TextSize = (int)(textHeight * CEgConstant.C_POINTS_PER_INCH + 0.5);
                 labels.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePolyline,
                     sLabelExpression, sLabelName, iScale, true);
             }//if (m_baseSetting.eShpFileLayer == eShpCulturePolicalLine)
@@ -95,7 +95,7 @@ namespace CybeVex
                 EgDispLabel labels = new EgDispLabel();
                 labels.LinePlacement = ePlace;
                 labels.TextColor = pRGB;
-                labels.TextSize = (int)(textHeight * 72.0 + 0.5);
+                labels.TextSize = (int)(textHeight * CEgConstant.C_POINTS_PER_INCH + 0.5);
                 labels.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePolyline,
                     sLabelExpression, sLabelName, iScale, true);
             }// if (m_baseSetting.eShpFileLayer == eShpCultureRailRoadLine)
@@ -125,7 +125,7 @@ namespace CybeVex
                 EgDispLabel labels = new EgDispLabel();
                 labels.LinePlacement = ePlace;
                 labels.TextColor = pRGB;
-                labels.TextSize = (int)(textHeight * 72.0 + 0.5);
+                labels.TextSize = (int)(textHeight * CEgConstant.C_POINTS_PER_INCH + 0.5);
                 labels.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePolyline,
                     sLabelExpression, sLabelName, iScale, true);
             }// if (m_baseSetting.eShpFileLayer == eShpCultureTransportationLine)
@@ -155,7 +155,7 @@ namespace CybeVex
                 EgDispLabel labels = new EgDispLabel();
                 labels.LinePlacement = ePlace;
                 labels.TextColor = pRGB;
-                labels.TextSize = (int)(textHeight * 72.0 + 0.5);
+                labels.TextSize = (int)(textHeight * CEgConstant.C_POINTS_PER_INCH + 0.5);
                 labels.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePolyline,
                     sLabelExpression, sLabelName, iScale, true);
             }// if (m_baseSetting.eShpFileLayer == eShpCultureWaterFeatureLine)
@@ -185,7 +185,7 @@ namespace CybeVex
                 EgDispLabel labels = new EgDispLabel();
                 labels.LinePlacement = ePlace;
                 labels.TextColor = pRGB;
-                labels.TextSize = (int)(textHeight * 72.0 + 0.5);
+                labels.TextSize = (int)(textHeight * CEgConstant.C_POINTS_PER_INCH + 0.5);
                 labels.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePolyline,
                     sLabelExpression, sLabelName, iScale, true);
             }// if (m_baseSetting.eShpFileLayer == eShpCultureUtilityLine)
@@ -219,7 +219,7 @@ namespace CybeVex
                 EgDispLabel labels = new EgDispLabel();
                 labels.LinePlacement = ePlace;
                 labels.TextColor = pRGB;
-                labels.TextSize = (int)(textHeight * 72.0 + 0.5);
+                labels.TextSize = (int)(textHeight * CEgConstant.C_POINTS_PER_INCH + 0.5);
                 labels.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePolyline,
                     sLabelExpression, sLabelName, iScale, true);
             }//if (m_baseSetting.eShpFileLayer == eShpCultureMiscLine)

@@ -58,7 +58,7 @@ namespace CybeVex
                 string strLabelName = "leaseBlock_label";
                 EgDispLabel label = new EgDispLabel();
                 label.TextColor = color;
-                label.TextSize = (int)(textHeight * 72.0 + 0.5);
+                label.TextSize = (int)(textHeight * CEgConstant.C_POINTS_PER_INCH + 0.5);
                 // "CENTER" is handled only here: it puts the text on the point. Any other value
                 // goes through GetPointPlace.
                 if (strTextPlace == "CENTER")

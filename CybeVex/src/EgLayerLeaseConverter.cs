@@ -83,7 +83,7 @@ namespace CybeVex
                         GetLeaseTextPositionColorHeight(ref strTextPlace, ref color, ref textHeight);
 
                         label.TextColor = color;
-                        label.TextSize = (int)(textHeight * 72.0 + 0.5);
+                        label.TextSize = (int)(textHeight * CEgConstant.C_POINTS_PER_INCH + 0.5);
                         label.PointPlacement = this.GetPointPlace(strTextPlace);
                         int min_scale = 0;
                         if (m_eTempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
@@ -113,7 +113,7 @@ namespace CybeVex
                 double textHeight = 0.20;
                 GetLeaseTextPositionColorHeight(ref strTextPlace, ref color, ref textHeight);
                 label.TextColor = color;
-                label.TextSize = (int)(textHeight * 72.0 + 0.5);
+                label.TextSize = (int)(textHeight * CEgConstant.C_POINTS_PER_INCH + 0.5);
                 label.PointPlacementMethod = esriOverposterPointPlacementMethod.esriAroundPoint;
                 label.PointPlacement = this.GetPointPlace(strTextPlace);
                 int min_scale = 0;

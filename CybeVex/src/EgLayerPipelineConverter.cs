@@ -40,7 +40,7 @@ namespace CybeVex
                 dispLabel.TextColor = textColor;
                 // Text height is multiplied by 72 and rounded half up to a whole point size, e.g.
                 // 0.025 gives 2.3, so 2; the helper's default 0.2 gives 14.9, so 14.
-                dispLabel.TextSize = (int)(textHeight * 72 + .5);
+                dispLabel.TextSize = (int)(textHeight * CEgConstant.C_POINTS_PER_INCH + .5);
                 int minRange = 0;
                 // Only the eTemplate level limits labels by scale; every other level passes
                 // zero.

@@ -80,7 +80,7 @@ namespace CybeVex
 
 
                 pLabel.TextColor = pTextColor;
-                pLabel.TextSize = (int)(dHeight * 72 + 0.5);
+                pLabel.TextSize = (int)(dHeight * CEgConstant.C_POINTS_PER_INCH + 0.5);
                 string sLabelPlacement = CalculatePlanTextPosition();
 
                 pLabel.PointPlacement = GetPointPlace(sLabelPlacement);
@@ -106,7 +106,7 @@ namespace CybeVex
                     double dHeight = 0.2;
                     GetPlanSiteTextColorHeight(ref pTextColor, ref dHeight);
                     pLabel.TextColor = pTextColor;
-                    pLabel.TextSize = (int)(dHeight * 72 + 0.5);
+                    pLabel.TextSize = (int)(dHeight * CEgConstant.C_POINTS_PER_INCH + 0.5);
                     pLabel.PointPlacement = EgDispLabel.E_POINT_PLACE.eBelowCenter;
                     pLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, strExpression, strLabelID, nMinScale, true);
 

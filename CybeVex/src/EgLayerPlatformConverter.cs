@@ -39,7 +39,7 @@ namespace CybeVex
             GetTextColorHeight(ref pLabelColor, ref dTextHeight);
             pDispLabel.TextColor = pLabelColor;
             // Converts inches to points: 0.025 * 72 + 0.5 = 2.3, giving 2 pt.
-            pDispLabel.TextSize = (int)(dTextHeight * 72.0 + 0.5);
+            pDispLabel.TextSize = (int)(dTextHeight * CEgConstant.C_POINTS_PER_INCH + 0.5);
 
             pDispLabel.PointPlacement = EgDispLabel.E_POINT_PLACE.eBelowCenter;
             int nMinScale = 0;

@@ -51,7 +51,7 @@ namespace CybeVex
                 double textHeight = 0.20;
                 GetTextColorHeight(ref color, ref textHeight);
                 label.TextColor = color;
-                label.TextSize = (int)(textHeight * 72.0 + 0.5);
+                label.TextSize = (int)(textHeight * CEgConstant.C_POINTS_PER_INCH + 0.5);
                 int min_scale = 0;
                 if (m_eTempLevel == EgExtensionCommon.EgAppExt.E_TEMPLATE_LEVEL.eTemplate)
                     min_scale = 500000;

@@ -73,7 +73,7 @@ namespace CybeVex
                     GetTextColorHeight(ref rgbColor, ref textHeight);
                     dispLabel.TextColor = rgbColor;
                     // Inches to points, rounded: a 0.025 inch default gives (int)(1.8 + 0.5) = 2.
-                    dispLabel.TextSize = (int)(textHeight * 72 + 0.5);
+                    dispLabel.TextSize = (int)(textHeight * CEgConstant.C_POINTS_PER_INCH + 0.5);
 
                     dispLabel.PointPlacementMethod = esriOverposterPointPlacementMethod.esriAroundPoint;
                     dispLabel.PointPlacement = EgDispLabel.E_POINT_PLACE.eAboveCenter;
@@ -117,7 +117,7 @@ namespace CybeVex
                     IRgbColor rgbColor = new RgbColor();
                     GetTextColorHeight(ref rgbColor, ref textHeight);
                     dispLabel.TextColor = rgbColor;
-                    dispLabel.TextSize = (int)(textHeight * 72 + 0.5);
+                    dispLabel.TextSize = (int)(textHeight * CEgConstant.C_POINTS_PER_INCH + 0.5);
                     dispLabel.PointPlacementMethod = esriOverposterPointPlacementMethod.esriAroundPoint;
                     dispLabel.PointPlacement = EgDispLabel.E_POINT_PLACE.eAboveCenter;
 
@@ -160,7 +160,7 @@ namespace CybeVex
                     IRgbColor rgbColor = new RgbColor();
                     GetTextColorHeight(ref rgbColor, ref textHeight);
                     dispLabel.TextColor = rgbColor;
-                    dispLabel.TextSize = (int)(textHeight * 72 + 0.5);
+                    dispLabel.TextSize = (int)(textHeight * CEgConstant.C_POINTS_PER_INCH + 0.5);
                     dispLabel.PointPlacementMethod = esriOverposterPointPlacementMethod.esriAroundPoint;
                     dispLabel.PointPlacement = EgDispLabel.E_POINT_PLACE.eAboveCenter;
 
@@ -206,7 +206,7 @@ namespace CybeVex
                     IRgbColor rgbColor = new RgbColor();
                     GetTextColorHeight(ref rgbColor, ref textHeight);
                     dispLabel.TextColor = rgbColor;
-                    dispLabel.TextSize = (int)(textHeight * 72 + 0.5);
+                    dispLabel.TextSize = (int)(textHeight * CEgConstant.C_POINTS_PER_INCH + 0.5);
                     dispLabel.PointPlacementMethod = esriOverposterPointPlacementMethod.esriAroundPoint;
                     dispLabel.PointPlacement = EgDispLabel.E_POINT_PLACE.eAboveCenter;
 

@@ -60,7 +60,7 @@ namespace CybeVex
                     // in, which is about 7 pt.
                     GetTextColorHeight(ref color, ref textHeight);
                     label.TextColor = color;
-                    label.TextSize = (int)(textHeight * 72.0 + 0.5);
+                    label.TextSize = (int)(textHeight * CEgConstant.C_POINTS_PER_INCH + 0.5);
                     label.PointPlacementMethod = esriOverposterPointPlacementMethod.esriAroundPoint;
                     label.PointPlacement = EgDispLabel.E_POINT_PLACE.eAboveCenter;
                     int min_scale = 0;

@@ -72,7 +72,7 @@ namespace CybeVex
                 IRgbColor rgbColor = new RgbColor();
                 GetTextColorHeight(ref rgbColor, ref dLabelSize);
                 pDispLabel.TextColor = rgbColor;
-                pDispLabel.TextSize = (int)(dLabelSize * 72 + 0.5);
+                pDispLabel.TextSize = (int)(dLabelSize * CEgConstant.C_POINTS_PER_INCH + 0.5);
 
                 //Translate the placement to match the esri configuration.
                 pDispLabel.PointPlacementMethod = esriOverposterPointPlacementMethod.esriAroundPoint;
@@ -128,7 +128,7 @@ namespace CybeVex
                 IRgbColor rgbColor = new RgbColor();
                 GetTextColorHeight(ref rgbColor, ref dLabelSize);
                 pDispLabel.TextColor = rgbColor;
-                pDispLabel.TextSize = (int)(dLabelSize * 72 + 0.5);
+                pDispLabel.TextSize = (int)(dLabelSize * CEgConstant.C_POINTS_PER_INCH + 0.5);
 
                 //Translate the placement to match the esri configuration.
                 pDispLabel.PointPlacementMethod = esriOverposterPointPlacementMethod.esriAroundPoint;

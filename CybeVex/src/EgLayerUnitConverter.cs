@@ -57,7 +57,7 @@ namespace CybeVex
                 // Text height is in inches; multiplying by 72 points per inch and adding 0.5
                 // rounds to the nearest point. For example, 0.20 in becomes 14.4 + 0.5, truncated
                 // to 14 pt.
-                label.TextSize = (int)(textHeight * 72.0 + 0.5);
+                label.TextSize = (int)(textHeight * CEgConstant.C_POINTS_PER_INCH + 0.5);
                 int min_scale = 0;
                 // Only the eTemplate level passes 500000 as the label scale limit; every other
                 // template level passes 0.

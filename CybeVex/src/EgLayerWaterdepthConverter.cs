@@ -37,7 +37,7 @@ namespace CybeVex
             pDispLabel.TextColor = pLabelColor;
             // Converts text height in inches to points, rounded: 0.06 * 72 + 0.5 = 4.82, giving 4
             // pt.
-            pDispLabel.TextSize = (int)(dTextHeight * 72.0 + 0.5);
+            pDispLabel.TextSize = (int)(dTextHeight * CEgConstant.C_POINTS_PER_INCH + 0.5);
 
             int nMinScale = 0;
             // The eTemplate level hides labels beyond 1:500000; other levels keep 0, meaning no

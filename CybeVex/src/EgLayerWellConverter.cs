@@ -275,7 +275,7 @@ namespace CybeVex
                     pLabel.TextColor = pTextColor;
                     // Height is in inches; 72 points per inch, so 0.2 gives 14 points (truncated,
                     // unlike the rounded sizes used elsewhere).
-                    pLabel.TextSize = (int)(dHeight * 72);
+                    pLabel.TextSize = (int)(dHeight * CEgConstant.C_POINTS_PER_INCH);
 
                     pLabel.PointPlacement = EgDispLabel.E_POINT_PLACE.eBelowCenter;
                     pLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, strNewExpression, strLabelID, nMinScale, bSimpleExpression);
@@ -302,7 +302,7 @@ namespace CybeVex
                 // which rounds to 14 points.
                 dHeight = 0.2;
                 pLabel.TextColor = pTextColor;
-                pLabel.TextSize = (int)(dHeight * 72 + 0.5);
+                pLabel.TextSize = (int)(dHeight * CEgConstant.C_POINTS_PER_INCH + 0.5);
                 pLabel.PointPlacementMethod = esriOverposterPointPlacementMethod.esriAroundPoint;
 
 
@@ -334,7 +334,7 @@ namespace CybeVex
                     double dHeight = 0.2;
                     GetWellTextColorHeight(ref pTextColor, ref dHeight);
                     pLabel.TextColor = pTextColor;
-                    pLabel.TextSize = (int)(dHeight * 72 + 0.5);
+                    pLabel.TextSize = (int)(dHeight * CEgConstant.C_POINTS_PER_INCH + 0.5);
                     pLabel.PointPlacement = EgDispLabel.E_POINT_PLACE.eAboveCenter;
                     pLabel.AddLabelToLayer(m_geoFeatureLayer, EgDispLabel.E_EG_SHAPE_TYPE.ePoint, strExpressionTemp, strLabelID, nMinScale, true);
 
