@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 namespace EgSettings
 {
     public class CEgSetListString : CEgSetItem
