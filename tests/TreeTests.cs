@@ -85,6 +85,21 @@ namespace Tests
             Assert.NotSame(before, MapBuildTests.Child(MapBuildTests.Group(map, "Leases"), "leases"));
         }
 
+        [Fact]
+        public void LayerTurnedOnInAMapOpenedAfterAnotherGoesIntoThatMapsGroup()
+        {
+            // File > Open of one built map, then of another: each gets the layer into a group of its own.
+            ArcMapApplication app = OpenBuiltMap(OpenBuiltMap("EW#910"), "EW#912");
+            foreach (string name in new[] { "EW_910", "EW_912" })
+            {
+                app.OpenDocument(System.IO.Path.Combine(TestEnv.Work, "MXD Files", name + ".mxd"));
+                ClickCheckbox(DockWin.m_dockTreeview, Node(DockWin.m_dockTreeview, "Water Depth"), true);
+            }
+            ILayer depth = MapBuildTests.Group(app.MxDocument.FocusMap, "Water Depth");
+            ESRI.ArcGIS.Geodatabase.IDataset shp = (ESRI.ArcGIS.Geodatabase.IDataset)((IFeatureLayer)((ICompositeLayer)depth).get_Layer(0)).FeatureClass;
+            Assert.EndsWith("Shapefiles_EW_912", shp.Workspace.PathName);
+        }
+
         // A right click on the node, then a click on the item of its menu.
         private static void MenuItem(EgTreeView tree, TreeNode node, string text)
         {

@@ -165,6 +165,16 @@ namespace CustomMenus
             EgMxdConverter newmxdConverter = new EgMxdConverter();
             newmxdConverter.APP = application;
 
+            // Every opened document gives the builder extension a fresh converter, so the layers
+            // the tree adds go into groups of this document, not of the one opened before.
+            UID argUID = new UIDClass();
+            // CLSID used to find the CybeVexAppExt extension, the same value the map
+            // commands use.
+            argUID.Value = "{bdd92572-5641-470a-b7ce-89e9843642c2}";
+           
+            CybeVexAppExt mxdbuilderAppExt = m_application.FindExtensionByCLSID(argUID) as CybeVexAppExt;
+            mxdbuilderAppExt.MxdConverter = newmxdConverter;
+
             string mxdPath = string.Empty;
 
             string workDir = EgUtRegistry.S_GetRegistry(EgUtRegistry.WorkPath, EgUtRegistry.WorkKey, true);
@@ -253,16 +263,8 @@ namespace CustomMenus
                 else
                 {
                     // Any other document without an .mpi is treated as external: the tree is
-                    // cleared and the builder extension gets a fresh converter.
+                    // cleared.
                     treeview.ClearTreeSettings();
-
-                    UID argUID = new UIDClass();
-                    // CLSID used to find the CybeVexAppExt extension, the same value the map
-                    // commands use.
-                    argUID.Value = "{bdd92572-5641-470a-b7ce-89e9843642c2}";
-                   
-                    CybeVexAppExt mxdbuilderAppExt = m_application.FindExtensionByCLSID(argUID) as CybeVexAppExt;
-                    mxdbuilderAppExt.MxdConverter = newmxdConverter;
 
                     egappExt.TempLevel = EgAppExt.E_TEMPLATE_LEVEL.eExternal;
                     m_strTemplateLevel = "eExternal";
