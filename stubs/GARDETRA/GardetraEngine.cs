@@ -40,7 +40,9 @@ namespace GARDETRA
             double dScale = Math.Min(800 / print->paper_width, 600 / print->paper_height);
             using (Bitmap page = new Bitmap(Math.Max(1, (int)(print->paper_width * dScale)), Math.Max(1, (int)(print->paper_height * dScale))))
             {
-                page.SetResolution((float)dScale, (float)dScale);
+                // no finer than the page is printed, so that a page too small to see (a map in
+                // degrees) is not previewed at a resolution that no device has
+                page.SetResolution((float)Math.Min(PAGE_DPI, dScale), (float)Math.Min(PAGE_DPI, dScale));
                 using (Graphics g = Graphics.FromImage(page))
                 {
                     g.Clear(Color.White);
