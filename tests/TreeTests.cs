@@ -95,8 +95,8 @@ namespace Tests
                 app.OpenDocument(System.IO.Path.Combine(TestEnv.Work, "MXD Files", name + ".mxd"));
                 ClickCheckbox(DockWin.m_dockTreeview, Node(DockWin.m_dockTreeview, "Water Depth"), true);
             }
-            ILayer depth = MapBuildTests.Group(app.MxDocument.FocusMap, "Water Depth");
-            ESRI.ArcGIS.Geodatabase.IDataset shp = (ESRI.ArcGIS.Geodatabase.IDataset)((IFeatureLayer)((ICompositeLayer)depth).get_Layer(0)).FeatureClass;
+            IFeatureLayer depth = MapBuildTests.Child(MapBuildTests.Group(app.MxDocument.FocusMap, "Water Depth"), "water_depth");
+            ESRI.ArcGIS.Geodatabase.IDataset shp = (ESRI.ArcGIS.Geodatabase.IDataset)depth.FeatureClass;
             Assert.EndsWith("Shapefiles_EW_912", shp.Workspace.PathName);
         }
 

@@ -42,7 +42,8 @@ namespace GARDETRA
             {
                 // no finer than the page is printed, so that a page too small to see (a map in
                 // degrees) is not previewed at a resolution that no device has
-                page.SetResolution((float)Math.Min(PAGE_DPI, dScale), (float)Math.Min(PAGE_DPI, dScale));
+                float fDpi = (float)Math.Min(PAGE_DPI, dScale);
+                page.SetResolution(fDpi, fDpi);
                 using (Graphics g = Graphics.FromImage(page))
                 {
                     g.Clear(Color.White);
